@@ -1,0 +1,13 @@
+namespace CommonNetLib.CommunicationModel.Definitions
+{
+    /// <summary>
+    /// Holds no addresses or state, and its constructor does nothing.
+    /// </summary>
+    public class DcsElvetraController
+    {
+        public DcsElvetraController()
+        {
+        }
+    }
+
+}

@@ -1,0 +1,13 @@
+using System.Windows;
+using System.Windows.Controls;
+using ObdeVik.Themes;
+
+namespace ObdeVik.Common
+{
+    /// <summary>
+    /// Holds no members; it only gives the namespace a type.
+    /// </summary>
+    internal class ElvetraDefinitions
+    {
+    }
+}

@@ -1,0 +1,22 @@
+using System.Windows.Controls;
+
+namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages
+{
+    /// <summary>
+    /// Interaction logic for StartupTouchProbeView.xaml
+    /// </summary>
+    public partial class StartupTouchProbeView : UserControl
+    {
+		#region Constructor
+		/// <summary>
+		/// Empty placeholder page; the constructor only loads the XAML, which has no content.
+		/// </summary>
+		[System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Usage", "CA2214:DoNotCallOverridableMethodsInConstructors")]
+		public StartupTouchProbeView()
+            : base()
+        {
+            InitializeComponent();
+        }
+        #endregion
+    }
+}

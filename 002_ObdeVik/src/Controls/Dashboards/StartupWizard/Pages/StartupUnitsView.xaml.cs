@@ -1,0 +1,22 @@
+using System.Windows.Controls;
+
+namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages
+{
+  /// <summary>
+  /// Interaction logic for StartupUnitsView.xaml
+  /// </summary>
+  public partial class StartupUnitsView : UserControl
+  {
+    #region Constructors & Destructors
+
+    /// <summary>
+    /// The matching XAML declares an empty user control.
+    /// </summary>
+    public StartupUnitsView()
+    {
+      InitializeComponent();
+    }
+
+    #endregion
+  }
+}
