@@ -1,9 +1,41 @@
+using System;
+using System.Runtime.InteropServices;
+using CommonNetLib.ManagedProxy.UserLevelManager.Definitions;
+using ObdeVik.ManagedProxy.ConfigurationFile.EddFile.ParameterDictionary;
 using CommonWinNetLib.InteropFramework;
 using ObdeVik.ManagedProxy.UserLevelManager.Interfaces;
 
 /// <summary>Callback Wrapper Class for IControllerUserLevelManagerProxyCallback</summary>
-internal class ControllerUserLevelManagerProxyCallbackWrapper : InteropCallbackWrapper, IControllerUserLevelManagerProxyCallback {
+internal unsafe class ControllerUserLevelManagerProxyCallbackWrapper : InteropCallbackWrapper, IControllerUserLevelManagerProxyCallback {
   /// <summary>Constructor</summary>
   public ControllerUserLevelManagerProxyCallbackWrapper(){
   }
+  /// <inheritdoc/>
+  public virtual bool GetUserAccessLevel(int functionId, string functionData, ref UserAccessLevel userAccessLevel) {
+    BoolCallbackIntStringRefInt fn = Fn<BoolCallbackIntStringRefInt>(Table<CIControllerUserLevelManagerProxyCallback>().m_pFnGetUserAccessLevel);
+    if (fn == null) { return default(bool); }
+    int e_userAccessLevel = (int)userAccessLevel;
+    bool result = fn(Self, functionId, functionData, ref e_userAccessLevel);
+    userAccessLevel = (UserAccessLevel)e_userAccessLevel;
+    return result;
+  }
+  /// <inheritdoc/>
+  public virtual bool CreateParameterFilter(int functionId, string functionData, ref ParameterFilterProxy parameterFilterProxy) {
+    BoolCallbackIntStringRefPtr fn = Fn<BoolCallbackIntStringRefPtr>(Table<CIControllerUserLevelManagerProxyCallback>().m_pFnCreateParameterFilter);
+    if (fn == null) { return default(bool); }
+    IntPtr p_parameterFilterProxy = IntPtr.Zero;
+    bool result = fn(Self, functionId, functionData, ref p_parameterFilterProxy);
+    if (p_parameterFilterProxy != IntPtr.Zero) { parameterFilterProxy = Module1.GetParameterFilterProxy(null, (void*)p_parameterFilterProxy); }
+    return result;
+  }
+}
+
+/// <summary>
+/// Callback table of the native object behind IControllerUserLevelManagerProxyCallback: one function pointer per member,
+/// in interface order.
+/// </summary>
+[StructLayout(LayoutKind.Sequential)]
+internal struct CIControllerUserLevelManagerProxyCallback {
+  public IntPtr m_pFnGetUserAccessLevel;
+  public IntPtr m_pFnCreateParameterFilter;
 }

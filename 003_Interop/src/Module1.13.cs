@@ -229,11 +229,11 @@ internal partial class Module1
 
         // Slot 0 is cleared before the handle is freed, so a later read of the slot finds null
         // rather than a cell whose GCHandle is released.
-        ManagerProxyHandle* rpManagedInstance = *(ManagerProxyHandle**)manager;
+        DiagnosticsManagerProxyHandle* rpManagedInstance = *(DiagnosticsManagerProxyHandle**)manager;
         if (rpManagedInstance != null)
         {
             *(void**)manager = null;
-            FreeManagerProxyHandle(rpManagedInstance);
+            FreeDiagnosticsManagerProxyHandle(rpManagedInstance);
             delete((void*)rpManagedInstance);
         }
         else
@@ -252,11 +252,11 @@ internal partial class Module1
         // This releases the callback cell at CallbackInstanceOffset, not the proxy cell at offset
         // 0. Returns false if that slot was already empty.
         void** slot = (void**)((byte*)manager + CallbackInstanceOffset);
-        ManagerCallbackHandle* rpManagedInstance = (ManagerCallbackHandle*)*slot;
+        DiagnosticsManagerCallbackHandle* rpManagedInstance = (DiagnosticsManagerCallbackHandle*)*slot;
         if (rpManagedInstance != null)
         {
             *slot = null;
-            FreeManagerCallbackHandle(rpManagedInstance);
+            FreeDiagnosticsManagerCallbackHandle(rpManagedInstance);
             delete((void*)rpManagedInstance);
         }
         else
@@ -270,13 +270,13 @@ internal partial class Module1
     /// <summary>
     /// An empty slot 0 yields null without resolving anything.
     /// </summary>
-    internal static unsafe DiagnosticsManagerProxy GetManagerProxy(CInteropManager* manager)
+    internal static unsafe DiagnosticsManagerProxy GetDiagnosticsManagerProxy(CInteropManager* manager)
     {
         void* pManagedInstance = *(void**)manager;
         DiagnosticsManagerProxy pManaged = null;
         if (pManagedInstance != null)
         {
-            pManaged = ResolveManagerProxy((ManagerProxyHandle*)pManagedInstance);
+            pManaged = ResolveManagerProxy((DiagnosticsManagerProxyHandle*)pManagedInstance);
         }
         return pManaged;
     }
@@ -294,7 +294,7 @@ internal partial class Module1
 
             // The native cell is 4 bytes and holds only the GCHandle value as an IntPtr, which
             // assumes a 4-byte pointer size.
-            ManagerProxyHandle* handle = (ManagerProxyHandle*)@new(4u);
+            DiagnosticsManagerProxyHandle* handle = (DiagnosticsManagerProxyHandle*)@new(4u);
             try
             {
                 if (handle != null)
@@ -326,7 +326,7 @@ internal partial class Module1
         {
             DiagnosticsManagerProxyCallbackWrapper managed_static_function = new DiagnosticsManagerProxyCallbackWrapper();
 
-            ManagerCallbackHandle* handle = (ManagerCallbackHandle*)@new(4u);
+            DiagnosticsManagerCallbackHandle* handle = (DiagnosticsManagerCallbackHandle*)@new(4u);
             try
             {
                 if (handle != null)
@@ -350,7 +350,7 @@ internal partial class Module1
     /// <summary>
     /// Only resets the callback interface; the handle in *p_rpManagedInstance stays allocated.
     /// </summary>
-    internal static unsafe void ResetManagerCallbackInterface(CInteropManager* manager, void** p_rpManagedInstance)
+    internal static unsafe void ResetDiagnosticsManagerCallbackInterface(CInteropManager* manager, void** p_rpManagedInstance)
     {
         IInteropCallbackInit managed_callback_object = null;
         void* pManagedInstance = *p_rpManagedInstance;
@@ -371,11 +371,11 @@ internal partial class Module1
 
         // The caller's slot is cleared before the handle is freed. An empty slot returns false, so
         // a repeated release does nothing.
-        ManagerProxyHandle* rpManagedInstance = (ManagerProxyHandle*)*p_rpManagedInstance;
+        DiagnosticsManagerProxyHandle* rpManagedInstance = (DiagnosticsManagerProxyHandle*)*p_rpManagedInstance;
         if (rpManagedInstance != null)
         {
             *p_rpManagedInstance = null;
-            FreeManagerProxyHandle(rpManagedInstance);
+            FreeDiagnosticsManagerProxyHandle(rpManagedInstance);
             delete((void*)rpManagedInstance);
             bReturnValue = true;
         }
@@ -388,11 +388,11 @@ internal partial class Module1
     {
         bool bReturnValue = false;
 
-        ManagerCallbackHandle* rpManagedInstance = (ManagerCallbackHandle*)*p_rpManagedInstance;
+        DiagnosticsManagerCallbackHandle* rpManagedInstance = (DiagnosticsManagerCallbackHandle*)*p_rpManagedInstance;
         if (rpManagedInstance != null)
         {
             *p_rpManagedInstance = null;
-            FreeManagerCallbackHandle(rpManagedInstance);
+            FreeDiagnosticsManagerCallbackHandle(rpManagedInstance);
             delete((void*)rpManagedInstance);
             bReturnValue = true;
         }
@@ -404,12 +404,12 @@ internal partial class Module1
     /// A null instance pointer yields null; a non-null one must point to a cell holding a live
     /// handle.
     /// </summary>
-    internal static unsafe DiagnosticsManagerProxy GetManagerProxyFromInstance(CInteropManager* manager, void* p_pManagedInstance)
+    internal static unsafe DiagnosticsManagerProxy GetDiagnosticsManagerProxyFromInstance(CInteropManager* manager, void* p_pManagedInstance)
     {
         DiagnosticsManagerProxy managed_object = null;
         if (p_pManagedInstance != null)
         {
-            managed_object = ResolveManagerProxy((ManagerProxyHandle*)p_pManagedInstance);
+            managed_object = ResolveManagerProxy((DiagnosticsManagerProxyHandle*)p_pManagedInstance);
         }
         return managed_object;
     }
@@ -418,9 +418,9 @@ internal partial class Module1
     /// Same flag rule as DestroyManagerProxy. The GCHandle is always freed, so the cell must hold a
     /// live handle.
     /// </summary>
-    internal static unsafe void* DestroyManagerProxyHandle(ManagerProxyHandle* handle, uint flags)
+    internal static unsafe void* DestroyManagerProxyHandle(DiagnosticsManagerProxyHandle* handle, uint flags)
     {
-        FreeManagerProxyHandle(handle);
+        FreeDiagnosticsManagerProxyHandle(handle);
         if ((flags & 1u) != 0u)
         {
             delete((void*)handle);
@@ -428,9 +428,9 @@ internal partial class Module1
         return (void*)handle;
     }
 
-    internal static unsafe void* DestroyManagerCallbackHandle(ManagerCallbackHandle* handle, uint flags)
+    internal static unsafe void* DestroyManagerCallbackHandle(DiagnosticsManagerCallbackHandle* handle, uint flags)
     {
-        FreeManagerCallbackHandle(handle);
+        FreeDiagnosticsManagerCallbackHandle(handle);
         if ((flags & 1u) != 0u)
         {
             delete((void*)handle);
@@ -442,7 +442,7 @@ internal partial class Module1
     /// The cell is overwritten, not freed, so it should hold no live handle on entry, or that
     /// handle can no longer be released.
     /// </summary>
-    internal static unsafe ManagerProxyHandle* SetManagerProxyHandle(ManagerProxyHandle* handle, DiagnosticsManagerProxy proxy)
+    internal static unsafe DiagnosticsManagerProxyHandle* SetManagerProxyHandle(DiagnosticsManagerProxyHandle* handle, DiagnosticsManagerProxy proxy)
     {
         *(IntPtr*)handle = (IntPtr)GCHandle.Alloc(proxy);
         return handle;
@@ -450,7 +450,7 @@ internal partial class Module1
 
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe void FreeManagerProxyHandle(ManagerProxyHandle* handle)
+    internal static unsafe void FreeDiagnosticsManagerProxyHandle(DiagnosticsManagerProxyHandle* handle)
     {
         // Free lets the managed object be collected. Zeroing the cell afterward marks it released.
         // A second Free or a Resolve on a zeroed cell throws, because converting IntPtr.Zero to
@@ -461,7 +461,7 @@ internal partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static unsafe DiagnosticsManagerProxy ResolveManagerProxy(ManagerProxyHandle* handle)
+    internal static unsafe DiagnosticsManagerProxy ResolveManagerProxy(DiagnosticsManagerProxyHandle* handle)
     {
         // The cell must hold a live handle. The cast throws InvalidCastException if the handle
         // targets another type.
@@ -469,7 +469,7 @@ internal partial class Module1
         return (DiagnosticsManagerProxy)pInterface.Target;
     }
 
-    internal static unsafe ManagerCallbackHandle* SetManagerCallbackHandle(ManagerCallbackHandle* handle, DiagnosticsManagerProxyCallbackWrapper callback)
+    internal static unsafe DiagnosticsManagerCallbackHandle* SetManagerCallbackHandle(DiagnosticsManagerCallbackHandle* handle, DiagnosticsManagerProxyCallbackWrapper callback)
     {
         *(IntPtr*)handle = (IntPtr)GCHandle.Alloc(callback);
         return handle;
@@ -477,7 +477,7 @@ internal partial class Module1
 
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe void FreeManagerCallbackHandle(ManagerCallbackHandle* handle)
+    internal static unsafe void FreeDiagnosticsManagerCallbackHandle(DiagnosticsManagerCallbackHandle* handle)
     {
         GCHandle pInterface = (GCHandle)(*(IntPtr*)handle);
         pInterface.Free();
@@ -738,7 +738,7 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Same free-then-zero rule as FreeManagerProxyHandle.
+    /// Same free-then-zero rule as FreeDiagnosticsManagerProxyHandle.
     /// </summary>
     [DebuggerStepThrough]
     [SecurityCritical]

@@ -1253,12 +1253,12 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// The proxy slot at offset 0 is passed to dwd, and its result is returned as is.
+    /// The proxy slot at offset 0 is passed to CreateDiagnosticsTestProxy, and its result is returned as is.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool TryInitTestProxy(CInteropManager* s)
     {
-        if (!dwd(s, (void**)s))
+        if (!CreateDiagnosticsTestProxy(s, (void**)s))
         {
             return false;
         }
@@ -1268,7 +1268,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool TryInitTestCallbackWrapper(CInteropManager* s)
     {
-        if (!dwe(s, (void**)((Int32)s + 16)))
+        if (!CreateDiagnosticsTestCallback(s, (void**)((Int32)s + 16)))
         {
             return false;
         }
@@ -1277,7 +1277,7 @@ internal partial class Module1
 
     /// <summary>
     /// Same order as the other proxy releases: reset the callback interface, zero the slot at
-    /// offset 0, then call dwl and delete the cell. Returns false for an empty slot.
+    /// offset 0, then call FreeDiagnosticsTestProxyHandle and delete the cell. Returns false for an empty slot.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool TryReleaseTestProxy(CInteropManager* s)
@@ -1304,7 +1304,7 @@ internal partial class Module1
             *(Int32*)s = 0;
             if (handle != null)
             {
-                dwl(handle);
+                FreeDiagnosticsTestProxyHandle(handle);
                 delete((void*)handle);
             }
         }
@@ -1316,7 +1316,7 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Zeroes the slot at offset 16 before dwn runs and the cell is deleted; returns false when the
+    /// Zeroes the slot at offset 16 before FreeDiagnosticsTestCallbackHandle runs and the cell is deleted; returns false when the
     /// slot was already zero.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
@@ -1332,7 +1332,7 @@ internal partial class Module1
             *(Int32*)((Int32)s + 16) = 0;
             if (handle != null)
             {
-                dwn(handle);
+                FreeDiagnosticsTestCallbackHandle(handle);
                 delete((void*)handle);
             }
         }

@@ -12,10 +12,6 @@ using ObdeVik.ManagedProxy.ConfigurationFile.EddFile.DataRecorder;
 
 internal unsafe partial class Module1
 {
-    [DllImportAttribute("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
-    [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
-    internal static extern void delete(void* pointer);
     #region Target: ObdeVik.ManagedProxy.ConfigurationFile.EddFile.DataRecorderProxy
 
     /// <summary>
@@ -404,7 +400,7 @@ internal unsafe partial class Module1
     }
 
     /// <summary>Returns a marshaling structure containing callback information.</summary>
-    internal static  CInteropWrapper* GetParameterEntryCallbackWrapper(ParameterDictionary.ParameterEntryProxy p_ManagedInstance)
+    internal static  CInteropWrapper* GetParameterEntryCallbackWrapper(ObdeVik.ManagedProxy.ConfigurationFile.EddFile.ParameterDictionary.ParameterEntryProxy p_ManagedInstance)
     {
         InteropCallbackWrapper wrapper;
         IInteropCallback callback;

@@ -6,8 +6,6 @@ using System.Diagnostics;
 using CommonNetLib.InteropFramework.Interfaces;
 using ObdeVik.ManagedProxy.ConfigurationFile.EddFile.ParameterDictionary;
 using System.Runtime.InteropServices.ComTypes;
-using System.Runtime.InteropServices.Expando;
-using Microsoft.VisualC;
 
 internal partial class Module1
 {

@@ -1321,4 +1321,100 @@ internal partial class Module1
     if (callbackInit != null)
       callbackInit.ResetCallbackInterface();
   }
+
+  [return: MarshalAs(UnmanagedType.U1)]
+  internal unsafe static bool ReleaseControllerUserLevelHandle(CInteropManager* s, void** p_rpManagedInstance)
+  {
+    ControllerUserLevelHandle* handle;
+    void* instance;
+    bool returnValue = false;
+    instance = *p_rpManagedInstance;
+    if (instance != null)
+    {
+      handle = (ControllerUserLevelHandle*)instance;
+      *p_rpManagedInstance = null;
+      if (handle != null)
+      {
+        FreeControllerUserLevelProxy(handle);
+        delete(handle);
+      }
+      returnValue = true;
+    }
+    return returnValue;
+  }
+
+  [return: MarshalAs(UnmanagedType.U1)]
+  internal unsafe static bool ReleaseControllerUserLevelCallbackHandle(CInteropManager* s, void** p_rpManagedInstance)
+  {
+    ControllerUserLevelCallbackHandle* handle;
+    void* instance;
+    bool returnValue = false;
+    instance = *p_rpManagedInstance;
+    if (instance != null)
+    {
+      handle = (ControllerUserLevelCallbackHandle*)instance;
+      *p_rpManagedInstance = null;
+      if (handle != null)
+      {
+        FreeControllerUserLevelCallback(handle);
+        delete(handle);
+      }
+      returnValue = true;
+    }
+    return returnValue;
+  }
+
+  internal unsafe static void* DisposeControllerUserLevelProxy(ControllerUserLevelHandle* s, uint flags)
+  {
+    FreeControllerUserLevelProxy(s);
+    if ((flags & 1u) != 0u)
+    {
+      delete(s);
+    }
+    return s;
+  }
+
+  internal unsafe static void* DisposeControllerUserLevelCallback(ControllerUserLevelCallbackHandle* s, uint flags)
+  {
+    FreeControllerUserLevelCallback(s);
+    if ((flags & 1u) != 0u)
+    {
+      delete(s);
+    }
+    return s;
+  }
+
+  internal unsafe static ControllerUserLevelHandle* BindControllerUserLevelProxy(ControllerUserLevelHandle* s, ControllerUserLevelManagerProxy p_rController)
+  {
+    IntPtr gcHandle = (IntPtr)GCHandle.Alloc(p_rController);
+    *(void**)s = gcHandle.ToPointer();
+    return s;
+  }
+
+  [SecurityCritical]
+  [DebuggerStepThrough]
+  internal unsafe static void FreeControllerUserLevelProxy(ControllerUserLevelHandle* s)
+  {
+    IntPtr handlePointer = new IntPtr(*(void**)s);
+    GCHandle gcHandle = (GCHandle)handlePointer;
+    gcHandle.Free();
+    *(void**)s = null;
+  }
+
+  internal unsafe static ControllerUserLevelCallbackHandle* BindControllerUserLevelCallback(ControllerUserLevelCallbackHandle* s, ControllerUserLevelManagerProxyCallbackWrapper p_rCallbackWrapper)
+  {
+    IntPtr gcHandle = (IntPtr)GCHandle.Alloc(p_rCallbackWrapper);
+    *(void**)s = gcHandle.ToPointer();
+    return s;
+  }
+
+  [DebuggerStepThrough]
+  [SecurityCritical]
+  internal unsafe static void FreeControllerUserLevelCallback(ControllerUserLevelCallbackHandle* s)
+  {
+    IntPtr handlePointer = new IntPtr(*(void**)s);
+    GCHandle gcHandle = (GCHandle)handlePointer;
+    gcHandle.Free();
+    *(void**)s = null;
+  }
 }
