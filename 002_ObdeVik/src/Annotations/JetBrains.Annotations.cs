@@ -50,4 +50,21 @@ namespace ObdeVik.Annotations
     /// </summary>
     WithMembers = Itself | Members
   }
+
+  /// <summary>
+  /// Marks a method that raises INotifyPropertyChanged.PropertyChanged for the property named by
+  /// its string argument (or for the calling property, through CallerMemberName).
+  /// </summary>
+  [AttributeUsage(AttributeTargets.Method)]
+  public sealed class NotifyPropertyChangedInvocatorAttribute : Attribute
+  {
+    public NotifyPropertyChangedInvocatorAttribute() { }
+
+    public NotifyPropertyChangedInvocatorAttribute(string parameterName)
+    {
+      ParameterName = parameterName;
+    }
+
+    public string ParameterName { get; private set; }
+  }
 }

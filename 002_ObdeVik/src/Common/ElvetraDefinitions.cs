@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using ObdeVik.Themes;
 
 namespace ObdeVik.Common
 {

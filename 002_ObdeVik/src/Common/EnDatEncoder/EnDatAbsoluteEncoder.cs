@@ -1,9 +1,6 @@
 using CommonNetLib.ConfigurationFile.EddFile.ParameterDictionary.Interfaces;
 using CommonNetLib.Common;
-using CommonNetLib.Common.PasswordManager;
 using CommonNetLib.ConfigurationFile.EddFile.ParameterDictionary.Classes;
-using CommonNetLib.ConfigurationFile.EddFile.ParameterDictionary.Parameters;
-using CommonNetLib.UserManagement.Interfaces;
 using System;
 using ObdeVik.Common.BaseClasses;
 using ObdeVik.ManagedProxy.ConfigurationFile.EddFile.ParameterDictionary;
@@ -378,9 +375,14 @@ namespace ObdeVik.Common.EnDatEncoder
 
         protected override bool CalculateRefreshRate(ref ulong refreshRate)
         {
-            // While monitoring is running, this reports that no dataset was found, and refreshRate
-            // is never assigned either way.
-            bool datasetFound = !_isMonitoringActive;
+            // The drive reports the EnDat refresh rate itself, so the rate is the value the refresh
+            // rate parameter holds. While monitoring is running, no dataset is reported.
+            bool datasetFound = false;
+            if (!_isMonitoringActive && _refreshRateParameter != null)
+            {
+                string unit = "";
+                datasetFound = _refreshRateParameter.GetValue(ref refreshRate, ref unit);
+            }
 
             return datasetFound;
         }

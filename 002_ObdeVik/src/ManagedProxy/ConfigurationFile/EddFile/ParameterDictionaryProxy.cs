@@ -179,7 +179,7 @@ namespace ObdeVik.ManagedProxy.ConfigurationFile.EddFile
                     {
                         if (item.UniqueId == parameterEntryBase.UniqueId)
                         {
-                            mapEntryListCopy.Remove(parameterEntryBase);
+                            mapEntryListCopy.Remove(item);
                             break;
                         }
                     }

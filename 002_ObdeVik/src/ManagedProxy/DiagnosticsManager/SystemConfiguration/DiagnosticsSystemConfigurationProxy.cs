@@ -2,8 +2,6 @@ using CommonNetLib.InteropFramework.Interfaces;
 using System.Collections.Generic;
 
 using ObdeVik.ManagedProxy.DiagnosticsManager.SystemConfiguration.Interfaces;
-using CommonNetLib.ManagedProxy.DiagnosticsManager.Features;
-using CommonNetLib.Events;
 
 namespace ObdeVik.ManagedProxy.DiagnosticsManager.SystemConfiguration {
   /// <summary>

@@ -1,5 +1,4 @@
 using System;
-using CommonNetLib.ManagedProxy.DtmPrivateParameterManager.Features;
 
 namespace ObdeVik.ManagedProxy.DtmPrivateParameterManager.Events {
   public class PrivateParameterRangeChangedEventArgs : EventArgs {

@@ -862,9 +862,8 @@ namespace ObdeVik.ManagedProxy.ParameterViewConnectionManager.Classes
         }
 
         /// <summary>
-        /// Struct member ids are built as the parent UniqueId, then "_", then the member id. For
-        /// example, parent "P1" and member "speed" match "P1_speed". Only the first match is
-        /// notified.
+        /// Struct members are matched by their own id, the one ConnectStructVariable was given.
+        /// Only the first match is notified.
         /// </summary>
         public bool UpdateStructRange(String variableUniqueId)
         {
@@ -874,7 +873,7 @@ namespace ObdeVik.ManagedProxy.ParameterViewConnectionManager.Classes
                 {
                     foreach (ViewConnectedStructVariableProxy structVariable in _connectedStructVariableList)
                     {
-                        if (structVariable.UniqueId == _parameterEntry.UniqueId + "_" + variableUniqueId)
+                        if (structVariable.UniqueId == variableUniqueId)
                         {
                             structVariable.OnRangeChanged();
                             break;

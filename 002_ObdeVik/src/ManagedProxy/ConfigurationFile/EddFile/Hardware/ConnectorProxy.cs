@@ -1,4 +1,5 @@
 using CommonNetLib.InteropFramework.Interfaces;
+using CommonNetLib.ConfigurationFile.EddFile.ParameterDictionary.Classes;
 using CommonNetLib.ConfigurationFile.EddFile.ParameterDictionary.Interfaces;
 using ObdeVik.ManagedProxy.ConfigurationFile.EddFile.Hardware.Definitions;
 using ObdeVik.ManagedProxy.ConfigurationFile.EddFile.Hardware.Interfaces;
@@ -102,8 +103,8 @@ namespace ObdeVik.ManagedProxy.ConfigurationFile.EddFile.Hardware
 
         public string Functionality
         {
-            // A missing proxy or a failed read gives an empty string. Both reads here are made
-            // without a value format argument.
+            // A missing proxy or a failed read gives an empty string. Both reads use
+            // ValueFormat.Label, so the label is returned instead of the stored number.
             get
             {
                 string retVal = "";
@@ -111,7 +112,7 @@ namespace ObdeVik.ManagedProxy.ConfigurationFile.EddFile.Hardware
                 string unit = "";
                 if (_funcSelectionStructVariableProxy != null)
                 {
-                    if (_funcSelectionStructVariableProxy.GetValue(ref value, ref unit))
+                    if (_funcSelectionStructVariableProxy.GetValue(ref value, ref unit, ValueFormat.Label))
                     {
                         retVal = value;
                     }
@@ -120,7 +121,7 @@ namespace ObdeVik.ManagedProxy.ConfigurationFile.EddFile.Hardware
                 {
                     if (_funcSelectionParameterProxy != null)
                     {
-                        if (_funcSelectionParameterProxy.GetValue(ref value, ref unit))
+                        if (_funcSelectionParameterProxy.GetValue(ref value, ref unit, ValueFormat.Label))
                         {
                             retVal = value;
                         }
