@@ -4,7 +4,6 @@ using CommonNetLib.ConfigurationFile.EddFile.ParameterDictionary.Interfaces;
 using CommonNetLib.Controls.SpinCtrl;
 using CommonNetLib.Controls.TextBoxCtrl;
 using CommonNetLib.MvvmFramework.Commands;
-using CommonNetLib.MvvmFramework.Messages.Interfaces;
 
 
 namespace CommonNetLib.Controls.Parameters
@@ -250,7 +249,7 @@ namespace CommonNetLib.Controls.Parameters
             {
                 // Hex and decimal formats both step the integer value, so each is held to
                 // IntValueMin..IntValueMax.
-                if (Format == DaltelixTextBox.EDataFormat.DF_HEX || Format == DaltelixTextBox.EDataFormat.DF_DEC)
+                if (Format == DaltelixTextBox.EDataFormat.DF_HEX || Format == DaltelixTextBox.EDataFormat.DF_INT)
                 {
                     IntValue = e.GetNewValue(IntValue, IntValueMin, IntValueMax);
                 }

@@ -856,7 +856,7 @@ namespace CommonNetLib.Controls.Parameters
         {
             if (ParameterModel != null)
             {
-                if ((Format == EDataFormat.DF_DEC) || (Format == EDataFormat.DF_HEX))
+                if ((Format == EDataFormat.DF_INT) || (Format == EDataFormat.DF_HEX))
                 {
                     long minValue = 0;
                     long maxValue = 0;
@@ -1027,7 +1027,7 @@ namespace CommonNetLib.Controls.Parameters
                 {
                     success = StoreModelDataToFile(showMsg);
                 }
-                else if ((Format == EDataFormat.DF_DEC) || (Format == EDataFormat.DF_HEX))
+                else if ((Format == EDataFormat.DF_INT) || (Format == EDataFormat.DF_HEX))
                 {
                     success = ReadIntModelData(showMsg);
                 }
@@ -1136,7 +1136,7 @@ namespace CommonNetLib.Controls.Parameters
         {
             if ((ParameterModel != null) && !IsReadOnly)
             {
-                if ((Format == EDataFormat.DF_DEC) || (Format == EDataFormat.DF_HEX))
+                if ((Format == EDataFormat.DF_INT) || (Format == EDataFormat.DF_HEX))
                 {
                     if (!ParameterModel.SetValue(IntValue))
                     {
@@ -1165,9 +1165,9 @@ namespace CommonNetLib.Controls.Parameters
 
         /// <summary>
         /// Maps the dictionary description to an editor format. For example: a read-only UInt64
-        /// gives DF_TEXT, Dec with 4 bytes gives DF_DEC, Hex with 16 bytes gives DF_TEXT (larger
+        /// gives DF_TEXT, Dec with 4 bytes gives DF_INT, Hex with 16 bytes gives DF_TEXT (larger
         /// than the 8 bytes of a long), Float with 2 decimal places gives DF_DOUBLE, and Float with
-        /// 0 gives DF_DEC.
+        /// 0 gives DF_INT.
         /// </summary>
         protected EDataFormat ConvertFormat(ValueFormat valueFormat, uint decimalPlaces, uint valueByteSize, DataType dataType, AccessType accessType)
         {
@@ -1182,7 +1182,7 @@ namespace CommonNetLib.Controls.Parameters
                 switch (valueFormat)
                 {
                     case ValueFormat.Dec:
-                        format = (valueByteSize <= 8) ? EDataFormat.DF_DEC : EDataFormat.DF_TEXT;
+                        format = (valueByteSize <= 8) ? EDataFormat.DF_INT : EDataFormat.DF_TEXT;
                         break;
 
                     case ValueFormat.Hex:
@@ -1190,7 +1190,7 @@ namespace CommonNetLib.Controls.Parameters
                         break;
 
                     case ValueFormat.Float:
-                        format = (decimalPlaces > 0) ? EDataFormat.DF_DOUBLE : EDataFormat.DF_DEC;
+                        format = (decimalPlaces > 0) ? EDataFormat.DF_DOUBLE : EDataFormat.DF_INT;
                         break;
 
                     default:
@@ -1217,7 +1217,7 @@ namespace CommonNetLib.Controls.Parameters
             if (parameterModel != null)
             {
                 // value has changed
-                if ((Format == EDataFormat.DF_DEC) || (Format == EDataFormat.DF_HEX))
+                if ((Format == EDataFormat.DF_INT) || (Format == EDataFormat.DF_HEX))
                 {
                     long intValue = 0;
                     var unit = "";
@@ -1271,7 +1271,7 @@ namespace CommonNetLib.Controls.Parameters
 
             if (parameterModel != null)
             {
-                if ((Format == EDataFormat.DF_DEC) || (Format == EDataFormat.DF_HEX))
+                if ((Format == EDataFormat.DF_INT) || (Format == EDataFormat.DF_HEX))
                 {
                     InitIntValues();
                 }

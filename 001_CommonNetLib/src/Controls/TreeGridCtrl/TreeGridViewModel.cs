@@ -570,12 +570,12 @@ namespace CommonNetLib.Controls.TreeGridCtrl {
                     for (int i = _dataRows.Count - 1; i >= 0; i--) {
                         if (_dataRows[i] == parentRowModel) {
                             // Parent at index 3 with 2 child rows in a list of 10 gives tail 5,
-                            // below 10, so the child is inserted at 4, directly under the parent.
+                            // below 10, so the child is inserted at 5, after its older sibling.
                             // Parent at 8 with 2 children gives tail 10, not below 10, so the
                             // child is appended at index 10.
                             int tail = i + parentRowModel.ChildRows.Count;
                             if (tail < _dataRows.Count)
-                                _dataRows.Insert(i + 1, childRowModel);
+                                _dataRows.Insert(tail, childRowModel);
                             else
                                 _dataRows.Add(childRowModel);
                             // Only the last occurrence of the parent receives the child.
@@ -591,7 +591,7 @@ namespace CommonNetLib.Controls.TreeGridCtrl {
                                                           if (_dataRows[i] == parentRowModel) {
                                                               int tail = i + parentRowModel.ChildRows.Count;
                                                               if (tail < _dataRows.Count)
-                                                                  _dataRows.Insert(i + 1, childRowModel);
+                                                                  _dataRows.Insert(tail, childRowModel);
                                                               else
                                                                   _dataRows.Add(childRowModel);
                                                               break;
