@@ -75,6 +75,12 @@ namespace CommonNetLib.Controls.TreeGridCtrl.Classes
                 if (value != _isVisible)
                 {
                     _isVisible = value;
+                    // A hidden row hides its whole subtree; a shown row shows its children only
+                    // when it is expanded.
+                    foreach (var childRow in _childRows)
+                    {
+                        childRow.IsVisible = value && (IsExpanded == true);
+                    }
                     OnPropertyChanged("IsVisible");
                     if (VisiblityChanged != null)
                     {
@@ -85,7 +91,8 @@ namespace CommonNetLib.Controls.TreeGridCtrl.Classes
         }
 
         /// <summary>
-        /// Null until first set. Setting true raises Expanding, setting false raises Collapsing.
+        /// Null until first set. Setting true raises Expanding, setting false raises Collapsing; the
+        /// TreeGridViewModel then shows or hides the child rows.
         /// </summary>
         public bool? IsExpanded
         {
