@@ -823,7 +823,7 @@ namespace ObdeVik.Controls.ControllerView
                 {
                     if (_axisViewGrid.Dispatcher.CheckAccess())
                     {
-                        int leftColumnIndexPane = (dashboardType == DashboardType.DashboardTypeCore) ? 0 : 2;
+                        int leftColumnIndexPane = (dashboardType == DashboardType.Controller) ? 0 : 2;
                         int rightColumnIndexPane = (leftColumnIndexPane == 2) ? 0 : 2;
                         if (_axisViewGrid.ColumnDefinitions.Count > leftColumnIndexPane)
                         {
@@ -865,7 +865,7 @@ namespace ObdeVik.Controls.ControllerView
             {
                 if (_axisViewGrid.Dispatcher.CheckAccess())
                 {
-                    int leftColumnIndexPane = (dashboardType == DashboardType.DashboardTypeCore) ? 0 : 2;
+                    int leftColumnIndexPane = (dashboardType == DashboardType.Controller) ? 0 : 2;
                     int rightColumnIndexPane = (leftColumnIndexPane == 2) ? 0 : 2;
                     var widthConverter = new GridLengthConverter();
                     object convertedObjectStar = widthConverter.ConvertFrom("*");
@@ -984,7 +984,7 @@ namespace ObdeVik.Controls.ControllerView
             if (IsControllerAdjusted())
             {
                 if (ControllerCommunicationStatus != CommunicationStatus.Offline &&
-                    ControllerCommunicationStatus != CommunicationStatus.Initializing)
+                    ControllerCommunicationStatus != CommunicationStatus.Disconnected)
                 {
                     if (IsInitialized(UiElementInitializeMode.Minimized))
                     {

@@ -12,5 +12,8 @@ namespace CommonNetLib.ManagedProxy.StatusManager.Definitions
         Disabled,
         Enabled,
         Fault,
+        Referencing,
+        RespondingToTarget,
+        SmInhibited,
     }
 }

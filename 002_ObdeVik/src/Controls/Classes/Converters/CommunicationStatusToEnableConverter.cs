@@ -5,7 +5,7 @@ using CommonNetLib.ManagedProxy.StatusManager.Definitions;
 namespace ObdeVik.Controls.Classes.Converters
 {
     /// <summary>
-    /// Opposite default to the overview converter: only the five listed statuses enable, and any
+    /// Opposite default to the overview converter: only the three listed statuses enable, and any
     /// other status, or a value that is not a CommunicationStatus, disables.
     /// </summary>
     class CommunicationStatusToEnableConverter : IValueConverter
@@ -21,16 +21,10 @@ namespace ObdeVik.Controls.Classes.Converters
                     case CommunicationStatus.Error:
                         result = true;
                         break;
-                    case CommunicationStatus.NotConnected:
+                    case CommunicationStatus.Disconnected:
                         result = true;
                         break;
-                    case CommunicationStatus.InitError:
-                        result = true;
-                        break;
-                    case CommunicationStatus.ConnectedWithParameterRead:
-                        result = true;
-                        break;
-                    case CommunicationStatus.ConnectedReadyToControl:
+                    case CommunicationStatus.Online:
                         result = true;
                         break;
                 }

@@ -16,7 +16,7 @@ namespace ObdeVik.Controls.Classes.Models
         /// <summary>
         /// Stays Float64 until a setter receives a long.
         /// </summary>
-        protected DataType _dataType = DataType.Float64;
+        protected DataType _dataType = DataType.Float;
 
         private ValueFormat _valueFormat = ValueFormat.Dec;
 
@@ -278,7 +278,7 @@ namespace ObdeVik.Controls.Classes.Models
         {
             bool found = false;
 
-            if (_dataType == DataType.Float64)
+            if (_dataType == DataType.Float)
             {
                 if(typeof(double) == value.GetType())
                 {
@@ -293,7 +293,7 @@ namespace ObdeVik.Controls.Classes.Models
                     found = true;
                 }
             }
-            else if (_dataType == DataType.Int64)
+            else if (_dataType == DataType.int64)
             {
                 if (typeof(double) == value.GetType())
                 {
@@ -338,7 +338,7 @@ namespace ObdeVik.Controls.Classes.Models
                 // Stored even when unchanged. Switching between double and long with the same
                 // number updates DataType without raising Changed.
                 _Value = value;
-                _dataType = DataType.Float64;
+                _dataType = DataType.Float;
                 found = true;
             }
             else if (type == typeof(long))
@@ -352,7 +352,7 @@ namespace ObdeVik.Controls.Classes.Models
                 }
 
                 _Value = value;
-                _dataType = DataType.Int64;
+                _dataType = DataType.int64;
                 found = true;
             }
 
@@ -377,14 +377,14 @@ namespace ObdeVik.Controls.Classes.Models
             {
                 _MinValue = minValue;
                 _MaxValue = maxValue;
-                _dataType = DataType.Float64;
+                _dataType = DataType.Float;
                 found = true;
             }
             else if (type == typeof(long))
             {
                 _MinValue = minValue;
                 _MaxValue = maxValue;
-                _dataType = DataType.Int64;
+                _dataType = DataType.int64;
                 found = true;
             }
 
@@ -399,13 +399,13 @@ namespace ObdeVik.Controls.Classes.Models
             if (type == typeof(double))
             {
                 _MinValue = minValue;
-                _dataType = DataType.Float64;
+                _dataType = DataType.Float;
                 found = true;
             }
             else if (type == typeof(long))
             {
                 _MinValue = minValue;
-                _dataType = DataType.Int64;
+                _dataType = DataType.int64;
                 found = true;
             }
 
@@ -420,13 +420,13 @@ namespace ObdeVik.Controls.Classes.Models
             if (type == typeof(double))
             {
                 _MaxValue = maxValue;
-                _dataType = DataType.Float64;
+                _dataType = DataType.Float;
                 found = true;
             }
             else if (type == typeof(long))
             {
                 _MaxValue = maxValue;
-                _dataType = DataType.Int64;
+                _dataType = DataType.int64;
                 found = true;
             }
 

@@ -118,7 +118,7 @@ namespace ObdeVik.Controls.Dashboards.Diagnostics
                 {
                     DtmAxis = DtmAxis,
                     ViewModel = this,
-                    PageState = WizardPageState.NotStarted
+                    PageState = WizardPageState.Normal
                 };
 
             // Each page is initialized before AddPage. InitialInit relies on ViewModel and DtmAxis
@@ -130,7 +130,7 @@ namespace ObdeVik.Controls.Dashboards.Diagnostics
                 {
                     DtmAxis = DtmAxis,
                     ViewModel = this,
-                    PageState = WizardPageState.NotStarted
+                    PageState = WizardPageState.Normal
                 };
 
             pageModel2.InitialInit();
@@ -140,7 +140,7 @@ namespace ObdeVik.Controls.Dashboards.Diagnostics
                 {
                     DtmAxis = DtmAxis,
                     ViewModel = this,
-                    PageState = WizardPageState.NotStarted
+                    PageState = WizardPageState.Normal
                 };
 
             pageModel3.InitialInit();

@@ -151,7 +151,7 @@ namespace ObdeVik.Controls.Dashboards.RegulationTuning
         /// </summary>
         public void OnCia402StateChanged(object sender, Cia402StatusChangedEventArgs e)
         {
-            if (e.NewStatus == Cia402Status.FaultReactionActive)
+            if (e.NewStatus == Cia402Status.Fault)
             {
                 ShowStatusDialog();
             }

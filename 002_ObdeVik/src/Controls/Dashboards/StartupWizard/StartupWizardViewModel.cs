@@ -581,7 +581,7 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard
                   {
                     string value = string.Empty;
                     string unit = string.Empty;
-                    entry.GetValue(ref value, ref unit, ValueFormat.DecimalsBased);
+                    entry.GetValue(ref value, ref unit, ValueFormat.Default);
                     // For example, index 0x2000 and subindex 1 give "0x2000 0x01 <label>:
                     // <value><unit>".
                     errorMsg = string.Format("0x{0:X4} 0x{1:X2} {2}: {3}{4}", entry.Index, entry.SubIndex, entry.Label, value, unit);

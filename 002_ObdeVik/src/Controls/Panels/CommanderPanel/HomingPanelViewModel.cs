@@ -88,7 +88,7 @@ namespace ObdeVik.Controls.Panels.CommanderPanel
         {
             // Event subscription, child setup and the parameter connection happen only in Round1
             // and only with a proxy; in every other mode this only forwards to the base class.
-            if (mode == UiElementInitializeMode.Round1 && (DtmAxisProxy != null))
+            if (mode == UiElementInitializeMode.Minimized && (DtmAxisProxy != null))
             {
                 DtmAxisProxy.Cia402StateChanged += OnCia402StateChanged;
                 // Seeds the state once so CanLeave is correct before the first state change event

@@ -201,11 +201,8 @@ namespace ObdeVik.Controls.Panels.RecorderPanel
         {
             switch (status)
             {
-                // These four statuses enable the footer. Every other status disables it.
-                case CommunicationStatus.Open:
-                case CommunicationStatus.Connected:
+                // Only Online enables the footer. Every other status disables it.
                 case CommunicationStatus.Online:
-                case CommunicationStatus.Operational:
                     FooterSupported = true;
                     break;
                 default:

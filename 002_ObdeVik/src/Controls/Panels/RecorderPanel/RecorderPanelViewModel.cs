@@ -743,17 +743,17 @@ namespace ObdeVik.Controls.Panels.RecorderPanel
             recorderVariableNumberStyle = NumberStyles.Float;
             switch (param.DefaultValueFormat)
             {
-              case ValueFormat.HEX:
+              case ValueFormat.Hex:
                 recorderVariableNumberStyle = NumberStyles.HexNumber;
                 break;
-              case ValueFormat.FLOAT:
+              case ValueFormat.Float:
                 recorderVariableNumberStyle = NumberStyles.Float;
                 break;
             }
 
             recorderVariableDataSize = param.SizeInBytes;
 
-            if (param.DataType != DataType.Structure)
+            if (param.DataType != DataType.Struct)
             {
               var dummy1 = 0.0;
               var dummy2 = 0.0;
@@ -778,7 +778,7 @@ namespace ObdeVik.Controls.Panels.RecorderPanel
               {
                 var dummy = string.Empty;
 
-                result = member.GetDefaultValue(ref dummy, ref recorderVariableUnit, ValueFormat.DEC);
+                result = member.GetDefaultValue(ref dummy, ref recorderVariableUnit, ValueFormat.Dec);
 
                 recorderVariableDecimalPlaces = member.DecimalPlaces;
 

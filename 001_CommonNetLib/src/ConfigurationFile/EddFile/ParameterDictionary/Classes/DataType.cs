@@ -100,6 +100,10 @@ namespace CommonNetLib.ConfigurationFile.EddFile.ParameterDictionary.Classes
         /// Variable type of boolean
         /// </summary>
         Boolean,
+        /// <summary>
+        /// Variable type of bitset
+        /// </summary>
+        Bitset,
     }
 
 }

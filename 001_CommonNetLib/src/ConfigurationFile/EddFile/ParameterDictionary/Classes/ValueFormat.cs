@@ -32,6 +32,10 @@ namespace CommonNetLib.ConfigurationFile.EddFile.ParameterDictionary.Classes
         /// <summary>
         /// Enum value format.
         /// </summary>
-        Enum
+        Enum,
+        /// <summary>
+        /// Binary value format.
+        /// </summary>
+        Binary
     }
 }

@@ -212,14 +212,14 @@ namespace ObdeVik.Controls.CommanderPanel.Views.SingleTarget {
                             // before.
                             ok = DtmAxisProxy.FindHome(homingMethod);
                             if ( !ok ) {
-                                DaltelixMessageBox.Show(MessageType.Ok, LabelFailedMoveToPosition);
+                                DaltelixMessageBox.Show(MessageType.Info, LabelFailedMoveToPosition);
                             }
                         }
                     }
                 }
             }
             catch ( Exception ex ) {
-                DaltelixMessageBox.Show(MessageType.Ok, LabelFailedMoveToPosition, ex.Message);
+                DaltelixMessageBox.Show(MessageType.Info, LabelFailedMoveToPosition, ex.Message);
             }
         }
 
@@ -276,7 +276,7 @@ namespace ObdeVik.Controls.CommanderPanel.Views.SingleTarget {
                 }
             }
             catch ( Exception ex ) {
-                DaltelixMessageBox.Show(MessageType.Ok, LabelFailedMoveToPosition, ex.Message);
+                DaltelixMessageBox.Show(MessageType.Info, LabelFailedMoveToPosition, ex.Message);
             }
         }
 
@@ -309,7 +309,7 @@ namespace ObdeVik.Controls.CommanderPanel.Views.SingleTarget {
         public override bool Initialize(UiElementInitializeMode mode) {
             Boolean result = false;
 
-            if ( mode == UiElementInitializeMode.Full ) {
+            if ( mode == UiElementInitializeMode.Minimized ) {
                 if ( DtmAxisProxy != null ) {
                     _sequenceManager = DtmAxisProxy.TargetSequenceManager;
 

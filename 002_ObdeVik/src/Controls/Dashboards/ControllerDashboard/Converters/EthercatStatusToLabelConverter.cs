@@ -37,13 +37,13 @@ namespace ObdeVik.Controls.Dashboards.ControllerDashboard.Converters
                     case EthercatStatus.Bootstrap:
                         result = "Bootstrap";
                         break;
-                    case EthercatStatus.Op:
+                    case EthercatStatus.Operational:
                         result = "Operational";
                         break;
-                    case EthercatStatus.PreOp:
+                    case EthercatStatus.PreOperational:
                         result = "PreOperational";
                         break;
-                    case EthercatStatus.SafeOp:
+                    case EthercatStatus.SafeOperational:
                         result = "SafeOperational";
                         break;
                     case EthercatStatus.Unknown:

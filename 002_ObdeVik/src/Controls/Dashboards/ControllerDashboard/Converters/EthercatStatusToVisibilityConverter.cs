@@ -24,9 +24,7 @@ namespace ObdeVik.Controls.Dashboards.ControllerDashboard.Converters
                 {
                     case EthercatStatus.PreOperational:
                     case EthercatStatus.SafeOperational:
-                    case EthercatStatus.OperationalEnabled:
-                    case EthercatStatus.OperationalDisabled:
-                    case EthercatStatus.OperationalQuickstop:
+                    case EthercatStatus.Operational:
                         visibility = Visibility.Visible;
                         break;
                     default:

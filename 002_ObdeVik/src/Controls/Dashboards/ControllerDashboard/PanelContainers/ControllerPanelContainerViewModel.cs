@@ -172,7 +172,7 @@ namespace ObdeVik.Controls.Dashboards.ControllerDashboard.PanelContainers
                   if ((childElement.Label == LabelAllParameters && childElement.IsMaximized)
                      || childElement.Label != LabelAllParameters)
                   {
-                     childElement.SetAfterInitVisibility(childElement.IsMaximized ? UiElementInitializeMode.Maximized : UiElementInitializeMode.Normal, true);
+                     childElement.SetAfterInitVisibility(childElement.IsMaximized ? UiElementInitializeMode.Maximized : UiElementInitializeMode.Minimized, true);
                   }
                }
                // Both the maximized and the minimized instances are released, so they are rebuilt

@@ -60,11 +60,11 @@ namespace ObdeVik.Controls.Dashboards.ControllerDashboard.PanelContainers
       {
          // AfterAuthentication shows the status panel. AfterConnection is an intermediate step and
          // leaves it alone. Any other status, such as a disconnect, hides it again.
-         if (communicationStatusChangedEventArgs.NewStatus == CommunicationStatus.AfterAuthentication)
+         if (communicationStatusChangedEventArgs.NewStatus == CommunicationStatus.Online)
          {
             AutoShowStatusPanel();
          }
-         else if (communicationStatusChangedEventArgs.NewStatus != CommunicationStatus.AfterConnection)
+         else if (communicationStatusChangedEventArgs.NewStatus != CommunicationStatus.Offline)
          {
             AutoHideStatusPanel();
          }
@@ -150,7 +150,7 @@ namespace ObdeVik.Controls.Dashboards.ControllerDashboard.PanelContainers
       {
          // Filters and parameter panels are built only for Normal initialization. The user-level
          // filter must be set before the panels are created from the filters.
-         if (mode == UiElementInitializeMode.Normal)
+         if (mode == UiElementInitializeMode.Minimized)
          {
             SetCurrentUserLevelFilter();
             CreateParameterPanelsBasedOnFilters(HeaderViewModel as PanelContainerComboHeaderViewModel, PanelContainer);
@@ -342,7 +342,7 @@ namespace ObdeVik.Controls.Dashboards.ControllerDashboard.PanelContainers
       {
          // Auto-show needs all of these: a controller, a status panel, Normal initialization, and
          // an already authenticated connection.
-         if (DtmController != null && statusPanelViewModel != null && uiElementInitializeMode == UiElementInitializeMode.Normal && DtmController.CommunicationStatus == CommunicationStatus.AfterAuthentication)
+         if (DtmController != null && statusPanelViewModel != null && uiElementInitializeMode == UiElementInitializeMode.Minimized && DtmController.CommunicationStatus == CommunicationStatus.Online)
          {
             AutoShowStatusPanel();
          }

@@ -105,7 +105,7 @@ namespace ObdeVik.Controls.Dashboards.Diagnostics.Pages
         {
             // Lets the user cancel before a test that moves the axis. Callers should proceed only
             // on an OK result.
-            MessageBoxResult result = DaltelixMessageBox.Show(MessageType.WarningOkCancel, string.Empty,
+            MessageBoxResult result = DaltelixMessageBox.Show(MessageType.Warning, string.Empty,
                 (string)ResourceDictionaries.ResourceDictionary[ResourceKeys.ReasonSystemMove],
                 (string)ResourceDictionaries.ResourceDictionary[ResourceKeys.AdviceEnsureFreeRunning],
                 (string)ResourceDictionaries.ResourceDictionary[ResourceKeys.QuestionContinue],

@@ -656,7 +656,7 @@ namespace ObdeVik.Controls.Dashboards.RegulationTuning.Pages
 				&&
 				!editViewModel.InitSpinnerMode(editViewModel.Model))
 			{
-				editViewModel.InitSpinnerMode(SpinMode.DynamicStep, 1, 1, 0.05);
+				editViewModel.InitSpinnerMode(SpinMode.Factor, 1, 1, 0.05);
 				initSucceeded = true;
 			} // if
 

@@ -182,14 +182,14 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages
                 if (TorqueConstantViewModel.IsInRange)
                 {
                     // everything looks good :-) 
-                    PageState = WizardPageState.Default;
+                    PageState = WizardPageState.Normal;
                     // enable finish
                     _wizardViewModel.IsEnabledFinish = true;
                 }
                 else
                 {
                     // show error state
-                    PageState = WizardPageState.ErrorMain;
+                    PageState = WizardPageState.Error;
                     // disable finish
                     _wizardViewModel.IsEnabledFinish = false;
                 }

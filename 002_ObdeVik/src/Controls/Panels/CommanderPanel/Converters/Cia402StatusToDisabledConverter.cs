@@ -25,7 +25,7 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Converters
                     return null;
 
                 // A value of any other type is treated as NotReadyToSwitchOn, which gives false.
-                Cia402Status status = value is Cia402Status ? (Cia402Status) value : Cia402Status.NotReadyToSwitchOn;
+                Cia402Status status = value is Cia402Status ? (Cia402Status) value : Cia402Status.Disabled;
 
                 if (Cia402Status.SmInhibited == status)
                     result = true;

@@ -23,7 +23,7 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Converters
                 // A null value yields null, not false, which a bool? target can carry.
                 if (value == null) { return null; }
                 // A value of another type is handled as Invalid and so gives false.
-                var casted = (value is Cia402Status) ? (Cia402Status)value : Cia402Status.Invalid;
+                var casted = (value is Cia402Status) ? (Cia402Status)value : Cia402Status.Unknown;
 
                 if (Cia402Status.Referencing == casted)
                 {

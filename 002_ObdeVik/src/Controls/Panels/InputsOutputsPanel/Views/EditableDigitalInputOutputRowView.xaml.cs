@@ -441,7 +441,7 @@ namespace ObdeVik.Controls.Panels.InputsOutputsPanel.Views
 
             if (args.Parameter != null)
             {
-                if (args.Parameter.GetValue(ref stringValue, ref unit, ValueFormat.TranslatedEnum))
+                if (args.Parameter.GetValue(ref stringValue, ref unit, ValueFormat.Enum))
                 {
                     LogicState = stringValue;
                 }
@@ -458,7 +458,7 @@ namespace ObdeVik.Controls.Panels.InputsOutputsPanel.Views
                     string stringValue = string.Empty;
                     string unit = string.Empty;
 
-                    if (ioStateParameter.GetValue(ref stringValue, ref unit, ValueFormat.TranslatedEnum))
+                    if (ioStateParameter.GetValue(ref stringValue, ref unit, ValueFormat.Enum))
                     {
                         IoState = stringValue;
                     }
@@ -505,7 +505,7 @@ namespace ObdeVik.Controls.Panels.InputsOutputsPanel.Views
                     }
 
                     string functionalitySelectionString = string.Empty;
-                    if (functionalitySelectionParameter.GetValue(ref functionalitySelectionString, ref unit, ValueFormat.TranslatedEnum))
+                    if (functionalitySelectionParameter.GetValue(ref functionalitySelectionString, ref unit, ValueFormat.Enum))
                     {
                         Functionality = functionalitySelectionString;
                     }
@@ -762,7 +762,7 @@ namespace ObdeVik.Controls.Panels.InputsOutputsPanel.Views
             string unit = string.Empty;
             if (_logicStateStructVariable != null)
             {
-                if (_logicStateStructVariable.GetValue(ref stringValue, ref unit, ValueFormat.TranslatedEnum))
+                if (_logicStateStructVariable.GetValue(ref stringValue, ref unit, ValueFormat.Enum))
                 {
                     LogicState = stringValue;
                 }
@@ -868,7 +868,7 @@ namespace ObdeVik.Controls.Panels.InputsOutputsPanel.Views
 
             if (_ioState32BitStructVariable != null)
             {
-                if (_ioState32BitStructVariable.GetValue(ref stringValue, ref unit, ValueFormat.TranslatedEnum))
+                if (_ioState32BitStructVariable.GetValue(ref stringValue, ref unit, ValueFormat.Enum))
                 {
                     IoState = stringValue;
                 }
@@ -1270,7 +1270,7 @@ namespace ObdeVik.Controls.Panels.InputsOutputsPanel.Views
             {
                 string unit = string.Empty;
                 string functionalitySelectionString = string.Empty;
-                if (_functionalitySelectionParameter.GetValue(ref functionalitySelectionString, ref unit, ValueFormat.TranslatedEnum))
+                if (_functionalitySelectionParameter.GetValue(ref functionalitySelectionString, ref unit, ValueFormat.Enum))
                 {
                     functionalitySelection = functionalitySelectionString;
                     result = true;

@@ -214,7 +214,7 @@ namespace ObdeVik.Controls.Panels.InputsOutputsPanel.Views
 
             if (args.Parameter != null)
             {
-                if (args.Parameter.GetValue(ref valueText, ref unit, ValueFormat.AsHexWithDescription))
+                if (args.Parameter.GetValue(ref valueText, ref unit, ValueFormat.Enum))
                 {
                     LogicState = valueText;
                 }
@@ -231,7 +231,7 @@ namespace ObdeVik.Controls.Panels.InputsOutputsPanel.Views
                     var valueText = string.Empty;
                     var unit = string.Empty;
 
-                    if (parameter.GetValue(ref valueText, ref unit, ValueFormat.AsHexWithDescription))
+                    if (parameter.GetValue(ref valueText, ref unit, ValueFormat.Enum))
                     {
                         IoState = valueText;
                     }
@@ -271,7 +271,7 @@ namespace ObdeVik.Controls.Panels.InputsOutputsPanel.Views
                     string value = string.Empty;
                     var physicalUnit = string.Empty;
 
-                    if (parameter.GetValue(ref value, ref physicalUnit, ValueFormat.AsHexWithDescription))
+                    if (parameter.GetValue(ref value, ref physicalUnit, ValueFormat.Enum))
                     {
                         Functionality = value;
                     }
@@ -420,7 +420,7 @@ namespace ObdeVik.Controls.Panels.InputsOutputsPanel.Views
 
             if (_functionalitySelectionParameter != null)
             {
-                if (_functionalitySelectionParameter.GetValue(ref valueText, ref unit, ValueFormat.AsHexWithDescription))
+                if (_functionalitySelectionParameter.GetValue(ref valueText, ref unit, ValueFormat.Enum))
                 {
                     if (_functionality != valueText)
                     {
@@ -503,7 +503,7 @@ namespace ObdeVik.Controls.Panels.InputsOutputsPanel.Views
 
             if (_logicStateStructVariable != null)
             {
-                if (_logicStateStructVariable.GetValue(ref valueText, ref unit, ValueFormat.AsHexWithDescription))
+                if (_logicStateStructVariable.GetValue(ref valueText, ref unit, ValueFormat.Enum))
                 {
                     LogicState = valueText;
                 }
@@ -612,7 +612,7 @@ namespace ObdeVik.Controls.Panels.InputsOutputsPanel.Views
 
             if (_ioState32BitStructVariable != null)
             {
-                if (_ioState32BitStructVariable.GetValue(ref valueText, ref unit, ValueFormat.AsHexWithDescription))
+                if (_ioState32BitStructVariable.GetValue(ref valueText, ref unit, ValueFormat.Enum))
                 {
                     IoState = valueText;
                 }

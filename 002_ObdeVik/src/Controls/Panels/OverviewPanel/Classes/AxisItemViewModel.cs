@@ -168,7 +168,7 @@ namespace ObdeVik.Controls.Panels.OverviewPanel.Classes
                         DtmAxisProxy.SetDeviceState(Cia402DeviceState.Enabled);
                     }
                     break;
-                case Cia402Status.NotOperational:
+                case Cia402Status.Fault:
                     if (DtmAxisProxy != null)
                     {
                         DtmAxisProxy.ClearDevice();

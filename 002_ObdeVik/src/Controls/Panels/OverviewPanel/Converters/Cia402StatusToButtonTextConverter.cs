@@ -22,13 +22,13 @@ namespace ObdeVik.Controls.Panels.OverviewPanel.Converters
 
                 switch (status)
                 {
-                    case Cia402Status.Disable:
+                    case Cia402Status.Enabled:
                         result = "_Disable";
                         break;
-                    case Cia402Status.Enable:
+                    case Cia402Status.Disabled:
                         result = "_Enable";
                         break;
-                    case Cia402Status.Clear:
+                    case Cia402Status.Fault:
                         result = "_Clear";
                         break;
                     case Cia402Status.Unknown:

@@ -5,7 +5,7 @@ using CommonNetLib.ManagedProxy.StatusManager.Definitions;
 namespace ObdeVik.Controls.Panels.OverviewPanel.Converters
 {
     /// <summary>
-    /// Enabled for every status except ConnectedToController, NotConnected and ConnectedToAxes;
+    /// Enabled for every status except Offline and Disconnected;
     /// values that are not a CommunicationStatus, including null, give false.
     /// </summary>
     class CommunicationStatusToEnabledConverter : IValueConverter
@@ -19,13 +19,10 @@ namespace ObdeVik.Controls.Panels.OverviewPanel.Converters
                 result = true;
                 switch (commmunicationStatus)
                 {
-                    case CommunicationStatus.ConnectedToController:
+                    case CommunicationStatus.Offline:
                         result = false;
                         break;
-                    case CommunicationStatus.NotConnected:
-                        result = false;
-                        break;
-                    case CommunicationStatus.ConnectedToAxes:
+                    case CommunicationStatus.Disconnected:
                         result = false;
                         break;
                 }

@@ -424,7 +424,7 @@ namespace ObdeVik.Controls.Panels.ParameterPanel.Classes
                 };
                 TreeNode<ParameterEntryCacheItem> lineStorageTreeNode = _cacheTree.AddChild(lineStorageItem);
 
-                if (parameterEntryProxy.DataType == DataType.MXP_STRUCT)
+                if (parameterEntryProxy.DataType == DataType.Struct)
                 {
                     foreach (ParameterStructVariableProxy structVariableProxy in parameterEntryProxy.StructVariables)
                     {
@@ -473,7 +473,7 @@ namespace ObdeVik.Controls.Panels.ParameterPanel.Classes
                     };
                     TreeNode<ParameterEntryCacheItem> lineStorageChildTreeNode = lineStorageTreeNode.AddChild(lineStorageChildItem);
 
-                    if (parameterEntryProxy.DataType == DataType.MXP_STRUCT)
+                    if (parameterEntryProxy.DataType == DataType.Struct)
                     {
                         foreach (ParameterStructVariableProxy structVariableProxy in parameterEntryProxy.StructVariables)
                         {
@@ -514,7 +514,7 @@ namespace ObdeVik.Controls.Panels.ParameterPanel.Classes
             {
                 // Bit information is taken only for struct-typed entries; every other type gets an
                 // empty string.
-                if (parameterEntryProxy.DataType == DataType.MXP_STRUCT)
+                if (parameterEntryProxy.DataType == DataType.Struct)
                 {
                     bitInfo = parameterEntryProxy.BitInfo;
                 }
@@ -622,7 +622,7 @@ namespace ObdeVik.Controls.Panels.ParameterPanel.Classes
                             ShowLabel = false
                         };
                     }
-                    else if (model.DataType == DataType.MXP_ENUM || model.DataType == DataType.MXP_BITSET)
+                    else if (model.DataType == DataType.Enum || model.DataType == DataType.Bitset)
                     {
                         viewModelBase = new ParameterComboViewModel
                         {

@@ -276,9 +276,8 @@ namespace ObdeVik.Controls.Panels.RecorderPanel.Settings
     private void UpdateCommunicationStatus(CommunicationStatus status)
     {
       CommunicationStatus = status;
-      // ONLINE, READY, BUSY and SIMULATION count as online; every other status reads as offline.
-      IsOnline = CommunicationStatus == CommunicationStatus.ONLINE || CommunicationStatus == CommunicationStatus.READY
-        || CommunicationStatus == CommunicationStatus.BUSY || CommunicationStatus == CommunicationStatus.SIMULATION;
+      // Only Online counts as online; every other status reads as offline.
+      IsOnline = CommunicationStatus == CommunicationStatus.Online;
     }
 
     /// <summary>

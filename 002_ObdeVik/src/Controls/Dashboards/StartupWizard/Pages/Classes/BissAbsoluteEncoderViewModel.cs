@@ -769,7 +769,7 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages.Classes
                         dcsElvetraDrive.BissEncoderDataRate.SubIndex);
                     if (dataRate != null)
                     {
-                        if (dataRate.DataType == DataType.Enumeration)
+                        if (dataRate.DataType == DataType.Enum)
                         {
                             DataRateEnumViewModel.InitModel(dataRate);
                             IsDataRateEnum = true;
@@ -1270,7 +1270,7 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages.Classes
                 // The data format is read as label text. If the read fails, the usage flags and
                 // bit counts keep their previous state.
                 if (DataFormatViewModel.Model.GetValue(ref dataFormatValueString, ref dataFormatErrorText,
-                                                   ValueFormat.LabelText))
+                                                   ValueFormat.Enum))
                 {
                     // The match ignores case, so "Multiturn" and "MULTI" both count. Data bits and
                     // position bits are updated as a pair, so the two multi-turn counts never

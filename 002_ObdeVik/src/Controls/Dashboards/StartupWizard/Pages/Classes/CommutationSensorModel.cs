@@ -20,12 +20,12 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages.Classes
 
         public CommutationSensorModel(ConnectorsProxy connectors, ParameterEntryProxy commutationSensorsParameterEntry)
         {
-            this.DataType = DataType.UNSIGNED16;
+            this.DataType = DataType.UInt16;
             this.IsReadable = true;
             this.IsWritable = true;
             this.IsSupported = true;
             this.IsVisible = true;
-            this.AccessType = AccessType.ConstantReadOnly;
+            this.AccessType = AccessType.Const;
 
             this._connectors = connectors;
             this._commutationSensorsParameterEntry = commutationSensorsParameterEntry;

@@ -22,13 +22,13 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages.Classes
 
     public CurrentControlControlLoopParameterModel()
     {
-      AccessType = AccessType.RwE;
+      AccessType = AccessType.ReadWrite;
       AccessTypeLabel = string.Empty;
       BitInfo = string.Empty;
-      DataType = DataType.UnsignedInteger8;
+      DataType = DataType.UInt8;
       DataTypeLabel = string.Empty;
       DecimalPlaces = 0;
-      DefaultValueFormat = ValueFormat.StringValue;
+      DefaultValueFormat = ValueFormat.Ascii;
 
       _stringValue = "PI Controller with Feed Forward";
 

@@ -367,7 +367,7 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages.Classes
                     //check value if it is between as interval
                     string value = string.Empty;
                     string strvalue = "";
-                    if (functionalitiesParam.GetValue(ref value, ref strvalue, ValueFormat.Raw))
+                    if (functionalitiesParam.GetValue(ref value, ref strvalue, ValueFormat.Enum))
                     {
                         var strV = functionalitiesRangeStrings.Find(x => x == value);
                         if (string.IsNullOrEmpty(strV))
@@ -395,7 +395,7 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages.Classes
                     //check value if it is between as interval
                     string value = string.Empty;
                     string strvalue = "";
-                    if (polarityParam.GetValue(ref value, ref strvalue, ValueFormat.Raw))
+                    if (polarityParam.GetValue(ref value, ref strvalue, ValueFormat.Enum))
                     {
                         var strV = polarityRangeStrings.Find(x => x == value);
                         if (string.IsNullOrEmpty(strV))

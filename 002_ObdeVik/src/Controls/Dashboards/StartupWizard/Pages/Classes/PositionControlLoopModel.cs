@@ -134,15 +134,15 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages.Classes
       #region SetPredefinedProperties
       private void SetPredefinedProperties()
       {
-          AccessType            = AccessType.UserLevel8ReadableWritable;
+          AccessType            = AccessType.ReadWrite;
           AccessTypeLabel       = "";
           BitInfo               = "";
           // The parameter is presented as a Unicode string choice, not a numeric value, which
           // matches the string-based GetValue and SetValue.
-          DataType              = DataType.StringUnicode;
+          DataType              = DataType.String;
           DataTypeLabel         = "";
           DecimalPlaces         = 0;
-          DefaultValueFormat    = ValueFormat.Converted;
+          DefaultValueFormat    = ValueFormat.Enum;
           Index                 = 0;
           SubIndex              = 0;
           IsPersistent          = true;
@@ -162,7 +162,7 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages.Classes
       {
          string value = string.Empty;
          string unit  = string.Empty;
-         if (_controllerType != null && _mainSensorStructVariable != null && _controllerType.GetValue(ref value, ref unit, ValueFormat.Converted))
+         if (_controllerType != null && _mainSensorStructVariable != null && _controllerType.GetValue(ref value, ref unit, ValueFormat.Enum))
          {
             _stringValue   = value;
             _unit          = unit;

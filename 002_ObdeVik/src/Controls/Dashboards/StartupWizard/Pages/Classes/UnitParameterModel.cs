@@ -39,13 +39,13 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages.Classes
             {
                 _parameter = parameter;
 
-                AccessType = AccessType.AccessTypeUnknown;
+                AccessType = AccessType.Unknown;
                 AccessTypeLabel = "";
                 BitInfo = "";
-                DataType = DataType.DataTypeRawDataPacket;
+                DataType = DataType.Unknown;
                 DataTypeLabel = "";
                 DecimalPlaces = 0;
-                DefaultValueFormat = ValueFormat.ValueFormatNoneValid;
+                DefaultValueFormat = ValueFormat.Unknown;
 
                 var configuredItemLabel = string.Empty;
 

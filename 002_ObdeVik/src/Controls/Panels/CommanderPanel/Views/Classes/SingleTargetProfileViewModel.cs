@@ -191,7 +191,7 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.Classes
         /// </summary>
         private void OnButtonEnableAndQuickStopClicked()
         {
-            if (DeviceState == Cia402Status.Switch_On_Disabled)
+            if (DeviceState == Cia402Status.Disabled)
             {
                 bool operationModeResult = false;
 
@@ -216,12 +216,12 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.Classes
                     var enablingResult = DtmAxisProxy.SetDeviceState(Cia402DeviceState.Enabled);
                     if (!enablingResult)
                     {
-                        DaltelixMessageBox.Show(MessageType.Information, LabelFailedEnablingDevice, "");
+                        DaltelixMessageBox.Show(MessageType.Info, LabelFailedEnablingDevice, "");
                         return;
                     }
                 }
             }
-            else if (DeviceState == Cia402Status.Operation_Enabled)
+            else if (DeviceState == Cia402Status.Enabled)
             {
                 // While a target is still running, the button stops the sequence instead of
                 // disabling the drive.
@@ -230,7 +230,7 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.Classes
                     var quickStopResult = QuickStopCommandHandler();
                     if (!quickStopResult)
                     {
-                        DaltelixMessageBox.Show(MessageType.Information, LabelFailedQuickStop, "");
+                        DaltelixMessageBox.Show(MessageType.Info, LabelFailedQuickStop, "");
                         return;
                     }
                 }
@@ -239,7 +239,7 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.Classes
                     var disablingResult = DtmAxisProxy.SetDeviceState(Cia402DeviceState.Disabled);
                     if (!disablingResult)
                     {
-                        DaltelixMessageBox.Show(MessageType.Information, LabelFailedDisablingDevice, "");
+                        DaltelixMessageBox.Show(MessageType.Info, LabelFailedDisablingDevice, "");
                     }
                 }
             }
@@ -413,12 +413,12 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.Classes
         {
             switch (status)
             {
-                case Cia402Status.Operation_Enabled:
+                case Cia402Status.Enabled:
                     bool isTargetReached = IsTargetReached();
                     TargetReached = isTargetReached;
                     DeviceStateButtonLabel = isTargetReached ? LabelDisable : LabelQuickStop;
                     break;
-                case Cia402Status.Switch_On_Disabled:
+                case Cia402Status.Disabled:
                     DeviceStateButtonLabel = LabelEnable;
                     break;
                 default:

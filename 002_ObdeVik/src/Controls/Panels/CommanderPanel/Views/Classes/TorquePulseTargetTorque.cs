@@ -99,7 +99,7 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.Classes
         {
             get
             {
-                return AccessType.RW;
+                return AccessType.ReadWrite;
             }
         }
 
@@ -168,7 +168,7 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.Classes
                 {
                     return _nominalCurrent.DataType;
                 }
-                return DataType.Int;
+                return DataType.Int32;
             }
         }
 
@@ -245,7 +245,7 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.Classes
                 {
                     return _nominalCurrent.DefaultValueFormat;
                 }
-                return ValueFormat.DEC;
+                return ValueFormat.Dec;
             }
         }
 

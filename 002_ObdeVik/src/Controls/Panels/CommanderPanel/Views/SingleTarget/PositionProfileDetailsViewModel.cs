@@ -350,7 +350,7 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.SingleTarget
         public override bool Initialize(UiElementInitializeMode mode)
         {
             bool ok = false;
-            if (mode != UiElementInitializeMode.InitializeRightWindow)
+            if (mode != UiElementInitializeMode.Minimized)
             {
                 ok = true;
             }

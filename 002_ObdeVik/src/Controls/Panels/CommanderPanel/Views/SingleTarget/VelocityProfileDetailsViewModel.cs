@@ -172,7 +172,7 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.SingleTarget
 
             switch (mode)
             {
-                case UiElementInitializeMode.DefaultInit:
+                case UiElementInitializeMode.Minimized:
                     // Without an axis proxy, DefaultInit fails and base.Initialize is skipped.
                     if (DtmAxisProxy != null)
                     {

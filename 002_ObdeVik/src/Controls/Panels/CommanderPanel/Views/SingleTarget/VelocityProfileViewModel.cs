@@ -216,7 +216,7 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.SingleTarget
 			}
 			catch (Exception e)
 			{
-				DaltelixMessageBox.Show(MessageType.OK, LabelFailedMoveWithVelocity, e.Message);
+				DaltelixMessageBox.Show(MessageType.Info, LabelFailedMoveWithVelocity, e.Message);
 			}
 		}
 
@@ -257,7 +257,7 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.SingleTarget
 			// sequence manager id to the child view models; other modes only forward to the
 			// children. Each step runs only if the previous one succeeded, and the base class is
 			// initialized last.
-			if (mode == UiElementInitializeMode.InitializeView)
+			if (mode == UiElementInitializeMode.Minimized)
 			{
 				if (DtmAxisProxy != null)
 				{

@@ -534,7 +534,7 @@ namespace ObdeVik.Controls.Panels.RecorderPanel.Settings.Channels
                 // the plotted labels parse and format the same way.
                 fixDivAxisMinMaxScaling.DecimalPlaces = (int)decimalPlaces;
                 fixDivAxisMinMaxScaling.Unit = unit;
-                if (valueFormat == ValueFormat.Hexadecimal)
+                if (valueFormat == ValueFormat.Hex)
                 {
                     fixDivAxisMinMaxScaling.Style = NumberStyles.HexNumber;
                 }
@@ -580,12 +580,12 @@ namespace ObdeVik.Controls.Panels.RecorderPanel.Settings.Channels
                 {
                     _minParameterModel.DecimalPlaces = (uint)fixDivAxisMinMaxScaling.DecimalPlaces;
                     _minParameterModel.Unit = fixDivAxisMinMaxScaling.Unit;
-                    _minParameterModel.DefaultValueFormat = fixDivAxisMinMaxScaling.Style == NumberStyles.HexNumber ? ValueFormat.Hexadecimal : ValueFormat.Numeric;
+                    _minParameterModel.DefaultValueFormat = fixDivAxisMinMaxScaling.Style == NumberStyles.HexNumber ? ValueFormat.Hex : ValueFormat.Float;
                     MinParameter.InitModelData();
                     _minParameterModel.SetValue(fixDivAxisMinMaxScaling.MinValue);
                     _maxParameterModel.DecimalPlaces = (uint)fixDivAxisMinMaxScaling.DecimalPlaces;
                     _maxParameterModel.Unit = fixDivAxisMinMaxScaling.Unit;
-                    _maxParameterModel.DefaultValueFormat = fixDivAxisMinMaxScaling.Style == NumberStyles.HexNumber ? ValueFormat.Hexadecimal : ValueFormat.Numeric;
+                    _maxParameterModel.DefaultValueFormat = fixDivAxisMinMaxScaling.Style == NumberStyles.HexNumber ? ValueFormat.Hex : ValueFormat.Float;
                     MaxParameter.InitModelData();
                     _maxParameterModel.SetValue(fixDivAxisMinMaxScaling.MaxValue);
                     _internalUpdate = false;
@@ -608,9 +608,9 @@ namespace ObdeVik.Controls.Panels.RecorderPanel.Settings.Channels
             switch (style)
             {
                 case NumberStyles.HexNumber:
-                    return ValueFormat.Hexadecimal;
+                    return ValueFormat.Hex;
                 default:
-                    return ValueFormat.Numeric;
+                    return ValueFormat.Float;
             }
         }
 

@@ -83,13 +83,13 @@ namespace ObdeVik.Controls.Panels.RecorderPanel.Settings.Sampling
       get
       {
         // Unknown types fall back to REAL64.
-        DataType ret = DataType.REAL64;
+        DataType ret = DataType.Float;
 
         switch (_type)
         {
-          case SamplingParameterType.TotalTime:     ret = DataType.REAL64; break;
-          case SamplingParameterType.SamplingPeriod:ret = DataType.REAL64; break;
-          case SamplingParameterType.MaxNbOfSamples:ret = DataType.UINT32; break;
+          case SamplingParameterType.TotalTime:     ret = DataType.Float; break;
+          case SamplingParameterType.SamplingPeriod:ret = DataType.Float; break;
+          case SamplingParameterType.MaxNbOfSamples:ret = DataType.UInt32; break;
         }
 
         return ret;
@@ -115,13 +115,13 @@ namespace ObdeVik.Controls.Panels.RecorderPanel.Settings.Sampling
     {
       get
       {
-        ValueFormat ret = ValueFormat.DECIMAL;
+        ValueFormat ret = ValueFormat.Float;
 
         switch (_type)
         {
-          case SamplingParameterType.TotalTime:      ret = ValueFormat.DECIMAL; break;
-          case SamplingParameterType.SamplingPeriod: ret = ValueFormat.DECIMAL; break;
-          case SamplingParameterType.MaxNbOfSamples: ret = ValueFormat.INTEGER; break;
+          case SamplingParameterType.TotalTime:      ret = ValueFormat.Float; break;
+          case SamplingParameterType.SamplingPeriod: ret = ValueFormat.Float; break;
+          case SamplingParameterType.MaxNbOfSamples: ret = ValueFormat.Dec; break;
         }
 
         return ret;

@@ -92,7 +92,7 @@ namespace ObdeVik.Controls.Panels.RecorderPanel.Settings.Triggers.Classes
 
     public DataType DataType
     {
-      get { return DataType.LongDouble; }
+      get { return DataType.Float; }
     }
 
     public string DataTypeLabel { get; private set; }
@@ -161,9 +161,9 @@ namespace ObdeVik.Controls.Panels.RecorderPanel.Settings.Triggers.Classes
     {
       get
       {
-        var format = ValueFormat.Decimal;
+        var format = ValueFormat.Float;
         // Undefined on the attribute falls back to Decimal.
-        if (_triggerAttribute != null && _triggerAttribute.DefaultValueFormat != ValueFormat.Undefined)
+        if (_triggerAttribute != null && _triggerAttribute.DefaultValueFormat != ValueFormat.Unknown)
         {
           format = _triggerAttribute.DefaultValueFormat;
         }
