@@ -186,12 +186,12 @@ namespace ObdeVik.Common.SafeTorqueOff
 
                 if (_safeTorqueOffJumper1Parameter != null)
                 {
-                    _safeTorqueOffJumper1Parameter.GetValue(ref error, ref value, ValueFormat.eHex);
+                    _safeTorqueOffJumper1Parameter.GetValue(ref error, ref value, ValueFormat.Hex);
                 }
 
                 if (_safeTorqueOffJumper2Parameter != null)
                 {
-                    _safeTorqueOffJumper2Parameter.GetValue(ref error, ref value, ValueFormat.eHex);
+                    _safeTorqueOffJumper2Parameter.GetValue(ref error, ref value, ValueFormat.Hex);
                 }
 
                 Thread.Sleep(100);

@@ -166,8 +166,8 @@ namespace ObdeVik.ManagedProxy.DtmController
         {
             get
             {
-                // Before a status manager is set, this reports Inactive rather than throwing.
-                CommunicationStatus status = CommunicationStatus.Inactive;
+                // Before a status manager is set, this reports Disconnected rather than throwing.
+                CommunicationStatus status = CommunicationStatus.Disconnected;
                 if (_statusManager != null)
                 {
                     status = _statusManager.CommunicationStatus;

@@ -37,14 +37,14 @@ namespace ObdeVik.ManagedProxy.UserLevelManager {
     public event EventHandler<UserAccessLevelChangedEventArgs> UserAccessLevelChanged;
 
     /// <summary>
-    /// Falls back to Basic both when no callback is set and when the callback reports failure, so
+    /// Falls back to Enabled both when no callback is set and when the callback reports failure, so
     /// callers always get a usable level.
     /// </summary>
     public UserAccessLevel GetUserAccessLevel(int functionId, string functionData) {
-      UserAccessLevel retval = UserAccessLevel.Basic;
+      UserAccessLevel retval = UserAccessLevel.Enabled;
 
       if (_proxyCallback != null) {
-        UserAccessLevel userAccessLevel = UserAccessLevel.Basic;
+        UserAccessLevel userAccessLevel = UserAccessLevel.Enabled;
         if (_proxyCallback.GetUserAccessLevel(functionId, functionData, ref userAccessLevel)) {
           retval = userAccessLevel;
         }

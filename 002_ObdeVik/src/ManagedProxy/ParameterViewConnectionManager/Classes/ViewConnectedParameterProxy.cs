@@ -114,7 +114,7 @@ namespace ObdeVik.ManagedProxy.ParameterViewConnectionManager.Classes
             {
                 // Struct parameters never auto-update as a whole. StartAutoUpdate refuses them,
                 // and their members receive changes through UpdateValue instead. With no parameter
-                // entry, DataType is Undefined, so this reports true.
+                // entry, DataType is Unknown, so this reports true.
                 bool result = !(DataType == DataType.Struct);
                 return result;
             }
@@ -220,7 +220,7 @@ namespace ObdeVik.ManagedProxy.ParameterViewConnectionManager.Classes
         {
             get
             {
-                DataType result = DataType.Undefined;
+                DataType result = DataType.Unknown;
                 if (_parameterEntry != null)
                 {
                     result = _parameterEntry.DataType;
@@ -285,7 +285,7 @@ namespace ObdeVik.ManagedProxy.ParameterViewConnectionManager.Classes
         {
             get
             {
-                AccessType result = AccessType.NONE;
+                AccessType result = AccessType.Unknown;
                 if (_parameterEntry != null)
                 {
                     result = _parameterEntry.AccessType;
@@ -544,8 +544,8 @@ namespace ObdeVik.ManagedProxy.ParameterViewConnectionManager.Classes
         {
             get
             {
-                // With no parameter entry, values default to physical format with unit.
-                ValueFormat result = ValueFormat.PhysicalWithUnit;
+                // With no parameter entry, values use the default format.
+                ValueFormat result = ValueFormat.Default;
                 if (_parameterEntry != null)
                 {
                     result = _parameterEntry.DefaultValueFormat;

@@ -82,7 +82,7 @@ namespace ObdeVik.ManagedProxy.ParameterViewConnectionManager.Classes
 
         public AccessType AccessType
         {
-            get { return _structVariable != null ? _structVariable.AccessType : AccessType.UNDEFINED; }
+            get { return _structVariable != null ? _structVariable.AccessType : AccessType.Unknown; }
         }
 
         public string AccessTypeLabel
@@ -152,7 +152,7 @@ namespace ObdeVik.ManagedProxy.ParameterViewConnectionManager.Classes
 
         public ValueFormat DefaultValueFormat
         {
-            get { return _structVariable != null ? _structVariable.DefaultValueFormat : ValueFormat.Undefined; }
+            get { return _structVariable != null ? _structVariable.DefaultValueFormat : ValueFormat.Unknown; }
         }
 
         public uint DecimalPlaces

@@ -104,7 +104,7 @@ namespace ObdeVik.ManagedProxy.ConfigurationFile.EddFile.Hardware
         public string Functionality
         {
             // A missing proxy or a failed read gives an empty string. Both reads use
-            // ValueFormat.Label, so the label is returned instead of the stored number.
+            // ValueFormat.Enum, so the label is returned instead of the stored number.
             get
             {
                 string retVal = "";
@@ -112,7 +112,7 @@ namespace ObdeVik.ManagedProxy.ConfigurationFile.EddFile.Hardware
                 string unit = "";
                 if (_funcSelectionStructVariableProxy != null)
                 {
-                    if (_funcSelectionStructVariableProxy.GetValue(ref value, ref unit, ValueFormat.Label))
+                    if (_funcSelectionStructVariableProxy.GetValue(ref value, ref unit, ValueFormat.Enum))
                     {
                         retVal = value;
                     }
@@ -121,7 +121,7 @@ namespace ObdeVik.ManagedProxy.ConfigurationFile.EddFile.Hardware
                 {
                     if (_funcSelectionParameterProxy != null)
                     {
-                        if (_funcSelectionParameterProxy.GetValue(ref value, ref unit, ValueFormat.Label))
+                        if (_funcSelectionParameterProxy.GetValue(ref value, ref unit, ValueFormat.Enum))
                         {
                             retVal = value;
                         }

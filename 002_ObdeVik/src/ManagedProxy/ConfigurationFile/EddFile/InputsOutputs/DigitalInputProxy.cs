@@ -164,14 +164,14 @@ namespace ObdeVik.ManagedProxy.ConfigurationFile.EddFile.InputsOutputs
         {
             get
             {
-                // The variable or entry is read with ValueFormat.Label so that its label is returned instead
+                // The variable or entry is read with ValueFormat.Enum so that its label is returned instead
                 // of the stored number. A missing proxy or a failed read gives an empty string.
                 string retVal = "";
                 string value = "";
                 string unit = "";
                 if (_funcSelectionStructVariableProxy != null)
                 {
-                    if(_funcSelectionStructVariableProxy.GetValue(ref value, ref unit, ValueFormat.Label))
+                    if(_funcSelectionStructVariableProxy.GetValue(ref value, ref unit, ValueFormat.Enum))
                     {
                         retVal = value;
                     }
@@ -180,7 +180,7 @@ namespace ObdeVik.ManagedProxy.ConfigurationFile.EddFile.InputsOutputs
                 {
                     if(_funcSelectionParameterProxy != null)
                     {
-                        if(_funcSelectionParameterProxy.GetValue(ref value, ref unit, ValueFormat.Label))
+                        if(_funcSelectionParameterProxy.GetValue(ref value, ref unit, ValueFormat.Enum))
                         {
                             retVal = value;
                         }

@@ -199,18 +199,17 @@ namespace ObdeVik.ManagedProxy.ConfigurationFile.EddFile.InputsOutputs
                 string stringVal = "";
                 string formatedStringVal = "";
 
-                // The two sources use different value formats: EntryLabel for the struct variable
-                // and VALUE_FORMAT_VALUE_AS_LABEL for the whole entry.
+                // Both sources are read with ValueFormat.Enum, so the label is returned.
                 if (_funcSelectionStructVariableProxy != null)
                 {
-                    if (_funcSelectionStructVariableProxy.GetValue(ref stringVal, ref formatedStringVal, ValueFormat.EntryLabel))
+                    if (_funcSelectionStructVariableProxy.GetValue(ref stringVal, ref formatedStringVal, ValueFormat.Enum))
                     {
                         functionality = stringVal;
                     }
                 }
                 else if (_funcSelectionParameterProxy != null)
                 {
-                    if (_funcSelectionParameterProxy.GetValue(ref stringVal, ref formatedStringVal, ValueFormat.VALUE_FORMAT_VALUE_AS_LABEL))
+                    if (_funcSelectionParameterProxy.GetValue(ref stringVal, ref formatedStringVal, ValueFormat.Enum))
                     {
                         functionality = stringVal;
                     }

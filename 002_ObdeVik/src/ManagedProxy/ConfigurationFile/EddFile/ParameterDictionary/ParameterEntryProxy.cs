@@ -11,7 +11,7 @@ namespace ObdeVik.ManagedProxy.ConfigurationFile.EddFile.ParameterDictionary
 {
     /// <summary>
     /// Managed view of one parameter entry whose data all comes from a native callback. Every
-    /// member falls back to a neutral value (0, empty string, false, null, UNDEFINED or Normal)
+    /// member falls back to a neutral value (0, empty string, false, null, Unknown or Default)
     /// while no typed callback is bound, so a missing callback never throws here.
     /// </summary>
     public class ParameterEntryProxy : ParameterEntryBaseProxy, IParameterModel, IInteropCallbackInit
@@ -216,19 +216,19 @@ namespace ObdeVik.ManagedProxy.ConfigurationFile.EddFile.ParameterDictionary
         }
 
         /// <summary>
-        /// UNDEFINED covers both the unbound case and a failed lookup.
+        /// Unknown covers both the unbound case and a failed lookup.
         /// </summary>
         public AccessType AccessType
         {
             get
             {
                 // create variable
-                AccessType value = AccessType.UNDEFINED;
+                AccessType value = AccessType.Unknown;
 
                 if (_proxyCallback != null)
                 {
                     // create variable
-                    AccessType tmp = AccessType.UNDEFINED;
+                    AccessType tmp = AccessType.Unknown;
 
                     // get value
                     if (_proxyCallback.GetAccessType(ref tmp))
@@ -616,19 +616,19 @@ namespace ObdeVik.ManagedProxy.ConfigurationFile.EddFile.ParameterDictionary
         #region properties
 
         /// <summary>
-        /// Normal is returned when unbound or when the lookup fails.
+        /// Default is returned when unbound or when the lookup fails.
         /// </summary>
         public ValueFormat DefaultValueFormat
         {
             get
             {
                 // create variable
-                ValueFormat format = ValueFormat.Normal;
+                ValueFormat format = ValueFormat.Default;
 
                 if (_proxyCallback != null)
                 {
                     // create variable
-                    ValueFormat tmp = ValueFormat.Normal;
+                    ValueFormat tmp = ValueFormat.Default;
 
                     // get values
                     if (_proxyCallback.GetDefaultValueFormat(ref tmp))

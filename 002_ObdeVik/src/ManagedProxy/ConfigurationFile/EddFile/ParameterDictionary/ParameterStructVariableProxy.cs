@@ -85,10 +85,10 @@ namespace ObdeVik.ManagedProxy.ConfigurationFile.EddFile.ParameterDictionary
         {
             get
             {
-                AccessType value = AccessType.UNDEFINED;
+                AccessType value = AccessType.Unknown;
                 if (_proxyCallback != null)
                 {
-                    AccessType tmp = AccessType.UNDEFINED;
+                    AccessType tmp = AccessType.Unknown;
                     if (_proxyCallback.GetAccessType(ref tmp))
                     {
                         value = tmp;
@@ -213,16 +213,16 @@ namespace ObdeVik.ManagedProxy.ConfigurationFile.EddFile.ParameterDictionary
         }
 
         /// <summary>
-        /// Undefined while unbound or when the lookup fails.
+        /// Unknown while unbound or when the lookup fails.
         /// </summary>
         public ValueFormat DefaultValueFormat
         {
             get
             {
-                ValueFormat value = ValueFormat.Undefined;
+                ValueFormat value = ValueFormat.Unknown;
                 if (_proxyCallback != null)
                 {
-                    ValueFormat tmp = ValueFormat.Undefined;
+                    ValueFormat tmp = ValueFormat.Unknown;
                     if (_proxyCallback.GetDefaultStructValueFormat(_uniqueId, ref tmp))
                     {
                         value = tmp;

@@ -53,14 +53,14 @@ namespace ObdeVik.ManagedProxy.DataRecorderManager.Configuration.Triggers {
         }
 
         /// <summary>
-        /// Undefined when no callback is set or the read fails.
+        /// Unknown when no callback is set or the read fails.
         /// </summary>
         public ValueFormat DefaultValueFormat {
             get {
-                ValueFormat valueFormat = ValueFormat.Undefined;
+                ValueFormat valueFormat = ValueFormat.Unknown;
                 uint decimalPlaces = 0;
                 if (_proxyCallback != null && !_proxyCallback.GetDefaultValueFormat(ref valueFormat, ref decimalPlaces)) {
-                    valueFormat = ValueFormat.Undefined;
+                    valueFormat = ValueFormat.Unknown;
                 }
                 return valueFormat;
             }
@@ -68,7 +68,7 @@ namespace ObdeVik.ManagedProxy.DataRecorderManager.Configuration.Triggers {
 
         public uint DecimalPlaces {
             get {
-                ValueFormat valueFormat = ValueFormat.Undefined;
+                ValueFormat valueFormat = ValueFormat.Unknown;
                 uint decimalPlaces = 0;
                 if (_proxyCallback != null && !_proxyCallback.GetDefaultValueFormat(ref valueFormat, ref decimalPlaces)) {
                     decimalPlaces = 0;
