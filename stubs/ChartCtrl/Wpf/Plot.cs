@@ -226,15 +226,28 @@ namespace CommonNetLib.ChartCtrl.Wpf
             _zoomRectangle.Height = rectangle.Height;
             Canvas.SetLeft(_zoomRectangle, rectangle.Left);
             Canvas.SetTop(_zoomRectangle, rectangle.Top);
-            if (!overlays.Children.Contains(_zoomRectangle))
-            {
-                overlays.Children.Add(_zoomRectangle);
-            }
+            ShowOverlay(_zoomRectangle);
         }
 
         public void HideZoomRectangle()
         {
-            overlays.Children.Remove(_zoomRectangle);
+            HideOverlay(_zoomRectangle);
+        }
+
+        /// <summary>
+        /// Shows an element (tracker line, trigger line) above the drawing.
+        /// </summary>
+        public void ShowOverlay(UIElement element)
+        {
+            if (!overlays.Children.Contains(element))
+            {
+                overlays.Children.Add(element);
+            }
+        }
+
+        public void HideOverlay(UIElement element)
+        {
+            overlays.Children.Remove(element);
         }
 
         protected OxyMouseEventArgs CreateMouseEventArgs(MouseEventArgs e)

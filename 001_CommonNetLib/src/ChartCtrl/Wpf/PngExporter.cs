@@ -13,7 +13,7 @@ namespace CommonNetLib.ChartCtrl.Wpf {
         }
 
         public static void Export(PlotModel model, Stream stream, int width, int height, OxyColor background = null, int resolution = 96) {
-            var source = ExportToBitmap(model, width, height, background, 96);
+            var source = ExportToBitmap(model, width, height, background, resolution);
             var enc = new PngBitmapEncoder();
             enc.Frames.Add(BitmapFrame.Create(source));
             enc.Save(stream);
