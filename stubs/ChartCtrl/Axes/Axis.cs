@@ -388,7 +388,6 @@ namespace CommonNetLib.ChartCtrl.Axes
         {
             switch (style)
             {
-                case LineStyle.Dash: return new double[] { 4, 1 };
                 case LineStyle.Dot: return new double[] { 1, 1 };
                 case LineStyle.DashDot: return new double[] { 4, 1, 1, 1 };
                 default: return null;

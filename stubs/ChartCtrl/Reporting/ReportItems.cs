@@ -3,11 +3,7 @@
 // Compiled into CommonNetLib.
 namespace CommonNetLib.ChartCtrl.Reporting
 {
-    public class ReportItem
-    {
-    }
-
-    public class Report : ReportItem
+    public class Report
     {
     }
 
@@ -15,35 +11,31 @@ namespace CommonNetLib.ChartCtrl.Reporting
     {
     }
 
-    public class Header : ReportItem
+    public class Header
     {
     }
 
-    public class Paragraph : ReportItem
+    public class Paragraph
     {
     }
 
-    public class Equation : ReportItem
+    public class Equation
     {
     }
 
-    public class Table : ReportItem
+    public class Table
     {
     }
 
-    public class Figure : ReportItem
+    public class Image
     {
     }
 
-    public class Image : Figure
+    public class DrawingFigure
     {
     }
 
-    public class DrawingFigure : Figure
-    {
-    }
-
-    public class PlotFigure : Figure
+    public class PlotFigure
     {
     }
 }
