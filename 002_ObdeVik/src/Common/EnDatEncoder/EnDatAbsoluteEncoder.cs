@@ -375,13 +375,19 @@ namespace ObdeVik.Common.EnDatEncoder
 
         protected override bool CalculateRefreshRate(ref ulong refreshRate)
         {
-            // The drive reports the EnDat refresh rate itself, so the rate is the value the refresh
-            // rate parameter holds. While monitoring is running, no dataset is reported.
+            // The rate is one position per data transmission: bits at the data rate in kbit/s,
+            // e.g. 25 bits at 1000 kbit/s take 25 us, which gives 40000. While monitoring is
+            // running, no dataset is reported.
             bool datasetFound = false;
-            if (!_isMonitoringActive && _refreshRateParameter != null)
+            long numberOfDataBits = 0;
+            long dataRate = 0;
+            string unit = string.Empty;
+            if (!_isMonitoringActive && _numberOfDataBitsParameter != null && _dataRateParameter != null &&
+                _numberOfDataBitsParameter.GetValue(ref numberOfDataBits, ref unit) &&
+                _dataRateParameter.GetValue(ref dataRate, ref unit))
             {
-                string unit = "";
-                datasetFound = _refreshRateParameter.GetValue(ref refreshRate, ref unit);
+                refreshRate = (ulong)(dataRate * 1000 / numberOfDataBits);
+                datasetFound = true;
             }
 
             return datasetFound;
