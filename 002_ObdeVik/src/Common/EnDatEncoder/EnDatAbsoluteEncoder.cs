@@ -1,9 +1,6 @@
 using CommonNetLib.ConfigurationFile.EddFile.ParameterDictionary.Interfaces;
 using CommonNetLib.Common;
-using CommonNetLib.Common.PasswordManager;
 using CommonNetLib.ConfigurationFile.EddFile.ParameterDictionary.Classes;
-using CommonNetLib.ConfigurationFile.EddFile.ParameterDictionary.Parameters;
-using CommonNetLib.UserManagement.Interfaces;
 using System;
 using ObdeVik.Common.BaseClasses;
 using ObdeVik.ManagedProxy.ConfigurationFile.EddFile.ParameterDictionary;
@@ -378,9 +375,20 @@ namespace ObdeVik.Common.EnDatEncoder
 
         protected override bool CalculateRefreshRate(ref ulong refreshRate)
         {
-            // While monitoring is running, this reports that no dataset was found, and refreshRate
-            // is never assigned either way.
-            bool datasetFound = !_isMonitoringActive;
+            // The rate is one position per data transmission: bits at the data rate in kbit/s,
+            // e.g. 25 bits at 1000 kbit/s take 25 us, which gives 40000. While monitoring is
+            // running, no dataset is reported.
+            bool datasetFound = false;
+            long numberOfDataBits = 0;
+            long dataRate = 0;
+            string unit = string.Empty;
+            if (!_isMonitoringActive && _numberOfDataBitsParameter != null && _dataRateParameter != null &&
+                _numberOfDataBitsParameter.GetValue(ref numberOfDataBits, ref unit) &&
+                _dataRateParameter.GetValue(ref dataRate, ref unit))
+            {
+                refreshRate = (ulong)(dataRate * 1000 / numberOfDataBits);
+                datasetFound = true;
+            }
 
             return datasetFound;
         }

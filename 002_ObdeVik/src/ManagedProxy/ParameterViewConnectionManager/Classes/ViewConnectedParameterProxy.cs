@@ -114,7 +114,7 @@ namespace ObdeVik.ManagedProxy.ParameterViewConnectionManager.Classes
             {
                 // Struct parameters never auto-update as a whole. StartAutoUpdate refuses them,
                 // and their members receive changes through UpdateValue instead. With no parameter
-                // entry, DataType is Undefined, so this reports true.
+                // entry, DataType is Unknown, so this reports true.
                 bool result = !(DataType == DataType.Struct);
                 return result;
             }
@@ -220,7 +220,7 @@ namespace ObdeVik.ManagedProxy.ParameterViewConnectionManager.Classes
         {
             get
             {
-                DataType result = DataType.Undefined;
+                DataType result = DataType.Unknown;
                 if (_parameterEntry != null)
                 {
                     result = _parameterEntry.DataType;
@@ -285,7 +285,7 @@ namespace ObdeVik.ManagedProxy.ParameterViewConnectionManager.Classes
         {
             get
             {
-                AccessType result = AccessType.NONE;
+                AccessType result = AccessType.Unknown;
                 if (_parameterEntry != null)
                 {
                     result = _parameterEntry.AccessType;
@@ -544,8 +544,8 @@ namespace ObdeVik.ManagedProxy.ParameterViewConnectionManager.Classes
         {
             get
             {
-                // With no parameter entry, values default to physical format with unit.
-                ValueFormat result = ValueFormat.PhysicalWithUnit;
+                // With no parameter entry, values use the default format.
+                ValueFormat result = ValueFormat.Default;
                 if (_parameterEntry != null)
                 {
                     result = _parameterEntry.DefaultValueFormat;
@@ -862,9 +862,8 @@ namespace ObdeVik.ManagedProxy.ParameterViewConnectionManager.Classes
         }
 
         /// <summary>
-        /// Struct member ids are built as the parent UniqueId, then "_", then the member id. For
-        /// example, parent "P1" and member "speed" match "P1_speed". Only the first match is
-        /// notified.
+        /// Struct members are matched by their own id, the one ConnectStructVariable was given.
+        /// Only the first match is notified.
         /// </summary>
         public bool UpdateStructRange(String variableUniqueId)
         {
@@ -874,7 +873,7 @@ namespace ObdeVik.ManagedProxy.ParameterViewConnectionManager.Classes
                 {
                     foreach (ViewConnectedStructVariableProxy structVariable in _connectedStructVariableList)
                     {
-                        if (structVariable.UniqueId == _parameterEntry.UniqueId + "_" + variableUniqueId)
+                        if (structVariable.UniqueId == variableUniqueId)
                         {
                             structVariable.OnRangeChanged();
                             break;
