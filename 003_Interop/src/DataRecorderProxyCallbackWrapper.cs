@@ -3,6 +3,7 @@ using System.Runtime.InteropServices;
 using System.Collections.Generic;
 using ObdeVik.ManagedProxy.ConfigurationFile.EddFile.DataRecorder;
 using ObdeVik.ManagedProxy.ConfigurationFile.EddFile.ParameterDictionary;
+using ObdeVik.ManagedProxy.ConfigurationFile.EddFile;
 using CommonWinNetLib.InteropFramework;
 using ObdeVik.ManagedProxy.ConfigurationFile.EddFile.Interfaces;
 

@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 using System.Collections.Generic;
+using ObdeVik.ManagedProxy.DiagnosticsManager.Failure;
 using CommonWinNetLib.InteropFramework;
 using ObdeVik.ManagedProxy.DiagnosticsManager.Failure.Interfaces;
 

@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 using System.Collections.Generic;
+using ObdeVik.ManagedProxy.DiagnosticsManager.Test;
 using CommonWinNetLib.InteropFramework;
 using ObdeVik.ManagedProxy.DiagnosticsManager.Test.Interfaces;
 

@@ -6,7 +6,6 @@ using System.Security;
 using CommonNetLib.InteropFramework;
 using CommonNetLib.InteropFramework.Interfaces;
 using CommonWinNetLib.InteropFramework;
-using CommonWinNetLib.InteropFramework.Interfaces;
 using ObdeVik.ManagedProxy.ConfigurationFile.EddFile;
 using ObdeVik.ManagedProxy.ConfigurationFile.EddFile.DataRecorder;
 

@@ -2,6 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 using System.Collections.Generic;
 using CommonNetLib.ConfigurationFile.EddFile.ParameterDictionary.Classes;
+using ObdeVik.ManagedProxy.ConfigurationFile.EddFile.ParameterDictionary;
 using CommonWinNetLib.InteropFramework;
 using ObdeVik.ManagedProxy.ConfigurationFile.EddFile.ParameterDictionary.Interfaces;
 
@@ -103,8 +104,13 @@ internal unsafe class ParameterEntryProxyCallbackWrapper : ParameterEntryBasePro
     return Fn<BoolCallbackRefUInt>(Table<CIParameterEntryProxyCallback>().m_pFnGetDecimalPlaces)?.Invoke(Self, ref decimalPlaces) ?? false;
   }
   /// <inheritdoc/>
-  public virtual bool GetValue(ref byte value) {
-    return Fn<BoolCallbackRefByte>(Table<CIParameterEntryProxyCallback>().m_pFnGetValue)?.Invoke(Self, ref value) ?? false;
+  public virtual bool GetValue(ref byte[] value) {
+    BoolCallbackPtr fn = Fn<BoolCallbackPtr>(Table<CIParameterEntryProxyCallback>().m_pFnGetValue);
+    if (fn == null) { return default(bool); }
+    IntPtr h_value = Pin(value);
+    bool result = fn(Self, h_value);
+    value = (byte[])Unpin(h_value);
+    return result;
   }
   /// <inheritdoc/>
   public virtual bool GetValue(ref string value, ref string unit, ValueFormat format) {

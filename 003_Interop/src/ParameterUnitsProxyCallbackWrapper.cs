@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using ObdeVik.ManagedProxy.ConfigurationFile.EddFile;
 using CommonWinNetLib.InteropFramework;
 using ObdeVik.ManagedProxy.ConfigurationFile.EddFile.Interfaces;
 

@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 using CommonNetLib.ConfigurationFile.EddFile.ParameterDictionary.Classes;
+using ObdeVik.ManagedProxy.ConfigurationFile.EddFile.DataRecorder;
 using CommonWinNetLib.InteropFramework;
 using ObdeVik.ManagedProxy.ConfigurationFile.EddFile.DataRecorder.Interfaces;
 

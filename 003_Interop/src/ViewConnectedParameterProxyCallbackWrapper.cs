@@ -16,8 +16,13 @@ internal unsafe class ViewConnectedParameterProxyCallbackWrapper : InteropCallba
     return Fn<BoolCallbackUShortByte>(Table<CIViewConnectedParameterProxyCallback>().m_pFnIsEqual)?.Invoke(Self, index, subIndex) ?? false;
   }
   /// <inheritdoc/>
-  public virtual bool ReadValue(ref byte value, ReadAccessMode accessMode, ref uint errorCode) {
-    return Fn<BoolCallbackRefByteIntRefUInt>(Table<CIViewConnectedParameterProxyCallback>().m_pFnReadValue)?.Invoke(Self, ref value, (int)accessMode, ref errorCode) ?? false;
+  public virtual bool ReadValue(ref byte[] value, ReadAccessMode accessMode, ref uint errorCode) {
+    BoolCallbackPtrIntRefUInt fn = Fn<BoolCallbackPtrIntRefUInt>(Table<CIViewConnectedParameterProxyCallback>().m_pFnReadValue);
+    if (fn == null) { return default(bool); }
+    IntPtr h_value = Pin(value);
+    bool result = fn(Self, h_value, (int)accessMode, ref errorCode);
+    value = (byte[])Unpin(h_value);
+    return result;
   }
   /// <inheritdoc/>
   public virtual bool ReadValue(ref string value, ref string unit, ValueFormat format, ReadAccessMode accessMode, ref uint errorCode) {

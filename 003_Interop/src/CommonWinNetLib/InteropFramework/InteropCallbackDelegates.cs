@@ -148,12 +148,6 @@ namespace CommonWinNetLib.InteropFramework
     internal delegate bool BoolCallbackRefBool(IntPtr self, [MarshalAs(UnmanagedType.U1)] ref bool targetReached);
     [UnmanagedFunctionPointer(CallingConvention.Cdecl, CharSet = CharSet.Unicode)]
     [return: MarshalAs(UnmanagedType.U1)]
-    internal delegate bool BoolCallbackRefByte(IntPtr self, ref byte value);
-    [UnmanagedFunctionPointer(CallingConvention.Cdecl, CharSet = CharSet.Unicode)]
-    [return: MarshalAs(UnmanagedType.U1)]
-    internal delegate bool BoolCallbackRefByteIntRefUInt(IntPtr self, ref byte value, int accessMode, ref uint errorCode);
-    [UnmanagedFunctionPointer(CallingConvention.Cdecl, CharSet = CharSet.Unicode)]
-    [return: MarshalAs(UnmanagedType.U1)]
     internal delegate bool BoolCallbackRefDouble(IntPtr self, ref double precedingSamplesRatio);
     [UnmanagedFunctionPointer(CallingConvention.Cdecl, CharSet = CharSet.Unicode)]
     [return: MarshalAs(UnmanagedType.U1)]

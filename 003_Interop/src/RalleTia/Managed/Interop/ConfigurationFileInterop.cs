@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using ObdeVik.ManagedProxy.Common;
 using ObdeVik.ManagedProxy.ConfigurationFile.EddFile;
 
 #region "Callbacks"

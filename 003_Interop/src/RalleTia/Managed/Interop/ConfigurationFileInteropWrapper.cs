@@ -1,14 +1,8 @@
 using System;
 using System.Runtime.InteropServices;
 using CommonNetLib.InteropFramework.Interfaces;
-using CommonNetLib.InteropFramework.Objects;
 using ObdeVik.ManagedProxy.ConfigurationFile.EddFile;
-using ObdeVik.ManagedProxy.Common;
 using Microsoft.Win32;
-using RalleTia.Managed.WPF;
-using RalleTia.Managed.WPF.EddFile.DataRecorder;
-using CommonWinNetLib.WPF.Wrappers;
-using CommonWinNetLib.InteropFramework.Interop;
 using ObdeVik.ManagedProxy.ConfigurationFile.EddFile.DataRecorder;
 using ObdeVik.ManagedProxy.ConfigurationFile.EddFile.Hardware;
 using ObdeVik.ManagedProxy.ConfigurationFile.EddFile.InputsOutputs;
