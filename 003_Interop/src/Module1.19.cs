@@ -24,7 +24,7 @@ internal unsafe partial class Module1
         if (pInstance != null && pCallback != null)
         {
             InteropCallbackWrapper wrapper = (InteropCallbackWrapper)GCHandle.FromIntPtr(new IntPtr(*(void**)pCallback)).Target;
-            wrapper.SetInteropWrapper(p_pInteropWrapper);
+            wrapper.SetInteropWrapper(new IntPtr(p_pInteropWrapper));
             result = ResolveCallbackInit((CallbackInitHandle*)pInstance).InitCallbackInterface(wrapper);
         }
 

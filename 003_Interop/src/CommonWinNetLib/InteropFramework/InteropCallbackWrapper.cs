@@ -32,9 +32,9 @@ namespace CommonWinNetLib.InteropFramework
         /// <summary>
         /// Hands in the native object that answers for this callback.
         /// </summary>
-        public void SetInteropWrapper(void* p_pInteropWrapper)
+        public void SetInteropWrapper(IntPtr p_pInteropWrapper)
         {
-            _interopWrapper = p_pInteropWrapper;
+            _interopWrapper = p_pInteropWrapper.ToPointer();
         }
 
         /// <summary>
