@@ -14,7 +14,7 @@ internal unsafe class AxisStatusManagerProxyCallbackWrapper : InteropCallbackWra
   /// <inheritdoc/>
   public virtual bool GetCommunicationStatus(ref CommunicationStatus status) {
     BoolCallbackRefInt fn = Fn<BoolCallbackRefInt>(Table<CIAxisStatusManagerProxyCallback>().m_pFnGetCommunicationStatus);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     int e_status = (int)status;
     bool result = fn(Self, ref e_status);
     status = (CommunicationStatus)e_status;
@@ -23,7 +23,7 @@ internal unsafe class AxisStatusManagerProxyCallbackWrapper : InteropCallbackWra
   /// <inheritdoc/>
   public virtual bool GetCia402Status(ref Cia402Status status) {
     BoolCallbackRefInt fn = Fn<BoolCallbackRefInt>(Table<CIAxisStatusManagerProxyCallback>().m_pFnGetCia402Status);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     int e_status = (int)status;
     bool result = fn(Self, ref e_status);
     status = (Cia402Status)e_status;
@@ -36,7 +36,7 @@ internal unsafe class AxisStatusManagerProxyCallbackWrapper : InteropCallbackWra
   /// <inheritdoc/>
   public virtual bool GetHistoryMessage(int index, ref HistoryMessageType type, ref string source, ref string message, ref string description, List<HistoryMessageSolution> solutions, ref ushort errorCode) {
     BoolCallbackIntRefIntRefStringRefStringRefStringPtrRefUShort fn = Fn<BoolCallbackIntRefIntRefStringRefStringRefStringPtrRefUShort>(Table<CIAxisStatusManagerProxyCallback>().m_pFnGetHistoryMessage);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     int e_type = (int)type;
     IntPtr h_solutions = Pin(solutions);
     bool result = fn(Self, index, ref e_type, ref source, ref message, ref description, h_solutions, ref errorCode);

@@ -13,7 +13,7 @@ internal unsafe class ControllerUserLevelManagerProxyCallbackWrapper : InteropCa
   /// <inheritdoc/>
   public virtual bool GetUserAccessLevel(int functionId, string functionData, ref UserAccessLevel userAccessLevel) {
     BoolCallbackIntStringRefInt fn = Fn<BoolCallbackIntStringRefInt>(Table<CIControllerUserLevelManagerProxyCallback>().m_pFnGetUserAccessLevel);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     int e_userAccessLevel = (int)userAccessLevel;
     bool result = fn(Self, functionId, functionData, ref e_userAccessLevel);
     userAccessLevel = (UserAccessLevel)e_userAccessLevel;
@@ -22,7 +22,7 @@ internal unsafe class ControllerUserLevelManagerProxyCallbackWrapper : InteropCa
   /// <inheritdoc/>
   public virtual bool CreateParameterFilter(int functionId, string functionData, ref ParameterFilterProxy parameterFilterProxy) {
     BoolCallbackIntStringRefPtr fn = Fn<BoolCallbackIntStringRefPtr>(Table<CIControllerUserLevelManagerProxyCallback>().m_pFnCreateParameterFilter);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr p_parameterFilterProxy = IntPtr.Zero;
     bool result = fn(Self, functionId, functionData, ref p_parameterFilterProxy);
     if (p_parameterFilterProxy != IntPtr.Zero) { parameterFilterProxy = Module1.GetParameterFilterProxy(null, (void*)p_parameterFilterProxy); }

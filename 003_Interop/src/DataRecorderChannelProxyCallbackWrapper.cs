@@ -37,7 +37,7 @@ internal unsafe class DataRecorderChannelProxyCallbackWrapper : InteropCallbackW
   /// <inheritdoc/>
   public virtual bool GetActiveVariable(ref DataRecorderChannelVariableProxy activeVariable) {
     BoolCallbackRefPtr fn = Fn<BoolCallbackRefPtr>(Table<CIDataRecorderChannelProxyCallback>().m_pFnGetActiveVariable);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr p_activeVariable = IntPtr.Zero;
     bool result = fn(Self, ref p_activeVariable);
     if (p_activeVariable != IntPtr.Zero) { activeVariable = Module1.GetChannelVariableProxyFromPointer(null, (void*)p_activeVariable); }
@@ -46,7 +46,7 @@ internal unsafe class DataRecorderChannelProxyCallbackWrapper : InteropCallbackW
   /// <inheritdoc/>
   public virtual bool GetVariableList(List<DataRecorderChannelVariableProxy> variableList) {
     BoolCallbackPtr fn = Fn<BoolCallbackPtr>(Table<CIDataRecorderChannelProxyCallback>().m_pFnGetVariableList);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_variableList = Pin(variableList);
     bool result = fn(Self, h_variableList);
     Unpin(h_variableList);

@@ -14,14 +14,14 @@ internal unsafe class DataRecorderChannelSamplesProxyCallbackWrapper : InteropCa
   public virtual bool GetChannelIndex(out uint index) {
     index = default(uint);
     BoolCallbackOutUInt fn = Fn<BoolCallbackOutUInt>(Table<CIDataRecorderChannelSamplesProxyCallback>().m_pFnGetChannelIndex);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     bool result = fn(Self, out index);
     return result;
   }
   /// <inheritdoc/>
   public virtual bool GetSamples(List<DataRecorderSampleProxy> samples) {
     BoolCallbackPtr fn = Fn<BoolCallbackPtr>(Table<CIDataRecorderChannelSamplesProxyCallback>().m_pFnGetSamples);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_samples = Pin(samples);
     bool result = fn(Self, h_samples);
     Unpin(h_samples);

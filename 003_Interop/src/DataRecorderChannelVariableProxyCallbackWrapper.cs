@@ -32,7 +32,7 @@ internal unsafe class DataRecorderChannelVariableProxyCallbackWrapper : InteropC
   /// <inheritdoc/>
   public virtual ParameterEntryProxy GetVariableParameter() {
     PtrCallback fn = Fn<PtrCallback>(Table<CIDataRecorderChannelVariableProxyCallback>().m_pFnGetVariableParameter);
-    if (fn == null) { return default(ParameterEntryProxy); }
+    if (fn == null) { return null; }
     IntPtr result = fn(Self);
     return Module1.GetParameterEntryProxyFromPointer(null, (void*)result);
   }

@@ -10,7 +10,7 @@ internal unsafe class DataRecorderManagerProxyCallbackWrapper : InteropCallbackW
   public DataRecorderManagerProxyCallbackWrapper(){
   }
   /// <summary>
-  /// Result crosses to native code as one byte; by default this always reports false.
+  /// Result crosses to native code as one byte; without a native object this reports false.
   /// </summary>
   [return: MarshalAs(UnmanagedType.U1)]
   public virtual bool ReleaseSamples() {
@@ -19,7 +19,7 @@ internal unsafe class DataRecorderManagerProxyCallbackWrapper : InteropCallbackW
   /// <inheritdoc/>
   public virtual bool GetConfigurationParameters(ref List<ObdeVik.ManagedProxy.ConfigurationFile.EddFile.ParameterDictionary.ParameterEntryProxy> parameterEntryProxies) {
     BoolCallbackPtr fn = Fn<BoolCallbackPtr>(Table<CIDataRecorderManagerProxyCallback>().m_pFnGetConfigurationParameters);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_parameterEntryProxies = Pin(parameterEntryProxies);
     bool result = fn(Self, h_parameterEntryProxies);
     parameterEntryProxies = (List<ObdeVik.ManagedProxy.ConfigurationFile.EddFile.ParameterDictionary.ParameterEntryProxy>)Unpin(h_parameterEntryProxies);
@@ -41,7 +41,7 @@ internal unsafe class DataRecorderManagerProxyCallbackWrapper : InteropCallbackW
   public virtual bool GetInhibitTime(out uint inhibitTime) {
     inhibitTime = default(uint);
     BoolCallbackOutUInt fn = Fn<BoolCallbackOutUInt>(Table<CIDataRecorderManagerProxyCallback>().m_pFnGetInhibitTime);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     bool result = fn(Self, out inhibitTime);
     return result;
   }
@@ -53,14 +53,14 @@ internal unsafe class DataRecorderManagerProxyCallbackWrapper : InteropCallbackW
   public virtual bool GetState(out int state) {
     state = default(int);
     BoolCallbackOutInt fn = Fn<BoolCallbackOutInt>(Table<CIDataRecorderManagerProxyCallback>().m_pFnGetState);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     bool result = fn(Self, out state);
     return result;
   }
   /// <inheritdoc/>
   public virtual bool GetSamples(List<ObdeVik.ManagedProxy.DataRecorderManager.Recorder.ChannelSamples.DataRecorderChannelSamplesProxy> samples) {
     BoolCallbackPtr fn = Fn<BoolCallbackPtr>(Table<CIDataRecorderManagerProxyCallback>().m_pFnGetSamples);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_samples = Pin(samples);
     bool result = fn(Self, h_samples);
     Unpin(h_samples);
@@ -69,7 +69,7 @@ internal unsafe class DataRecorderManagerProxyCallbackWrapper : InteropCallbackW
   /// <inheritdoc/>
   public virtual bool CreateRecorderConfiguration(string uniqueId, ref ObdeVik.ManagedProxy.DataRecorderManager.Configuration.DataRecorderConfigurationProxy configuration) {
     BoolCallbackStringRefPtr fn = Fn<BoolCallbackStringRefPtr>(Table<CIDataRecorderManagerProxyCallback>().m_pFnCreateRecorderConfiguration);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr p_configuration = IntPtr.Zero;
     bool result = fn(Self, uniqueId, ref p_configuration);
     if (p_configuration != IntPtr.Zero) { configuration = Module1.GetConfigurationProxyFromPointer2(null, (void*)p_configuration); }
@@ -78,7 +78,7 @@ internal unsafe class DataRecorderManagerProxyCallbackWrapper : InteropCallbackW
   /// <inheritdoc/>
   public virtual bool GetRecorderConfigurations(List<ObdeVik.ManagedProxy.DataRecorderManager.Configuration.DataRecorderConfigurationProxy> configurations) {
     BoolCallbackPtr fn = Fn<BoolCallbackPtr>(Table<CIDataRecorderManagerProxyCallback>().m_pFnGetRecorderConfigurations);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_configurations = Pin(configurations);
     bool result = fn(Self, h_configurations);
     Unpin(h_configurations);
@@ -87,7 +87,7 @@ internal unsafe class DataRecorderManagerProxyCallbackWrapper : InteropCallbackW
   /// <inheritdoc/>
   public virtual bool GetRecorderConfiguration(string uniqueId, ref ObdeVik.ManagedProxy.DataRecorderManager.Configuration.DataRecorderConfigurationProxy configuration) {
     BoolCallbackStringRefPtr fn = Fn<BoolCallbackStringRefPtr>(Table<CIDataRecorderManagerProxyCallback>().m_pFnGetRecorderConfiguration);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr p_configuration = IntPtr.Zero;
     bool result = fn(Self, uniqueId, ref p_configuration);
     if (p_configuration != IntPtr.Zero) { configuration = Module1.GetConfigurationProxyFromPointer2(null, (void*)p_configuration); }
@@ -100,7 +100,7 @@ internal unsafe class DataRecorderManagerProxyCallbackWrapper : InteropCallbackW
   /// <inheritdoc/>
   public virtual bool LoadRecorderConfiguration(string uniqueId, ref ObdeVik.ManagedProxy.DataRecorderManager.Configuration.DataRecorderConfigurationProxy configuration) {
     BoolCallbackStringRefPtr fn = Fn<BoolCallbackStringRefPtr>(Table<CIDataRecorderManagerProxyCallback>().m_pFnLoadRecorderConfiguration);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr p_configuration = IntPtr.Zero;
     bool result = fn(Self, uniqueId, ref p_configuration);
     if (p_configuration != IntPtr.Zero) { configuration = Module1.GetConfigurationProxyFromPointer2(null, (void*)p_configuration); }
@@ -130,7 +130,7 @@ internal unsafe class DataRecorderManagerProxyCallbackWrapper : InteropCallbackW
   public virtual bool ExportRecorderDataToCsvFile(string fileName, ObdeVik.ManagedProxy.DataRecorderManager.Configuration.DataRecorderConfigurationProxy configuration, out int errorInfo) {
     errorInfo = default(int);
     BoolCallbackStringPtrOutInt fn = Fn<BoolCallbackStringPtrOutInt>(Table<CIDataRecorderManagerProxyCallback>().m_pFnExportRecorderDataToCsvFile);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     bool result = fn(Self, fileName, NativeOf(configuration), out errorInfo);
     return result;
   }
@@ -138,7 +138,7 @@ internal unsafe class DataRecorderManagerProxyCallbackWrapper : InteropCallbackW
   public virtual bool ImportRecorderDataFromCsvFile(string fileName, out int errorInfo) {
     errorInfo = default(int);
     BoolCallbackStringOutInt fn = Fn<BoolCallbackStringOutInt>(Table<CIDataRecorderManagerProxyCallback>().m_pFnImportRecorderDataFromCsvFile);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     bool result = fn(Self, fileName, out errorInfo);
     return result;
   }

@@ -19,7 +19,7 @@ internal unsafe class DataRecorderProxyCallbackWrapper : InteropCallbackWrapper,
   /// <inheritdoc/>
   public virtual bool GetParameters(ref List<ParameterEntryProxy> parameterEntryProxies) {
     BoolCallbackPtr fn = Fn<BoolCallbackPtr>(Table<CIDataRecorderProxyCallback>().m_pFnGetParameters);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_parameterEntryProxies = Pin(parameterEntryProxies);
     bool result = fn(Self, h_parameterEntryProxies);
     parameterEntryProxies = (List<ParameterEntryProxy>)Unpin(h_parameterEntryProxies);
@@ -28,7 +28,7 @@ internal unsafe class DataRecorderProxyCallbackWrapper : InteropCallbackWrapper,
   /// <inheritdoc/>
   public virtual bool GetBufferParameters(ref List<ParameterEntryProxy> parameterEntryProxies) {
     BoolCallbackPtr fn = Fn<BoolCallbackPtr>(Table<CIDataRecorderProxyCallback>().m_pFnGetBufferParameters);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_parameterEntryProxies = Pin(parameterEntryProxies);
     bool result = fn(Self, h_parameterEntryProxies);
     parameterEntryProxies = (List<ParameterEntryProxy>)Unpin(h_parameterEntryProxies);
@@ -37,7 +37,7 @@ internal unsafe class DataRecorderProxyCallbackWrapper : InteropCallbackWrapper,
   /// <inheritdoc/>
   public virtual bool GetConfigurationParameters(ref List<ParameterEntryProxy> parameterEntryProxies) {
     BoolCallbackPtr fn = Fn<BoolCallbackPtr>(Table<CIDataRecorderProxyCallback>().m_pFnGetConfigurationParameters);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_parameterEntryProxies = Pin(parameterEntryProxies);
     bool result = fn(Self, h_parameterEntryProxies);
     parameterEntryProxies = (List<ParameterEntryProxy>)Unpin(h_parameterEntryProxies);
@@ -46,7 +46,7 @@ internal unsafe class DataRecorderProxyCallbackWrapper : InteropCallbackWrapper,
   /// <inheritdoc/>
   public virtual bool GetTriggerParameters(ref List<ParameterEntryProxy> parameterEntryProxies) {
     BoolCallbackPtr fn = Fn<BoolCallbackPtr>(Table<CIDataRecorderProxyCallback>().m_pFnGetTriggerParameters);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_parameterEntryProxies = Pin(parameterEntryProxies);
     bool result = fn(Self, h_parameterEntryProxies);
     parameterEntryProxies = (List<ParameterEntryProxy>)Unpin(h_parameterEntryProxies);
@@ -55,7 +55,7 @@ internal unsafe class DataRecorderProxyCallbackWrapper : InteropCallbackWrapper,
   /// <inheritdoc/>
   public virtual bool GetPrecedingSamplesRatioParameters(ref List<ParameterEntryProxy> parameterEntryProxies) {
     BoolCallbackPtr fn = Fn<BoolCallbackPtr>(Table<CIDataRecorderProxyCallback>().m_pFnGetPrecedingSamplesRatioParameters);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_parameterEntryProxies = Pin(parameterEntryProxies);
     bool result = fn(Self, h_parameterEntryProxies);
     parameterEntryProxies = (List<ParameterEntryProxy>)Unpin(h_parameterEntryProxies);
@@ -68,7 +68,7 @@ internal unsafe class DataRecorderProxyCallbackWrapper : InteropCallbackWrapper,
   /// <inheritdoc/>
   public virtual bool GetSelectedTrigger(ref TriggerGroupProxy triggerGroupProxy, ref TriggerBaseProxy triggerBaseProxy, ref TriggerModeProxy triggerModeProxy) {
     BoolCallbackRefPtrRefPtrRefPtr fn = Fn<BoolCallbackRefPtrRefPtrRefPtr>(Table<CIDataRecorderProxyCallback>().m_pFnGetSelectedTrigger);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr p_triggerGroupProxy = IntPtr.Zero;
     IntPtr p_triggerBaseProxy = IntPtr.Zero;
     IntPtr p_triggerModeProxy = IntPtr.Zero;

@@ -13,7 +13,7 @@ internal unsafe class DataRecorderSampleProxyCallbackWrapper : InteropCallbackWr
   public virtual bool GetValue(out double value) {
     value = default(double);
     BoolCallbackOutDouble fn = Fn<BoolCallbackOutDouble>(Table<CIDataRecorderSampleProxyCallback>().m_pFnGetValue);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     bool result = fn(Self, out value);
     return result;
   }
@@ -21,7 +21,7 @@ internal unsafe class DataRecorderSampleProxyCallbackWrapper : InteropCallbackWr
   public virtual bool GetTimestamp(out double timestamp) {
     timestamp = default(double);
     BoolCallbackOutDouble fn = Fn<BoolCallbackOutDouble>(Table<CIDataRecorderSampleProxyCallback>().m_pFnGetTimestamp);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     bool result = fn(Self, out timestamp);
     return result;
   }

@@ -17,7 +17,7 @@ internal unsafe class DataRecorderTriggerAttributeProxyCallbackWrapper : Interop
   /// <inheritdoc/>
   public virtual bool GetDefaultValueFormat(ref ValueFormat valueFormat, ref uint decimalPlaces) {
     BoolCallbackRefIntRefUInt fn = Fn<BoolCallbackRefIntRefUInt>(Table<CIDataRecorderTriggerAttributeProxyCallback>().m_pFnGetDefaultValueFormat);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     int e_valueFormat = (int)valueFormat;
     bool result = fn(Self, ref e_valueFormat, ref decimalPlaces);
     valueFormat = (ValueFormat)e_valueFormat;

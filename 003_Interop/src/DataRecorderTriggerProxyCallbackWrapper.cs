@@ -41,7 +41,7 @@ internal unsafe class DataRecorderTriggerProxyCallbackWrapper : InteropCallbackW
   /// <inheritdoc/>
   public virtual bool GetTriggerGroupSelection(List<string> triggerGroupList) {
     BoolCallbackPtr fn = Fn<BoolCallbackPtr>(Table<CIDataRecorderTriggerProxyCallback>().m_pFnGetTriggerGroupSelection);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_triggerGroupList = Pin(triggerGroupList);
     bool result = fn(Self, h_triggerGroupList);
     Unpin(h_triggerGroupList);
@@ -58,7 +58,7 @@ internal unsafe class DataRecorderTriggerProxyCallbackWrapper : InteropCallbackW
   /// <inheritdoc/>
   public virtual bool GetTriggerSelection(List<string> triggerList) {
     BoolCallbackPtr fn = Fn<BoolCallbackPtr>(Table<CIDataRecorderTriggerProxyCallback>().m_pFnGetTriggerSelection);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_triggerList = Pin(triggerList);
     bool result = fn(Self, h_triggerList);
     Unpin(h_triggerList);
@@ -75,7 +75,7 @@ internal unsafe class DataRecorderTriggerProxyCallbackWrapper : InteropCallbackW
   /// <inheritdoc/>
   public virtual bool GetTriggerModeSelection(List<string> triggerModeList) {
     BoolCallbackPtr fn = Fn<BoolCallbackPtr>(Table<CIDataRecorderTriggerProxyCallback>().m_pFnGetTriggerModeSelection);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_triggerModeList = Pin(triggerModeList);
     bool result = fn(Self, h_triggerModeList);
     Unpin(h_triggerModeList);
@@ -84,7 +84,7 @@ internal unsafe class DataRecorderTriggerProxyCallbackWrapper : InteropCallbackW
   /// <inheritdoc/>
   public virtual bool GetAttributeList(List<DataRecorderTriggerAttributeProxy> attributeList) {
     BoolCallbackPtr fn = Fn<BoolCallbackPtr>(Table<CIDataRecorderTriggerProxyCallback>().m_pFnGetAttributeList);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_attributeList = Pin(attributeList);
     bool result = fn(Self, h_attributeList);
     Unpin(h_attributeList);

@@ -13,7 +13,7 @@ internal unsafe class DiagnosticsFailureSetProxyCallbackWrapper : InteropCallbac
   /// <inheritdoc/>
   public virtual bool GetFailures(List<DiagnosticsFailureProxy> failures) {
     BoolCallbackPtr fn = Fn<BoolCallbackPtr>(Table<CIDiagnosticsFailureSetProxyCallback>().m_pFnGetFailures);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_failures = Pin(failures);
     bool result = fn(Self, h_failures);
     Unpin(h_failures);

@@ -35,7 +35,7 @@ internal unsafe class DiagnosticsManagerProxyCallbackWrapper : InteropCallbackWr
   /// <inheritdoc/>
   public virtual bool GetSystemConfiguration(ref ObdeVik.ManagedProxy.DiagnosticsManager.SystemConfiguration.DiagnosticsSystemConfigurationProxy systemConfiguration) {
     BoolCallbackRefPtr fn = Fn<BoolCallbackRefPtr>(Table<CIDiagnosticsManagerProxyCallback>().m_pFnGetSystemConfiguration);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr p_systemConfiguration = IntPtr.Zero;
     bool result = fn(Self, ref p_systemConfiguration);
     if (p_systemConfiguration != IntPtr.Zero) { systemConfiguration = Module1.ResolveDiagnosticsSystemConfigurationProxy(null, (void*)p_systemConfiguration); }
@@ -44,7 +44,7 @@ internal unsafe class DiagnosticsManagerProxyCallbackWrapper : InteropCallbackWr
   /// <inheritdoc/>
   public virtual bool GetTestSet(ref ObdeVik.ManagedProxy.DiagnosticsManager.Set.DiagnosticsSetProxy testSet) {
     BoolCallbackRefPtr fn = Fn<BoolCallbackRefPtr>(Table<CIDiagnosticsManagerProxyCallback>().m_pFnGetTestSet);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr p_testSet = IntPtr.Zero;
     bool result = fn(Self, ref p_testSet);
     if (p_testSet != IntPtr.Zero) { testSet = Module1.ResolveDiagnosticsSetProxy(null, (void*)p_testSet); }
@@ -53,7 +53,7 @@ internal unsafe class DiagnosticsManagerProxyCallbackWrapper : InteropCallbackWr
   /// <inheritdoc/>
   public virtual bool GetActiveFailureSet(ref ObdeVik.ManagedProxy.DiagnosticsManager.Failure.DiagnosticsFailureSetProxy failureSet) {
     BoolCallbackRefPtr fn = Fn<BoolCallbackRefPtr>(Table<CIDiagnosticsManagerProxyCallback>().m_pFnGetActiveFailureSet);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr p_failureSet = IntPtr.Zero;
     bool result = fn(Self, ref p_failureSet);
     if (p_failureSet != IntPtr.Zero) { failureSet = Module1.ResolveDiagnosticsFailureSetProxy(null, (void*)p_failureSet); }

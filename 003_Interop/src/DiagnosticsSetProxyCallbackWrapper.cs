@@ -21,7 +21,7 @@ internal unsafe class DiagnosticsSetProxyCallbackWrapper : InteropCallbackWrappe
   /// <inheritdoc/>
   public virtual bool GetUnits(List<DiagnosticsTestProxy> units) {
     BoolCallbackPtr fn = Fn<BoolCallbackPtr>(Table<CIDiagnosticsSetProxyCallback>().m_pFnGetUnits);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_units = Pin(units);
     bool result = fn(Self, h_units);
     Unpin(h_units);

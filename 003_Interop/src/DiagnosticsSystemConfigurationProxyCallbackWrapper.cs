@@ -13,7 +13,7 @@ internal unsafe class DiagnosticsSystemConfigurationProxyCallbackWrapper : Inter
   /// <inheritdoc/>
   public virtual bool GetMotorUnit(ref DiagnosticsSystemUnitProxy motorUnit) {
     BoolCallbackRefPtr fn = Fn<BoolCallbackRefPtr>(Table<CIDiagnosticsSystemConfigurationProxyCallback>().m_pFnGetMotorUnit);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr p_motorUnit = IntPtr.Zero;
     bool result = fn(Self, ref p_motorUnit);
     if (p_motorUnit != IntPtr.Zero) { motorUnit = Module1.ResolveSystemUnitProxy(null, (void*)p_motorUnit); }
@@ -22,7 +22,7 @@ internal unsafe class DiagnosticsSystemConfigurationProxyCallbackWrapper : Inter
   /// <inheritdoc/>
   public virtual bool GetSensorUnits(List<DiagnosticsSystemUnitProxy> sensorUnits) {
     BoolCallbackPtr fn = Fn<BoolCallbackPtr>(Table<CIDiagnosticsSystemConfigurationProxyCallback>().m_pFnGetSensorUnits);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_sensorUnits = Pin(sensorUnits);
     bool result = fn(Self, h_sensorUnits);
     Unpin(h_sensorUnits);

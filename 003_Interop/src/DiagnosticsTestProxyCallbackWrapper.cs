@@ -21,7 +21,7 @@ internal unsafe class DiagnosticsTestProxyCallbackWrapper : InteropCallbackWrapp
   /// <inheritdoc/>
   public virtual bool GetTests(List<DiagnosticsTestProxy> tests) {
     BoolCallbackPtr fn = Fn<BoolCallbackPtr>(Table<CIDiagnosticsTestProxyCallback>().m_pFnGetTests);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_tests = Pin(tests);
     bool result = fn(Self, h_tests);
     Unpin(h_tests);

@@ -33,7 +33,7 @@ internal unsafe class DtmAxisProxyCallbackWrapper : InteropCallbackWrapper, IDtm
   /// <inheritdoc/>
   public virtual DataRecorderProxy CreateDataRecorder() {
     PtrCallback fn = Fn<PtrCallback>(Table<CIDtmAxisProxyCallback>().m_pFnCreateDataRecorder);
-    if (fn == null) { return default(DataRecorderProxy); }
+    if (fn == null) { return null; }
     IntPtr result = fn(Self);
     return Module1.GetDataRecorderProxy(null, (void*)result);
   }
@@ -44,7 +44,7 @@ internal unsafe class DtmAxisProxyCallbackWrapper : InteropCallbackWrapper, IDtm
   /// <inheritdoc/>
   public virtual InputsOutputsProxy CreateInputsOutputs() {
     PtrCallback fn = Fn<PtrCallback>(Table<CIDtmAxisProxyCallback>().m_pFnCreateInputsOutputs);
-    if (fn == null) { return default(InputsOutputsProxy); }
+    if (fn == null) { return null; }
     IntPtr result = fn(Self);
     return Module1.GetInputsOutputsProxy(null, (void*)result);
   }
@@ -55,7 +55,7 @@ internal unsafe class DtmAxisProxyCallbackWrapper : InteropCallbackWrapper, IDtm
   /// <inheritdoc/>
   public virtual ConnectorsProxy CreateConnectors() {
     PtrCallback fn = Fn<PtrCallback>(Table<CIDtmAxisProxyCallback>().m_pFnCreateConnectors);
-    if (fn == null) { return default(ConnectorsProxy); }
+    if (fn == null) { return null; }
     IntPtr result = fn(Self);
     return Module1.GetConnectorsProxyFromPointer(null, (void*)result);
   }
@@ -66,7 +66,7 @@ internal unsafe class DtmAxisProxyCallbackWrapper : InteropCallbackWrapper, IDtm
   /// <inheritdoc/>
   public virtual ParameterUnitsProxy CreateUnits() {
     PtrCallback fn = Fn<PtrCallback>(Table<CIDtmAxisProxyCallback>().m_pFnCreateUnits);
-    if (fn == null) { return default(ParameterUnitsProxy); }
+    if (fn == null) { return null; }
     IntPtr result = fn(Self);
     return Module1.GetUnitsProxyFrom(null, (void*)result);
   }
@@ -89,7 +89,7 @@ internal unsafe class DtmAxisProxyCallbackWrapper : InteropCallbackWrapper, IDtm
   /// <inheritdoc/>
   public virtual bool GetDeviceState(ref Cia402DeviceState eState) {
     BoolCallbackRefInt fn = Fn<BoolCallbackRefInt>(Table<CIDtmAxisProxyCallback>().m_pFnGetDeviceState);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     int e_eState = (int)eState;
     bool result = fn(Self, ref e_eState);
     eState = (Cia402DeviceState)e_eState;
@@ -102,7 +102,7 @@ internal unsafe class DtmAxisProxyCallbackWrapper : InteropCallbackWrapper, IDtm
   /// <inheritdoc/>
   public virtual bool GetOperationMode(ref Cia402OperationMode eOperationMode) {
     BoolCallbackRefInt fn = Fn<BoolCallbackRefInt>(Table<CIDtmAxisProxyCallback>().m_pFnGetOperationMode);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     int e_eOperationMode = (int)eOperationMode;
     bool result = fn(Self, ref e_eOperationMode);
     eOperationMode = (Cia402OperationMode)e_eOperationMode;

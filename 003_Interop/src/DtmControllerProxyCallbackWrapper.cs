@@ -32,7 +32,7 @@ internal unsafe class DtmControllerProxyCallbackWrapper : InteropCallbackWrapper
   /// <inheritdoc/>
   public virtual DtmAxisProxy GetAxis(int index) {
     PtrCallbackInt fn = Fn<PtrCallbackInt>(Table<CIDtmControllerProxyCallback>().m_pFnGetAxis);
-    if (fn == null) { return default(DtmAxisProxy); }
+    if (fn == null) { return null; }
     IntPtr result = fn(Self, index);
     return Module1.GetDtmAxisFromWrapper((CInteropWrapper*)result);
   }

@@ -17,7 +17,7 @@ internal unsafe class DtmPrivateParameterManagerProxyCallbackWrapper : InteropCa
   /// <inheritdoc/>
   public virtual bool GetPrivateParameterInfo(int index, ref string uniqueId, ref string label, ref EPrivateParameterType type, ref EPrivateParameterRangeType rangeType, ref bool readOnly, ref bool visible, ref bool persistent) {
     BoolCallbackIntRefStringRefStringRefIntRefIntRefBoolRefBoolRefBool fn = Fn<BoolCallbackIntRefStringRefStringRefIntRefIntRefBoolRefBoolRefBool>(Table<CIDtmPrivateParameterManagerProxyCallback>().m_pFnGetPrivateParameterInfo);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     int e_type = (int)type;
     int e_rangeType = (int)rangeType;
     bool result = fn(Self, index, ref uniqueId, ref label, ref e_type, ref e_rangeType, ref readOnly, ref visible, ref persistent);
@@ -32,7 +32,7 @@ internal unsafe class DtmPrivateParameterManagerProxyCallbackWrapper : InteropCa
   /// <inheritdoc/>
   public virtual bool GetPrivateParameterRange(int index, List<string> enumData) {
     BoolCallbackIntPtr fn = Fn<BoolCallbackIntPtr>(Table<CIDtmPrivateParameterManagerProxyCallback>().m_pFnGetPrivateParameterRange2);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_enumData = Pin(enumData);
     bool result = fn(Self, index, h_enumData);
     Unpin(h_enumData);
@@ -41,7 +41,7 @@ internal unsafe class DtmPrivateParameterManagerProxyCallbackWrapper : InteropCa
   /// <inheritdoc/>
   public virtual bool GetPrivateParameterRange(int index, List<long> enumData) {
     BoolCallbackIntPtr fn = Fn<BoolCallbackIntPtr>(Table<CIDtmPrivateParameterManagerProxyCallback>().m_pFnGetPrivateParameterRange3);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_enumData = Pin(enumData);
     bool result = fn(Self, index, h_enumData);
     Unpin(h_enumData);

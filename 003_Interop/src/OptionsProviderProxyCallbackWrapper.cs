@@ -40,7 +40,7 @@ internal unsafe class OptionsProviderProxyCallbackWrapper : InteropCallbackWrapp
   /// <inheritdoc/>
   public virtual bool GetOptionEnumEntries(string group, string name, ref List<string> enumEntries) {
     BoolCallbackStringStringPtr fn = Fn<BoolCallbackStringStringPtr>(Table<CIOptionsProviderProxyCallback>().m_pFnGetOptionEnumEntries);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_enumEntries = Pin(enumEntries);
     bool result = fn(Self, group, name, h_enumEntries);
     enumEntries = (List<string>)Unpin(h_enumEntries);
@@ -73,7 +73,7 @@ internal unsafe class OptionsProviderProxyCallbackWrapper : InteropCallbackWrapp
   /// <inheritdoc/>
   public virtual bool SetOptionEnumEntries(string group, string name, List<string> enumEntries) {
     BoolCallbackStringStringPtr fn = Fn<BoolCallbackStringStringPtr>(Table<CIOptionsProviderProxyCallback>().m_pFnSetOptionEnumEntries);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_enumEntries = Pin(enumEntries);
     bool result = fn(Self, group, name, h_enumEntries);
     Unpin(h_enumEntries);

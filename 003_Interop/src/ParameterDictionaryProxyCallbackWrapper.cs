@@ -20,7 +20,7 @@ internal unsafe class ParameterDictionaryProxyCallbackWrapper : InteropCallbackW
   /// <inheritdoc/>
   public virtual bool GetParameterFilter(int parameterFilterHandle, ref ParameterFilterProxy parameterFilter) {
     BoolCallbackIntRefPtr fn = Fn<BoolCallbackIntRefPtr>(Table<CIParameterDictionaryProxyCallback>().m_pFnGetParameterFilter);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr p_parameterFilter = IntPtr.Zero;
     bool result = fn(Self, parameterFilterHandle, ref p_parameterFilter);
     if (p_parameterFilter != IntPtr.Zero) { parameterFilter = Module1.GetParameterFilterProxy(null, (void*)p_parameterFilter); }

@@ -18,7 +18,7 @@ internal unsafe class ParameterEntryProxyCallbackWrapper : ParameterEntryBasePro
   /// <inheritdoc/>
   public virtual bool GetDataType(ref DataType dataType) {
     BoolCallbackRefInt fn = Fn<BoolCallbackRefInt>(Table<CIParameterEntryProxyCallback>().m_pFnGetDataType);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     int e_dataType = (int)dataType;
     bool result = fn(Self, ref e_dataType);
     dataType = (DataType)e_dataType;
@@ -43,7 +43,7 @@ internal unsafe class ParameterEntryProxyCallbackWrapper : ParameterEntryBasePro
   /// <inheritdoc/>
   public virtual bool GetAccessType(ref AccessType accessType) {
     BoolCallbackRefInt fn = Fn<BoolCallbackRefInt>(Table<CIParameterEntryProxyCallback>().m_pFnGetAccessType);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     int e_accessType = (int)accessType;
     bool result = fn(Self, ref e_accessType);
     accessType = (AccessType)e_accessType;
@@ -80,7 +80,7 @@ internal unsafe class ParameterEntryProxyCallbackWrapper : ParameterEntryBasePro
   /// <inheritdoc/>
   public virtual bool GetSpinnerMode(ParameterSpinnerMode spinnerMode) {
     BoolCallbackPtr fn = Fn<BoolCallbackPtr>(Table<CIParameterEntryProxyCallback>().m_pFnGetSpinnerMode);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_spinnerMode = Pin(spinnerMode);
     bool result = fn(Self, h_spinnerMode);
     Unpin(h_spinnerMode);
@@ -93,7 +93,7 @@ internal unsafe class ParameterEntryProxyCallbackWrapper : ParameterEntryBasePro
   /// <inheritdoc/>
   public virtual bool GetDefaultValueFormat(ref ValueFormat valueFormat) {
     BoolCallbackRefInt fn = Fn<BoolCallbackRefInt>(Table<CIParameterEntryProxyCallback>().m_pFnGetDefaultValueFormat);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     int e_valueFormat = (int)valueFormat;
     bool result = fn(Self, ref e_valueFormat);
     valueFormat = (ValueFormat)e_valueFormat;
@@ -106,7 +106,7 @@ internal unsafe class ParameterEntryProxyCallbackWrapper : ParameterEntryBasePro
   /// <inheritdoc/>
   public virtual bool GetValue(ref byte[] value) {
     BoolCallbackPtr fn = Fn<BoolCallbackPtr>(Table<CIParameterEntryProxyCallback>().m_pFnGetValue);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_value = Pin(value);
     bool result = fn(Self, h_value);
     value = (byte[])Unpin(h_value);
@@ -187,7 +187,7 @@ internal unsafe class ParameterEntryProxyCallbackWrapper : ParameterEntryBasePro
   /// <inheritdoc/>
   public virtual bool GetEnumRange(ref List<string> enumRange) {
     BoolCallbackPtr fn = Fn<BoolCallbackPtr>(Table<CIParameterEntryProxyCallback>().m_pFnGetEnumRange);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_enumRange = Pin(enumRange);
     bool result = fn(Self, h_enumRange);
     enumRange = (List<string>)Unpin(h_enumRange);
@@ -196,7 +196,7 @@ internal unsafe class ParameterEntryProxyCallbackWrapper : ParameterEntryBasePro
   /// <inheritdoc/>
   public virtual bool GetEnumRange(ref List<double> enumRange) {
     BoolCallbackPtr fn = Fn<BoolCallbackPtr>(Table<CIParameterEntryProxyCallback>().m_pFnGetEnumRange2);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_enumRange = Pin(enumRange);
     bool result = fn(Self, h_enumRange);
     enumRange = (List<double>)Unpin(h_enumRange);
@@ -205,7 +205,7 @@ internal unsafe class ParameterEntryProxyCallbackWrapper : ParameterEntryBasePro
   /// <inheritdoc/>
   public virtual bool GetEnumRange(ref List<long> enumRange) {
     BoolCallbackPtr fn = Fn<BoolCallbackPtr>(Table<CIParameterEntryProxyCallback>().m_pFnGetEnumRange3);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_enumRange = Pin(enumRange);
     bool result = fn(Self, h_enumRange);
     enumRange = (List<long>)Unpin(h_enumRange);
@@ -214,7 +214,7 @@ internal unsafe class ParameterEntryProxyCallbackWrapper : ParameterEntryBasePro
   /// <inheritdoc/>
   public virtual bool GetEnumRange(ref List<ulong> enumRange) {
     BoolCallbackPtr fn = Fn<BoolCallbackPtr>(Table<CIParameterEntryProxyCallback>().m_pFnGetEnumRange4);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_enumRange = Pin(enumRange);
     bool result = fn(Self, h_enumRange);
     enumRange = (List<ulong>)Unpin(h_enumRange);
@@ -263,7 +263,7 @@ internal unsafe class ParameterEntryProxyCallbackWrapper : ParameterEntryBasePro
   /// <inheritdoc/>
   public virtual bool GetStructDataType(string variableUniqueId, ref DataType dataType) {
     BoolCallbackStringRefInt fn = Fn<BoolCallbackStringRefInt>(Table<CIParameterEntryProxyCallback>().m_pFnGetStructDataType);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     int e_dataType = (int)dataType;
     bool result = fn(Self, variableUniqueId, ref e_dataType);
     dataType = (DataType)e_dataType;
@@ -320,7 +320,7 @@ internal unsafe class ParameterEntryProxyCallbackWrapper : ParameterEntryBasePro
   /// <inheritdoc/>
   public virtual bool GetStructEnumRange(string variableUniqueId, ref List<string> enumRange) {
     BoolCallbackStringPtr fn = Fn<BoolCallbackStringPtr>(Table<CIParameterEntryProxyCallback>().m_pFnGetStructEnumRange);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_enumRange = Pin(enumRange);
     bool result = fn(Self, variableUniqueId, h_enumRange);
     enumRange = (List<string>)Unpin(h_enumRange);
@@ -329,7 +329,7 @@ internal unsafe class ParameterEntryProxyCallbackWrapper : ParameterEntryBasePro
   /// <inheritdoc/>
   public virtual bool GetStructEnumRange(string variableUniqueId, ref List<double> enumRange) {
     BoolCallbackStringPtr fn = Fn<BoolCallbackStringPtr>(Table<CIParameterEntryProxyCallback>().m_pFnGetStructEnumRange2);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_enumRange = Pin(enumRange);
     bool result = fn(Self, variableUniqueId, h_enumRange);
     enumRange = (List<double>)Unpin(h_enumRange);
@@ -338,7 +338,7 @@ internal unsafe class ParameterEntryProxyCallbackWrapper : ParameterEntryBasePro
   /// <inheritdoc/>
   public virtual bool GetStructEnumRange(string variableUniqueId, ref List<long> enumRange) {
     BoolCallbackStringPtr fn = Fn<BoolCallbackStringPtr>(Table<CIParameterEntryProxyCallback>().m_pFnGetStructEnumRange3);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_enumRange = Pin(enumRange);
     bool result = fn(Self, variableUniqueId, h_enumRange);
     enumRange = (List<long>)Unpin(h_enumRange);
@@ -347,7 +347,7 @@ internal unsafe class ParameterEntryProxyCallbackWrapper : ParameterEntryBasePro
   /// <inheritdoc/>
   public virtual bool GetStructEnumRange(string variableUniqueId, ref List<ulong> enumRange) {
     BoolCallbackStringPtr fn = Fn<BoolCallbackStringPtr>(Table<CIParameterEntryProxyCallback>().m_pFnGetStructEnumRange4);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_enumRange = Pin(enumRange);
     bool result = fn(Self, variableUniqueId, h_enumRange);
     enumRange = (List<ulong>)Unpin(h_enumRange);
@@ -356,7 +356,7 @@ internal unsafe class ParameterEntryProxyCallbackWrapper : ParameterEntryBasePro
   /// <inheritdoc/>
   public virtual bool GetDefaultStructValueFormat(string variableUniqueId, ref ValueFormat valueFormat) {
     BoolCallbackStringRefInt fn = Fn<BoolCallbackStringRefInt>(Table<CIParameterEntryProxyCallback>().m_pFnGetDefaultStructValueFormat);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     int e_valueFormat = (int)valueFormat;
     bool result = fn(Self, variableUniqueId, ref e_valueFormat);
     valueFormat = (ValueFormat)e_valueFormat;
@@ -433,7 +433,7 @@ internal unsafe class ParameterEntryProxyCallbackWrapper : ParameterEntryBasePro
   /// <inheritdoc/>
   public virtual bool GetSpinnerMode(string variableUniqueId, ParameterSpinnerMode spinnerMode) {
     BoolCallbackStringPtr fn = Fn<BoolCallbackStringPtr>(Table<CIParameterEntryProxyCallback>().m_pFnGetSpinnerMode2);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_spinnerMode = Pin(spinnerMode);
     bool result = fn(Self, variableUniqueId, h_spinnerMode);
     Unpin(h_spinnerMode);
@@ -442,14 +442,14 @@ internal unsafe class ParameterEntryProxyCallbackWrapper : ParameterEntryBasePro
   /// <inheritdoc/>
   public virtual ParameterEntryBaseProxy SearchParameter(string uniqueId) {
     PtrCallbackString fn = Fn<PtrCallbackString>(Table<CIParameterEntryProxyCallback>().m_pFnSearchParameter);
-    if (fn == null) { return default(ParameterEntryBaseProxy); }
+    if (fn == null) { return null; }
     IntPtr result = fn(Self, uniqueId);
     return Module1.GetParameterEntryBaseProxy(null, (void*)result);
   }
   /// <inheritdoc/>
   public virtual ParameterEntryProxy SearchParameter(ushort index, ushort subIndex) {
     PtrCallbackUShortUShort fn = Fn<PtrCallbackUShortUShort>(Table<CIParameterEntryProxyCallback>().m_pFnSearchParameter2);
-    if (fn == null) { return default(ParameterEntryProxy); }
+    if (fn == null) { return null; }
     IntPtr result = fn(Self, index, subIndex);
     return Module1.GetParameterEntryProxyFromPointer(null, (void*)result);
   }

@@ -13,7 +13,7 @@ internal unsafe class ParameterFilterManagerProxyCallbackWrapper : InteropCallba
   /// <inheritdoc/>
   public virtual bool GetParameterFilterNames(List<string> filterNames) {
     BoolCallbackPtr fn = Fn<BoolCallbackPtr>(Table<CIParameterFilterManagerProxyCallback>().m_pFnGetParameterFilterNames);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_filterNames = Pin(filterNames);
     bool result = fn(Self, h_filterNames);
     Unpin(h_filterNames);
@@ -22,7 +22,7 @@ internal unsafe class ParameterFilterManagerProxyCallbackWrapper : InteropCallba
   /// <inheritdoc/>
   public virtual bool GetParameterFilter(string filterName, ref ParameterFilterProxy parameterFilterProxy) {
     BoolCallbackStringRefPtr fn = Fn<BoolCallbackStringRefPtr>(Table<CIParameterFilterManagerProxyCallback>().m_pFnGetParameterFilter);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr p_parameterFilterProxy = IntPtr.Zero;
     bool result = fn(Self, filterName, ref p_parameterFilterProxy);
     if (p_parameterFilterProxy != IntPtr.Zero) { parameterFilterProxy = Module1.GetParameterFilterProxy(null, (void*)p_parameterFilterProxy); }

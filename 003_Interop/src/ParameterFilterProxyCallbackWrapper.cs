@@ -16,7 +16,7 @@ internal unsafe class ParameterFilterProxyCallbackWrapper : InteropCallbackWrapp
   /// <inheritdoc/>
   public virtual bool GetUniqueIds(List<string> parameterUniqueIds) {
     BoolCallbackPtr fn = Fn<BoolCallbackPtr>(Table<CIParameterFilterProxyCallback>().m_pFnGetUniqueIds);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_parameterUniqueIds = Pin(parameterUniqueIds);
     bool result = fn(Self, h_parameterUniqueIds);
     Unpin(h_parameterUniqueIds);

@@ -17,7 +17,7 @@ internal unsafe class ParameterViewConnectionManagerProxyCallbackWrapper : Inter
   public virtual bool ConnectParameter(ushort index, byte subIndex, out ViewConnectedParameterProxy connectedParameter) {
     connectedParameter = null;
     BoolCallbackUShortByteOutPtr fn = Fn<BoolCallbackUShortByteOutPtr>(Table<CIParameterViewConnectionManagerProxyCallback>().m_pFnConnectParameter);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr p_connectedParameter = IntPtr.Zero;
     bool result = fn(Self, index, subIndex, out p_connectedParameter);
     connectedParameter = Module1.GetViewConnectedProxyFromHandle(null, (void*)p_connectedParameter);
@@ -38,7 +38,7 @@ internal unsafe class ParameterViewConnectionManagerProxyCallbackWrapper : Inter
   /// <inheritdoc/>
   public virtual ParameterDictionaryProxy CreateParameterDictionary() {
     PtrCallback fn = Fn<PtrCallback>(Table<CIParameterViewConnectionManagerProxyCallback>().m_pFnCreateParameterDictionary);
-    if (fn == null) { return default(ParameterDictionaryProxy); }
+    if (fn == null) { return null; }
     IntPtr result = fn(Self);
     return Module1.GetParameterDictionaryProxy(null, (void*)result);
   }
@@ -49,7 +49,7 @@ internal unsafe class ParameterViewConnectionManagerProxyCallbackWrapper : Inter
   /// <inheritdoc/>
   public virtual ParameterEntryProxy CreateParameter(ushort index, byte subIndex) {
     PtrCallbackUShortByte fn = Fn<PtrCallbackUShortByte>(Table<CIParameterViewConnectionManagerProxyCallback>().m_pFnCreateParameter);
-    if (fn == null) { return default(ParameterEntryProxy); }
+    if (fn == null) { return null; }
     IntPtr result = fn(Self, index, subIndex);
     return Module1.GetParameterEntryProxyFromPointer(null, (void*)result);
   }
@@ -72,7 +72,7 @@ internal unsafe class ParameterViewConnectionManagerProxyCallbackWrapper : Inter
   /// <inheritdoc/>
   public virtual bool ReadParameters(List<ParameterEntryProxy> parameterList, ReadAccessMode accessMode) {
     BoolCallbackPtrInt fn = Fn<BoolCallbackPtrInt>(Table<CIParameterViewConnectionManagerProxyCallback>().m_pFnReadParameters);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_parameterList = Pin(parameterList);
     bool result = fn(Self, h_parameterList, (int)accessMode);
     Unpin(h_parameterList);
@@ -85,7 +85,7 @@ internal unsafe class ParameterViewConnectionManagerProxyCallbackWrapper : Inter
   /// <inheritdoc/>
   public virtual bool WriteParameters(List<ParameterEntryProxy> parameterList, WriteAccessMode accessMode) {
     BoolCallbackPtrInt fn = Fn<BoolCallbackPtrInt>(Table<CIParameterViewConnectionManagerProxyCallback>().m_pFnWriteParameters);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_parameterList = Pin(parameterList);
     bool result = fn(Self, h_parameterList, (int)accessMode);
     Unpin(h_parameterList);

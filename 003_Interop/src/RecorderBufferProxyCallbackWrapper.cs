@@ -21,7 +21,7 @@ internal unsafe class RecorderBufferProxyCallbackWrapper : InteropCallbackWrappe
   /// <inheritdoc/>
   public virtual bool GetBufferParameters(ref List<ParameterEntryProxy> parameterEntryProxies) {
     BoolCallbackPtr fn = Fn<BoolCallbackPtr>(Table<CIRecorderBufferProxyCallback>().m_pFnGetBufferParameters);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_parameterEntryProxies = Pin(parameterEntryProxies);
     bool result = fn(Self, h_parameterEntryProxies);
     parameterEntryProxies = (List<ParameterEntryProxy>)Unpin(h_parameterEntryProxies);
@@ -30,7 +30,7 @@ internal unsafe class RecorderBufferProxyCallbackWrapper : InteropCallbackWrappe
   /// <inheritdoc/>
   public virtual bool GetConfigurationParameters(ref List<ParameterEntryProxy> parameterEntryProxies) {
     BoolCallbackPtr fn = Fn<BoolCallbackPtr>(Table<CIRecorderBufferProxyCallback>().m_pFnGetConfigurationParameters);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_parameterEntryProxies = Pin(parameterEntryProxies);
     bool result = fn(Self, h_parameterEntryProxies);
     parameterEntryProxies = (List<ParameterEntryProxy>)Unpin(h_parameterEntryProxies);
@@ -39,7 +39,7 @@ internal unsafe class RecorderBufferProxyCallbackWrapper : InteropCallbackWrappe
   /// <inheritdoc/>
   public virtual bool GetPrecedingSamplesRatioParameters(ref List<ParameterEntryProxy> parameterEntryProxies) {
     BoolCallbackPtr fn = Fn<BoolCallbackPtr>(Table<CIRecorderBufferProxyCallback>().m_pFnGetPrecedingSamplesRatioParameters);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_parameterEntryProxies = Pin(parameterEntryProxies);
     bool result = fn(Self, h_parameterEntryProxies);
     parameterEntryProxies = (List<ParameterEntryProxy>)Unpin(h_parameterEntryProxies);
@@ -48,7 +48,7 @@ internal unsafe class RecorderBufferProxyCallbackWrapper : InteropCallbackWrappe
   /// <inheritdoc/>
   public virtual bool GetSamplingPeriodReference(ref ParameterEntryProxy parameterEntryProxy) {
     BoolCallbackRefPtr fn = Fn<BoolCallbackRefPtr>(Table<CIRecorderBufferProxyCallback>().m_pFnGetSamplingPeriodReference);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr p_parameterEntryProxy = IntPtr.Zero;
     bool result = fn(Self, ref p_parameterEntryProxy);
     if (p_parameterEntryProxy != IntPtr.Zero) { parameterEntryProxy = Module1.GetParameterEntryProxyFromPointer(null, (void*)p_parameterEntryProxy); }
@@ -57,7 +57,7 @@ internal unsafe class RecorderBufferProxyCallbackWrapper : InteropCallbackWrappe
   /// <inheritdoc/>
   public virtual bool GetPrecedingSamplesRatioReference(ref ParameterEntryProxy parameterEntryProxy) {
     BoolCallbackRefPtr fn = Fn<BoolCallbackRefPtr>(Table<CIRecorderBufferProxyCallback>().m_pFnGetPrecedingSamplesRatioReference);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr p_parameterEntryProxy = IntPtr.Zero;
     bool result = fn(Self, ref p_parameterEntryProxy);
     if (p_parameterEntryProxy != IntPtr.Zero) { parameterEntryProxy = Module1.GetParameterEntryProxyFromPointer(null, (void*)p_parameterEntryProxy); }
@@ -66,7 +66,7 @@ internal unsafe class RecorderBufferProxyCallbackWrapper : InteropCallbackWrappe
   /// <inheritdoc/>
   public virtual bool GetMaxNbOfSamplesReference(ref ParameterEntryProxy parameterEntryProxy) {
     BoolCallbackRefPtr fn = Fn<BoolCallbackRefPtr>(Table<CIRecorderBufferProxyCallback>().m_pFnGetMaxNbOfSamplesReference);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr p_parameterEntryProxy = IntPtr.Zero;
     bool result = fn(Self, ref p_parameterEntryProxy);
     if (p_parameterEntryProxy != IntPtr.Zero) { parameterEntryProxy = Module1.GetParameterEntryProxyFromPointer(null, (void*)p_parameterEntryProxy); }

@@ -14,14 +14,14 @@ internal unsafe class RecorderChannelProxyCallbackWrapper : InteropCallbackWrapp
   /// <inheritdoc/>
   public virtual ParameterEntryProxy GetRecorderVariable() {
     PtrCallback fn = Fn<PtrCallback>(Table<CIRecorderChannelProxyCallback>().m_pFnGetRecorderVariable);
-    if (fn == null) { return default(ParameterEntryProxy); }
+    if (fn == null) { return null; }
     IntPtr result = fn(Self);
     return Module1.GetParameterEntryProxyFromPointer(null, (void*)result);
   }
   /// <inheritdoc/>
   public virtual bool GetRecorderVariableSelection(ref List<ParameterEntryProxy> parameterEntryProxies, string userLevel) {
     BoolCallbackPtrString fn = Fn<BoolCallbackPtrString>(Table<CIRecorderChannelProxyCallback>().m_pFnGetRecorderVariableSelection);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_parameterEntryProxies = Pin(parameterEntryProxies);
     bool result = fn(Self, h_parameterEntryProxies, userLevel);
     parameterEntryProxies = (List<ParameterEntryProxy>)Unpin(h_parameterEntryProxies);

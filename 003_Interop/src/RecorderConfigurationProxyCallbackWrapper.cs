@@ -17,7 +17,7 @@ internal unsafe class RecorderConfigurationProxyCallbackWrapper : InteropCallbac
   /// <inheritdoc/>
   public virtual bool GetUniqueIds(List<string> parameterUniqueIds) {
     BoolCallbackPtr fn = Fn<BoolCallbackPtr>(Table<CIRecorderConfigurationProxyCallback>().m_pFnGetUniqueIds);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_parameterUniqueIds = Pin(parameterUniqueIds);
     bool result = fn(Self, h_parameterUniqueIds);
     Unpin(h_parameterUniqueIds);
@@ -26,7 +26,7 @@ internal unsafe class RecorderConfigurationProxyCallbackWrapper : InteropCallbac
   /// <inheritdoc/>
   public virtual bool ReadParameters(List<ParameterEntryProxy> parameterList) {
     BoolCallbackPtr fn = Fn<BoolCallbackPtr>(Table<CIRecorderConfigurationProxyCallback>().m_pFnReadParameters);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_parameterList = Pin(parameterList);
     bool result = fn(Self, h_parameterList);
     Unpin(h_parameterList);

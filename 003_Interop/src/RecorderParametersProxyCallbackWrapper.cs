@@ -17,7 +17,7 @@ internal unsafe class RecorderParametersProxyCallbackWrapper : InteropCallbackWr
   /// <inheritdoc/>
   public virtual bool GetParameters(ref List<ParameterEntryProxy> parameterEntryProxies) {
     BoolCallbackPtr fn = Fn<BoolCallbackPtr>(Table<CIRecorderParametersProxyCallback>().m_pFnGetParameters);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_parameterEntryProxies = Pin(parameterEntryProxies);
     bool result = fn(Self, h_parameterEntryProxies);
     parameterEntryProxies = (List<ParameterEntryProxy>)Unpin(h_parameterEntryProxies);
@@ -26,7 +26,7 @@ internal unsafe class RecorderParametersProxyCallbackWrapper : InteropCallbackWr
   /// <inheritdoc/>
   public virtual bool GetConfigurationParameters(ref List<ParameterEntryProxy> parameterEntryProxies) {
     BoolCallbackPtr fn = Fn<BoolCallbackPtr>(Table<CIRecorderParametersProxyCallback>().m_pFnGetConfigurationParameters);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_parameterEntryProxies = Pin(parameterEntryProxies);
     bool result = fn(Self, h_parameterEntryProxies);
     parameterEntryProxies = (List<ParameterEntryProxy>)Unpin(h_parameterEntryProxies);
@@ -35,7 +35,7 @@ internal unsafe class RecorderParametersProxyCallbackWrapper : InteropCallbackWr
   /// <inheritdoc/>
   public virtual bool GetPrecedingSamplesParameters(ref List<ParameterEntryProxy> parameterEntryProxies) {
     BoolCallbackPtr fn = Fn<BoolCallbackPtr>(Table<CIRecorderParametersProxyCallback>().m_pFnGetPrecedingSamplesParameters);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_parameterEntryProxies = Pin(parameterEntryProxies);
     bool result = fn(Self, h_parameterEntryProxies);
     parameterEntryProxies = (List<ParameterEntryProxy>)Unpin(h_parameterEntryProxies);
@@ -44,7 +44,7 @@ internal unsafe class RecorderParametersProxyCallbackWrapper : InteropCallbackWr
   /// <inheritdoc/>
   public virtual bool GetSamplingPeriodReference(ref ParameterEntryProxy parameterEntryProxy) {
     BoolCallbackRefPtr fn = Fn<BoolCallbackRefPtr>(Table<CIRecorderParametersProxyCallback>().m_pFnGetSamplingPeriodReference);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr p_parameterEntryProxy = IntPtr.Zero;
     bool result = fn(Self, ref p_parameterEntryProxy);
     if (p_parameterEntryProxy != IntPtr.Zero) { parameterEntryProxy = Module1.GetParameterEntryProxyFromPointer(null, (void*)p_parameterEntryProxy); }
@@ -53,7 +53,7 @@ internal unsafe class RecorderParametersProxyCallbackWrapper : InteropCallbackWr
   /// <inheritdoc/>
   public virtual bool GetPrecedingSamplesReference(ref ParameterEntryProxy parameterEntryProxy) {
     BoolCallbackRefPtr fn = Fn<BoolCallbackRefPtr>(Table<CIRecorderParametersProxyCallback>().m_pFnGetPrecedingSamplesReference);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr p_parameterEntryProxy = IntPtr.Zero;
     bool result = fn(Self, ref p_parameterEntryProxy);
     if (p_parameterEntryProxy != IntPtr.Zero) { parameterEntryProxy = Module1.GetParameterEntryProxyFromPointer(null, (void*)p_parameterEntryProxy); }
@@ -62,7 +62,7 @@ internal unsafe class RecorderParametersProxyCallbackWrapper : InteropCallbackWr
   /// <inheritdoc/>
   public virtual bool GetMaxNbOfSamplesReference(ref ParameterEntryProxy parameterEntryProxy) {
     BoolCallbackRefPtr fn = Fn<BoolCallbackRefPtr>(Table<CIRecorderParametersProxyCallback>().m_pFnGetMaxNbOfSamplesReference);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr p_parameterEntryProxy = IntPtr.Zero;
     bool result = fn(Self, ref p_parameterEntryProxy);
     if (p_parameterEntryProxy != IntPtr.Zero) { parameterEntryProxy = Module1.GetParameterEntryProxyFromPointer(null, (void*)p_parameterEntryProxy); }
@@ -71,7 +71,7 @@ internal unsafe class RecorderParametersProxyCallbackWrapper : InteropCallbackWr
   /// <inheritdoc/>
   public virtual bool GetBufferTimestampReference(ref ParameterEntryProxy parameterEntryProxy) {
     BoolCallbackRefPtr fn = Fn<BoolCallbackRefPtr>(Table<CIRecorderParametersProxyCallback>().m_pFnGetBufferTimestampReference);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr p_parameterEntryProxy = IntPtr.Zero;
     bool result = fn(Self, ref p_parameterEntryProxy);
     if (p_parameterEntryProxy != IntPtr.Zero) { parameterEntryProxy = Module1.GetParameterEntryProxyFromPointer(null, (void*)p_parameterEntryProxy); }
@@ -80,7 +80,7 @@ internal unsafe class RecorderParametersProxyCallbackWrapper : InteropCallbackWr
   /// <inheritdoc/>
   public virtual bool GetRecorderSnapshotReference(ref ParameterEntryProxy parameterEntryProxy) {
     BoolCallbackRefPtr fn = Fn<BoolCallbackRefPtr>(Table<CIRecorderParametersProxyCallback>().m_pFnGetRecorderSnapshotReference);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr p_parameterEntryProxy = IntPtr.Zero;
     bool result = fn(Self, ref p_parameterEntryProxy);
     if (p_parameterEntryProxy != IntPtr.Zero) { parameterEntryProxy = Module1.GetParameterEntryProxyFromPointer(null, (void*)p_parameterEntryProxy); }
@@ -89,7 +89,7 @@ internal unsafe class RecorderParametersProxyCallbackWrapper : InteropCallbackWr
   /// <inheritdoc/>
   public virtual bool GetControlWordReference(ref ParameterEntryProxy parameterEntryProxy) {
     BoolCallbackRefPtr fn = Fn<BoolCallbackRefPtr>(Table<CIRecorderParametersProxyCallback>().m_pFnGetControlWordReference);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr p_parameterEntryProxy = IntPtr.Zero;
     bool result = fn(Self, ref p_parameterEntryProxy);
     if (p_parameterEntryProxy != IntPtr.Zero) { parameterEntryProxy = Module1.GetParameterEntryProxyFromPointer(null, (void*)p_parameterEntryProxy); }
@@ -98,7 +98,7 @@ internal unsafe class RecorderParametersProxyCallbackWrapper : InteropCallbackWr
   /// <inheritdoc/>
   public virtual bool GetStatusWordReference(ref ParameterEntryProxy parameterEntryProxy) {
     BoolCallbackRefPtr fn = Fn<BoolCallbackRefPtr>(Table<CIRecorderParametersProxyCallback>().m_pFnGetStatusWordReference);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr p_parameterEntryProxy = IntPtr.Zero;
     bool result = fn(Self, ref p_parameterEntryProxy);
     if (p_parameterEntryProxy != IntPtr.Zero) { parameterEntryProxy = Module1.GetParameterEntryProxyFromPointer(null, (void*)p_parameterEntryProxy); }

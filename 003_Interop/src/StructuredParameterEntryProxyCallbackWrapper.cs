@@ -10,17 +10,18 @@ internal unsafe class StructuredParameterEntryProxyCallbackWrapper : ParameterEn
   public StructuredParameterEntryProxyCallbackWrapper(){
   }
   /// <summary>
-  /// Virtual default that finds no parameter and returns null, so callers must handle null.
+  /// Without a native object no parameter is found and null is returned, so callers must handle
+  /// null.
   /// </summary>
   public virtual ParameterEntryBaseProxy SearchParameter(String p_ParamIDRef) {
     PtrCallbackString fn = Fn<PtrCallbackString>(Table<CIStructuredParameterEntryProxyCallback>().m_pFnSearchParameter);
-    if (fn == null) { return default(ParameterEntryBaseProxy); }
+    if (fn == null) { return null; }
     IntPtr result = fn(Self, p_ParamIDRef);
     return Module1.GetParameterEntryBaseProxy(null, (void*)result);
   }
 
   /// <summary>
-  /// By default the entry reports zero sub-parameters.
+  /// Without a native object the entry reports zero sub-parameters.
   /// </summary>
   public virtual int GetNumberOfSubParameters() {
     return Fn<IntCallback>(Table<CIStructuredParameterEntryProxyCallback>().m_pFnGetNumberOfSubParameters)?.Invoke(Self) ?? 0;
@@ -28,7 +29,7 @@ internal unsafe class StructuredParameterEntryProxyCallbackWrapper : ParameterEn
   /// <inheritdoc/>
   public virtual ParameterEntryProxy SearchParameter(ushort index, ushort subIndex) {
     PtrCallbackUShortUShort fn = Fn<PtrCallbackUShortUShort>(Table<CIStructuredParameterEntryProxyCallback>().m_pFnSearchParameter2);
-    if (fn == null) { return default(ParameterEntryProxy); }
+    if (fn == null) { return null; }
     IntPtr result = fn(Self, index, subIndex);
     return Module1.GetParameterEntryProxyFromPointer(null, (void*)result);
   }

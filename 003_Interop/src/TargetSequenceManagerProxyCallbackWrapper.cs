@@ -60,7 +60,7 @@ internal unsafe class TargetSequenceManagerProxyCallbackWrapper : InteropCallbac
   /// <inheritdoc/>
   public virtual bool GetRecordedData(List<int> demandValue, List<int> actualValue, List<int> errorValue, List<int> timeStamp) {
     BoolCallbackPtrPtrPtrPtr fn = Fn<BoolCallbackPtrPtrPtrPtr>(Table<CITargetSequenceManagerProxyCallback>().m_pFnGetRecordedData);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_demandValue = Pin(demandValue);
     IntPtr h_actualValue = Pin(actualValue);
     IntPtr h_errorValue = Pin(errorValue);

@@ -21,7 +21,7 @@ internal unsafe class TriggerAttributeProxyCallbackWrapper : InteropCallbackWrap
   /// <inheritdoc/>
   public virtual bool GetDefaultValueFormat(ref ValueFormat valueFormat) {
     BoolCallbackRefInt fn = Fn<BoolCallbackRefInt>(Table<CITriggerAttributeProxyCallback>().m_pFnGetDefaultValueFormat);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     int e_valueFormat = (int)valueFormat;
     bool result = fn(Self, ref e_valueFormat);
     valueFormat = (ValueFormat)e_valueFormat;
@@ -82,7 +82,7 @@ internal unsafe class TriggerAttributeProxyCallbackWrapper : InteropCallbackWrap
   /// <inheritdoc/>
   public virtual bool GetReferencedChannel(ref RecorderChannelProxy channelProxy) {
     BoolCallbackRefPtr fn = Fn<BoolCallbackRefPtr>(Table<CITriggerAttributeProxyCallback>().m_pFnGetReferencedChannel);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr p_channelProxy = IntPtr.Zero;
     bool result = fn(Self, ref p_channelProxy);
     if (p_channelProxy != IntPtr.Zero) { channelProxy = Module1.GetRecorderChannelProxy(null, (void*)p_channelProxy); }

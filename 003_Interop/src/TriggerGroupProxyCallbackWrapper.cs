@@ -20,7 +20,7 @@ internal unsafe class TriggerGroupProxyCallbackWrapper : InteropCallbackWrapper,
   /// <inheritdoc/>
   public virtual bool GetSelectedTrigger(ref TriggerBaseProxy triggerBaseProxy, ref TriggerModeProxy triggerModeProxy) {
     BoolCallbackRefPtrRefPtr fn = Fn<BoolCallbackRefPtrRefPtr>(Table<CITriggerGroupProxyCallback>().m_pFnGetSelectedTrigger);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr p_triggerBaseProxy = IntPtr.Zero;
     IntPtr p_triggerModeProxy = IntPtr.Zero;
     bool result = fn(Self, ref p_triggerBaseProxy, ref p_triggerModeProxy);

@@ -18,7 +18,7 @@ internal unsafe class ViewConnectedParameterProxyCallbackWrapper : InteropCallba
   /// <inheritdoc/>
   public virtual bool ReadValue(ref byte[] value, ReadAccessMode accessMode, ref uint errorCode) {
     BoolCallbackPtrIntRefUInt fn = Fn<BoolCallbackPtrIntRefUInt>(Table<CIViewConnectedParameterProxyCallback>().m_pFnReadValue);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_value = Pin(value);
     bool result = fn(Self, h_value, (int)accessMode, ref errorCode);
     value = (byte[])Unpin(h_value);
@@ -107,7 +107,7 @@ internal unsafe class ViewConnectedParameterProxyCallbackWrapper : InteropCallba
   /// <inheritdoc/>
   public virtual bool GetEnumRange(ref List<string> enumRange, ReadAccessMode accessMode, ref uint errorCode) {
     BoolCallbackPtrIntRefUInt fn = Fn<BoolCallbackPtrIntRefUInt>(Table<CIViewConnectedParameterProxyCallback>().m_pFnGetEnumRange);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_enumRange = Pin(enumRange);
     bool result = fn(Self, h_enumRange, (int)accessMode, ref errorCode);
     enumRange = (List<string>)Unpin(h_enumRange);
@@ -116,7 +116,7 @@ internal unsafe class ViewConnectedParameterProxyCallbackWrapper : InteropCallba
   /// <inheritdoc/>
   public virtual bool GetEnumRange(ref List<double> enumRange, ReadAccessMode accessMode, ref uint errorCode) {
     BoolCallbackPtrIntRefUInt fn = Fn<BoolCallbackPtrIntRefUInt>(Table<CIViewConnectedParameterProxyCallback>().m_pFnGetEnumRange2);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_enumRange = Pin(enumRange);
     bool result = fn(Self, h_enumRange, (int)accessMode, ref errorCode);
     enumRange = (List<double>)Unpin(h_enumRange);
@@ -125,7 +125,7 @@ internal unsafe class ViewConnectedParameterProxyCallbackWrapper : InteropCallba
   /// <inheritdoc/>
   public virtual bool GetEnumRange(ref List<long> enumRange, ReadAccessMode accessMode, ref uint errorCode) {
     BoolCallbackPtrIntRefUInt fn = Fn<BoolCallbackPtrIntRefUInt>(Table<CIViewConnectedParameterProxyCallback>().m_pFnGetEnumRange3);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_enumRange = Pin(enumRange);
     bool result = fn(Self, h_enumRange, (int)accessMode, ref errorCode);
     enumRange = (List<long>)Unpin(h_enumRange);
@@ -134,7 +134,7 @@ internal unsafe class ViewConnectedParameterProxyCallbackWrapper : InteropCallba
   /// <inheritdoc/>
   public virtual bool GetEnumRange(ref List<ulong> enumRange, ReadAccessMode accessMode, ref uint errorCode) {
     BoolCallbackPtrIntRefUInt fn = Fn<BoolCallbackPtrIntRefUInt>(Table<CIViewConnectedParameterProxyCallback>().m_pFnGetEnumRange4);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_enumRange = Pin(enumRange);
     bool result = fn(Self, h_enumRange, (int)accessMode, ref errorCode);
     enumRange = (List<ulong>)Unpin(h_enumRange);
@@ -143,7 +143,7 @@ internal unsafe class ViewConnectedParameterProxyCallbackWrapper : InteropCallba
   /// <inheritdoc/>
   public virtual bool GetStructEnumRange(string variableUniqueId, ref List<string> enumRange, ReadAccessMode accessMode, ref uint errorCode) {
     BoolCallbackStringPtrIntRefUInt fn = Fn<BoolCallbackStringPtrIntRefUInt>(Table<CIViewConnectedParameterProxyCallback>().m_pFnGetStructEnumRange);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_enumRange = Pin(enumRange);
     bool result = fn(Self, variableUniqueId, h_enumRange, (int)accessMode, ref errorCode);
     enumRange = (List<string>)Unpin(h_enumRange);
@@ -152,7 +152,7 @@ internal unsafe class ViewConnectedParameterProxyCallbackWrapper : InteropCallba
   /// <inheritdoc/>
   public virtual bool GetStructEnumRange(string variableUniqueId, ref List<double> enumRange, ReadAccessMode accessMode, ref uint errorCode) {
     BoolCallbackStringPtrIntRefUInt fn = Fn<BoolCallbackStringPtrIntRefUInt>(Table<CIViewConnectedParameterProxyCallback>().m_pFnGetStructEnumRange2);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_enumRange = Pin(enumRange);
     bool result = fn(Self, variableUniqueId, h_enumRange, (int)accessMode, ref errorCode);
     enumRange = (List<double>)Unpin(h_enumRange);
@@ -161,7 +161,7 @@ internal unsafe class ViewConnectedParameterProxyCallbackWrapper : InteropCallba
   /// <inheritdoc/>
   public virtual bool GetStructEnumRange(string variableUniqueId, ref List<long> enumRange, ReadAccessMode accessMode, ref uint errorCode) {
     BoolCallbackStringPtrIntRefUInt fn = Fn<BoolCallbackStringPtrIntRefUInt>(Table<CIViewConnectedParameterProxyCallback>().m_pFnGetStructEnumRange3);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_enumRange = Pin(enumRange);
     bool result = fn(Self, variableUniqueId, h_enumRange, (int)accessMode, ref errorCode);
     enumRange = (List<long>)Unpin(h_enumRange);
@@ -170,7 +170,7 @@ internal unsafe class ViewConnectedParameterProxyCallbackWrapper : InteropCallba
   /// <inheritdoc/>
   public virtual bool GetStructEnumRange(string variableUniqueId, ref List<ulong> enumRange, ReadAccessMode accessMode, ref uint errorCode) {
     BoolCallbackStringPtrIntRefUInt fn = Fn<BoolCallbackStringPtrIntRefUInt>(Table<CIViewConnectedParameterProxyCallback>().m_pFnGetStructEnumRange4);
-    if (fn == null) { return default(bool); }
+    if (fn == null) { return false; }
     IntPtr h_enumRange = Pin(enumRange);
     bool result = fn(Self, variableUniqueId, h_enumRange, (int)accessMode, ref errorCode);
     enumRange = (List<ulong>)Unpin(h_enumRange);
