@@ -1253,7 +1253,8 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// The proxy slot at offset 0 is passed to CreateDiagnosticsTestProxy, and its result is returned as is.
+    /// The proxy slot at offset 0 is passed to CreateDiagnosticsTestProxy, and its result is
+    /// returned as is.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool TryInitTestProxy(CInteropManager* s)
@@ -1277,7 +1278,8 @@ internal partial class Module1
 
     /// <summary>
     /// Same order as the other proxy releases: reset the callback interface, zero the slot at
-    /// offset 0, then call FreeDiagnosticsTestProxyHandle and delete the cell. Returns false for an empty slot.
+    /// offset 0, then call FreeDiagnosticsTestProxyHandle and delete the cell. Returns false for an
+    /// empty slot.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool TryReleaseTestProxy(CInteropManager* s)
@@ -1316,8 +1318,8 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Zeroes the slot at offset 16 before FreeDiagnosticsTestCallbackHandle runs and the cell is deleted; returns false when the
-    /// slot was already zero.
+    /// Zeroes the slot at offset 16 before FreeDiagnosticsTestCallbackHandle runs and the cell is
+    /// deleted; returns false when the slot was already zero.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool TryReleaseTestCallbackWrapper(CInteropManager* s)
