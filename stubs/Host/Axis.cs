@@ -83,12 +83,12 @@ namespace Host
         /// <summary>The drive description's recorder buffers are not modelled: the axis records through its data recorder manager.</summary>
         public DataRecorderProxy CreateDataRecorder() { return null; }
         public bool DeleteDataRecorder(DataRecorderProxy dataRecorderProxy) { return false; }
-        public InputsOutputsProxy CreateInputsOutputs() { return null; }
-        public bool DeleteInputsOutputs(InputsOutputsProxy inputsOutputsProxy) { return false; }
-        public ConnectorsProxy CreateConnectors() { return null; }
-        public bool DeleteConnectors(ConnectorsProxy connectorsProxy) { return false; }
-        public ParameterUnitsProxy CreateUnits() { return null; }
-        public bool DeleteUnits(ParameterUnitsProxy unitsProxy) { return false; }
+        public InputsOutputsProxy CreateInputsOutputs() { return InputsOutputsHost.Create(); }
+        public bool DeleteInputsOutputs(InputsOutputsProxy inputsOutputsProxy) { return inputsOutputsProxy != null && inputsOutputsProxy.GetCallbackInterface() is InputsOutputsHost; }
+        public ConnectorsProxy CreateConnectors() { return ConnectorsHost.Create(); }
+        public bool DeleteConnectors(ConnectorsProxy connectorsProxy) { return connectorsProxy != null && connectorsProxy.GetCallbackInterface() is ConnectorsHost; }
+        public ParameterUnitsProxy CreateUnits() { return UnitsHost.Create(); }
+        public bool DeleteUnits(ParameterUnitsProxy unitsProxy) { return unitsProxy != null && unitsProxy.GetCallbackInterface() is UnitsHost; }
         #endregion
 
         #region Device state

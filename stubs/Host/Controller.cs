@@ -12,6 +12,7 @@ using CommonNetLib.ManagedProxy.UserLevelManager.Definitions;
 using ObdeVik.ManagedProxy.ConfigurationFile.EddFile.ParameterDictionary;
 using ObdeVik.ManagedProxy.DtmAxis;
 using ObdeVik.ManagedProxy.DownloadManager.Interfaces;
+using ObdeVik.ManagedProxy.DtmController;
 using ObdeVik.ManagedProxy.DtmController.Interfaces;
 using ObdeVik.ManagedProxy.DtmPrivateParameterManager;
 using ObdeVik.ManagedProxy.DtmPrivateParameterManager.Definitions;
@@ -45,6 +46,7 @@ namespace Host
         public readonly HelpHost Help = new HelpHost();
         public readonly FilterManagerHost FilterManager;
         public readonly ConnectionManagerHost Connections;
+        public DtmControllerProxy Proxy;
         private Dictionary<Drive, Dictionary<uint, double>> _dataSet;
         private List<AxisHost> _enabledBeforeSafeState;
 

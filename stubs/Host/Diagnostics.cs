@@ -80,11 +80,11 @@ namespace Host
             return new TestHost { Name = name, Check = check };
         }
 
-        /// <summary>True when a connector carries the sensor that the struct variable selects.</summary>
+        /// <summary>True when the connector of the sensor that the struct variable selects has a functionality.</summary>
         private bool Connected(byte subIndex, string variableId)
         {
             var sensor = _drive.Find(0x3000, subIndex).Variable(variableId).Get(_drive.Get(0x3000, subIndex));
-            return sensor != 0 && Enumerable.Range(1, 3).Any(i => _drive.Get(0x3002, (byte)i) == sensor);
+            return sensor >= 1 && sensor <= 3 && _drive.Get(0x3002, (byte)sensor) != 0;
         }
 
         private TestHost Find(uint testUnit, int test)
