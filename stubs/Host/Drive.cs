@@ -123,6 +123,7 @@ namespace Host
         public string Id;
         public int Offset;
         public int Size;
+        public SortedDictionary<long, string> Labels = new SortedDictionary<long, string>();
 
         public double Get(double structValue)
         {
@@ -283,7 +284,12 @@ namespace Host
                 foreach (var variable in c[13].Split(new[] { '|' }, StringSplitOptions.RemoveEmptyEntries))
                 {
                     var part = variable.Split(':');
-                    o.Variables.Add(new StructVariable { Id = part[0], Offset = int.Parse(part[1]), Size = int.Parse(part[2]) });
+                    var v = new StructVariable { Id = part[0], Offset = int.Parse(part[1]), Size = int.Parse(part[2]) };
+                    foreach (var label in part.Skip(3).SelectMany(l => l.Split(',')).Select(l => l.Split('=')))
+                    {
+                        v.Labels[long.Parse(label[0], CultureInfo.InvariantCulture)] = label[1];
+                    }
+                    o.Variables.Add(v);
                 }
                 list.Add(o);
             }

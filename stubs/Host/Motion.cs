@@ -131,8 +131,10 @@ namespace Host
             }
             var position = _drive.Find(0x6064, 0);
             var demand = _drive.Find(0x6062, 0);
-            for (var t = start; recordData && t <= _drive.Time; t += _recorderPeriod / 1000.0)
+            var period = _recorderPeriod / 1000.0;
+            for (var i = 0; recordData && start + (i - 1) * period < _drive.Time; i++)
             {
+                var t = Math.Min(start + i * period, _drive.Time);
                 _recorded[0].Add((int)_drive.ValueAt(demand, t));
                 _recorded[1].Add((int)_drive.ValueAt(position, t));
                 _recorded[2].Add(_recorded[0].Last() - _recorded[1].Last());

@@ -127,6 +127,16 @@ namespace Host
             return false;
         }
 
+        private static string VarText(StructVariable v, double value, ValueFormat format)
+        {
+            string label;
+            if (format == ValueFormat.Enum && v.Labels.TryGetValue((long)value, out label))
+            {
+                return label;
+            }
+            return format == ValueFormat.Hex ? "0x" + ((long)value).ToString("X") : value.ToString(System.Globalization.CultureInfo.InvariantCulture);
+        }
+
         private string Text(double value, ValueFormat format)
         {
             return Object.Type == DataType.String ? Object.Default : Object.Format(value, format);
@@ -208,24 +218,24 @@ namespace Host
         public bool GetStructRange(string variableUniqueId, ref double minValue, ref double maxValue, ref string minMessage, ref string maxMessage) { return GetStructRange(variableUniqueId, ref minValue, ref maxValue); }
         public bool GetStructRange(string variableUniqueId, ref long minValue, ref long maxValue, ref string minMessage, ref string maxMessage) { return GetStructRange(variableUniqueId, ref minValue, ref maxValue); }
         public bool GetStructRange(string variableUniqueId, ref ulong minValue, ref ulong maxValue, ref string minMessage, ref string maxMessage) { return GetStructRange(variableUniqueId, ref minValue, ref maxValue); }
-        public bool GetStructEnumRange(string variableUniqueId, ref List<string> enumRange) { return false; }
-        public bool GetStructEnumRange(string variableUniqueId, ref List<double> enumRange) { return false; }
-        public bool GetStructEnumRange(string variableUniqueId, ref List<long> enumRange) { return false; }
-        public bool GetStructEnumRange(string variableUniqueId, ref List<ulong> enumRange) { return false; }
-        public bool GetDefaultStructValueFormat(string variableUniqueId, ref ValueFormat valueFormat) { valueFormat = ValueFormat.Dec; return Var(variableUniqueId) != null; }
-        public bool GetStructValue(string variableUniqueId, ref string value, ref string unit, ValueFormat format) { var v = Var(variableUniqueId); if (v == null) return false; value = Object.Format(v.Get(Value), format == ValueFormat.Hex ? format : ValueFormat.Dec); unit = ""; return true; }
+        public bool GetStructEnumRange(string variableUniqueId, ref List<string> enumRange) { var v = Var(variableUniqueId); if (v == null) return false; enumRange = v.Labels.Values.ToList(); return enumRange.Count > 0; }
+        public bool GetStructEnumRange(string variableUniqueId, ref List<double> enumRange) { var v = Var(variableUniqueId); return v != null && Enum(v.Labels.Keys, ref enumRange); }
+        public bool GetStructEnumRange(string variableUniqueId, ref List<long> enumRange) { var v = Var(variableUniqueId); return v != null && Enum(v.Labels.Keys, ref enumRange); }
+        public bool GetStructEnumRange(string variableUniqueId, ref List<ulong> enumRange) { var v = Var(variableUniqueId); return v != null && Enum(v.Labels.Keys, ref enumRange); }
+        public bool GetDefaultStructValueFormat(string variableUniqueId, ref ValueFormat valueFormat) { var v = Var(variableUniqueId); if (v == null) return false; valueFormat = v.Labels.Count > 0 ? ValueFormat.Enum : ValueFormat.Dec; return true; }
+        public bool GetStructValue(string variableUniqueId, ref string value, ref string unit, ValueFormat format) { var v = Var(variableUniqueId); if (v == null) return false; value = VarText(v, v.Get(Value), format); unit = ""; return true; }
         public bool GetStructValue(string variableUniqueId, ref double value, ref string unit) { var v = Var(variableUniqueId); return v != null && Out(v.Get(Value), ref value, ref unit); }
         public bool GetStructValue(string variableUniqueId, ref long value, ref string unit) { var v = Var(variableUniqueId); return v != null && Out(v.Get(Value), ref value, ref unit); }
         public bool GetStructValue(string variableUniqueId, ref ulong value, ref string unit) { var v = Var(variableUniqueId); return v != null && Out(v.Get(Value), ref value, ref unit); }
-        public bool SetStructValue(string variableUniqueId, string value) { double v; return Object.Parse(value, out v) && SetVar(variableUniqueId, v); }
+        public bool SetStructValue(string variableUniqueId, string value) { var v = Var(variableUniqueId); if (v == null) return false; var label = v.Labels.FirstOrDefault(l => l.Value == value); double number; return label.Value != null ? SetVar(variableUniqueId, label.Key) : Object.Parse(value, out number) && SetVar(variableUniqueId, number); }
         public bool SetStructValue(string variableUniqueId, double value) { return SetVar(variableUniqueId, value); }
         public bool SetStructValue(string variableUniqueId, long value) { return SetVar(variableUniqueId, value); }
         public bool SetStructValue(string variableUniqueId, ulong value) { return SetVar(variableUniqueId, value); }
-        public bool GetStructValueDescription(string variableUniqueId, string value, ref string description) { return false; }
-        public bool GetStructValueDescription(string variableUniqueId, double value, ref string description) { return false; }
-        public bool GetStructValueDescription(string variableUniqueId, long value, ref string description) { return false; }
-        public bool GetStructValueDescription(string variableUniqueId, ulong value, ref string description) { return false; }
-        public bool GetDefaultStructValue(string variableUniqueId, ref string value, ref string unit, ValueFormat format) { var v = Var(variableUniqueId); if (v == null) return false; value = Object.Format(v.Get(DefaultValue), ValueFormat.Dec); unit = ""; return true; }
+        public bool GetStructValueDescription(string variableUniqueId, string value, ref string description) { double v; return Object.Parse(value, out v) && GetStructValueDescription(variableUniqueId, v, ref description); }
+        public bool GetStructValueDescription(string variableUniqueId, double value, ref string description) { var v = Var(variableUniqueId); string label = null; if (v == null || !v.Labels.TryGetValue((long)value, out label)) return false; description = label; return true; }
+        public bool GetStructValueDescription(string variableUniqueId, long value, ref string description) { return GetStructValueDescription(variableUniqueId, (double)value, ref description); }
+        public bool GetStructValueDescription(string variableUniqueId, ulong value, ref string description) { return GetStructValueDescription(variableUniqueId, (double)value, ref description); }
+        public bool GetDefaultStructValue(string variableUniqueId, ref string value, ref string unit, ValueFormat format) { var v = Var(variableUniqueId); if (v == null) return false; value = VarText(v, v.Get(DefaultValue), format); unit = ""; return true; }
         public bool GetDefaultStructValue(string variableUniqueId, ref double value, ref string unit) { var v = Var(variableUniqueId); return v != null && Out(v.Get(DefaultValue), ref value, ref unit); }
         public bool GetDefaultStructValue(string variableUniqueId, ref long value, ref string unit) { var v = Var(variableUniqueId); return v != null && Out(v.Get(DefaultValue), ref value, ref unit); }
         public bool GetDefaultStructValue(string variableUniqueId, ref ulong value, ref string unit) { var v = Var(variableUniqueId); return v != null && Out(v.Get(DefaultValue), ref value, ref unit); }
@@ -526,9 +536,9 @@ namespace Host
             return v != null && Range(0, Math.Pow(2, v.Size) - 1, ref minValue, ref maxValue);
         }
 
-        private bool Enum<T>(ref List<T> range)
+        private static bool Enum<T>(IEnumerable<long> keys, ref List<T> range)
         {
-            range = _object.Labels.Keys.Select(k => (T)Convert.ChangeType(k, typeof(T))).ToList();
+            range = keys.Select(k => (T)Convert.ChangeType(k, typeof(T))).ToList();
             return range.Count > 0;
         }
 
@@ -555,13 +565,13 @@ namespace Host
         public bool GetStructRange(string variableUniqueId, ref long minValue, ref long maxValue, ref string minMessage, ref string maxMessage, ReadAccessMode accessMode, ref uint errorCode) { return VarRange(variableUniqueId, ref minValue, ref maxValue); }
         public bool GetStructRange(string variableUniqueId, ref ulong minValue, ref ulong maxValue, ref string minMessage, ref string maxMessage, ReadAccessMode accessMode, ref uint errorCode) { return VarRange(variableUniqueId, ref minValue, ref maxValue); }
         public bool GetEnumRange(ref List<string> enumRange, ReadAccessMode accessMode, ref uint errorCode) { enumRange = _object.Labels.Values.ToList(); return enumRange.Count > 0; }
-        public bool GetEnumRange(ref List<double> enumRange, ReadAccessMode accessMode, ref uint errorCode) { return Enum(ref enumRange); }
-        public bool GetEnumRange(ref List<long> enumRange, ReadAccessMode accessMode, ref uint errorCode) { return Enum(ref enumRange); }
-        public bool GetEnumRange(ref List<ulong> enumRange, ReadAccessMode accessMode, ref uint errorCode) { return _object.Min >= 0 && Enum(ref enumRange); }
-        public bool GetStructEnumRange(string variableUniqueId, ref List<string> enumRange, ReadAccessMode accessMode, ref uint errorCode) { return false; }
-        public bool GetStructEnumRange(string variableUniqueId, ref List<double> enumRange, ReadAccessMode accessMode, ref uint errorCode) { return false; }
-        public bool GetStructEnumRange(string variableUniqueId, ref List<long> enumRange, ReadAccessMode accessMode, ref uint errorCode) { return false; }
-        public bool GetStructEnumRange(string variableUniqueId, ref List<ulong> enumRange, ReadAccessMode accessMode, ref uint errorCode) { return false; }
+        public bool GetEnumRange(ref List<double> enumRange, ReadAccessMode accessMode, ref uint errorCode) { return Enum(_object.Labels.Keys, ref enumRange); }
+        public bool GetEnumRange(ref List<long> enumRange, ReadAccessMode accessMode, ref uint errorCode) { return Enum(_object.Labels.Keys, ref enumRange); }
+        public bool GetEnumRange(ref List<ulong> enumRange, ReadAccessMode accessMode, ref uint errorCode) { return _object.Min >= 0 && Enum(_object.Labels.Keys, ref enumRange); }
+        public bool GetStructEnumRange(string variableUniqueId, ref List<string> enumRange, ReadAccessMode accessMode, ref uint errorCode) { var v = _object.Variable(variableUniqueId); if (v == null) return false; enumRange = v.Labels.Values.ToList(); return enumRange.Count > 0; }
+        public bool GetStructEnumRange(string variableUniqueId, ref List<double> enumRange, ReadAccessMode accessMode, ref uint errorCode) { var v = _object.Variable(variableUniqueId); return v != null && Enum(v.Labels.Keys, ref enumRange); }
+        public bool GetStructEnumRange(string variableUniqueId, ref List<long> enumRange, ReadAccessMode accessMode, ref uint errorCode) { var v = _object.Variable(variableUniqueId); return v != null && Enum(v.Labels.Keys, ref enumRange); }
+        public bool GetStructEnumRange(string variableUniqueId, ref List<ulong> enumRange, ReadAccessMode accessMode, ref uint errorCode) { var v = _object.Variable(variableUniqueId); return v != null && Enum(v.Labels.Keys, ref enumRange); }
         public bool ReadRawValue(ref long value, ReadAccessMode accessMode, ref uint errorCode) { value = (long)Read(accessMode); return true; }
         public bool ReadRawValue(ref ulong value, ReadAccessMode accessMode, ref uint errorCode) { var v = Read(accessMode); value = (ulong)v; return v >= 0; }
         public bool StartAutoUpdate(uint priority) { _priority = priority; _autoUpdate = true; return true; }

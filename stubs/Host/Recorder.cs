@@ -608,7 +608,7 @@ namespace Host
         public bool GetChannelIndex(ref int channelIndex) { channelIndex = _trigger.Channel; return true; }
     }
 
-    /// <summary>A recorder channel: on or off, and the variable (object) it records.</summary>
+    /// <summary>A recorder channel: on or off, and the variable (object) it records when on.</summary>
     public class ChannelHost : IDataRecorderChannelProxyCallback, IInteropCallback
     {
         private readonly RecorderHost _recorder;
@@ -654,7 +654,7 @@ namespace Host
             return true;
         }
 
-        public bool ResetActiveVariable() { ActiveObject = null; On = false; return true; }
+        public bool ResetActiveVariable() { ActiveObject = null; return true; }
 
         public bool GetActiveVariable(ref DataRecorderChannelVariableProxy activeVariable)
         {
@@ -674,7 +674,7 @@ namespace Host
 
         public bool GetVariableList(List<DataRecorderChannelVariableProxy> variableList) { variableList.AddRange(_variables); return true; }
         public bool IsActive(ref bool active) { active = On; return true; }
-        public bool SetActive(bool active) { if (active && ActiveObject == null) return false; On = active; return true; }
+        public bool SetActive(bool active) { On = active; return true; }
     }
 
     /// <summary>A variable of a channel: a recordable object, addressed by label or index and subindex.</summary>

@@ -1,0 +1,149 @@
+using System.Collections.Generic;
+using System.Linq;
+using CommonNetLib.ConfigurationFile.EddFile.ParameterDictionary.Classes;
+using Host;
+using ObdeVik.ManagedProxy.ConfigurationFile.EddFile.ParameterDictionary;
+using ObdeVik.ManagedProxy.DtmController;
+using ObdeVik.ManagedProxy.ParameterViewConnectionManager;
+using ObdeVik.ManagedProxy.ParameterViewConnectionManager.Classes;
+using ObdeVik.ManagedProxy.ParameterViewConnectionManager.Definitions;
+using Xunit;
+
+namespace ObdeVik.Tests
+{
+    /// <summary>
+    /// Parameter dictionaries, filters and connected parameters of an axis, and the rules they
+    /// rest on: calls without a callback, rejected callbacks and ranges.
+    /// </summary>
+    public class ParameterTests
+    {
+        [Fact]
+        public void DictionaryIsFilteredAndSearched()
+        {
+            var axis = Program.Start().Proxy.DtmAxes.First();
+            List<ParameterFilterProxy> filters;
+            var all = axis.ParameterEntryItems.Count();
+
+            Assert.True(axis.GetParameterFilters(out filters));
+            var motor = filters.Single(f => f.Name == "Motor");
+            Assert.True(axis.SetParameterFilter(motor));
+            Assert.Equal(motor.ParameterUniqueIds.OrderBy(i => i), axis.ParameterEntryItems.Select(e => e.UniqueId).OrderBy(i => i));
+            Assert.Null(axis.SearchParameter(0x6041, 0));
+            Assert.Equal(0x3001, axis.SearchParameter("PolePairNumber").Index);
+            Assert.True(axis.SetDefaultParameterFilter());
+            Assert.Equal(all, axis.ParameterEntryItems.Count());
+            Assert.Equal("Statusword", axis.SearchParameter(0x6041, 0).UniqueId);
+        }
+
+        [Fact]
+        public void UserLevelFilterNarrowsTheDefaultFilter()
+        {
+            var axis = Program.Start().Proxy.DtmAxes.First();
+            var filter = axis.CreateParameterFilter(0, "axisDashboard/panelContainerList/parameterPanelContainer");
+
+            Assert.True(axis.SetUserLevelFilter(filter));
+            Assert.Null(axis.SearchParameter("CurrentPGain"));
+            Assert.True(axis.ResetParameterFilter(0));
+            Assert.NotNull(axis.SearchParameter("CurrentPGain"));
+        }
+
+        [Fact]
+        public void ConnectedParameterIsWrittenAndReadOnlineCachedAndUpdated()
+        {
+            var axis = Program.Start().Proxy.DtmAxes.First();
+            ViewConnectedParameterProxy velocity, other;
+            long value = 0;
+            var unit = "";
+            var updates = 0;
+
+            Assert.True(axis.ConnectParameter(0x6081, 0, out velocity));
+            Assert.True(axis.ConnectParameter(0x6081, 0, out other));
+            Assert.True(velocity.SetValue(2500L));
+            Assert.True(velocity.GetValue(ref value, ref unit));
+            Assert.Equal(2500, value);
+            Assert.Equal("rpm", unit);
+            Assert.True(other.SetValue(3000L));
+            velocity.ReadAccessMode = ReadAccessMode.Cache;
+            Assert.True(velocity.GetValue(ref value, ref unit));
+            Assert.Equal(2500, value);
+            velocity.ReadAccessMode = ReadAccessMode.Online;
+            Assert.True(velocity.GetValue(ref value, ref unit));
+            Assert.Equal(3000, value);
+            velocity.Changed += (s, e) => updates++;
+            Assert.True(velocity.StartAutoUpdate(1));
+            Assert.True(other.SetValue(3500L));
+            Assert.Equal(1, updates);
+            Assert.True(velocity.StopAutoUpdate() && other.SetValue(4000L));
+            Assert.Equal(1, updates);
+            Assert.True(axis.DisconnectParameter(velocity));
+        }
+
+        [Fact]
+        public void ValuesOutOfRangeOrReadOnlyAreRejected()
+        {
+            var axis = Program.Start().Proxy.DtmAxes.First();
+            ViewConnectedParameterProxy connected;
+            var entry = axis.SearchParameter(0x3001, 3);
+            long min = 0, max = 0, value = 0;
+            var unit = "";
+
+            Assert.True(entry.GetRange(ref min, ref max));
+            Assert.False(entry.SetValue(max + 1));
+            Assert.True(entry.SetValue(max) && entry.GetValue(ref value, ref unit));
+            Assert.Equal(max, value);
+            Assert.False(axis.SearchParameter(0x6041, 0).SetValue(6L));
+            Assert.False(axis.SearchParameter(0x6060, 0).SetValue(2L));
+            Assert.True(axis.ConnectParameter(0x6064, 0, out connected));
+            Assert.False(connected.SetValue(1L));
+            Assert.False(axis.ConnectParameter(0x1234, 0, out connected));
+        }
+
+        [Fact]
+        public void EnumeratedValuesAreWrittenByLabel()
+        {
+            var axis = Program.Start().Proxy.DtmAxes.First();
+            var entry = axis.SearchParameter(0x6086, 0);
+            var text = "";
+            var unit = "";
+
+            Assert.True(entry.SetValue("Sin2 ramp") && axis.WriteParameter(entry));
+            Assert.Equal(1, ControllerTests.Read(axis, 0x6086, 0));
+            Assert.True(entry.GetValue(ref text, ref unit, ValueFormat.Enum));
+            Assert.Equal("Sin2 ramp", text);
+            Assert.False(entry.SetValue("Square ramp"));
+        }
+
+        [Fact]
+        public void ProxiesWithoutCallbackAnswerTheirDefaults()
+        {
+            var controller = new DtmControllerProxy();
+            var entry = new ParameterEntryProxy();
+            long value = 0;
+            var unit = "";
+
+            Assert.Equal("", controller.Label);
+            Assert.False(controller.SaveAllParameters(false, false));
+            Assert.False(controller.LoadControllerTopology());
+            Assert.Empty(controller.DtmAxes);
+            Assert.Null(controller.ParameterEntryItems);
+            Assert.False(entry.GetValue(ref value, ref unit));
+            Assert.False(entry.SetValue(1L));
+            Assert.Null(new ParameterViewConnectionManagerProxy().CreateParameterDictionary());
+        }
+
+        [Fact]
+        public void CallbacksOfAnotherKindAreRejectedOrLeaveTheProxyUnjoined()
+        {
+            var host = new ControllerHost();
+            var manager = new ParameterViewConnectionManagerProxy();
+            var controller = new DtmControllerProxy();
+
+            Assert.False(manager.InitCallbackInterface(host));
+            Assert.False(manager.InitCallbackInterface(null));
+            Assert.True(controller.InitCallbackInterface(host.Status));
+            Assert.Null(controller.GetCallbackInterface());
+            Assert.Equal("", controller.Label);
+            Assert.False(controller.InitCallbackInterface(null));
+        }
+    }
+}
