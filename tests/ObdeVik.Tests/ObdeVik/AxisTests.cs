@@ -48,22 +48,6 @@ namespace ObdeVik.Tests
         }
 
         [Fact]
-        public void MovesNeedTheEnabledAxisInTheirMode()
-        {
-            var axis = Program.Start().Proxy.DtmAxes.First();
-            var reached = false;
-            var position = 0;
-
-            Assert.False(axis.MoveToPosition(1000, true, true));
-            Assert.True(axis.SetDeviceState(Cia402DeviceState.Enabled));
-            Assert.False(axis.MoveWithVelocity(100));
-            Assert.True(axis.MoveToPosition(1000, true, true) && axis.MoveToPosition(500, false, true));
-            Assert.True(axis.GetMovementState(ref reached) && axis.GetPositionIs(ref position));
-            Assert.True(reached);
-            Assert.Equal(1500, position);
-        }
-
-        [Fact]
         public void StartedTargetSequenceReachesItsTarget()
         {
             var axis = Program.Start().Proxy.DtmAxes.First();

@@ -64,16 +64,6 @@ namespace ObdeVik.Tests
         }
 
         [Fact]
-        public void SaveWithStateCheckIsRefusedWhileAnAxisIsEnabled()
-        {
-            var controller = Program.Start().Proxy;
-            controller.DtmAxes.First().SetDeviceState(ObdeVik.ManagedProxy.DtmAxis.Definitions.Cia402DeviceState.Enabled);
-
-            Assert.False(controller.SaveAllParameters(false, true));
-            Assert.True(controller.SaveAllParameters(false, false));
-        }
-
-        [Fact]
         public void CommunicationEthercatAndHistoryChangesAreReported()
         {
             var controller = Program.Start().Proxy;

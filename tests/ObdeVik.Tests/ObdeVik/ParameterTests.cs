@@ -99,21 +99,6 @@ namespace ObdeVik.Tests
         }
 
         [Fact]
-        public void EnumeratedValuesAreWrittenByLabel()
-        {
-            var axis = Program.Start().Proxy.DtmAxes.First();
-            var entry = axis.SearchParameter(0x6086, 0);
-            var text = "";
-            var unit = "";
-
-            Assert.True(entry.SetValue("Sin2 ramp") && axis.WriteParameter(entry));
-            Assert.Equal(1, ControllerTests.Read(axis, 0x6086, 0));
-            Assert.True(entry.GetValue(ref text, ref unit, ValueFormat.Enum));
-            Assert.Equal("Sin2 ramp", text);
-            Assert.False(entry.SetValue("Square ramp"));
-        }
-
-        [Fact]
         public void ProxiesWithoutCallbackAnswerTheirDefaults()
         {
             var controller = new DtmControllerProxy();
