@@ -110,13 +110,13 @@ namespace ObdeVik.Tests
         }
 
         [Fact]
-        public void EnDatRefreshRateIsTheDrivesRateRounded()
+        public void EnDatRefreshRateFollowsTheDataRate()
         {
             ParameterDictionaryProxy dictionary;
             var encoder = new EnDatAbsoluteEncoder { DtmAxis = Axis(out dictionary), ParameterDictionary = dictionary };
 
             Assert.True(encoder.InitParameters());
-            Assert.True(dictionary.SearchParameter(0x3013, 0xE).SetValue(37000L));
+            Assert.True(dictionary.SearchParameter(0x3013, 5).SetValue(1000L));
             Assert.True(encoder.CalculateRefreshRate());
             Assert.Equal(20000, Value(dictionary, 0x3013, 0xE));
         }
