@@ -59,8 +59,9 @@ namespace Host
             {
                 Axes.Add(new AxisHost(this, (ushort)axis));
             }
-            UserLevel = new UserLevelHost(PrivateParameters, Axes[0].Drive);
-            FilterManager = new FilterManagerHost(Axes[0].Drive);
+            var objects = Drive.Objects.Concat(Axes[0].Drive.Objects).ToList();
+            UserLevel = new UserLevelHost(PrivateParameters, objects);
+            FilterManager = new FilterManagerHost(objects);
             PrivateParameters.ParameterChanged += id =>
             {
                 if (id == PrivateParameterHost.UserLevelLabel)
@@ -558,15 +559,15 @@ namespace Host
         public const string Operator = "Operator";
         public const string Expert = "Expert";
         private readonly PrivateParameterHost _privateParameters;
-        private readonly Drive _drive;
+        private readonly List<DriveObject> _objects;
         public readonly List<ControllerUserLevelManagerProxy> ControllerProxies = new List<ControllerUserLevelManagerProxy>();
         public readonly List<AxisUserLevelManagerProxy> AxisProxies = new List<AxisUserLevelManagerProxy>();
         private UserAccessLevel _panelLevel;
 
-        public UserLevelHost(PrivateParameterHost privateParameters, Drive drive)
+        public UserLevelHost(PrivateParameterHost privateParameters, List<DriveObject> objects)
         {
             _privateParameters = privateParameters;
-            _drive = drive;
+            _objects = objects;
             _panelLevel = PanelLevel();
         }
 
@@ -610,7 +611,7 @@ namespace Host
         public bool CreateParameterFilter(int functionId, string functionData, ref ParameterFilterProxy parameterFilterProxy)
         {
             var level = Level;
-            parameterFilterProxy = FilterHost.Create(level, _drive.Objects.Where(o => level == Expert || !o.Expert).Select(o => o.Name));
+            parameterFilterProxy = FilterHost.Create(level, _objects.Where(o => level == Expert || !o.Expert).Select(o => o.Name));
             return true;
         }
     }
@@ -635,10 +636,10 @@ namespace Host
         private string _selected = "All";
         public ParameterFilterManagerProxy Proxy;
 
-        public FilterManagerHost(Drive drive)
+        public FilterManagerHost(List<DriveObject> objects)
         {
-            _filters.Add(new KeyValuePair<string, List<string>>("All", drive.Objects.Select(o => o.Name).ToList()));
-            foreach (var group in drive.Objects.GroupBy(o => o.Group))
+            _filters.Add(new KeyValuePair<string, List<string>>("All", objects.Select(o => o.Name).ToList()));
+            foreach (var group in objects.GroupBy(o => o.Group))
             {
                 _filters.Add(new KeyValuePair<string, List<string>>(group.Key, group.Select(o => o.Name).ToList()));
             }

@@ -388,6 +388,7 @@ namespace Host
                 Set(o, _saved[o.Key]);
             }
             _lastControlword = 0;
+            TargetReached = false;
             ChangeState(State.SwitchOnDisabled);
             UpdateInputs();
             AddHistory(HistoryMessageType.Info, "Device reset", "", 0);
