@@ -719,6 +719,7 @@ namespace Host
                     Write(0x6040, 0, 0x0F);
                     break;
                 case State.ReadyToSwitchOn:
+                    if (_state == State.QuickStopActive) Write(0x6040, 0, 0x00);
                     Write(0x6040, 0, 0x06);
                     break;
                 case State.QuickStopActive:
