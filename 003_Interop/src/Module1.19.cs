@@ -79,7 +79,7 @@ internal unsafe partial class Module1
 
     /// <summary>
     /// Passes the view at offset 12 and the controller of p_pDtmController to the view model at
-    /// offset 0, which becomes the view's data context.
+    /// offset 0, which then becomes the view's data context.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool InitViewModel(CInteropManager* s, CInteropManager* p_pDtmController)
@@ -89,9 +89,9 @@ internal unsafe partial class Module1
         bool result = false;
         if (pViewModel != null && pView != null)
         {
-            pView.DataContext = pViewModel;
             pViewModel.InitView(pView);
             result = pViewModel.InitDtmController(GetDtmControllerProxy(p_pDtmController));
+            pView.DataContext = pViewModel;
         }
 
         return (result);
