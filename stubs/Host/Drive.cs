@@ -625,6 +625,21 @@ namespace Host
                 case 0x314204:
                 case 0x315001:
                 case 0x315002:
+                case 0x315101:
+                case 0x315102:
+                    UpdateInputs();
+                    break;
+                case 0x60FE01:
+                    // Physical outputs: each output with a functionality takes the bit of it.
+                    var outputs = (long)Get(0x3150, 1);
+                    for (byte j = 1; j <= 2; j++)
+                    {
+                        if (Get(0x3151, j) < 32)
+                        {
+                            outputs = ((long)value & (1L << (int)Get(0x3151, j))) != 0 ? outputs | (1L << (j - 1)) : outputs & ~(1L << (j - 1));
+                        }
+                    }
+                    Set(0x3150, 1, outputs);
                     UpdateInputs();
                     break;
             }
@@ -680,7 +695,9 @@ namespace Host
 
         /// <summary>
         /// Inputs: logic state = physical state xor polarity, a functionality is active where an input
-        /// with a functionality is set. Outputs: physical state = logic state xor polarity.
+        /// with a functionality is set. Outputs: physical state = logic state xor polarity. The
+        /// CiA-402 digital inputs and physical outputs hold, at the bit numbered by each
+        /// functionality, the logic state of the input or output that has it.
         /// </summary>
         private void UpdateInputs()
         {
@@ -690,15 +707,25 @@ namespace Host
             }
             var logic = (long)Get(0x3140, 1) ^ (long)Get(0x3141, 2);
             Set(0x3141, 1, logic);
-            long functions = 0;
+            long functions = 0, inputs = 0, outputs = 0;
             for (byte i = 1; i <= 4; i++)
             {
                 if (Get(0x3142, i) != 255 && (logic & (1 << (i - 1))) != 0)
                 {
                     functions |= 1L << (i - 1);
+                    inputs |= Get(0x3142, i) < 32 ? 1L << (int)Get(0x3142, i) : 0;
+                }
+            }
+            for (byte j = 1; j <= 2; j++)
+            {
+                if (Get(0x3151, j) < 32 && ((long)Get(0x3150, 1) & (1 << (j - 1))) != 0)
+                {
+                    outputs |= 1L << (int)Get(0x3151, j);
                 }
             }
             Set(0x3141, 3, functions);
+            Set(0x60FD, 0, inputs);
+            Set(0x60FE, 1, outputs);
             Set(0x3150, 3, (long)Get(0x3150, 1) ^ (long)Get(0x3150, 2));
         }
         #endregion
