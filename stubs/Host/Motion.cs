@@ -197,6 +197,7 @@ namespace Host
         private RegulationTuningManagerProxy.TuningControl _control;
         private long[] _signal;
         private double _modeBefore;
+        private Drive.State _stateBefore;
         private bool _running;
         public RegulationTuningManagerProxy Proxy;
 
@@ -233,17 +234,23 @@ namespace Host
         public bool InitTestSignal(Guid guid, long period, long amplitude) { if (!Owns(guid) || period <= 0) return false; _signal = new[] { period, amplitude }; return true; }
         public bool InitTestSignal(Guid guid, long positionOne, long positionTwo, long velocity, long acceleration, long deceleration) { if (!Owns(guid) || velocity <= 0) return false; _signal = new[] { positionOne, positionTwo, velocity, acceleration, deceleration }; return true; }
 
+        /// <summary>
+        /// The run switches the power stage on itself (from any state but fault) in the tuning mode;
+        /// StopTuning puts back the device state and mode it found.
+        /// </summary>
         public bool StartTuning(Guid guid, int tuningType)
         {
             var mode = _control == RegulationTuningManagerProxy.TuningControl.Current ? Cia402OperationMode.CurrentTuningMode : Cia402OperationMode.PositionTuningMode;
             if (!Owns(guid) || _running || _signal == null || _control == RegulationTuningManagerProxy.TuningControl.Unknown ||
-                tuningType < 1 || tuningType > 3 || _drive.DeviceState != Drive.State.OperationEnabled)
+                tuningType < 1 || tuningType > 3)
             {
                 return false;
             }
             _modeBefore = _drive.Get(0x6060, 0);
-            if (!_drive.Write(0x6060, 0, (int)mode))
+            _stateBefore = _drive.DeviceState;
+            if (!_drive.Command(Drive.State.OperationEnabled) || !_drive.Write(0x6060, 0, (int)mode))
             {
+                _drive.Command(_stateBefore);
                 return false;
             }
             _running = true;
@@ -258,6 +265,7 @@ namespace Host
                 return false;
             }
             _running = false;
+            _drive.Command(_stateBefore);
             _drive.Write(0x6060, 0, _modeBefore);
             Report(RegulationTuningManagerProxy.RegulationTuningManagerState.Stopped);
             return true;

@@ -87,14 +87,14 @@ namespace ObdeVik.Tests
             Assert.True(tuning.Lock(guid));
             Assert.True(tuning.SetTuningControl(guid, RegulationTuningManagerProxy.TuningControl.Current));
             Assert.True(tuning.InitTestSignal(guid, 10, 500));
-            Assert.False(tuning.StartTuning(guid, RegulationTuningManagerProxy.TuningType.Auto));
-            Assert.True(axis.SetDeviceState(Cia402DeviceState.Enabled));
             Assert.True(tuning.StartTuning(guid, RegulationTuningManagerProxy.TuningType.Auto));
             Assert.True(axis.GetOperationMode(ref mode));
             Assert.Equal(Cia402OperationMode.CurrentTuningMode, mode);
-            Assert.True(tuning.StopTuning(guid));
+            Assert.Equal(Cia402Status.Enabled, axis.Cia402Status);
+            Assert.True(tuning.StopTuning(guid) && tuning.ResetRegulationTuning(guid) && tuning.Unlock(guid));
             Assert.True(axis.GetOperationMode(ref mode));
             Assert.Equal(Cia402OperationMode.ProfilePositionMode, mode);
+            Assert.Equal(Cia402Status.Disabled, axis.Cia402Status);
             Assert.Equal(new[] { RegulationTuningManagerProxy.RegulationTuningManagerState.Running, RegulationTuningManagerProxy.RegulationTuningManagerState.Stopped }, states);
         }
 
