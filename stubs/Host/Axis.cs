@@ -83,7 +83,8 @@ namespace Host
         /// <summary>The drive description's recorder buffers are not modelled: the axis records through its data recorder manager.</summary>
         public DataRecorderProxy CreateDataRecorder() { return null; }
         public bool DeleteDataRecorder(DataRecorderProxy dataRecorderProxy) { return false; }
-        public InputsOutputsProxy CreateInputsOutputs() { return InputsOutputsHost.Create(); }
+        /// <summary>Handed out joined to a dictionary of the axis (unfiltered), as the native core makes it for the axis.</summary>
+        public InputsOutputsProxy CreateInputsOutputs() { var io = InputsOutputsHost.Create(); io.ConnectParameterDictionary(DictionaryHost.Create(Drive)); return io; }
         public bool DeleteInputsOutputs(InputsOutputsProxy inputsOutputsProxy) { return inputsOutputsProxy != null && inputsOutputsProxy.GetCallbackInterface() is InputsOutputsHost; }
         public ConnectorsProxy CreateConnectors() { return ConnectorsHost.Create(); }
         public bool DeleteConnectors(ConnectorsProxy connectorsProxy) { return connectorsProxy != null && connectorsProxy.GetCallbackInterface() is ConnectorsHost; }

@@ -7,6 +7,7 @@ using ObdeVik.Common.EnDatEncoder;
 using ObdeVik.Common.SafeTorqueOff;
 using ObdeVik.Common.SsiEncoder;
 using ObdeVik.ManagedProxy.ConfigurationFile.EddFile;
+using ObdeVik.ManagedProxy.ConfigurationFile.EddFile.ParameterDictionary;
 using ObdeVik.ManagedProxy.DtmAxis;
 using Xunit;
 
@@ -60,6 +61,21 @@ namespace ObdeVik.Tests
             Assert.Equal(0, state);
             Assert.False(input.IsFunctionalityNone);
             Assert.Equal(2, io.DigitalOutputItems.Count());
+        }
+
+        [Fact]
+        public void AxisInputsOutputsComeConnectedAndShowInTheCia402Objects()
+        {
+            var axis = Program.Start().Proxy.DtmAxes.First();
+            var input = axis.InputsOutputs.DigitalInputItems.First();
+            var output = axis.InputsOutputs.DigitalOutputItems.First();
+
+            input.Functionality = "Home switch";
+            output.Functionality = "Holding brake";
+            Assert.True(axis.WriteParameter((ParameterEntryProxy)input.FunctionalitySelectionParameter) && axis.WriteParameter((ParameterEntryProxy)output.FunctionalitySelectionParameter));
+            Assert.Equal(1 << 2, ControllerTests.Read(axis, 0x60FD, 0));
+            Assert.True(ControllerTests.Write(axis, 0x60FE, 1, 1L << 24));
+            Assert.Equal(1, ControllerTests.Read(axis, 0x3150, 1));
         }
 
         [Fact]
