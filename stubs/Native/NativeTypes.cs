@@ -3,7 +3,6 @@
 // and reads their fields by offset, so each is an empty struct; iterators hold their node pointer
 // (4 bytes, as Module1 writes it) and CInteropString its wchar_t buffer.
 
-
 internal struct AllocatorCc { }
 internal struct AllocatorGf { }
 internal struct AllocatorGg { }
