@@ -41,7 +41,7 @@ namespace ObdeVik.Controls.Panels.InputsOutputsPanel
         #region constructors
 
         public EditableIoPanelViewModel(UiElementViewModel parent, DtmAxisProxy dtmAxisProxy)
-            : base(null, parent, "EditableIoPanelViewModel")
+            : base(null, parent, "EditableIoPanelViewModel", parent.Priority + 1)
         {
             _dtmAxisProxy = dtmAxisProxy;
 
