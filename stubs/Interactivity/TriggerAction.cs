@@ -1,0 +1,35 @@
+// Stand-in for System.Windows.Interactivity (the Blend SDK assembly, not served): TriggerAction<T>,
+// the base of an action attached to an element and run when its trigger fires.
+namespace System.Windows.Interactivity
+{
+    /// <summary>
+    /// An action attached to an element of type T; Invoke runs it.
+    /// </summary>
+    public abstract class TriggerAction<T> : DependencyObject where T : DependencyObject
+    {
+        /// <summary>
+        /// The element the action is attached to; null while detached.
+        /// </summary>
+        protected T AssociatedObject { get; private set; }
+
+        public void Attach(DependencyObject dependencyObject)
+        {
+            AssociatedObject = (T)dependencyObject;
+        }
+
+        public void Detach()
+        {
+            AssociatedObject = null;
+        }
+
+        /// <summary>
+        /// Called by the trigger when it fires: runs the action.
+        /// </summary>
+        public void CallInvoke(object parameter)
+        {
+            Invoke(parameter);
+        }
+
+        protected abstract void Invoke(object parameter);
+    }
+}
