@@ -2,8 +2,7 @@ using System;
 using System.Collections.Generic;
 using CommonNetLib.MvvmFramework.Services.ViewModelMapping;
 using ObdeVik.Controls.Classes.StatusWindow;
-using ObdeVik.Controls.Panels.CommanderPanel;
-using ObdeVik.Controls.Panels.PanelContainerBase.Views.Mauka;
+using ObdeVik.Controls;
 
 namespace ObdeVik.Common.ViewModelMapping
 {
