@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using CommonNetLib.Common;
 using CommonNetLib.ConfigurationFile.EddFile.ParameterDictionary.Classes;
 using CommonNetLib.ConfigurationFile.EddFile.ParameterDictionary.Interfaces;
@@ -270,6 +271,42 @@ namespace ObdeVik.Controls.Classes.Models
         }
 
         /// <summary>
+        /// The value as text in the current culture; format is not used.
+        /// </summary>
+        public bool GetValue(ref string value, ref string unit, ValueFormat format)
+        {
+            value = Convert.ToString(_Value, CultureInfo.CurrentCulture);
+            unit = _unit;
+            return true;
+        }
+
+        /// <summary>
+        /// Parses the text in the current culture as the stored type (double or long); text that
+        /// does not parse returns false and leaves the value.
+        /// </summary>
+        public bool SetValue(string value)
+        {
+            bool ret = false;
+            if (_dataType == DataType.int64)
+            {
+                long longValue;
+                if (long.TryParse(value, NumberStyles.Integer, CultureInfo.CurrentCulture, out longValue))
+                {
+                    ret = SetValue(longValue);
+                }
+            }
+            else
+            {
+                double doubleValue;
+                if (double.TryParse(value, NumberStyles.Float, CultureInfo.CurrentCulture, out doubleValue))
+                {
+                    ret = SetValue(doubleValue);
+                }
+            }
+            return ret;
+        }
+
+        /// <summary>
         /// A value stored as either type can be read as either double or long, converted with
         /// Convert, so a stored 2.5 read as long gives 2. Other types return false and leave value
         /// and unit unchanged.
@@ -463,6 +500,24 @@ namespace ObdeVik.Controls.Classes.Models
 
             unit = _unit;
             return found;
+        }
+
+        /// <summary>
+        /// The default, zero, as text; format is not used.
+        /// </summary>
+        public bool GetDefaultValue(ref string value, ref string unit, ValueFormat format)
+        {
+            value = Convert.ToString(0, CultureInfo.CurrentCulture);
+            unit = _unit;
+            return true;
+        }
+
+        /// <summary>
+        /// Sets the value to the default, zero, of the stored type.
+        /// </summary>
+        public bool SetDefaultValue()
+        {
+            return _dataType == DataType.int64 ? SetValue(0L) : SetValue(0.0);
         }
 
         public bool GetRawValue<T>(ref T value)
