@@ -4,7 +4,7 @@ using System.Windows.Input;
 using CommonNetLib.Common;
 using CommonNetLib.ManagedProxy.StatusManager.Events;
 using CommonNetLib.MvvmFramework.Commands;
-using ObdeVik.Controls.Classes.MotionCalculator;
+using Definitions = ObdeVik.ManagedProxy.DtmAxis.Definitions;
 using ObdeVik.Controls.Classes.UiElement;
 using ObdeVik.Controls.Panels.Classes;
 using ObdeVik.Controls.Panels.OverviewPanel.Classes;
