@@ -40,7 +40,7 @@ namespace ObdeVik.Controls.Panels.InputsOutputsPanel.Views
         #region Constructor
 
         public TouchProbeFunctionalityViewModel(UiElementViewModel parent, DtmAxisProxy dtmAxisProxy, string inputLabel, string functionalityLabel)
-            : base(parent, "HoldingBrakeFunctionalityViewModel", false)
+            : base(parent, "TouchProbeFunctionalityViewModel", false)
         {
             _dtmAxisProxy = dtmAxisProxy;
 

@@ -312,7 +312,7 @@ namespace ObdeVik.Controls.Panels.ParameterPanel.Classes
                             // Parameters that do not support auto-update leave the previous result
                             // unchanged, and the loop stops at the first failed start.
                             if (connectedParameterProxy.IsAutoUpdateSupported)
-                                ret = connectedParameterProxy.StartAutoUpdate();
+                                ret = connectedParameterProxy.StartAutoUpdate(1);
                         }
                     }
                     if (!ret)
