@@ -823,7 +823,7 @@ namespace ObdeVik.Controls.ControllerView
                 {
                     if (_axisViewGrid.Dispatcher.CheckAccess())
                     {
-                        int leftColumnIndexPane = (dashboardType == DashboardType.DashboardTypeCore) ? 0 : 2;
+                        int leftColumnIndexPane = (dashboardType == DashboardType.Controller) ? 0 : 2;
                         int rightColumnIndexPane = (leftColumnIndexPane == 2) ? 0 : 2;
                         if (_axisViewGrid.ColumnDefinitions.Count > leftColumnIndexPane)
                         {
@@ -865,7 +865,7 @@ namespace ObdeVik.Controls.ControllerView
             {
                 if (_axisViewGrid.Dispatcher.CheckAccess())
                 {
-                    int leftColumnIndexPane = (dashboardType == DashboardType.DashboardTypeCore) ? 0 : 2;
+                    int leftColumnIndexPane = (dashboardType == DashboardType.Controller) ? 0 : 2;
                     int rightColumnIndexPane = (leftColumnIndexPane == 2) ? 0 : 2;
                     var widthConverter = new GridLengthConverter();
                     object convertedObjectStar = widthConverter.ConvertFrom("*");
@@ -1186,9 +1186,7 @@ namespace ObdeVik.Controls.ControllerView
 
         private void OnViewMaximized(object sender, EventArgs e)
         {
-            // Both header events set IsViewMaximized to false and simply ask the view to toggle
-            // the fullscreen mode.
-            IsViewMaximized = false;
+            IsViewMaximized = true;
             if (_controllerViewModelCallback != null)
             {
                 _controllerViewModelCallback.OnToggleFullscreenMode();

@@ -146,6 +146,14 @@ namespace ObdeVik.Controls.Dashboards.Classes
         }
 
         /// <summary>
+        /// Called when this dashboard is restored to normal size, so that the sibling dashboard gets a
+        /// function to show; dashboards with a sibling override it.
+        /// </summary>
+        public virtual void CheckSiblingDeashboardFunctionId()
+        {
+        }
+
+        /// <summary>
         /// Gets the controller view model.
         /// </summary>
         /// <param name="parent">The parent.</param>

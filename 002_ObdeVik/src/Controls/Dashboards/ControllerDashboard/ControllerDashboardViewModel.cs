@@ -35,7 +35,7 @@ namespace ObdeVik.Controls.Dashboards.ControllerDashboard
 
     #region public properties
 
-    public DtmControllerProxy DtmController
+    public new DtmControllerProxy DtmController
     {
       get
       {
@@ -44,8 +44,7 @@ namespace ObdeVik.Controls.Dashboards.ControllerDashboard
 
       set
       {
-        _dtmControllerProxy = value;
-        NavigateToController(_dtmControllerProxy);
+        NavigateToController(value);
       }
     }
 

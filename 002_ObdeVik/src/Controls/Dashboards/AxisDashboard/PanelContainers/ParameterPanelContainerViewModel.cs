@@ -96,7 +96,7 @@ namespace ObdeVik.Controls.Dashboards.AxisDashboard.PanelContainers
 
                     // create parameter panel for dtm user level filter
                     newUiElement = this.CreateParametersPanelView(
-                        newPanelHeaderViewModel, panelContainerFactoryItem, AxisPanelContainerViewModel.LabelAllParameters, filterName, dtmAxisProxy, dtmAxisProxy.ParameterFilter);
+                        newPanelHeaderViewModel, panelContainerFactoryItem, LabelAllParameters, filterName, dtmAxisProxy, dtmAxisProxy.ParameterFilter);
                     // The all-parameters panel is always added last. It becomes the default when
                     // no filter label matched.
                     if (selectedView == null)
@@ -258,8 +258,8 @@ namespace ObdeVik.Controls.Dashboards.AxisDashboard.PanelContainers
                     if (viewModel.IsVisible)
                     {                        
                         // reinit only maximized all paraneter panel or all other parameter panels
-                        if ((viewModel.Label == AxisPanelContainerViewModel.LabelAllParameters
-                                                && viewModel.IsMaximized) || (viewModel.Label != AxisPanelContainerViewModel.LabelAllParameters))
+                        if ((viewModel.Label == LabelAllParameters
+                                                && viewModel.IsMaximized) || (viewModel.Label != LabelAllParameters))
                         {
                             viewModel.SetAfterInitVisibility(
                                 viewModel.IsMaximized ? UiElementInitializeMode.Maximized : UiElementInitializeMode.Minimized, true);

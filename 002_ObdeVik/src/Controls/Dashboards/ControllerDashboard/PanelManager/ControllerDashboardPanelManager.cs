@@ -512,7 +512,7 @@ namespace ObdeVik.Controls.Dashboards.ControllerDashboard.PanelManager
                 // An axis dashboard of Off gives the container the full area, so its header is
                 // maximized. Any other value shares the space, so the header is minimized. Both
                 // branches check the current state first, so repeated calls change nothing.
-                if (functions.AxisDashboard == ControllerViewFunctions.AxisDashboardFunction.Off)
+                if (functions.AxisDashboard == ControllerViewFunctions.AxisDashboardFunction.None)
                 {
                     if (!panelContainerHeader.IsMaximized)
                     {
@@ -834,7 +834,7 @@ namespace ObdeVik.Controls.Dashboards.ControllerDashboard.PanelManager
                 // With the axis dashboard off and the panel not closed, only the "all parameters"
                 // panel qualifies as the target.
                 if (panelViewModel is ParameterPanelViewModel && functions.ControllerDashboard == ControllerViewFunctions.ControllerDashboardFunction.Parameters &&
-                    functions.AxisDashboard == ControllerViewFunctions.AxisDashboardFunction.Off && panelViewModel.Label == LabelAllParameters)
+                    functions.AxisDashboard == ControllerViewFunctions.AxisDashboardFunction.None && panelViewModel.Label == LabelAllParameters)
                 {
                     if (functions.MaximizeFlag != UiElementViewModel.UiElementMaximizeFlag.Closed)
                     {
@@ -848,7 +848,7 @@ namespace ObdeVik.Controls.Dashboards.ControllerDashboard.PanelManager
                 // qualifies whatever its filter label.
                 if (panelViewModel is ParameterPanelViewModel && functions.ControllerDashboard == ControllerViewFunctions.ControllerDashboardFunction.Parameters)
                 {
-                    if (functions.AxisDashboard != ControllerViewFunctions.AxisDashboardFunction.Off || functions.MaximizeFlag == UiElementViewModel.UiElementMaximizeFlag.Closed)
+                    if (functions.AxisDashboard != ControllerViewFunctions.AxisDashboardFunction.None || functions.MaximizeFlag == UiElementViewModel.UiElementMaximizeFlag.Closed)
                     {
                         WaitForPanelInitialization(panelViewModel, functions.MaximizeFlag == UiElementViewModel.UiElementMaximizeFlag.Closed ? UiElementInitializeMode.Minimized : UiElementInitializeMode.Maximized);
                         targetPanel = panelViewModel as ParameterPanelViewModel;

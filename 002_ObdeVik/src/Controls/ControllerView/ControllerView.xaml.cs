@@ -1,0 +1,58 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Data;
+using ObdeVik.Controls.Classes.UiElement;
+using ObdeVik.Controls.Dashboards.DashboardContainer.Classes;
+
+namespace ObdeVik.Controls.ControllerView
+{
+    /// <summary>
+    /// The view the native core hosts: the controller header and, in the AxisViewGrid, the
+    /// controller dashboard column, the splitter and the column of the axis dashboards.
+    /// </summary>
+    public partial class ControllerView : UserControl
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="ControllerView"/> class.
+        /// </summary>
+        public ControllerView()
+        {
+            InitializeComponent();
+
+            // The AxisViewGrid is in the visual tree only once the view is loaded.
+            Loaded += (sender, e) => InitViewModel(false);
+        }
+
+        private void UserControlDataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+            InitViewModel(true);
+        }
+
+        /// <summary>
+        /// Hands the view to its view model and, on a new view model, creates one view per axis
+        /// dashboard, shown while its view model is visible.
+        /// </summary>
+        private void InitViewModel(bool createDashboardViews)
+        {
+            var viewModel = DataContext as ControllerViewModel;
+            if (viewModel != null)
+            {
+                viewModel.InitView(this);
+                if (createDashboardViews && viewModel.DtmController != null)
+                {
+                    AxisDashboardContainer.Children.Clear();
+                    foreach (UiElementViewModel dashboardViewModel in viewModel.AxisDashboardContainerViewModel.ChildElements)
+                    {
+                        var view = DashboardContainerModelSelector.Select(dashboardViewModel) as FrameworkElement;
+                        if (view != null)
+                        {
+                            view.SetBinding(VisibilityProperty, new Binding("IsVisible") { Source = dashboardViewModel, Converter = new BooleanToVisibilityConverter() });
+                            view.DataContext = dashboardViewModel;
+                            AxisDashboardContainer.Children.Add(view);
+                        }
+                    }
+                }
+            }
+        }
+    }
+}
