@@ -10,7 +10,10 @@ using CommonNetLib.InteropFramework.Interfaces;
 using CommonNetLib.ManagedProxy.StatusManager.Definitions;
 using CommonNetLib.ManagedProxy.StatusManager.Events;
 using CommonNetLib.MvvmFramework.Commands;
+using CommonNetLib.MvvmFramework.Services;
+using CommonNetLib.MvvmFramework.Services.Dialogs;
 using ObdeVik.Common;
+using ObdeVik.Common.ViewModelMapping;
 using ObdeVik.Controls.Classes.UiElement;
 using ObdeVik.Controls.ControllerView.Classes;
 using ObdeVik.Controls.ControllerView.Interfaces;
@@ -85,6 +88,16 @@ namespace ObdeVik.Controls.ControllerView
         #endregion
 
         #region Constructor
+
+        /// <summary>
+        ///   Merges ObdeVik's labels into the common resource dictionary and registers the dialog
+        ///   service, once, before the first view model is built.
+        /// </summary>
+        static ControllerViewModel()
+        {
+            ResourceDictionaries.ResourceDictionary.MergedDictionaries.Add((ResourceDictionary) Application.LoadComponent(new Uri("/ObdeVik;component/Themes/Generic.xaml", UriKind.Relative)));
+            ServiceLocator.Register<IDialogService>(new DialogService(new WindowViewModelMappings()));
+        }
 
         /// <summary>
         ///   Initialize a new instance of the <see cref = "ControllerViewModel" /> class.
