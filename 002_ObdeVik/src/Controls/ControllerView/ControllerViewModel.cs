@@ -997,7 +997,7 @@ namespace ObdeVik.Controls.ControllerView
             if (IsControllerAdjusted())
             {
                 if (ControllerCommunicationStatus != CommunicationStatus.Offline &&
-                    ControllerCommunicationStatus != CommunicationStatus.Initializing)
+                    ControllerCommunicationStatus != CommunicationStatus.Disconnected)
                 {
                     if (IsInitialized(UiElementInitializeMode.Minimized))
                     {
