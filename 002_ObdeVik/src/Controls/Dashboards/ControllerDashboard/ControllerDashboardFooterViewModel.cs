@@ -2,24 +2,16 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
 using CommonNetLib.Common;
-using CommonNetLib.Common.CustomerSpecificSettings;
-using CommonNetLib.ManagedProxy.MaxLogManager.Classes;
-using CommonNetLib.ManagedProxy.ElvetraNetPlatform;
-using CommonNetLib.ManagedProxy.ElvetraNetPlatform.Enums;
 using CommonNetLib.ManagedProxy.StatusManager.Definitions;
 using CommonNetLib.ManagedProxy.StatusManager.Events;
 using CommonNetLib.MvvmFramework.Commands;
 using CommonNetLib.MvvmFramework.ViewModels;
 using ObdeVik.Common;
 using ObdeVik.Controls.Classes.UiElement;
-using ObdeVik.Controls.Classes.Widgets;
 using ObdeVik.Controls.Dashboards.ControllerDashboard.PanelManager;
 using ObdeVik.Controls.Panels.ParameterPanel.Classes;
 using ObdeVik.Controls.Panels.PanelContainer.Interfaces;
 using ObdeVik.ManagedProxy.DtmController;
-using ObdeVik.ManagedProxy.NetworkTree.Classes;
-using ObdeVik.PlugIns.DataAccessLayer;
-using ObdeVik.PlugIns.ParameterDataBaseAccess.Classes;
 
 namespace ObdeVik.Controls.Dashboards.ControllerDashboard
 {

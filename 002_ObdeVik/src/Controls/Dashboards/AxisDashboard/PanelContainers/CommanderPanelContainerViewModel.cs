@@ -1,6 +1,5 @@
 using ObdeVik.Controls.Dashboards.AxisDashboard.PanelManager;
 using ObdeVik.Controls.Panels.CommanderPanel;
-using ObdeVik.Controls.Panels.PanelContainerBase.Events;
 using ObdeVik.Controls.Classes.UiElement;
 
 namespace ObdeVik.Controls.Dashboards.AxisDashboard.PanelContainers

@@ -16,7 +16,6 @@ using ObdeVik.Controls.ControllerView.Classes;
 using ObdeVik.Controls.Dashboards.AxisDashboard.PanelContainers;
 using ObdeVik.Controls.Dashboards.Classes;
 using ObdeVik.Controls.Dashboards.DashboardContainer;
-using ObdeVik.Controls.Panels.ChartsPanel;
 using ObdeVik.Controls.Panels.CommanderPanel;
 using ObdeVik.Controls.Panels.InputsOutputsPanel;
 using ObdeVik.Controls.Panels.ParameterPanel;

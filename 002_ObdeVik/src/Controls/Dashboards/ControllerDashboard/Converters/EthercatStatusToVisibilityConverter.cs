@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Data;
-using CommonNetLib.ManagedProxy.ActionManager.Helpers;
 using CommonNetLib.ManagedProxy.StatusManager.Definitions;
 
 namespace ObdeVik.Controls.Dashboards.ControllerDashboard.Converters
