@@ -19,27 +19,30 @@ namespace ObdeVik.Controls.ControllerView
         {
             InitializeComponent();
 
-            // The AxisViewGrid is in the visual tree only once the view is loaded.
-            Loaded += (sender, e) => InitViewModel(false);
+            // The AxisViewGrid is in the visual tree only once the view is loaded, and the
+            // controller may have been handed to the view model after its data context was set.
+            Loaded += (sender, e) => InitViewModel();
         }
 
         private void UserControlDataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
-            InitViewModel(true);
+            InitViewModel();
         }
 
         /// <summary>
-        /// Hands the view to its view model and, on a new view model, creates one view per axis
-        /// dashboard, shown while its view model is visible.
+        /// Hands the view to its view model and, once the view model has its controller, gives the
+        /// controller dashboard its view model and creates one view per axis dashboard, shown while
+        /// its view model is visible.
         /// </summary>
-        private void InitViewModel(bool createDashboardViews)
+        private void InitViewModel()
         {
             var viewModel = DataContext as ControllerViewModel;
             if (viewModel != null)
             {
                 viewModel.InitView(this);
-                if (createDashboardViews && viewModel.DtmController != null)
+                if (viewModel.DtmController != null && ControllerDashboard.DataContext != viewModel.ControllerDashboardViewModel)
                 {
+                    ControllerDashboard.DataContext = viewModel.ControllerDashboardViewModel;
                     AxisDashboardContainer.Children.Clear();
                     foreach (UiElementViewModel dashboardViewModel in viewModel.AxisDashboardContainerViewModel.ChildElements)
                     {
