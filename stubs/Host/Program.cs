@@ -22,8 +22,9 @@ using ObdeVik.ManagedProxy.UserLevelManager;
 
 namespace Host
 {
-    public static class Program
+    public static partial class Program
     {
+        [STAThread]
         public static int Main(string[] args)
         {
             var host = Start();
@@ -37,8 +38,17 @@ namespace Host
             {
                 Console.WriteLine("Axis {0}: {1}, {2}, {3} parameters", axis.AxisId, axis.Label, axis.Cia402Status, axis.ParameterEntryItems.Count());
             }
+            if (OperatingSystem.IsWindows())
+            {
+                ShowControllerView(controller);
+            }
             return controller.DtmAxes.Any() ? 0 : 1;
         }
+
+        /// <summary>
+        /// Shows the controller view in a window (ControllerWindow.cs: WPF, Windows only).
+        /// </summary>
+        static partial void ShowControllerView(DtmControllerProxy controller);
 
         private static T Join<T>(T proxy, IInteropCallback callback) where T : IInteropCallbackInit
         {
