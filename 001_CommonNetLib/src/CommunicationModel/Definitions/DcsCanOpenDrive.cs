@@ -35,6 +35,9 @@ namespace CommonNetLib.CommunicationModel.Definitions
         public readonly CANopenObject MaxProfileVelocity;
         public readonly CANopenObject MaxMotorSpeed;
         public readonly CANopenObject ProfileVelocity;
+        public readonly CANopenObject TargetVelocity;
+        public readonly CANopenObject VelocityActualValue;
+        public readonly CANopenObject CurrentActualValue;
         public readonly CANopenObject ProfileAcceleration;
         public readonly CANopenObject ProfileDeceleration;
         public readonly CANopenObject QuickStopDeceleration;
@@ -92,6 +95,9 @@ namespace CommonNetLib.CommunicationModel.Definitions
             MaxProfileVelocity = new CANopenObject(0x607F, 0x0, axisId);
             MaxMotorSpeed = new CANopenObject(0x6080, 0x0, axisId);
             ProfileVelocity = new CANopenObject(0x6081, 0x0, axisId);
+            TargetVelocity = new CANopenObject(0x60FF, 0x0, axisId);
+            VelocityActualValue = new CANopenObject(0x606C, 0x0, axisId);
+            CurrentActualValue = new CANopenObject(0x6078, 0x0, axisId);
             ProfileAcceleration = new CANopenObject(0x6083, 0x0, axisId);
             ProfileDeceleration = new CANopenObject(0x6084, 0x0, axisId);
             QuickStopDeceleration = new CANopenObject(0x6085, 0x0, axisId);
