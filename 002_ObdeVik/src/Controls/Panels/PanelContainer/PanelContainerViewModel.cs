@@ -11,7 +11,6 @@ using System.Windows;
 using System.Reflection;
 using System.Windows.Threading;
 using CommonNetLib.Common;
-using ObdeVik.Controls.Panels.Events;
 using ObdeVik.Controls.Panels.ParameterPanel.Classes;
 using ObdeVik.ManagedProxy.DtmAxis.Definitions;
 using ObdeVik.ManagedProxy.DtmController;

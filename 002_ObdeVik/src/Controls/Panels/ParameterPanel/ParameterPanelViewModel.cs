@@ -13,7 +13,6 @@ using ObdeVik.Controls.Panels.PanelContainer.Interfaces;
 using ObdeVik.ManagedProxy.ConfigurationFile.EddFile.ParameterDictionary;
 using ObdeVik.ManagedProxy.DtmAxis;
 using ObdeVik.ManagedProxy.DtmController;
-using ObdeVik.ManagedProxy.DtmParameter;
 
 using ObdeVik.Controls.Panels.ParameterPanel.Classes;
 

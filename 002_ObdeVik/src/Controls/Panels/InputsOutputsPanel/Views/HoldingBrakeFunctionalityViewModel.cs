@@ -1,10 +1,7 @@
 using System.Windows;
-using CommonNetLib.CommunicationModel.Classes.ParameterData;
 using CommonNetLib.CommunicationModel.Definitions;
 using ObdeVik.Controls.Classes.UiElement;
-using CommonNetLib.CommunicationModel.Classes;
 using ObdeVik.Controls.Classes.HoldingBrake;
-using ObdeVik.ManagedProxy.DeviceManager.Helper;
 using ObdeVik.ManagedProxy.DtmAxis;
 
 namespace ObdeVik.Controls.Panels.InputsOutputsPanel.Views

@@ -15,7 +15,6 @@ namespace ObdeVik.Controls.Panels.InputsOutputsPanel.Views
     using CommonNetLib.Common;
     using CommonNetLib.CommunicationModel.Definitions;
     using CommonNetLib.ConfigurationFile.EddFile.ParameterDictionary.Classes;
-    using CommonNetLib.ConfigurationFile.EddFile.ParameterDictionary.Enums;
     using CommonNetLib.ConfigurationFile.EddFile.ParameterDictionary.Interfaces;
     using CommonNetLib.MvvmFramework.Commands;
 

@@ -1,8 +1,6 @@
 using System;
 using CommonNetLib.Controls.TreeGridCtrl;
 using CommonNetLib.Controls.TreeGridCtrl.Classes;
-using CommonNetLib.Controls.TreeGridCtrl.Definitions;
-using ObdeVik.ManagedProxy.NetworkTree.Classes;
 
 namespace ObdeVik.Controls.Panels.ParameterPanel.Classes
 {
