@@ -76,6 +76,13 @@ namespace CommonNetLib.CommunicationModel.Definitions
 
         #endregion
 
+        #region Digital Inputs and Outputs
+
+        public readonly CANopenObject DigitalInputs;
+        public readonly CANopenObject PhysicalOutputs;
+
+        #endregion
+
         public DcsCanOpenDrive(ushort axisId)
         {
             AbortConnectionOptionCode = new CANopenObject(0x6007, 0x0, axisId);
@@ -113,6 +120,8 @@ namespace CommonNetLib.CommunicationModel.Definitions
             RatedTorque = new CANopenObject(0x6076, 0x0, axisId);
             MotorType = new CANopenObject(0x6402, 0x0, axisId);
             TouchProbeFunction = new CANopenObject(0x60B8, 0x0, axisId);
+            DigitalInputs = new CANopenObject(0x60FD, 0x0, axisId);
+            PhysicalOutputs = new CANopenObject(0x60FE, 0x1, axisId);
         }
     }
 }

@@ -166,6 +166,22 @@ namespace ObdeVik.ManagedProxy.DtmAxis
             }
         }
 
+        /// <summary>
+        /// The axis's status history; an empty list before a status manager is set.
+        /// </summary>
+        public List<ObdeVik.ManagedProxy.StatusManager.Definitions.HistoryMessage> HistoryMessageItems
+        {
+            get
+            {
+                var historyMessageItems = new List<ObdeVik.ManagedProxy.StatusManager.Definitions.HistoryMessage>();
+                if (_statusManager != null)
+                {
+                    historyMessageItems = _statusManager.HistoryMessageItems;
+                }
+                return historyMessageItems;
+            }
+        }
+
         public ParameterViewConnectionManagerProxy ConnectionManager
         {
             get { return _parameterViewConnectionManager; }

@@ -7,6 +7,7 @@ namespace ObdeVik.ManagedProxy.StatusManager.Definitions
     {
         Unknown,
         Diagnostic,
-        Tuning
+        Tuning,
+        None
     }
 }
