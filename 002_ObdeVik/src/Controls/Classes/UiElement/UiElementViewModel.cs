@@ -303,6 +303,22 @@ namespace ObdeVik.Controls.Classes.UiElement
 
         #region Maximize and minimize
 
+        /// <summary>
+        /// Maximizes the element with itself as source.
+        /// </summary>
+        public bool Maximize()
+        {
+            return Maximize(this);
+        }
+
+        /// <summary>
+        /// Minimizes the element with itself as source.
+        /// </summary>
+        public bool Minimize()
+        {
+            return Minimize(this);
+        }
+
         public virtual bool Maximize(FrameworkElement source)
         {
             return SetMaximized(true);
