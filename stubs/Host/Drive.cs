@@ -388,6 +388,7 @@ namespace Host
                 Set(o, _saved[o.Key]);
             }
             _lastControlword = 0;
+            TargetReached = false;
             ChangeState(State.SwitchOnDisabled);
             UpdateInputs();
             AddHistory(HistoryMessageType.Info, "Device reset", "", 0);
@@ -718,6 +719,7 @@ namespace Host
                     Write(0x6040, 0, 0x0F);
                     break;
                 case State.ReadyToSwitchOn:
+                    if (_state == State.QuickStopActive) Write(0x6040, 0, 0x00);
                     Write(0x6040, 0, 0x06);
                     break;
                 case State.QuickStopActive:
