@@ -618,7 +618,7 @@ namespace ObdeVik.Controls.Panels.RecorderPanel
               CanTrackerInterpolatePoints = true,
               TrackerKey = string.Format("Tracker{0}", channel.ChannelIndex),
               Smooth = false,
-              Color = _colors[(int)channel.ChannelIndex],
+              Color = GetChartSerieColor((int)channel.ChannelIndex),
               LineStyle = LineStyle.Solid,
               MarkerSize = 0,    // 0: no vertex displayed
               MarkerType = MarkerType.None,   // MarkerType.None:  no vertex displayed
@@ -988,13 +988,13 @@ namespace ObdeVik.Controls.Panels.RecorderPanel
     }
 
     /// <summary>
-    /// Trigger info is updated only in single-shot mode. GetXAxisInfos always returns 0 as the
+    /// Trigger info is updated only in single-trigger mode. GetXAxisInfos always returns 0 as the
     /// minimum, so the absolute trigger position passed on is 0 and the window runs up to the total
     /// time.
     /// </summary>
     private void UpdateTriggerInfo()
     {
-      if (DataRecorderConfiguration.AcquisitionMode == DataRecorderAcquisitionModeProxy.DataRecorderAcquisitionMode.SingleShot)
+      if (DataRecorderConfiguration.AcquisitionMode == DataRecorderAcquisitionMode.SingleTrigger)
       {
         var absTriggerPosition = 0.0d;
         var totalTime = 0.0d;

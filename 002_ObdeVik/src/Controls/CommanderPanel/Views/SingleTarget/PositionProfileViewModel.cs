@@ -14,7 +14,6 @@ using ObdeVik.ManagedProxy.DtmAxis.Definitions;
 using ObdeVik.ManagedProxy.TargetSequenceManager;
 using ObdeVik.ManagedProxy.TargetSequenceManager.Events;
 using ObdeVik.ManagedProxy.ParameterViewConnectionManager.Classes;
-using ObdeVik.ManagedProxy.TargetSequenceManager.Definitions;
 using ObdeVik.Controls;
 using ObdeVik.Controls.Classes;
 using ObdeVik.Controls.Classes.UiElement;
@@ -243,7 +242,7 @@ namespace ObdeVik.Controls.CommanderPanel.Views.SingleTarget {
                 TargetId = -1;
 
                 // The lock is taken before the state handler is attached; if any later step fails,
-                // the lock is released below, but the handler stays attached until a Ready state
+                // the lock is released below, but the handler stays attached until a Stopped state
                 // arrives.
                 Boolean ok = _sequenceManager.Lock(TargetSequenceManagerGuid);
                 if ( ok ) {
@@ -281,11 +280,11 @@ namespace ObdeVik.Controls.CommanderPanel.Views.SingleTarget {
         }
 
         /// <summary>
-        /// Only Ready ends a run: the lock is released, the handler detached so it does not pile up
+        /// Only Stopped ends a run: the lock is released, the handler detached so it does not pile up
         /// over repeated moves, and the running flag cleared.
         /// </summary>
         private void OnSequenceManagerStateChange(object sender, StateChangedEventArgs e) {
-            if ( ( e.State == TargetSequenceManagerState.Ready ) && ( _sequenceManager != null ) ) {
+            if ( ( e.State == TargetSequenceManagerProxy.TargetSequenceManagerState.Stopped ) && ( _sequenceManager != null ) ) {
                 _sequenceManager.Unlock(TargetSequenceManagerGuid);
                 _sequenceManager.StateChange -= OnSequenceManagerStateChange;
 

@@ -4,7 +4,6 @@ using ObdeVik.ManagedProxy.DataRecorderManager;
 using ObdeVik.ManagedProxy.DataRecorderManager.Configuration;
 using ObdeVik.ManagedProxy.DataRecorderManager.Configuration.Channels;
 using ObdeVik.ManagedProxy.DataRecorderManager.Events;
-using ObdeVik.ManagedProxy.StatusManager.Events;
 using ObdeVik.Controls.Panels.RecorderPanel.Settings.Triggers;
 using ObdeVik.Controls.Panels.RecorderPanel.Settings.Channels;
 using CommonNetLib.ManagedProxy.StatusManager.Definitions;
@@ -16,11 +15,8 @@ using System.Windows.Input;
 using CommonNetLib.MvvmFramework.Commands;
 using ObdeVik.Controls.Panels.RecorderPanel.Settings.Sampling;
 using ObdeVik.Controls.Panels.RecorderPanel.Settings.Cursor;
-using ObdeVik.ManagedProxy.SettingsManager;
-using ObdeVik.Controls.Classes.UiElement.LayoutData;
 using ObdeVik.ManagedProxy.ParameterViewConnectionManager;
 using ObdeVik.ManagedProxy.DtmAxis;
-using ObdeVik.ManagedProxy.Dtm;
 using CommonNetLib.Common;
 
 namespace ObdeVik.Controls.Panels.RecorderPanel.Settings

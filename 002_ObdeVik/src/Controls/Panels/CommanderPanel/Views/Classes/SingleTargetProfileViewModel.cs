@@ -12,7 +12,6 @@ using ObdeVik.Controls.Panels.CommanderPanel.Views.SingleTarget;
 using ObdeVik.Controls.Classes.UiElement;
 using ObdeVik.ManagedProxy.DtmAxis;
 using ObdeVik.ManagedProxy.DtmAxis.Definitions;
-using ObdeVik.ManagedProxy.DeviceManager.HelperClasses;
 using ObdeVik.ManagedProxy.TargetSequenceManager;
 using ObdeVik.ManagedProxy.TargetSequenceManager.Events;
 using ObdeVik.Themes;
@@ -107,11 +106,9 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.Classes
         {
             get
             {
-                // This uses the disabling-failure key, so a failed quick stop shows the same text
-                // as a failed disable.
-                if (ResourceDictionary.Contains(ResourceKeys.LabelFailedDisablingDeviceKey))
+                if (ResourceDictionary.Contains(ResourceKeys.LabelFailedQuickStopKey))
                 {
-                    return (string)ResourceDictionary[ResourceKeys.LabelFailedDisablingDeviceKey];
+                    return (string)ResourceDictionary[ResourceKeys.LabelFailedQuickStopKey];
                 }
                 return null;
             }

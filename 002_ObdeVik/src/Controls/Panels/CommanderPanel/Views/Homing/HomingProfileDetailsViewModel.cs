@@ -2,10 +2,8 @@ using System;
 using CommonNetLib.CommunicationModel.Definitions;
 using CommonNetLib.ConfigurationFile.EddFile.ParameterDictionary.Interfaces;
 using CommonNetLib.Controls.Parameters;
-using CommonNetLib.CoolDraw;
 using ObdeVik.Controls.Classes.UiElement;
 using ObdeVik.Controls.Panels.CommanderPanel.Views.BaseClasses;
-using ObdeVik.Controls.Panels.PanelContainerBase.Views.Mauka;
 using ObdeVik.ManagedProxy.ParameterViewConnectionManager.Definitions;
 
 namespace ObdeVik.Controls.Panels.CommanderPanel.Views.Homing
@@ -27,7 +25,7 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.Homing
         private ParameterEditViewModel _quickStopDecelerationViewModel;
 
         /// <summary>
-        /// Each connection stays null until Initialize in maximized mode succeeds for it; Show and
+        /// Each connection stays null until Initialize in minimized mode succeeds for it; Show and
         /// Hide check for null before using one.
         /// </summary>
         private ManagedProxy.ParameterViewConnectionManager.Classes.ViewConnectedParameterProxy _homeOffsetConnection;
@@ -72,14 +70,14 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.Homing
         public ParameterEditViewModel QuickStopDecelerationViewModel { get { return _quickStopDecelerationViewModel ?? (_quickStopDecelerationViewModel = new ParameterEditViewModel()); } }
 
         /// <summary>
-        /// Connects the parameters only when maximized; any other mode reports success without
+        /// Connects the parameters only when minimized; any other mode reports success without
         /// touching the drive.
         /// </summary>
         public override bool Initialize(UiElementInitializeMode mode)
         {			
 			var initialized = false;
 
-            if (mode == UiElementInitializeMode.Maximized)
+            if (mode == UiElementInitializeMode.Minimized)
 			{
 			    // With no axis proxy, initialized stays false and base.Initialize is skipped.
 			    if (DtmAxisProxy != null)

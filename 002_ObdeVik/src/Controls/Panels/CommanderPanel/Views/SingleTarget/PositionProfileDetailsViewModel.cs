@@ -10,7 +10,6 @@ using ObdeVik.Controls.CommanderPanel.Views.SingleTarget;
 using ObdeVik.Controls.Panels.CommanderPanel.Views.BaseClasses;
 using ObdeVik.ManagedProxy.ParameterViewConnectionManager.Classes;
 using ObdeVik.ManagedProxy.TargetSequenceManager;
-using MvvmFramework.Controls.Definitions;
 
 namespace ObdeVik.Controls.Panels.CommanderPanel.Views.SingleTarget
 {

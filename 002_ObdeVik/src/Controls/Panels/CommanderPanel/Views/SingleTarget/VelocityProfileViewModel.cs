@@ -137,7 +137,7 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.SingleTarget
 					if (_sequenceManager != null && _sequenceRunning)
 					{
 						var ok = _sequenceManager.ChangeTarget(TargetSequenceManagerGuid, TargetId, tgtVelocity, profileAcc, profileDec, 0);
-						// A rejected target change stops the whole sequence; the Inactive state
+						// A rejected target change stops the whole sequence; the Stopped state
 						// change that follows then unlocks the manager and clears the running
 						// flag.
 						if (!ok)
@@ -183,7 +183,7 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.SingleTarget
 					var state = _sequenceManager.Lock(TargetSequenceManagerGuid);
 					if (state)
 					{
-						// Subscribed before the sequence starts so that the Inactive transition is
+						// Subscribed before the sequence starts so that the Stopped transition is
 						// never missed; the handler unsubscribes itself, keeping one subscription
 						// per successful lock.
 						_sequenceManager.StateChange += OnSequenceManagerStateChange;
@@ -205,7 +205,7 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.SingleTarget
 						}
 
 						// Any failed step after locking releases the lock here; on success the
-						// lock is held until the sequence reports Inactive. An exception thrown
+						// lock is held until the sequence reports Stopped. An exception thrown
 						// after Lock skips this unlock.
 						if (!state)
 						{
@@ -222,8 +222,8 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.SingleTarget
 
 		private void OnSequenceManagerStateChange(object sender, StateChangedEventArgs args)
 		{
-			// Only the Inactive state ends a run; other states keep the lock and subscription.
-			if (args.State == TargetSequenceState.Inactive && _sequenceManager != null)
+			// Only the Stopped state ends a run; other states keep the lock and subscription.
+			if (args.State == TargetSequenceManagerProxy.TargetSequenceManagerState.Stopped && _sequenceManager != null)
 			{
 				_sequenceManager.Unlock(TargetSequenceManagerGuid);
 				_sequenceManager.StateChange -= OnSequenceManagerStateChange;

@@ -26,5 +26,10 @@ namespace ObdeVik.Controls.Panels.RecorderPanel.Settings.Converters
             
             return maxWidth;
         }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            throw new NotSupportedException();
+        }
     }
 }

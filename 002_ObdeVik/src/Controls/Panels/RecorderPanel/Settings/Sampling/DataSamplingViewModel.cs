@@ -1,8 +1,6 @@
 using System;
 using System.Windows.Input;
 using CommonNetLib.Common;
-using CommonNetLib.Common.Logging.NLog;
-using CommonNetLib.Common.Preferences;
 using CommonNetLib.Controls.Parameters;
 using CommonNetLib.ConfigurationFile.EddFile.ParameterDictionary.Classes;
 using CommonNetLib.ConfigurationFile.EddFile.ParameterDictionary.Interfaces;
@@ -10,7 +8,7 @@ using CommonNetLib.MvvmFramework.Commands;
 using ObdeVik.Controls.Classes.UiElement;
 using ObdeVik.Controls.Panels.RecorderPanel.Settings.Triggers;
 using ObdeVik.ManagedProxy.DataRecorderManager.Configuration;
-using ObdeVik.ManagedProxy.DataRecorderManager.DataRecorderManagerProxy;
+using static ObdeVik.ManagedProxy.DataRecorderManager.DataRecorderManagerProxy;
 using ObdeVik.ManagedProxy.DataRecorderManager.Events;
 using ObdeVik.ManagedProxy.DtmAxis;
 

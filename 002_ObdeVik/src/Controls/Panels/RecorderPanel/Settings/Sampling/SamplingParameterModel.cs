@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using CommonNetLib.ConfigurationFile.EddFile.ParameterDictionary.Classes;
 using CommonNetLib.ConfigurationFile.EddFile.ParameterDictionary.Interfaces;
 using ObdeVik.ManagedProxy.DataRecorderManager.Configuration.Sampling;
@@ -244,6 +245,56 @@ namespace ObdeVik.Controls.Panels.RecorderPanel.Settings.Sampling
       }
       return ret;
     }
+
+    /// <summary>
+    /// The value read from the device as text in the current culture, with its decimal places;
+    /// format is not used.
+    /// </summary>
+    public bool GetValue(ref string value, ref string unit, ValueFormat format)
+    {
+      bool ret = ReadValue();
+
+      if (ret)
+      {
+        value = (_type == SamplingParameterType.MaxNbOfSamples) ? _intValue.ToString(CultureInfo.CurrentCulture) : _doubleValue.ToString("F" + _decimalPlaces, CultureInfo.CurrentCulture);
+        unit = _unit;
+      }
+      return ret;
+    }
+
+    /// <summary>
+    /// Parses the text in the current culture as the type of the setting (Int64 for the sample
+    /// count, double otherwise); text that does not parse returns false and writes nothing.
+    /// </summary>
+    public bool SetValue(string value)
+    {
+      bool ret = false;
+
+      if (_type == SamplingParameterType.MaxNbOfSamples)
+      {
+        Int64 intValue;
+        if (Int64.TryParse(value, NumberStyles.Integer, CultureInfo.CurrentCulture, out intValue))
+        {
+          ret = SetValue(intValue);
+        }
+      }
+      else
+      {
+        double doubleValue;
+        if (double.TryParse(value, NumberStyles.Float, CultureInfo.CurrentCulture, out doubleValue))
+        {
+          ret = SetValue(doubleValue);
+        }
+      }
+      return ret;
+    }
+
+    /// <summary>
+    /// The sampling settings have no default value.
+    /// </summary>
+    public bool GetDefaultValue(ref string value, ref string unit, ValueFormat format) { return false; }
+    public bool GetDefaultValue<T>(ref T value, ref string unit) { return false; }
+    public bool SetDefaultValue() { return false; }
 
     public bool SetValue<T>(T value)
     {

@@ -40,5 +40,10 @@ namespace ObdeVik.Controls.Panels.RecorderPanel.Settings.Channels.Converters
 
             return result;
         }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            throw new NotSupportedException();
+        }
     }
 }
