@@ -86,7 +86,7 @@ namespace ObdeVik.Controls.Panels.CommanderPanel
 
         public override bool Initialize(UiElementInitializeMode mode)
         {
-            // Event subscription, child setup and the parameter connection happen only in Round1
+            // Event subscription, child setup and the parameter connection happen only in the minimized mode
             // and only with a proxy; in every other mode this only forwards to the base class.
             if (mode == UiElementInitializeMode.Minimized && (DtmAxisProxy != null))
             {

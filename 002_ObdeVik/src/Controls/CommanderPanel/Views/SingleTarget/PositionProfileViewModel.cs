@@ -301,7 +301,7 @@ namespace ObdeVik.Controls.CommanderPanel.Views.SingleTarget {
         #region UiElementState interface Methods
 
         /// <summary>
-        /// Full mode wires proxies into the sub view models and connects the target parameter;
+        /// The minimized mode wires proxies into the sub view models and connects the target parameter;
         /// other modes only re-initialize the sub view models. The info result is ignored in that
         /// case.
         /// </summary>

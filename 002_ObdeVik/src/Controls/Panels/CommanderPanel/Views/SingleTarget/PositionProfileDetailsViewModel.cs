@@ -62,7 +62,7 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.SingleTarget
 
         /// <summary>
         /// Reads the model's current value. Gives 0 while the model is missing, which is before a
-        /// successful right-window Initialize or after that parameter failed to connect. The label
+        /// successful minimized Initialize or after that parameter failed to connect. The label
         /// and the read's success flag are ignored.
         /// </summary>
         public long ProfileAcceleration
@@ -342,8 +342,8 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.SingleTarget
 
         #region ViewModelBase overrides
         /// <summary>
-        /// Only the right-window mode connects the drive parameters. Every other mode succeeds
-        /// without any connection, so the value getters keep returning 0 there. In the right-window
+        /// Only the minimized mode connects the drive parameters. Every other mode succeeds
+        /// without any connection, so the value getters keep returning 0 there. In the minimized
         /// mode, a missing axis proxy makes the method fail without calling the base.
         /// </summary>
         public override bool Initialize(UiElementInitializeMode mode)
@@ -405,7 +405,7 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.SingleTarget
                 }
             }
             // The base initializes only when all four parameters connected, or in any mode other
-            // than the right window.
+            // than the minimized one.
             if (ok)
             {
                 ok = base.Initialize(mode);

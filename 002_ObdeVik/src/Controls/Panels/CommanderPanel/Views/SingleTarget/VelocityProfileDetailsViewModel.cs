@@ -173,7 +173,7 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.SingleTarget
             switch (mode)
             {
                 case UiElementInitializeMode.Minimized:
-                    // Without an axis proxy, DefaultInit fails and base.Initialize is skipped.
+                    // Without an axis proxy, the minimized initialize fails and base.Initialize is skipped.
                     if (DtmAxisProxy != null)
                     {
                         _sequenceManager = DtmAxisProxy.TargetSequenceManager;

@@ -253,7 +253,7 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.SingleTarget
 		public override bool Initialize(UiElementInitializeMode mode)
 		{
 			var ok = false;
-			// Only the InitializeView mode connects drive parameters and hands the proxy and
+			// Only the minimized mode connects drive parameters and hands the proxy and
 			// sequence manager id to the child view models; other modes only forward to the
 			// children. Each step runs only if the previous one succeeded, and the base class is
 			// initialized last.
