@@ -506,7 +506,7 @@ namespace ObdeVik.Controls.Dashboards.DashboardContainer
             // first.
             if (IsMaximized && ActiveViewFunctions.ControllerDashboard != ControllerViewFunctions.ControllerDashboardFunction.None)
             {
-                Minimize(null);
+                Minimize((FrameworkElement)null);
             }
         }
 

@@ -138,7 +138,7 @@ namespace ObdeVik.Controls.Dashboards.AxisDashboard.PanelContainers
                     // returns the nested result as object, so it is cast back.
                     if (panelContainerFactoryItem.PanelContainerView.Dispatcher.CheckAccess())
                     {
-                        newUiElement = this.PanelManager.CreateParameterPanelView(panelLabel, selectedFilterName, dtmAxisProxy, parameterFilterProxy, this, UiElementInitializeMode.Minimized);
+                        newUiElement = this.PanelManager.CreateParameterPanelView(panelLabel, selectedFilterName, dtmAxisProxy, parameterFilterProxy, this, UiElementInitializeMode.Minimized, false);
                         if (newUiElement != null)
                         {
                             UpdatePanelHeader(newPanelHeaderViewModel, panelLabel);

@@ -167,7 +167,7 @@ namespace ObdeVik.Controls.Dashboards.AxisDashboard.PanelContainers
                 {                    
                     if (this.PanelManager != null)
                     {
-                        newUiElement = this.PanelManager.CreateRecorderPanelView(configuration, customConfiguration, count, dtmAxisProxy, this, UiElementInitializeMode.Minimized);
+                        newUiElement = this.PanelManager.CreateRecorderPanelView(configuration, customConfiguration, count, dtmAxisProxy, this, UiElementInitializeMode.Minimized, false);
                         if (newUiElement != null)
                         {
                             // The header label is overwritten for each panel created, so after a

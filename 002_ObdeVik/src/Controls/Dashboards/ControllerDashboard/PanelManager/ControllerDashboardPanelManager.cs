@@ -162,7 +162,7 @@ namespace ObdeVik.Controls.Dashboards.ControllerDashboard.PanelManager
                 MinimizePanel(SelectedPanelContainer);
                 if (DashboardViewModel.IsMaximized)
                 {
-                    DashboardViewModel.Minimize(null);
+                    DashboardViewModel.Minimize((UiElementViewModel)null);
                 }
                 var controllerDashboardViewModel = DashboardViewModel as ControllerDashboardViewModel;
                 if (controllerDashboardViewModel != null)
@@ -187,7 +187,7 @@ namespace ObdeVik.Controls.Dashboards.ControllerDashboard.PanelManager
                 MaximizePanel(SelectedPanelContainer);
                 if (!DashboardViewModel.IsMaximized)
                 {
-                    DashboardViewModel.Maximize(null);
+                    DashboardViewModel.Maximize((UiElementViewModel)null);
                 }
 
                 var controllerDashboardViewModel = DashboardViewModel as ControllerDashboardViewModel;
