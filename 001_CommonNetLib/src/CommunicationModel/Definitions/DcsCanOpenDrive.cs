@@ -35,6 +35,9 @@ namespace CommonNetLib.CommunicationModel.Definitions
         public readonly CANopenObject MaxProfileVelocity;
         public readonly CANopenObject MaxMotorSpeed;
         public readonly CANopenObject ProfileVelocity;
+        public readonly CANopenObject TargetVelocity;
+        public readonly CANopenObject VelocityActualValue;
+        public readonly CANopenObject CurrentActualValue;
         public readonly CANopenObject ProfileAcceleration;
         public readonly CANopenObject ProfileDeceleration;
         public readonly CANopenObject QuickStopDeceleration;
@@ -73,6 +76,13 @@ namespace CommonNetLib.CommunicationModel.Definitions
 
         #endregion
 
+        #region Digital Inputs and Outputs
+
+        public readonly CANopenObject DigitalInputs;
+        public readonly CANopenObject PhysicalOutputs;
+
+        #endregion
+
         public DcsCanOpenDrive(ushort axisId)
         {
             AbortConnectionOptionCode = new CANopenObject(0x6007, 0x0, axisId);
@@ -92,6 +102,9 @@ namespace CommonNetLib.CommunicationModel.Definitions
             MaxProfileVelocity = new CANopenObject(0x607F, 0x0, axisId);
             MaxMotorSpeed = new CANopenObject(0x6080, 0x0, axisId);
             ProfileVelocity = new CANopenObject(0x6081, 0x0, axisId);
+            TargetVelocity = new CANopenObject(0x60FF, 0x0, axisId);
+            VelocityActualValue = new CANopenObject(0x606C, 0x0, axisId);
+            CurrentActualValue = new CANopenObject(0x6078, 0x0, axisId);
             ProfileAcceleration = new CANopenObject(0x6083, 0x0, axisId);
             ProfileDeceleration = new CANopenObject(0x6084, 0x0, axisId);
             QuickStopDeceleration = new CANopenObject(0x6085, 0x0, axisId);
@@ -107,6 +120,8 @@ namespace CommonNetLib.CommunicationModel.Definitions
             RatedTorque = new CANopenObject(0x6076, 0x0, axisId);
             MotorType = new CANopenObject(0x6402, 0x0, axisId);
             TouchProbeFunction = new CANopenObject(0x60B8, 0x0, axisId);
+            DigitalInputs = new CANopenObject(0x60FD, 0x0, axisId);
+            PhysicalOutputs = new CANopenObject(0x60FE, 0x1, axisId);
         }
     }
 }
