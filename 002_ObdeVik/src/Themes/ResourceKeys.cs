@@ -30,6 +30,8 @@ namespace ObdeVik.Themes
         public const string LabelDesignPositionControl = "LabelDesignPositionControl";
         public const string LabelDeviceControlKey = "LabelDeviceControlKey";
         public const string LabelDiagnostics = "LabelDiagnostics";
+        public const string LabelDigitalInputsKey = "LabelDigitalInputsKey";
+        public const string LabelDigitalOutputsKey = "LabelDigitalOutputsKey";
         public const string LabelDisableKey = "LabelDisableKey";
         public const string LabelEnableKey = "LabelEnableKey";
         public const string LabelFailedDisablingDeviceKey = "LabelFailedDisablingDeviceKey";
