@@ -7,7 +7,6 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages
   using CommonNetLib.Controls.WizardCtrl;
   using ManagedProxy.DtmAxis.Definitions;
   using ManagedProxy.ConfigurationFile.EddFile.ParameterDictionary;
-  using ManagedProxy.ConfigurationFile.EddFile.ParameterDictionary.Definitions;
   using Controls.Dashboards.StartupWizard.Pages.BaseClasses;
   using Themes;
 

@@ -1,12 +1,10 @@
-using CommonNetLib.Common.Enums;
-using CommonNetLib.Common.ResourceDictionaries;
+using CommonNetLib.Common;
 using CommonNetLib.ConfigurationFile.EddFile.ParameterDictionary.Interfaces;
 using CommonNetLib.CommunicationModel.Definitions;
 using CommonNetLib.Controls.Parameters;
 using ObdeVik.ManagedProxy.ConfigurationFile.EddFile.ParameterDictionary;
 using CommonNetLib.Controls.WizardCtrl;
 using ObdeVik.Controls.Dashboards.StartupWizard.Pages.BaseClasses;
-using ObdeVik.Controls.Dashboards.StartupWizard.Pages.ContinuePage;
 
 namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages
 {
@@ -29,9 +27,9 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages
             // Stays empty when the theme does not define the limits label.
             string label = string.Empty;
 
-            if (ResourceDictionary.Contains(ObdeVik.Themes.ResourceKeys.LabelLimitsKey))
+            if (ResourceDictionaries.ResourceDictionary.Contains(ObdeVik.Themes.ResourceKeys.LabelLimitsKey))
             {
-                label = (string) ResourceDictionary[ObdeVik.Themes.ResourceKeys.LabelLimitsKey];
+                label = (string) ResourceDictionaries.ResourceDictionary[ObdeVik.Themes.ResourceKeys.LabelLimitsKey];
             }
 
             Init(label);

@@ -2,12 +2,10 @@ using System;
 using CommonNetLib.CommunicationModel.Definitions;
 using CommonNetLib.Controls.Parameters;
 using CommonNetLib.Controls.WizardCtrl;
-using CommonNetLib.ConfigurationFile.EddFile.ParameterDictionary.Interfaces.SimpleList;
 using ObdeVik.Controls.Dashboards.StartupWizard.Pages.BaseClasses;
 using ObdeVik.Controls.Dashboards.StartupWizard.Pages.Classes;
-using ObdeVik.Helper;
 using ObdeVik.ManagedProxy.ConfigurationFile.EddFile.ParameterDictionary;
-using CommonNetLib.Common.ResourceDictionaries;
+using CommonNetLib.Common;
 using ObdeVik.Themes;
 
 namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages
@@ -43,7 +41,7 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages
         public StartupPositionViewModel(WizardPageViewModel parent)
         : base(parent)
         {
-            Init((string)ResourceDictionary[ResourceKeys.LabelPositionKey]);
+            Init((string)ResourceDictionaries.ResourceDictionary[ResourceKeys.LabelPositionKey]);
             SetHelpId(48, 1, 12, 0);
         }
 

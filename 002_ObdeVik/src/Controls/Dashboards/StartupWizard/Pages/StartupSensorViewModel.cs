@@ -212,7 +212,7 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages
 				var dataRow = frameworkElement as DataGridRow;
 				if (dataRow != null)
 				{
-					var dataCells = dataRow.GetVisualChild<DataGridCellsPresenter>();
+					var dataCells = GenericUtils.GetVisualChild<DataGridCellsPresenter>(dataRow);
 					if (dataCells != null && dataCells.Items.Count > 0)
 					{
 						// Only the last column is put into edit mode.
@@ -222,7 +222,7 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages
 
 						if (cell != null && !cell.IsEditing && !cell.IsReadOnly)
 						{
-							var dataGrid = cell.FindVisualParent<DataGrid>();
+							var dataGrid = GenericUtils.FindVisualParent<DataGrid>(cell);
 							if (dataGrid != null)
 							{
 								if (!cell.IsFocused)

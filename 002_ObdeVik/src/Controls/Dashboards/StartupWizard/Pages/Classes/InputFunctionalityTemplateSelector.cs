@@ -1,12 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
 using CommonNetLib.ConfigurationFile.EddFile.ParameterDictionary.Interfaces;
-using ObdeVik.ManagedProxy.Common.ParameterAccess;
-using ObdeVik.ManagedProxy.ConfigurationFile.EddFile.Base;
 using ObdeVik.ManagedProxy.ConfigurationFile.EddFile.Hardware;
 using ObdeVik.ManagedProxy.ConfigurationFile.EddFile.InputsOutputs;
-using ObdeVik.ManagedProxy.ConfigurationFile.EddFile.Instance;
-using ObdeVik.ManagedProxy.ConfigurationFile.EddFile.InstanceUnit;
 
 namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages.Classes
 {

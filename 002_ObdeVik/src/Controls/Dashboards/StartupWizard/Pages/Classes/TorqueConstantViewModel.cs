@@ -2,7 +2,7 @@ using System;
 using CommonNetLib.Common;
 using CommonNetLib.ConfigurationFile.EddFile.ParameterDictionary.Interfaces;
 using CommonNetLib.Controls.Parameters;
-using CommonNetLib.Controls.TextBoxCtrl.DaltelixTextBox;
+using EDataFormat = CommonNetLib.Controls.TextBoxCtrl.DaltelixTextBox.EDataFormat;
 
 namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages.Classes
 {
@@ -43,7 +43,7 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages.Classes
       var model = arg.Parameter;
       if (null != model)
       {
-        if (Format == EDataFormat.FLOAT)
+        if (Format == EDataFormat.DF_DOUBLE)
         {
           double value = 0.0;
           string unit = "";
@@ -54,7 +54,7 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages.Classes
             IsInRange = Math.Abs(value - 0.0) < Double.Epsilon ? false : true;
           }
         }
-        else if (Format == EDataFormat.DEC || Format == EDataFormat.HEX)
+        else if (Format == EDataFormat.DF_INT || Format == EDataFormat.DF_HEX)
         {
           long value = 0;
           string unit = "";
@@ -100,7 +100,7 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages.Classes
 
     protected void InitDoubleValues()
     {
-      if ((null != ParameterModel) && (Format == EDataFormat.FLOAT))
+      if ((null != ParameterModel) && (Format == EDataFormat.DF_DOUBLE))
       {
         double minValue = 0, maxValue = 0, value = 0;
         string unit = "";
@@ -132,7 +132,7 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages.Classes
     {
       if (null != ParameterModel)
       {
-        if ((Format == EDataFormat.DEC) || (Format == EDataFormat.HEX))
+        if ((Format == EDataFormat.DF_INT) || (Format == EDataFormat.DF_HEX))
         {
           long minValue = 0, maxValue = 0, value = 0;
           string unit = "";

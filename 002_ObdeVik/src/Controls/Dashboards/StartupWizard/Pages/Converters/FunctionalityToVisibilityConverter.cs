@@ -37,7 +37,7 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages.Converters
                     }
                     else
                     {
-                        visibility = Visibility.Visible;
+                        visibility = Visibility.Collapsed;
                     }
                 }
                 else
@@ -51,7 +51,7 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages.Converters
                         }
                         else
                         {
-                            visibility = Visibility.Visible;
+                            visibility = Visibility.Collapsed;
                         }
                     }
                 }
