@@ -152,6 +152,7 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages.Classes
           {
             IntValue = value;
             Unit = unit;
+            IsInRange = value == 0 ? false : true;
             ResetDoubleValues();
           }
         }
