@@ -9,7 +9,7 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages
     {
 		#region Constructor
 		/// <summary>
-		/// Empty placeholder page; the constructor only loads the XAML, which has no content.
+		/// The touch-probe settings of the page; the constructor loads the XAML.
 		/// </summary>
 		[System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Usage", "CA2214:DoNotCallOverridableMethodsInConstructors")]
 		public StartupTouchProbeView()

@@ -10,7 +10,7 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages
     #region Constructors & Destructors
 
     /// <summary>
-    /// The matching XAML declares an empty user control.
+    /// The matching XAML shows the page's unit selections.
     /// </summary>
     public StartupUnitsView()
     {
