@@ -190,7 +190,7 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.SingleTarget
                 Boolean changeTargetSuccessful = _sequenceManager.ChangeTarget(TargetSequenceManagerGuid, targetId,
                                                                               targetPosition, isRelative, profileType,
                                                                               profileVelocity, profileAcceleration,
-                                                                              profileDeceleration, waitTimeAfterTargetReached: 0);
+                                                                              profileDeceleration, 0);
                 if (!changeTargetSuccessful)
                 {
                     _sequenceManager.StopSequence(TargetSequenceManagerGuid);
@@ -225,7 +225,7 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.SingleTarget
                                                                                       profileVelocity,
                                                                                       profileAcceleration,
                                                                                       targetPosition,
-                                                                                      waitTimeAfterTargetReached: 0);
+                                                                                      0);
                         if (!changeTargetSuccessful)
                         {
                             _sequenceManager.StopSequence(TargetSequenceManagerGuid);
@@ -261,7 +261,7 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.SingleTarget
                                                                                       profileType,
                                                                                       profileVelocity, targetPosition,
                                                                                       profileDeceleration,
-                                                                                      waitTimeAfterTargetReached: 0);
+                                                                                      0);
                         if (!changeTargetSuccessful)
                         {
                             _sequenceManager.StopSequence(TargetSequenceManagerGuid);
@@ -292,7 +292,7 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.SingleTarget
                         Boolean isRelative = ((PositionProfileViewModel)Parent).IsRelativeTarget;
                         Boolean changeTargetSuccessful = _sequenceManager.ChangeTarget(TargetSequenceManagerGuid, targetId, currentCustomTargetPosition,
                             isRelative,
-                            targetPosition, profileVelocity, profileAcceleration, profileDeceleration, waitTimeAfterTargetReached: 0);
+                            targetPosition, profileVelocity, profileAcceleration, profileDeceleration, 0);
                         if (!changeTargetSuccessful)
                         {
                             _sequenceManager.StopSequence(TargetSequenceManagerGuid);
@@ -324,7 +324,7 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.SingleTarget
                         Boolean changeTargetSuccessful = _sequenceManager.ChangeTarget(TargetSequenceManagerGuid, targetId, currentCustomTargetPosition, isRelative,
                                                                                       profileType, targetPosition,
                                                                                       profileAcceleration,
-                                                                                      profileDeceleration, waitTimeAfterTargetReached: 0);
+                                                                                      profileDeceleration, 0);
                         if (!changeTargetSuccessful)
                         {
                             _sequenceManager.StopSequence(TargetSequenceManagerGuid);
