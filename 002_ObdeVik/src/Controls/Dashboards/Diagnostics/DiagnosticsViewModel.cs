@@ -1,15 +1,12 @@
 using System;
 using System.Windows;
-using CommonNetLib.ManagedProxy.ErrorManager.Events;
 using CommonNetLib.Common;
 using CommonNetLib.Controls.WizardCtrl;
 using ObdeVik.ManagedProxy.ConfigurationFile.EddFile;
 using ObdeVik.ManagedProxy.DtmController;
 using ObdeVik.ManagedProxy.DtmAxis;
 using ObdeVik.Controls.Dashboards.Diagnostics.Pages;
-using CommonNetLib.Controls.UiHelpConnector;
 using CommonNetLib.ManagedProxy.StatusManager.Events;
-using CommonNetLib.Controls.PreviewMessages;
 using ObdeVik.Themes;
 
 namespace ObdeVik.Controls.Dashboards.Diagnostics

@@ -10,7 +10,6 @@ using CommonNetLib.ManagedProxy.StatusManager.Definitions;
 using CommonNetLib.ManagedProxy.StatusManager.Events;
 using CommonNetLib.MvvmFramework.Services;
 using CommonNetLib.MvvmFramework.Services.Dialogs;
-using ObdeVik.Controls.Classes.DictionaryFilter;
 using ObdeVik.Controls.Classes.StatusWindow;
 using ObdeVik.Controls.Dashboards.AxisDashboard.BaseClasses;
 using ObdeVik.Controls.Dashboards.AxisDashboard.PanelManager;

@@ -1,13 +1,10 @@
-using CommonNetLib.ManagedProxy.DiagManager.Events;
 using System.Windows;
 using CommonNetLib.Controls.WizardCtrl;
 using ObdeVik.ManagedProxy.ConfigurationFile.EddFile;
 using ObdeVik.ManagedProxy.DtmController;
 using CommonNetLib.ManagedProxy.StatusManager.Events;
-using CommonNetLib.ManagedProxy.ErrorManager.Definitions;
 using CommonNetLib.Common;
 using CommonNetLib.Controls.MessageBoxCtrl;
-using System.IO.Ports;
 using ObdeVik.ManagedProxy.DtmAxis;
 using ObdeVik.Themes;
 

@@ -3,7 +3,6 @@ using System.Windows;
 using CommonNetLib.Common;
 using CommonNetLib.Controls.Parameters;
 using CommonNetLib.Controls.WizardCtrl;
-using CommonNetLib.MvvmFramework.Modeling;
 using CommonNetLib.MvvmFramework.ViewModels;
 using ObdeVik.ManagedProxy.RegulationTuningManager;
 using CommonNetLib.ChartCtrl;
@@ -252,8 +251,8 @@ namespace ObdeVik.Controls.Dashboards.RegulationTuning.Pages
                 long pulseWidth = 0;
                 long targetTorque = 0;
                 // Raw drive values are sent, not the displayed engineering values.
-                Period.Model.GetRawValue(out pulseWidth);
-                AmplitudePeak.Model.GetRawValue(out targetTorque);
+                Period.Model.GetRawValue(ref pulseWidth);
+                AmplitudePeak.Model.GetRawValue(ref targetTorque);
                 DtmAxis.RegulationTuningManager.InitTestSignal(ActiveTuningGuid, pulseWidth, targetTorque);
             }
         }
@@ -264,9 +263,9 @@ namespace ObdeVik.Controls.Dashboards.RegulationTuning.Pages
 
         protected override void OnAutoTuneCommand()
         {
-            // A new run starts only when State is zero. In any other state the same button stops
+            // A new run starts only when State is Stopped. In any other state the same button stops
             // the auto run.
-            if ((int) State == 0)
+            if (State == RegulationTuningManagerProxy.RegulationTuningManagerState.Stopped)
             {
                 if (MessageBoxResult.Yes == ShowMovementWarning())
                 {
@@ -311,9 +310,9 @@ namespace ObdeVik.Controls.Dashboards.RegulationTuning.Pages
 
         protected override void OnTestSignalCommand()
         {
-            // A new test signal starts only when State is zero. Otherwise the button stops the
+            // A new test signal starts only when State is Stopped. Otherwise the button stops the
             // manual run.
-            if ((int) State == 0)
+            if (State == RegulationTuningManagerProxy.RegulationTuningManagerState.Stopped)
             {
                 if (MessageBoxResult.Yes == ShowMovementWarning())
                 {
@@ -365,11 +364,11 @@ namespace ObdeVik.Controls.Dashboards.RegulationTuning.Pages
             var error = "";
             if(AmplitudePeak.Model != null)
             {
-                AmplitudePeak.Model.GetValue(out _amplitudePeakValue, out error);
+                AmplitudePeak.Model.GetValue(ref _amplitudePeakValue, ref error);
             }
             if(Period.Model != null)
             {
-                Period.Model.GetValue(out _periodValue, out error);
+                Period.Model.GetValue(ref _periodValue, ref error);
             }
         }
 

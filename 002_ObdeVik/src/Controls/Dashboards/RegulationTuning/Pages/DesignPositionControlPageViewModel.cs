@@ -362,12 +362,12 @@ namespace ObdeVik.Controls.Dashboards.RegulationTuning.Pages
         }
 
         /// <summary>
-        /// In the Ready state this button starts auto tuning. In any other state it stops the
+        /// In the Stopped state this button starts auto tuning. In any other state it stops the
         /// tuning.
         /// </summary>
         protected override void OnAutoTuneCommand()
         {
-            if (State == StateEnum.Ready)
+            if (State == ManagedProxy.RegulationTuningManager.RegulationTuningManagerProxy.RegulationTuningManagerState.Stopped)
             {
                 if (MessageBoxResult.Yes == ShowMovementWarning())
                 {
@@ -417,7 +417,7 @@ namespace ObdeVik.Controls.Dashboards.RegulationTuning.Pages
 
         protected override void OnTestSignalCommand()
         {
-            if (State == StateEnum.Ready)
+            if (State == ManagedProxy.RegulationTuningManager.RegulationTuningManagerProxy.RegulationTuningManagerState.Stopped)
             {
                 if (MessageBoxResult.Yes == ShowMovementWarning())
                 {

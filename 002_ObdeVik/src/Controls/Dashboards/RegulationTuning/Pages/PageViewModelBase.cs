@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Input;
 
 using CommonNetLib.Common;
-using CommonNetLib.Controls.Commands;
 using CommonNetLib.Controls.Parameters;
 using CommonNetLib.Controls.SpinCtrl;
 using CommonNetLib.Controls.WizardCtrl;
@@ -20,7 +19,7 @@ using ObdeVik.ManagedProxy.ParameterViewConnectionManager.Definitions;
 using ObdeVik.ManagedProxy.DtmAxis;
 using ObdeVik.ManagedProxy.ConfigurationFile.EddFile;
 using ObdeVik.ManagedProxy.ConfigurationFile.EddFile.ParameterDictionary;
-using ObdeVik.ManagedProxy.RegulationTuningManager.RegulationTuningManagerProxy;
+using static ObdeVik.ManagedProxy.RegulationTuningManager.RegulationTuningManagerProxy;
 using ObdeVik.ManagedProxy.RegulationTuningManager.Events;
 using CommonNetLib.MvvmFramework;
 using CommonNetLib.CommunicationModel.Definitions;
@@ -435,10 +434,10 @@ namespace ObdeVik.Controls.Dashboards.RegulationTuning.Pages
 			// new value.
 			State = stateChangedEventArgs.State;
 
-			// Idle ends a tuning run: stop polling, reset and unlock the manager under the same
+			// Stopped ends a tuning run: stop polling, reset and unlock the manager under the same
 			// Guid that started it, then detach this handler so a later run does not get a second
 			// subscription.
-			if (RegulationTuningManagerState.Idle == State)
+			if (RegulationTuningManagerState.Stopped == State)
 			{
 				DataTimer.Enabled = false;
 
@@ -471,7 +470,7 @@ namespace ObdeVik.Controls.Dashboards.RegulationTuning.Pages
 					EnableAutoButton = true;	
 				} // if
 				// inform that tuning is in progress 
-				TuningInProgressLabel = TuningInProgressLabel;
+				TuningInProgressLabel = ResourceDictionaries.ResourceDictionary[ResourceKeys.LabelTuningInProgress] as string;
 				// AutoReset is false, so each state change re-arms exactly one timer tick;
 				// OnTimedEvent keeps the polling going while State is Running.
 				DataTimer.Start();
@@ -517,7 +516,7 @@ namespace ObdeVik.Controls.Dashboards.RegulationTuning.Pages
 				DataAcquisition.UpdatePlotModels(demandValues, actualValues, errorValues, samples);
 			}
 
-			// Re-arm only while Running; an Idle state change also disables the timer directly.
+			// Re-arm only while Running; a Stopped state change also disables the timer directly.
 			if (State == RegulationTuningManagerState.Running)
 			{
 				DataTimer.Start();
