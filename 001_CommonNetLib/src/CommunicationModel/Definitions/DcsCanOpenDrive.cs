@@ -70,6 +70,12 @@ namespace CommonNetLib.CommunicationModel.Definitions
 
         #endregion
 
+        #region Torque
+
+        public readonly CANopenObject TorqueOffset;
+
+        #endregion
+
         #region Touch Probe
 
         public readonly CANopenObject TouchProbeFunction;
@@ -118,6 +124,7 @@ namespace CommonNetLib.CommunicationModel.Definitions
             SIUnitVelocity = new CANopenObject(0x60A9, 0x0, axisId);
             SIUnitAcceleration = new CANopenObject(0x60AA, 0x0, axisId);
             RatedTorque = new CANopenObject(0x6076, 0x0, axisId);
+            TorqueOffset = new CANopenObject(0x60B2, 0x0, axisId);
             MotorType = new CANopenObject(0x6402, 0x0, axisId);
             TouchProbeFunction = new CANopenObject(0x60B8, 0x0, axisId);
             DigitalInputs = new CANopenObject(0x60FD, 0x0, axisId);
