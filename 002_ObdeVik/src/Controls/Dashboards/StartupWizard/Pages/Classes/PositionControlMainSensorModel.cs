@@ -102,7 +102,7 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages.Classes
          enumRange.Clear();
          var enumIndices = new List<long>();
          var enumValues  = new List<string>();
-         bool result     = ReadEnumRange(enumIndices, enumValues);
+         bool result     = ReadEnumRange(ref enumIndices, ref enumValues);
          if (result)
          {
             for (int i = 0; i < enumIndices.Count; i++)
@@ -124,7 +124,7 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages.Classes
          long sensorIndex = 0;
          var enumIndices = new List<long>();
          var enumValues  = new List<string>();
-         if (_mainSensorStructVariable != null && _mainSensorStructVariable.GetValue(ref sensorIndex, ref unit) && ReadEnumRange(enumIndices, enumValues))
+         if (_mainSensorStructVariable != null && _mainSensorStructVariable.GetValue(ref sensorIndex, ref unit) && ReadEnumRange(ref enumIndices, ref enumValues))
          {
             int position = enumIndices.IndexOf(sensorIndex);
             if (position >= 0)
@@ -151,7 +151,7 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages.Classes
          bool result     = false;
          var enumIndices = new List<long>();
          var enumValues  = new List<string>();
-         if (ReadEnumRange(enumIndices, enumValues))
+         if (ReadEnumRange(ref enumIndices, ref enumValues))
          {
             for (int i = 0; i < enumIndices.Count; i++)
             {
@@ -216,7 +216,7 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages.Classes
       #endregion IParameterModel
 
       #region Helper
-      private bool ReadEnumRange(List<long> enumIndices, List<string> enumValues)
+      private bool ReadEnumRange(ref List<long> enumIndices, ref List<string> enumValues)
       {
          return _mainSensorStructVariable != null
                 && _mainSensorStructVariable.GetEnumRange(ref enumIndices) && _mainSensorStructVariable.GetEnumRange(ref enumValues)
