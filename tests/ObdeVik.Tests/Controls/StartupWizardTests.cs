@@ -1,6 +1,8 @@
+using System.Collections.Generic;
 using System.Linq;
 using Host;
 using ObdeVik.Controls.Dashboards.StartupWizard.Pages.Classes;
+using ObdeVik.ManagedProxy.ConfigurationFile.EddFile.ParameterDictionary;
 using Xunit;
 
 namespace ObdeVik.Tests.Controls
@@ -28,6 +30,32 @@ namespace ObdeVik.Tests.Controls
 
             Assert.True(viewModel.InitModel(torqueConstant) && viewModel.InitModelData());
             Assert.True(viewModel.IsInRange);
+        }
+
+        /// <summary>
+        /// The regulation page offers a sensor as main sensor once its connector has a function,
+        /// and choosing its text writes its index to the control structure.
+        /// </summary>
+        [Fact]
+        public void RegulationPageMainSensorChoiceWritesTheSensorIndex()
+        {
+            var axis = Program.Start().Proxy.DtmAxes.First();
+            var dictionary = axis.CreateParameterDictionary();
+            Assert.True(dictionary.SetParameterFilter(axis.StartupFilter, true));
+            var connectors = axis.CreateConnectors();
+            Assert.True(connectors.ConnectParameterDictionary(dictionary));
+            ParameterStructVariableProxy mainSensor = dictionary.SearchParameter(0x3000, 2).GetStructVariable("SControlStructureBits_MainSensor");
+            var model = new PositionControlMainSensorModel(connectors, mainSensor);
+            Assert.True(connectors.ConnectorItems.First(c => c.Index == 2).FunctionalitySelectionParameter.SetValue(1L));
+            var texts = new List<string>();
+            long index = 0;
+            string unit = "";
+
+            Assert.True(model.GetEnumRange(ref texts));
+            Assert.Contains("X5 Incremental encoder", texts);
+            Assert.True(model.SetValue("X5 Incremental encoder"));
+            Assert.True(mainSensor.GetValue(ref index, ref unit));
+            Assert.Equal(2, index);
         }
     }
 }
