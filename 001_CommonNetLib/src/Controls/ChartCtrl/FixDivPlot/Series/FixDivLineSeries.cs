@@ -77,6 +77,11 @@ namespace CommonNetLib.Controls.ChartCtrl.FixDivPlot.Series
 
         public ScreenPoint DraglineTrackerPosition { get; set; }
 
+        /// <summary>
+        /// Index of the channel selected in the recorder settings; 0, the first channel, until set.
+        /// </summary>
+        public int SelectedIndex { get; set; }
+
         public bool IsXAxisZoomed
         {
             get { return _x.IsZoomed; }
