@@ -236,6 +236,9 @@ namespace ObdeVik.Controls.Dashboards.DashboardContainer
                 {
                     if (NavigateToFunction(functions))
                     {
+                        // The container itself is shown, as the None branch hides it; its
+                        // dashboards were arranged by the navigation.
+                        base.Show();
                         result = true;
                     }
                 }
