@@ -83,6 +83,7 @@ namespace ObdeVik.Controls.Panels.CommanderPanel
                                      (String)ResourceDictionaries.ResourceDictionary[Themes.ResourceKeys.LabelCurrentMode],
                                  };
             SetHelpId(32, 7, 0, 0);
+            InitPlotModel();
         }
 
         //// Public properties
