@@ -236,6 +236,9 @@ namespace ObdeVik.Controls.Dashboards.DashboardContainer
                 {
                     if (NavigateToFunction(functions))
                     {
+                        // The container itself is shown, as the None branch hides it; its
+                        // dashboards were arranged by the navigation.
+                        base.Show();
                         result = true;
                     }
                 }
@@ -506,7 +509,7 @@ namespace ObdeVik.Controls.Dashboards.DashboardContainer
             // first.
             if (IsMaximized && ActiveViewFunctions.ControllerDashboard != ControllerViewFunctions.ControllerDashboardFunction.None)
             {
-                Minimize(null);
+                Minimize((FrameworkElement)null);
             }
         }
 
