@@ -5,8 +5,9 @@ namespace CommonWinNetLib.InteropFramework
 {
     // Signatures of the callback table functions: the native object first, strings as wchar_t*,
     // bool as one byte, enums as int, lists and arrays as GCHandles (Pin). A proxy goes in as its
-    // native object (the GetXInteropWrapper lookups of Module1) and comes back as the cell of its managed
-    // instance (GetXFromPointer); an axis comes back as its native object (GetDtmAxisFromWrapper).
+    // native object (the GetXInteropWrapper lookups of Module1) and comes back as the cell of its
+    // managed instance (GetXFromPointer); an axis comes back as its native object
+    // (GetDtmAxisFromWrapper).
     [UnmanagedFunctionPointer(CallingConvention.Cdecl, CharSet = CharSet.Unicode)]
     [return: MarshalAs(UnmanagedType.U1)]
     internal delegate bool BoolCallback(IntPtr self);
