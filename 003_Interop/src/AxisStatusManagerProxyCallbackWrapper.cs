@@ -47,8 +47,8 @@ internal unsafe class AxisStatusManagerProxyCallbackWrapper : InteropCallbackWra
 }
 
 /// <summary>
-/// Callback table of the native object behind IAxisStatusManagerProxyCallback: one function pointer per member,
-/// in interface order.
+/// Callback table of the native object behind IAxisStatusManagerProxyCallback:
+/// one function pointer per member, in interface order.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct CIAxisStatusManagerProxyCallback {

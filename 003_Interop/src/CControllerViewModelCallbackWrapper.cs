@@ -31,8 +31,8 @@ internal unsafe class CControllerViewModelCallbackWrapper : InteropCallbackWrapp
 }
 
 /// <summary>
-/// Callback table of the native object behind IControllerViewModelCallback: one function pointer per member,
-/// in interface order.
+/// Callback table of the native object behind IControllerViewModelCallback:
+/// one function pointer per member, in interface order.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct CIControllerViewModelCallback {

@@ -32,8 +32,8 @@ public unsafe class ConnectorProxyCallbackWrapper : InteropCallbackWrapper, ICon
 }
 
 /// <summary>
-/// Callback table of the native object behind IConnectorProxyCallback: one function pointer per member,
-/// in interface order.
+/// Callback table of the native object behind IConnectorProxyCallback:
+/// one function pointer per member, in interface order.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct CIConnectorProxyCallback {

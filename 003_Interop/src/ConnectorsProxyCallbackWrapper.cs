@@ -16,8 +16,8 @@ internal unsafe class ConnectorsProxyCallbackWrapper : InteropCallbackWrapper, I
 }
 
 /// <summary>
-/// Callback table of the native object behind IConnectorsProxyCallback: one function pointer per member,
-/// in interface order.
+/// Callback table of the native object behind IConnectorsProxyCallback:
+/// one function pointer per member, in interface order.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct CIConnectorsProxyCallback {

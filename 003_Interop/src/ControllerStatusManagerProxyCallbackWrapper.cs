@@ -47,8 +47,8 @@ internal unsafe class ControllerStatusManagerProxyCallbackWrapper : InteropCallb
 }
 
 /// <summary>
-/// Callback table of the native object behind IControllerStatusManagerProxyCallback: one function pointer per member,
-/// in interface order.
+/// Callback table of the native object behind IControllerStatusManagerProxyCallback:
+/// one function pointer per member, in interface order.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct CIControllerStatusManagerProxyCallback {

@@ -31,8 +31,8 @@ internal unsafe class ControllerUserLevelManagerProxyCallbackWrapper : InteropCa
 }
 
 /// <summary>
-/// Callback table of the native object behind IControllerUserLevelManagerProxyCallback: one function pointer per member,
-/// in interface order.
+/// Callback table of the native object behind IControllerUserLevelManagerProxyCallback:
+/// one function pointer per member, in interface order.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct CIControllerUserLevelManagerProxyCallback {

@@ -63,8 +63,8 @@ internal unsafe class DataRecorderChannelProxyCallbackWrapper : InteropCallbackW
 }
 
 /// <summary>
-/// Callback table of the native object behind IDataRecorderChannelProxyCallback: one function pointer per member,
-/// in interface order.
+/// Callback table of the native object behind IDataRecorderChannelProxyCallback:
+/// one function pointer per member, in interface order.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct CIDataRecorderChannelProxyCallback {

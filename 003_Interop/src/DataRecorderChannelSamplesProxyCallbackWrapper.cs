@@ -34,8 +34,8 @@ internal unsafe class DataRecorderChannelSamplesProxyCallbackWrapper : InteropCa
 }
 
 /// <summary>
-/// Callback table of the native object behind IDataRecorderChannelSamplesProxyCallback: one function pointer per member,
-/// in interface order.
+/// Callback table of the native object behind IDataRecorderChannelSamplesProxyCallback:
+/// one function pointer per member, in interface order.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct CIDataRecorderChannelSamplesProxyCallback {

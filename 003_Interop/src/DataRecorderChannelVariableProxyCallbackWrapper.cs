@@ -43,8 +43,8 @@ internal unsafe class DataRecorderChannelVariableProxyCallbackWrapper : InteropC
 }
 
 /// <summary>
-/// Callback table of the native object behind IDataRecorderChannelVariableProxyCallback: one function pointer per member,
-/// in interface order.
+/// Callback table of the native object behind IDataRecorderChannelVariableProxyCallback:
+/// one function pointer per member, in interface order.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct CIDataRecorderChannelVariableProxyCallback {

@@ -39,8 +39,8 @@ internal unsafe class DataRecorderConfigurationProxyCallbackWrapper : InteropCal
 }
 
 /// <summary>
-/// Callback table of the native object behind IDataRecorderConfigurationProxyCallback: one function pointer per member,
-/// in interface order.
+/// Callback table of the native object behind IDataRecorderConfigurationProxyCallback:
+/// one function pointer per member, in interface order.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct CIDataRecorderConfigurationProxyCallback {

@@ -145,8 +145,8 @@ internal unsafe class DataRecorderManagerProxyCallbackWrapper : InteropCallbackW
 }
 
 /// <summary>
-/// Callback table of the native object behind IDataRecorderManagerProxyCallback: one function pointer per member,
-/// in interface order.
+/// Callback table of the native object behind IDataRecorderManagerProxyCallback:
+/// one function pointer per member, in interface order.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct CIDataRecorderManagerProxyCallback {

@@ -85,8 +85,8 @@ internal unsafe class DataRecorderProxyCallbackWrapper : InteropCallbackWrapper,
 }
 
 /// <summary>
-/// Callback table of the native object behind IDataRecorderProxyCallback: one function pointer per member,
-/// in interface order.
+/// Callback table of the native object behind IDataRecorderProxyCallback:
+/// one function pointer per member, in interface order.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct CIDataRecorderProxyCallback {

@@ -28,8 +28,8 @@ internal unsafe class DataRecorderSampleProxyCallbackWrapper : InteropCallbackWr
 }
 
 /// <summary>
-/// Callback table of the native object behind IDataRecorderSampleProxyCallback: one function pointer per member,
-/// in interface order.
+/// Callback table of the native object behind IDataRecorderSampleProxyCallback:
+/// one function pointer per member, in interface order.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct CIDataRecorderSampleProxyCallback {

@@ -64,8 +64,8 @@ internal unsafe class DataRecorderSamplingProxyCallbackWrapper : InteropCallback
 }
 
 /// <summary>
-/// Callback table of the native object behind IDataRecorderSamplingProxyCallback: one function pointer per member,
-/// in interface order.
+/// Callback table of the native object behind IDataRecorderSamplingProxyCallback:
+/// one function pointer per member, in interface order.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct CIDataRecorderSamplingProxyCallback {

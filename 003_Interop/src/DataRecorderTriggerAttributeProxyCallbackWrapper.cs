@@ -42,8 +42,8 @@ internal unsafe class DataRecorderTriggerAttributeProxyCallbackWrapper : Interop
 }
 
 /// <summary>
-/// Callback table of the native object behind IDataRecorderTriggerAttributeProxyCallback: one function pointer per member,
-/// in interface order.
+/// Callback table of the native object behind IDataRecorderTriggerAttributeProxyCallback:
+/// one function pointer per member, in interface order.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct CIDataRecorderTriggerAttributeProxyCallback {

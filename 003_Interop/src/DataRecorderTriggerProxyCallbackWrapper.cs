@@ -97,8 +97,8 @@ internal unsafe class DataRecorderTriggerProxyCallbackWrapper : InteropCallbackW
 }
 
 /// <summary>
-/// Callback table of the native object behind IDataRecorderTriggerProxyCallback: one function pointer per member,
-/// in interface order.
+/// Callback table of the native object behind IDataRecorderTriggerProxyCallback:
+/// one function pointer per member, in interface order.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct CIDataRecorderTriggerProxyCallback {

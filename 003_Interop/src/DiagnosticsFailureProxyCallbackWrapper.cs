@@ -27,8 +27,8 @@ internal unsafe class DiagnosticsFailureProxyCallbackWrapper : InteropCallbackWr
 }
 
 /// <summary>
-/// Callback table of the native object behind IDiagnosticsFailureProxyCallback: one function pointer per member,
-/// in interface order.
+/// Callback table of the native object behind IDiagnosticsFailureProxyCallback:
+/// one function pointer per member, in interface order.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct CIDiagnosticsFailureProxyCallback {

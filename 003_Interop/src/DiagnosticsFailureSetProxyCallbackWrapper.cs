@@ -22,8 +22,8 @@ internal unsafe class DiagnosticsFailureSetProxyCallbackWrapper : InteropCallbac
 }
 
 /// <summary>
-/// Callback table of the native object behind IDiagnosticsFailureSetProxyCallback: one function pointer per member,
-/// in interface order.
+/// Callback table of the native object behind IDiagnosticsFailureSetProxyCallback:
+/// one function pointer per member, in interface order.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct CIDiagnosticsFailureSetProxyCallback {

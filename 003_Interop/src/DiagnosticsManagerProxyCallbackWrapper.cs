@@ -66,8 +66,8 @@ internal unsafe class DiagnosticsManagerProxyCallbackWrapper : InteropCallbackWr
 }
 
 /// <summary>
-/// Callback table of the native object behind IDiagnosticsManagerProxyCallback: one function pointer per member,
-/// in interface order.
+/// Callback table of the native object behind IDiagnosticsManagerProxyCallback:
+/// one function pointer per member, in interface order.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct CIDiagnosticsManagerProxyCallback {

@@ -30,8 +30,8 @@ internal unsafe class DiagnosticsSetProxyCallbackWrapper : InteropCallbackWrappe
 }
 
 /// <summary>
-/// Callback table of the native object behind IDiagnosticsSetProxyCallback: one function pointer per member,
-/// in interface order.
+/// Callback table of the native object behind IDiagnosticsSetProxyCallback:
+/// one function pointer per member, in interface order.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct CIDiagnosticsSetProxyCallback {

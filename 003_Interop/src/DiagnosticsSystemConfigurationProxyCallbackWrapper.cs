@@ -31,8 +31,8 @@ internal unsafe class DiagnosticsSystemConfigurationProxyCallbackWrapper : Inter
 }
 
 /// <summary>
-/// Callback table of the native object behind IDiagnosticsSystemConfigurationProxyCallback: one function pointer per member,
-/// in interface order.
+/// Callback table of the native object behind IDiagnosticsSystemConfigurationProxyCallback:
+/// one function pointer per member, in interface order.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct CIDiagnosticsSystemConfigurationProxyCallback {

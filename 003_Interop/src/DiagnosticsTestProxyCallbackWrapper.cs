@@ -30,8 +30,8 @@ internal unsafe class DiagnosticsTestProxyCallbackWrapper : InteropCallbackWrapp
 }
 
 /// <summary>
-/// Callback table of the native object behind IDiagnosticsTestProxyCallback: one function pointer per member,
-/// in interface order.
+/// Callback table of the native object behind IDiagnosticsTestProxyCallback:
+/// one function pointer per member, in interface order.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct CIDiagnosticsTestProxyCallback {

@@ -23,8 +23,8 @@ public unsafe class DigitalInputProxyCallbackWrapper : InteropCallbackWrapper, I
 }
 
 /// <summary>
-/// Callback table of the native object behind IDigitalInputProxyCallback: one function pointer per member,
-/// in interface order.
+/// Callback table of the native object behind IDigitalInputProxyCallback:
+/// one function pointer per member, in interface order.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct CIDigitalInputProxyCallback {

@@ -23,8 +23,8 @@ public unsafe class DigitalOutputProxyCallbackWrapper : InteropCallbackWrapper, 
 }
 
 /// <summary>
-/// Callback table of the native object behind IDigitalOutputProxyCallback: one function pointer per member,
-/// in interface order.
+/// Callback table of the native object behind IDigitalOutputProxyCallback:
+/// one function pointer per member, in interface order.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct CIDigitalOutputProxyCallback {

@@ -11,8 +11,8 @@ internal unsafe class DownloadManagerProxyCallbackWrapper : InteropCallbackWrapp
 }
 
 /// <summary>
-/// Callback table of the native object behind IDownloadManagerProxyCallback: one function pointer per member,
-/// in interface order.
+/// Callback table of the native object behind IDownloadManagerProxyCallback:
+/// one function pointer per member, in interface order.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct CIDownloadManagerProxyCallback {

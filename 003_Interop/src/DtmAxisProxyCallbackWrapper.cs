@@ -203,8 +203,8 @@ internal unsafe class DtmAxisProxyCallbackWrapper : InteropCallbackWrapper, IDtm
 }
 
 /// <summary>
-/// Callback table of the native object behind IDtmAxisProxyCallback: one function pointer per member,
-/// in interface order.
+/// Callback table of the native object behind IDtmAxisProxyCallback:
+/// one function pointer per member, in interface order.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct CIDtmAxisProxyCallback {

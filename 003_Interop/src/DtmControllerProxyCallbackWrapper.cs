@@ -99,8 +99,8 @@ internal unsafe class DtmControllerProxyCallbackWrapper : InteropCallbackWrapper
 }
 
 /// <summary>
-/// Callback table of the native object behind IDtmControllerProxyCallback: one function pointer per member,
-/// in interface order.
+/// Callback table of the native object behind IDtmControllerProxyCallback:
+/// one function pointer per member, in interface order.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct CIDtmControllerProxyCallback {

@@ -66,8 +66,8 @@ internal unsafe class DtmPrivateParameterManagerProxyCallbackWrapper : InteropCa
 }
 
 /// <summary>
-/// Callback table of the native object behind IDtmPrivateParameterManagerProxyCallback: one function pointer per member,
-/// in interface order.
+/// Callback table of the native object behind IDtmPrivateParameterManagerProxyCallback:
+/// one function pointer per member, in interface order.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct CIDtmPrivateParameterManagerProxyCallback {

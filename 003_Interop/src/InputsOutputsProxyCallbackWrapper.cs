@@ -16,8 +16,8 @@ internal unsafe class InputsOutputsProxyCallbackWrapper : InteropCallbackWrapper
 }
 
 /// <summary>
-/// Callback table of the native object behind IInputsOutputsProxyCallback: one function pointer per member,
-/// in interface order.
+/// Callback table of the native object behind IInputsOutputsProxyCallback:
+/// one function pointer per member, in interface order.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct CIInputsOutputsProxyCallback {

@@ -82,8 +82,8 @@ internal unsafe class OptionsProviderProxyCallbackWrapper : InteropCallbackWrapp
 }
 
 /// <summary>
-/// Callback table of the native object behind IOptionsProviderProxyCallback: one function pointer per member,
-/// in interface order.
+/// Callback table of the native object behind IOptionsProviderProxyCallback:
+/// one function pointer per member, in interface order.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct CIOptionsProviderProxyCallback {

@@ -41,8 +41,8 @@ internal unsafe class ParameterDictionaryProxyCallbackWrapper : InteropCallbackW
 }
 
 /// <summary>
-/// Callback table of the native object behind IParameterDictionaryProxyCallback: one function pointer per member,
-/// in interface order.
+/// Callback table of the native object behind IParameterDictionaryProxyCallback:
+/// one function pointer per member, in interface order.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct CIParameterDictionaryProxyCallback {

@@ -27,8 +27,8 @@ public unsafe class ParameterEntryBaseProxyCallbackWrapper : InteropCallbackWrap
 }
 
 /// <summary>
-/// Callback table of the native object behind IParameterEntryBaseProxyCallback: one function pointer per member,
-/// in interface order.
+/// Callback table of the native object behind IParameterEntryBaseProxyCallback:
+/// one function pointer per member, in interface order.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct CIParameterEntryBaseProxyCallback {

@@ -460,8 +460,8 @@ internal unsafe class ParameterEntryProxyCallbackWrapper : ParameterEntryBasePro
 }
 
 /// <summary>
-/// Callback table of the native object behind IParameterEntryProxyCallback: one function pointer per member,
-/// in interface order (the base interface's first).
+/// Callback table of the native object behind IParameterEntryProxyCallback:
+/// one function pointer per member, in interface order (the base interface's first).
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct CIParameterEntryProxyCallback {

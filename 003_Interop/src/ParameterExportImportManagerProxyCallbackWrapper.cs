@@ -11,8 +11,8 @@ internal unsafe class ParameterExportImportManagerProxyCallbackWrapper : Interop
 }
 
 /// <summary>
-/// Callback table of the native object behind IParameterExportImportManagerProxyCallback: one function pointer per member,
-/// in interface order.
+/// Callback table of the native object behind IParameterExportImportManagerProxyCallback:
+/// one function pointer per member, in interface order.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct CIParameterExportImportManagerProxyCallback {

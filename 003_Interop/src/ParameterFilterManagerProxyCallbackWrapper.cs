@@ -43,8 +43,8 @@ internal unsafe class ParameterFilterManagerProxyCallbackWrapper : InteropCallba
 }
 
 /// <summary>
-/// Callback table of the native object behind IParameterFilterManagerProxyCallback: one function pointer per member,
-/// in interface order.
+/// Callback table of the native object behind IParameterFilterManagerProxyCallback:
+/// one function pointer per member, in interface order.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct CIParameterFilterManagerProxyCallback {

@@ -25,8 +25,8 @@ internal unsafe class ParameterFilterProxyCallbackWrapper : InteropCallbackWrapp
 }
 
 /// <summary>
-/// Callback table of the native object behind IParameterFilterProxyCallback: one function pointer per member,
-/// in interface order.
+/// Callback table of the native object behind IParameterFilterProxyCallback:
+/// one function pointer per member, in interface order.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct CIParameterFilterProxyCallback {

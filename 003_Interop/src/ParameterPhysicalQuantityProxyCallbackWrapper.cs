@@ -24,8 +24,8 @@ public unsafe class ParameterPhysicalQuantityProxyCallbackWrapper : InteropCallb
 }
 
 /// <summary>
-/// Callback table of the native object behind IParameterPhysicalQuantityProxyCallback: one function pointer per member,
-/// in interface order.
+/// Callback table of the native object behind IParameterPhysicalQuantityProxyCallback:
+/// one function pointer per member, in interface order.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct CIParameterPhysicalQuantityProxyCallback {

@@ -43,8 +43,8 @@ public unsafe class ParameterUnitProxyCallbackWrapper : InteropCallbackWrapper, 
 }
 
 /// <summary>
-/// Callback table of the native object behind IParameterUnitProxyCallback: one function pointer per member,
-/// in interface order.
+/// Callback table of the native object behind IParameterUnitProxyCallback:
+/// one function pointer per member, in interface order.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct CIParameterUnitProxyCallback {

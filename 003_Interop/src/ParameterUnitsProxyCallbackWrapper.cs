@@ -16,8 +16,8 @@ internal unsafe class ParameterUnitsProxyCallbackWrapper : InteropCallbackWrappe
 }
 
 /// <summary>
-/// Callback table of the native object behind IParameterUnitsProxyCallback: one function pointer per member,
-/// in interface order.
+/// Callback table of the native object behind IParameterUnitsProxyCallback:
+/// one function pointer per member, in interface order.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct CIParameterUnitsProxyCallback {

@@ -98,8 +98,8 @@ internal unsafe class ParameterViewConnectionManagerProxyCallbackWrapper : Inter
 }
 
 /// <summary>
-/// Callback table of the native object behind IParameterViewConnectionManagerProxyCallback: one function pointer per member,
-/// in interface order.
+/// Callback table of the native object behind IParameterViewConnectionManagerProxyCallback:
+/// one function pointer per member, in interface order.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct CIParameterViewConnectionManagerProxyCallback {

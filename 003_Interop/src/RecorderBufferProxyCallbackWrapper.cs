@@ -95,8 +95,8 @@ internal unsafe class RecorderBufferProxyCallbackWrapper : InteropCallbackWrappe
 }
 
 /// <summary>
-/// Callback table of the native object behind IRecorderBufferProxyCallback: one function pointer per member,
-/// in interface order.
+/// Callback table of the native object behind IRecorderBufferProxyCallback:
+/// one function pointer per member, in interface order.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct CIRecorderBufferProxyCallback {

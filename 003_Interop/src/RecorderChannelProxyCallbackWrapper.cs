@@ -70,8 +70,8 @@ internal unsafe class RecorderChannelProxyCallbackWrapper : InteropCallbackWrapp
 }
 
 /// <summary>
-/// Callback table of the native object behind IRecorderChannelProxyCallback: one function pointer per member,
-/// in interface order.
+/// Callback table of the native object behind IRecorderChannelProxyCallback:
+/// one function pointer per member, in interface order.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct CIRecorderChannelProxyCallback {

@@ -35,8 +35,8 @@ internal unsafe class RecorderConfigurationProxyCallbackWrapper : InteropCallbac
 }
 
 /// <summary>
-/// Callback table of the native object behind IRecorderConfigurationProxyCallback: one function pointer per member,
-/// in interface order.
+/// Callback table of the native object behind IRecorderConfigurationProxyCallback:
+/// one function pointer per member, in interface order.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct CIRecorderConfigurationProxyCallback {

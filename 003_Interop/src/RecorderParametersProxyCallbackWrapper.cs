@@ -127,8 +127,8 @@ internal unsafe class RecorderParametersProxyCallbackWrapper : InteropCallbackWr
 }
 
 /// <summary>
-/// Callback table of the native object behind IRecorderParametersProxyCallback: one function pointer per member,
-/// in interface order.
+/// Callback table of the native object behind IRecorderParametersProxyCallback:
+/// one function pointer per member, in interface order.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct CIRecorderParametersProxyCallback {

@@ -43,8 +43,8 @@ internal unsafe class RegulationTuningManagerProxyCallbackWrapper : InteropCallb
 }
 
 /// <summary>
-/// Callback table of the native object behind IRegulationTuningManagerProxyCallback: one function pointer per member,
-/// in interface order.
+/// Callback table of the native object behind IRegulationTuningManagerProxyCallback:
+/// one function pointer per member, in interface order.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct CIRegulationTuningManagerProxyCallback {

@@ -15,8 +15,8 @@ public unsafe class SampleElvetraClassCallbackWrapper : InteropCallbackWrapper, 
 }
 
 /// <summary>
-/// Callback table of the native object behind ISampleElvetraCallback: one function pointer per member,
-/// in interface order.
+/// Callback table of the native object behind ISampleElvetraCallback:
+/// one function pointer per member, in interface order.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct CISampleElvetraCallback {

@@ -36,8 +36,8 @@ internal unsafe class StructuredParameterEntryProxyCallbackWrapper : ParameterEn
 }
 
 /// <summary>
-/// Callback table of the native object behind IStructuredParameterEntryProxyCallback: one function pointer per member,
-/// in interface order (the base interface's first).
+/// Callback table of the native object behind IStructuredParameterEntryProxyCallback:
+/// one function pointer per member, in interface order (the base interface's first).
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct CIStructuredParameterEntryProxyCallback {

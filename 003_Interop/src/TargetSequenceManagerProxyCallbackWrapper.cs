@@ -87,8 +87,8 @@ internal unsafe class TargetSequenceManagerProxyCallbackWrapper : InteropCallbac
 }
 
 /// <summary>
-/// Callback table of the native object behind ITargetSequenceManagerProxyCallback: one function pointer per member,
-/// in interface order.
+/// Callback table of the native object behind ITargetSequenceManagerProxyCallback:
+/// one function pointer per member, in interface order.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct CITargetSequenceManagerProxyCallback {

@@ -91,8 +91,8 @@ internal unsafe class TriggerAttributeProxyCallbackWrapper : InteropCallbackWrap
 }
 
 /// <summary>
-/// Callback table of the native object behind ITriggerAttributeProxyCallback: one function pointer per member,
-/// in interface order.
+/// Callback table of the native object behind ITriggerAttributeProxyCallback:
+/// one function pointer per member, in interface order.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct CITriggerAttributeProxyCallback {

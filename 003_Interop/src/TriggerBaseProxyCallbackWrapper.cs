@@ -15,8 +15,8 @@ internal unsafe class TriggerBaseProxyCallbackWrapper : InteropCallbackWrapper, 
 }
 
 /// <summary>
-/// Callback table of the native object behind ITriggerBaseProxyCallback: one function pointer per member,
-/// in interface order.
+/// Callback table of the native object behind ITriggerBaseProxyCallback:
+/// one function pointer per member, in interface order.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct CITriggerBaseProxyCallback {

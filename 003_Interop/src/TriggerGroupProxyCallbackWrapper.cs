@@ -35,8 +35,8 @@ internal unsafe class TriggerGroupProxyCallbackWrapper : InteropCallbackWrapper,
 }
 
 /// <summary>
-/// Callback table of the native object behind ITriggerGroupProxyCallback: one function pointer per member,
-/// in interface order.
+/// Callback table of the native object behind ITriggerGroupProxyCallback:
+/// one function pointer per member, in interface order.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct CITriggerGroupProxyCallback {

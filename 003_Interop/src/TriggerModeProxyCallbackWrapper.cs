@@ -19,8 +19,8 @@ internal unsafe class TriggerModeProxyCallbackWrapper : InteropCallbackWrapper, 
 }
 
 /// <summary>
-/// Callback table of the native object behind ITriggerModeProxyCallback: one function pointer per member,
-/// in interface order.
+/// Callback table of the native object behind ITriggerModeProxyCallback:
+/// one function pointer per member, in interface order.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct CITriggerModeProxyCallback {

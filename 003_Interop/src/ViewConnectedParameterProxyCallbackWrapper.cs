@@ -203,8 +203,8 @@ internal unsafe class ViewConnectedParameterProxyCallbackWrapper : InteropCallba
 }
 
 /// <summary>
-/// Callback table of the native object behind IViewConnectedParameterProxyCallback: one function pointer per member,
-/// in interface order.
+/// Callback table of the native object behind IViewConnectedParameterProxyCallback:
+/// one function pointer per member, in interface order.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct CIViewConnectedParameterProxyCallback {
