@@ -1,5 +1,5 @@
 // Stands for the frame application's window that hosts the controller view, and for the native
-// core's side of the view model's callback (host; WPF, built and run on Windows only): creates
+// core's side of the view model's callback (host; WPF: built everywhere, run on Windows only): creates
 // ControllerViewModel as Module1 does, hands it the controller, creates ControllerView with it and
 // shows it in a window.
 using System;

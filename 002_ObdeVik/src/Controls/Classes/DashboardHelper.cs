@@ -14,10 +14,25 @@ namespace ObdeVik.Controls.Dashboards.Classes
     public static class DashboardHelper
     {
         /// <summary>
-        /// Searches the element and its visual descendants, depth first, for a Grid of the given
-        /// name; null if there is none.
+        /// Searches the element's visual ancestors, nearest first, and then the element and its
+        /// descendants, depth first, for a Grid of the given name; null if there is none. A panel
+        /// container thus finds the grid of the dashboard that holds it.
         /// </summary>
         public static Grid FindGridInVisualTreeByName(DependencyObject element, string name)
+        {
+            Grid result = null;
+            for (var parent = element != null ? VisualTreeHelper.GetParent(element) : null; parent != null && result == null; parent = VisualTreeHelper.GetParent(parent))
+            {
+                var grid = parent as Grid;
+                if (grid != null && grid.Name == name)
+                {
+                    result = grid;
+                }
+            }
+            return result ?? FindGridInDescendantsByName(element, name);
+        }
+
+        private static Grid FindGridInDescendantsByName(DependencyObject element, string name)
         {
             Grid result = null;
             if (element != null)
@@ -32,7 +47,7 @@ namespace ObdeVik.Controls.Dashboards.Classes
                     int count = VisualTreeHelper.GetChildrenCount(element);
                     for (int i = 0; i < count && result == null; i++)
                     {
-                        result = FindGridInVisualTreeByName(VisualTreeHelper.GetChild(element, i), name);
+                        result = FindGridInDescendantsByName(VisualTreeHelper.GetChild(element, i), name);
                     }
                 }
             }
