@@ -53,7 +53,8 @@ namespace Host
             return true;
         }
 
-        public bool Unlock(Guid guid) { if (!Owns(guid)) return false; _owner = Guid.Empty; return true; }
+        /// <summary>The sequence belongs to whoever locked it: unlocking drops its targets.</summary>
+        public bool Unlock(Guid guid) { if (!Owns(guid)) return false; _owner = Guid.Empty; _targets.Clear(); return true; }
         public bool ResetSequence(Guid guid) { if (!Owns(guid)) return false; _targets.Clear(); _count = 0; return true; }
         public bool SetOperationMode(Guid guid, int operationMode) { if (!Owns(guid) || !Enum.IsDefined(typeof(Cia402OperationMode), operationMode)) return false; _mode = (Cia402OperationMode)operationMode; return true; }
         public bool SetNumberOfSequences(Guid guid, long value) { if (!Owns(guid) || value < 1) return false; _sequences = value; return true; }
