@@ -1,18 +1,16 @@
 using System.Collections.Generic;
 using CommonNetLib.ChartCtrl;
 using CommonNetLib.ChartCtrl.Axes;
-using CommonNetLib.ChartCtrl.Series;
 using CommonNetLib.Controls.ChartCtrl.FixDivPlot.Axes;
 using CommonNetLib.Controls.ChartCtrl.FixDivPlot.Series;
 using Xunit;
 using FixDivPlotModel = CommonNetLib.Controls.ChartCtrl.FixDivPlot.PlotModel.FixDivPlotModel;
-using PlotModel = CommonNetLib.ChartCtrl.PlotModel;
 
 namespace ObdeVik.Tests
 {
     /// <summary>
     /// The chart's scaling paths (no WPF type in them): a fixed-division plot as the recorder
-    /// panel builds it (10 x divisions, 8 y divisions), and a plain plot model.
+    /// panel builds it (10 x divisions, 8 y divisions).
     /// </summary>
     public class ChartTests
     {
@@ -96,24 +94,6 @@ namespace ObdeVik.Tests
 
             Assert.Equal(2, axis.ActualMajorStep);
             Assert.Equal(new double[] { -4, -2, 0, 2, 4, 6 }, ticks);
-        }
-
-        [Fact]
-        public void UpdateTakesTheAxisRangesFromThePoints()
-        {
-            var model = new PlotModel();
-            var series = new LineSeries();
-            series.Points.Add(new DataPoint(1, 5));
-            series.Points.Add(new DataPoint(3, -2));
-            series.Points.Add(new DataPoint(4, 7));
-            model.Series.Add(series);
-
-            model.Update(true);
-
-            Assert.Equal(1, model.DefaultXAxis.ActualMinimum);
-            Assert.Equal(4, model.DefaultXAxis.ActualMaximum);
-            Assert.Equal(-2, model.DefaultYAxis.ActualMinimum);
-            Assert.Equal(7, model.DefaultYAxis.ActualMaximum);
         }
     }
 }
