@@ -79,6 +79,30 @@ namespace ObdeVik.Tests
         }
 
         [Fact]
+        public void ParameterIsDeletedThroughAnotherInstanceOfItsEntry()
+        {
+            var dictionary = Program.Start().Proxy.DtmAxes.First().CreateParameterDictionary();
+
+            Assert.True(dictionary.DeleteParameter((ParameterEntryBaseProxy)dictionary.SearchParameter(0x6081, 0).Clone()));
+            Assert.Null(dictionary.SearchParameter(0x6081, 0));
+        }
+
+        [Fact]
+        public void StructRangeChangeReachesTheConnectedVariableOfItsId()
+        {
+            var axis = Program.Start().Proxy.DtmAxes.First();
+            ViewConnectedParameterProxy type;
+            ViewConnectedStructVariableProxy polarity;
+            var changes = 0;
+
+            Assert.True(axis.ConnectParameter(0x3010, 2, out type));
+            Assert.True(axis.ConnectStructVariable(type, "SIncEncoderType_Polarity", out polarity));
+            polarity.RangeChanged += (s, e) => changes++;
+            Assert.True(type.UpdateStructRange("SIncEncoderType_Polarity"));
+            Assert.Equal(1, changes);
+        }
+
+        [Fact]
         public void ValuesOutOfRangeOrReadOnlyAreRejected()
         {
             var axis = Program.Start().Proxy.DtmAxes.First();
