@@ -133,7 +133,7 @@ namespace Host
         private void Record(double triggerTime, SamplingHost sampling, TriggerHost trigger)
         {
             var period = sampling.Period / 1000.0;
-            var preceding = (int)Math.Round(sampling.Recorded * trigger.Ratio);
+            var preceding = (int)Math.Round(sampling.Recorded * trigger.Ratio / 100);
             _samples = new List<KeyValuePair<string, List<DataRecorderSample>>>();
             foreach (var channel in _active.Channels)
             {
@@ -491,7 +491,8 @@ namespace Host
 
     /// <summary>
     /// Trigger of a configuration: group "Channel", a trigger per channel, rising or falling edge
-    /// through the level attribute, and the ratio of samples preceding the trigger.
+    /// through the level attribute, and the share of samples preceding the trigger (percent, as the
+    /// recorder panel's 0/25/50/75/100 buttons write it).
     /// </summary>
     public class TriggerHost : IDataRecorderTriggerProxyCallback, IInteropCallback
     {
@@ -500,7 +501,7 @@ namespace Host
         private readonly DataRecorderConfigurationProxy _configuration;
         public int Channel;
         public string Mode = Modes[0];
-        public double Ratio = 0.1;
+        public double Ratio = 10;
         public double Level;
 
         public TriggerHost(DataRecorderConfigurationProxy configuration)
@@ -520,11 +521,11 @@ namespace Host
 
         private static string TriggerName(int channel) { return "Channel " + (channel + 1); }
 
-        public bool GetPrecedingTime(ref double precedingTime, ref string unit, ref uint decimalPlaces) { precedingTime = Ratio * Sampling.Period * Sampling.Recorded; unit = "ms"; decimalPlaces = 1; return true; }
+        public bool GetPrecedingTime(ref double precedingTime, ref string unit, ref uint decimalPlaces) { precedingTime = Ratio / 100 * Sampling.Period * Sampling.Recorded; unit = "ms"; decimalPlaces = 1; return true; }
         public bool SetPrecedingTime(double precedingTime, string unit, uint decimalPlaces) { return unit == "ms" && SetPrecedingTime(precedingTime); }
-        public bool SetPrecedingTime(double precedingTime) { return SetPrecedingSamplesRatio(precedingTime / (Sampling.Period * Sampling.Recorded)); }
+        public bool SetPrecedingTime(double precedingTime) { return SetPrecedingSamplesRatio(100 * precedingTime / (Sampling.Period * Sampling.Recorded)); }
         public bool GetPrecedingSamplesRatio(ref double precedingSamplesRatio) { precedingSamplesRatio = Ratio; return true; }
-        public bool SetPrecedingSamplesRatio(double precedingSamplesRatio) { if (precedingSamplesRatio < 0 || precedingSamplesRatio > 1) return false; Ratio = precedingSamplesRatio; return true; }
+        public bool SetPrecedingSamplesRatio(double precedingSamplesRatio) { if (precedingSamplesRatio < 0 || precedingSamplesRatio > 100) return false; Ratio = precedingSamplesRatio; return true; }
         public bool GetActiveTriggerGroup(ref string triggerGroup) { triggerGroup = Group; return true; }
         public bool SetActiveTriggerGroup(string triggerGroup) { return triggerGroup == Group; }
         public bool GetTriggerGroupSelection(List<string> triggerGroupList) { triggerGroupList.Add(Group); return true; }

@@ -31,7 +31,7 @@ namespace ObdeVik.Tests
             configuration.AcquisitionMode = DataRecorderAcquisitionMode.SingleTrigger;
             Assert.True(configuration.Sampling.SetSamplingPeriod(2.0));
             configuration.Sampling.NbOfRecordedSamples = 200;
-            configuration.Trigger.PrecedingSamplesRatio = 0.25;
+            configuration.Trigger.PrecedingSamplesRatio = 25;
             Assert.True(configuration.Trigger.Attributes.Single().SetValue(5000.0));
             Assert.True(recorder.Start(DataRecorderAcquisitionMode.SingleTrigger));
             Assert.True(recorder.GetState(out state));
