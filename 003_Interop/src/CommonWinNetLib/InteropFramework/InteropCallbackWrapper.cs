@@ -71,15 +71,6 @@ namespace CommonWinNetLib.InteropFramework
         }
 
         /// <summary>
-        /// The managed instance whose handle cell the native core passes, as the Module1 lookups
-        /// resolve it.
-        /// </summary>
-        protected static T FromHandle<T>(IntPtr p_pManagedInstance) where T : class
-        {
-            return p_pManagedInstance == IntPtr.Zero ? null : (T)GCHandle.FromIntPtr(*(IntPtr*)p_pManagedInstance).Target;
-        }
-
-        /// <summary>
         /// Pins a managed object (a list or an array the native core fills) for the call.
         /// </summary>
         protected static IntPtr Pin(object p_Object)
