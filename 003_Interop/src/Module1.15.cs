@@ -3,6 +3,7 @@ using System.Runtime.InteropServices;
 using CommonNetLib.InteropFramework.Interfaces;
 using ObdeVik.ManagedProxy.DiagnosticsManager.Test;
 using ObdeVik.ManagedProxy.DownloadManager;
+using RalleTia.Managed.Interop;
 
 
 internal partial class Module1

@@ -41,7 +41,6 @@ internal struct CDownloadManagerProxyWrapper { }
 internal struct CDtmAxisProxyWrapper { }
 internal struct CDtmControllerProxyWrapper { }
 internal struct CHelpSinkProviderProxyWrapper { }
-internal struct CInputsOutputsProxyWrapper { }
 internal struct CInteropManager { }
 internal unsafe struct CInteropString { internal char* _pString; }
 internal struct CInteropWrapper { }
