@@ -30,7 +30,6 @@ namespace ObdeVik.Controls
             {
                 viewModel.DialogResult = true;
             }
-            DialogResult = true;
         }
     }
 }
