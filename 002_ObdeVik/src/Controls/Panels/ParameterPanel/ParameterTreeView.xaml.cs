@@ -6,7 +6,8 @@ namespace ObdeVik.Controls.Panels.ParameterPanel
 {
     /// <summary>
     /// Tree grid of the parameters of a ParameterTreeViewModel (its DataContext), which gets this
-    /// view handed on.
+    /// view handed on and the grid's row, sorting and selection events; the first column holds the
+    /// row's expander.
     /// </summary>
     public partial class ParameterTreeView : UserControl
     {
@@ -22,6 +23,42 @@ namespace ObdeVik.Controls.Panels.ParameterPanel
             if (viewModel != null)
             {
                 viewModel.InitView(this);
+            }
+        }
+
+        private void OnLoadingRow(object sender, DataGridRowEventArgs e)
+        {
+            var viewModel = DataContext as ParameterTreeViewModel;
+            if (viewModel != null)
+            {
+                viewModel.LoadingRowCommand.Execute(e);
+            }
+        }
+
+        private void OnUnloadingRow(object sender, DataGridRowEventArgs e)
+        {
+            var viewModel = DataContext as ParameterTreeViewModel;
+            if (viewModel != null)
+            {
+                viewModel.UnloadingRowCommand.Execute(e);
+            }
+        }
+
+        private void OnSorting(object sender, DataGridSortingEventArgs e)
+        {
+            var viewModel = DataContext as ParameterTreeViewModel;
+            if (viewModel != null)
+            {
+                viewModel.SortingCommand.Execute(e);
+            }
+        }
+
+        private void OnSelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            var viewModel = DataContext as ParameterTreeViewModel;
+            if (viewModel != null)
+            {
+                viewModel.SelectionChangedCommand.Execute(e);
             }
         }
     }
