@@ -396,6 +396,11 @@ namespace ObdeVik.Controls.Dashboards.Diagnostics
 
             if (parentControl != null)
             {
+                // The dialog service finds the owner window of the status dialog through this view.
+                if (_dialogService != null)
+                {
+                    _dialogService.Register(parentControl);
+                }
                 var tabControl = parentControl.FindName(TransitionControlName) as TransitionCtrl;
 
                 if (tabControl != null)

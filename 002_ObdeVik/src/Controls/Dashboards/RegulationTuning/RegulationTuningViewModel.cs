@@ -275,6 +275,11 @@ namespace ObdeVik.Controls.Dashboards.RegulationTuning
 
             if (parentControl != null)
             {
+                // The dialog service finds the owner window of the status dialog through this view.
+                if (_dialogService != null)
+                {
+                    _dialogService.Register(parentControl);
+                }
                 var transitionControl = parentControl.FindName(TransitionControlName) as TransitionCtrl;
                 if (transitionControl != null)
                 {
