@@ -7,7 +7,8 @@ namespace ObdeVik.Controls.Panels.InputsOutputsPanel
     /// <summary>
     /// Shows the inputs and outputs of the InputsOutputsPanelViewModel set on LayoutRoot: read-only
     /// rows when minimized, editable rows when maximized. The editable rows' controls run the
-    /// rows' and the panel's commands.
+    /// rows' and the panel's commands; the selected row's polarity and holding brake or touch probe
+    /// settings are shown beside them.
     /// </summary>
     public partial class InputsOutputsPanelView : UserControl
     {
@@ -40,6 +41,15 @@ namespace ObdeVik.Controls.Panels.InputsOutputsPanel
             if (panel != null)
             {
                 panel.DigitalInputOutputSelectionChangedCommand.Execute(e);
+            }
+        }
+
+        private void OnRowGotFocus(object sender, RoutedEventArgs e)
+        {
+            var panel = ((FrameworkElement)sender).DataContext as EditableIoPanelViewModel;
+            if (panel != null)
+            {
+                panel.DigitalInputOutputGotFocusCommand.Execute(e);
             }
         }
     }

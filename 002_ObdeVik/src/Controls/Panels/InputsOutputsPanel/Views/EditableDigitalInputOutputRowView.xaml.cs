@@ -198,6 +198,7 @@ namespace ObdeVik.Controls.Panels.InputsOutputsPanel.Views
                     _functionality = value;
                     OnPropertyChanged("Functionality");
                     OnPropertyChanged("FunctionalityValue");
+                    OnPropertyChanged("PredefinedFunctionality");
                 }
             }
         }
