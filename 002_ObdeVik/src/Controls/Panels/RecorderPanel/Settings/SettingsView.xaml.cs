@@ -51,10 +51,14 @@ namespace ObdeVik.Controls.Panels.RecorderPanel.Settings
             Execute(((FrameworkElement)sender).Tag as ICommand, e);
         }
 
+        /// <summary>
+        /// A trigger value moved by the user (mouse or keys) is written; values loaded into the
+        /// slider are not.
+        /// </summary>
         private void OnParameterSliderValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
             var slider = (Slider)sender;
-            if (slider.IsKeyboardFocusWithin)
+            if (slider.IsMouseCaptureWithin || slider.IsKeyboardFocusWithin)
             {
                 Execute(slider.Tag as ICommand, e);
             }
