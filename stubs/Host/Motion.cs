@@ -13,10 +13,30 @@ using ObdeVik.ManagedProxy.TargetSequenceManager.Interfaces;
 namespace Host
 {
     /// <summary>
+    /// A manager that one client at a time locks by its guid; only the owner's calls are taken.
+    /// </summary>
+    public abstract class LockedManagerHost
+    {
+        protected Guid _owner;
+
+        protected bool Owns(Guid guid) { return guid != Guid.Empty && guid == _owner; }
+
+        public bool Lock(Guid guid)
+        {
+            if (guid == Guid.Empty || (_owner != Guid.Empty && _owner != guid))
+            {
+                return false;
+            }
+            _owner = guid;
+            return true;
+        }
+    }
+
+    /// <summary>
     /// Target sequences: whoever locks the manager (by guid) adds targets and starts them; the
     /// drive runs each target in turn, the sequence as often as set, and reports running and stopped.
     /// </summary>
-    public class TargetSequenceHost : ITargetSequenceManagerProxyCallback, IInteropCallback
+    public class TargetSequenceHost : LockedManagerHost, ITargetSequenceManagerProxyCallback, IInteropCallback
     {
         /// <summary>A target: current pulse, velocity or position, with the values given for it.</summary>
         private class Target
@@ -29,7 +49,6 @@ namespace Host
         private readonly Drive _drive;
         private readonly List<Target> _targets = new List<Target>();
         private readonly List<int>[] _recorded = { new List<int>(), new List<int>(), new List<int>(), new List<int>() };
-        private Guid _owner;
         private Cia402OperationMode _mode = Cia402OperationMode.ProfilePositionMode;
         private long _sequences = 1;
         private int _recorderPeriod = 1;
@@ -39,18 +58,6 @@ namespace Host
         public TargetSequenceHost(Drive drive)
         {
             _drive = drive;
-        }
-
-        private bool Owns(Guid guid) { return guid != Guid.Empty && guid == _owner; }
-
-        public bool Lock(Guid guid)
-        {
-            if (guid == Guid.Empty || (_owner != Guid.Empty && _owner != guid))
-            {
-                return false;
-            }
-            _owner = guid;
-            return true;
         }
 
         /// <summary>The sequence belongs to whoever locked it: unlocking drops its targets.</summary>
@@ -191,10 +198,9 @@ namespace Host
     /// Regulation tuning: whoever locks it (by guid) chooses current or position control and the
     /// test signal; a started tuning runs the drive in the tuning mode of that control until stopped.
     /// </summary>
-    public class TuningHost : IRegulationTuningManagerProxyCallback, IInteropCallback
+    public class TuningHost : LockedManagerHost, IRegulationTuningManagerProxyCallback, IInteropCallback
     {
         private readonly Drive _drive;
-        private Guid _owner;
         private RegulationTuningManagerProxy.TuningControl _control;
         private long[] _signal;
         private double _modeBefore;
@@ -205,18 +211,6 @@ namespace Host
         public TuningHost(Drive drive)
         {
             _drive = drive;
-        }
-
-        private bool Owns(Guid guid) { return guid != Guid.Empty && guid == _owner; }
-
-        public bool Lock(Guid guid)
-        {
-            if (guid == Guid.Empty || (_owner != Guid.Empty && _owner != guid))
-            {
-                return false;
-            }
-            _owner = guid;
-            return true;
         }
 
         public bool Unlock(Guid guid) { if (!Owns(guid) || _running) return false; _owner = Guid.Empty; return true; }

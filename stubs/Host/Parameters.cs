@@ -73,12 +73,17 @@ namespace Host
 
         private bool Out<T>(double value, ref T target, ref string unit)
         {
+            return Out(value, Object.Unit, ref target, ref unit);
+        }
+
+        internal static bool Out<T>(double value, string objectUnit, ref T target, ref string unit)
+        {
             target = (T)Convert.ChangeType(value, typeof(T));
-            unit = Object.Unit;
+            unit = objectUnit;
             return true;
         }
 
-        private bool Range<T>(double min, double max, ref T minValue, ref T maxValue)
+        internal static bool Range<T>(double min, double max, ref T minValue, ref T maxValue)
         {
             if (min == double.MinValue || max == double.MaxValue)
             {
@@ -89,7 +94,7 @@ namespace Host
             return true;
         }
 
-        private bool Enum<T>(IEnumerable<long> keys, ref List<T> range)
+        internal static bool Enum<T>(IEnumerable<long> keys, ref List<T> range)
         {
             range = keys.Select(k => (T)Convert.ChangeType(k, typeof(T))).ToList();
             return range.Count > 0;
@@ -514,32 +519,13 @@ namespace Host
 
         private bool Out<T>(double value, ref T target, ref string unit)
         {
-            target = (T)Convert.ChangeType(value, typeof(T));
-            unit = _object.Unit;
-            return true;
-        }
-
-        private bool Range<T>(double min, double max, ref T minValue, ref T maxValue)
-        {
-            if (min == double.MinValue || max == double.MaxValue)
-            {
-                return false;
-            }
-            minValue = (T)Convert.ChangeType(min, typeof(T));
-            maxValue = (T)Convert.ChangeType(max, typeof(T));
-            return true;
+            return EntryHost.Out(value, _object.Unit, ref target, ref unit);
         }
 
         private bool VarRange<T>(string id, ref T minValue, ref T maxValue)
         {
             var v = _object.Variable(id);
-            return v != null && Range(0, Math.Pow(2, v.Size) - 1, ref minValue, ref maxValue);
-        }
-
-        private static bool Enum<T>(IEnumerable<long> keys, ref List<T> range)
-        {
-            range = keys.Select(k => (T)Convert.ChangeType(k, typeof(T))).ToList();
-            return range.Count > 0;
+            return v != null && EntryHost.Range(0, Math.Pow(2, v.Size) - 1, ref minValue, ref maxValue);
         }
 
         public bool IsEqual(ushort index, byte subIndex) { return _object.Index == index && _object.SubIndex == subIndex; }
@@ -552,9 +538,9 @@ namespace Host
         public bool WriteValue(double value, WriteAccessMode accessMode, ref uint errorCode) { return Write(value, ref errorCode); }
         public bool WriteValue(long value, WriteAccessMode accessMode, ref uint errorCode) { return Write(value, ref errorCode); }
         public bool WriteValue(ulong value, WriteAccessMode accessMode, ref uint errorCode) { return Write(value, ref errorCode); }
-        public bool GetRange(ref double minValue, ref double maxValue, ReadAccessMode accessMode, ref uint errorCode) { return Range(_object.Min, _object.Max, ref minValue, ref maxValue); }
-        public bool GetRange(ref long minValue, ref long maxValue, ReadAccessMode accessMode, ref uint errorCode) { return Range(_object.Min, _object.Max, ref minValue, ref maxValue); }
-        public bool GetRange(ref ulong minValue, ref ulong maxValue, ReadAccessMode accessMode, ref uint errorCode) { return _object.Min >= 0 && Range(_object.Min, _object.Max, ref minValue, ref maxValue); }
+        public bool GetRange(ref double minValue, ref double maxValue, ReadAccessMode accessMode, ref uint errorCode) { return EntryHost.Range(_object.Min, _object.Max, ref minValue, ref maxValue); }
+        public bool GetRange(ref long minValue, ref long maxValue, ReadAccessMode accessMode, ref uint errorCode) { return EntryHost.Range(_object.Min, _object.Max, ref minValue, ref maxValue); }
+        public bool GetRange(ref ulong minValue, ref ulong maxValue, ReadAccessMode accessMode, ref uint errorCode) { return _object.Min >= 0 && EntryHost.Range(_object.Min, _object.Max, ref minValue, ref maxValue); }
         public bool GetRange(ref double minValue, ref double maxValue, ref string minMessage, ref string maxMessage, ReadAccessMode accessMode, ref uint errorCode) { return GetRange(ref minValue, ref maxValue, accessMode, ref errorCode); }
         public bool GetRange(ref long minValue, ref long maxValue, ref string minMessage, ref string maxMessage, ReadAccessMode accessMode, ref uint errorCode) { return GetRange(ref minValue, ref maxValue, accessMode, ref errorCode); }
         public bool GetRange(ref ulong minValue, ref ulong maxValue, ref string minMessage, ref string maxMessage, ReadAccessMode accessMode, ref uint errorCode) { return GetRange(ref minValue, ref maxValue, accessMode, ref errorCode); }
@@ -565,13 +551,13 @@ namespace Host
         public bool GetStructRange(string variableUniqueId, ref long minValue, ref long maxValue, ref string minMessage, ref string maxMessage, ReadAccessMode accessMode, ref uint errorCode) { return VarRange(variableUniqueId, ref minValue, ref maxValue); }
         public bool GetStructRange(string variableUniqueId, ref ulong minValue, ref ulong maxValue, ref string minMessage, ref string maxMessage, ReadAccessMode accessMode, ref uint errorCode) { return VarRange(variableUniqueId, ref minValue, ref maxValue); }
         public bool GetEnumRange(ref List<string> enumRange, ReadAccessMode accessMode, ref uint errorCode) { enumRange = _object.Labels.Values.ToList(); return enumRange.Count > 0; }
-        public bool GetEnumRange(ref List<double> enumRange, ReadAccessMode accessMode, ref uint errorCode) { return Enum(_object.Labels.Keys, ref enumRange); }
-        public bool GetEnumRange(ref List<long> enumRange, ReadAccessMode accessMode, ref uint errorCode) { return Enum(_object.Labels.Keys, ref enumRange); }
-        public bool GetEnumRange(ref List<ulong> enumRange, ReadAccessMode accessMode, ref uint errorCode) { return _object.Min >= 0 && Enum(_object.Labels.Keys, ref enumRange); }
+        public bool GetEnumRange(ref List<double> enumRange, ReadAccessMode accessMode, ref uint errorCode) { return EntryHost.Enum(_object.Labels.Keys, ref enumRange); }
+        public bool GetEnumRange(ref List<long> enumRange, ReadAccessMode accessMode, ref uint errorCode) { return EntryHost.Enum(_object.Labels.Keys, ref enumRange); }
+        public bool GetEnumRange(ref List<ulong> enumRange, ReadAccessMode accessMode, ref uint errorCode) { return _object.Min >= 0 && EntryHost.Enum(_object.Labels.Keys, ref enumRange); }
         public bool GetStructEnumRange(string variableUniqueId, ref List<string> enumRange, ReadAccessMode accessMode, ref uint errorCode) { var v = _object.Variable(variableUniqueId); if (v == null) return false; enumRange = v.Labels.Values.ToList(); return enumRange.Count > 0; }
-        public bool GetStructEnumRange(string variableUniqueId, ref List<double> enumRange, ReadAccessMode accessMode, ref uint errorCode) { var v = _object.Variable(variableUniqueId); return v != null && Enum(v.Labels.Keys, ref enumRange); }
-        public bool GetStructEnumRange(string variableUniqueId, ref List<long> enumRange, ReadAccessMode accessMode, ref uint errorCode) { var v = _object.Variable(variableUniqueId); return v != null && Enum(v.Labels.Keys, ref enumRange); }
-        public bool GetStructEnumRange(string variableUniqueId, ref List<ulong> enumRange, ReadAccessMode accessMode, ref uint errorCode) { var v = _object.Variable(variableUniqueId); return v != null && Enum(v.Labels.Keys, ref enumRange); }
+        public bool GetStructEnumRange(string variableUniqueId, ref List<double> enumRange, ReadAccessMode accessMode, ref uint errorCode) { var v = _object.Variable(variableUniqueId); return v != null && EntryHost.Enum(v.Labels.Keys, ref enumRange); }
+        public bool GetStructEnumRange(string variableUniqueId, ref List<long> enumRange, ReadAccessMode accessMode, ref uint errorCode) { var v = _object.Variable(variableUniqueId); return v != null && EntryHost.Enum(v.Labels.Keys, ref enumRange); }
+        public bool GetStructEnumRange(string variableUniqueId, ref List<ulong> enumRange, ReadAccessMode accessMode, ref uint errorCode) { var v = _object.Variable(variableUniqueId); return v != null && EntryHost.Enum(v.Labels.Keys, ref enumRange); }
         public bool ReadRawValue(ref long value, ReadAccessMode accessMode, ref uint errorCode) { value = (long)Read(accessMode); return true; }
         public bool ReadRawValue(ref ulong value, ReadAccessMode accessMode, ref uint errorCode) { var v = Read(accessMode); value = (ulong)v; return v >= 0; }
         public bool StartAutoUpdate(uint priority) { _priority = priority; _autoUpdate = true; return true; }
