@@ -33,8 +33,8 @@ namespace ObdeVik.Tests.Controls
         }
 
         /// <summary>
-        /// The regulation page offers a sensor as main sensor once its connector has a function,
-        /// and choosing its text writes its index to the control structure.
+        /// The regulation page offers a sensor as main sensor once its connector has a function
+        /// (sensor 1 on X4 as well), and choosing its text writes its index to the control structure.
         /// </summary>
         [Fact]
         public void RegulationPageMainSensorChoiceWritesTheSensorIndex()
@@ -53,9 +53,13 @@ namespace ObdeVik.Tests.Controls
 
             Assert.True(model.GetEnumRange(ref texts));
             Assert.Contains("X5 Incremental encoder", texts);
+            Assert.Contains("X4 Incremental encoder", texts);
             Assert.True(model.SetValue("X5 Incremental encoder"));
             Assert.True(mainSensor.GetValue(ref index, ref unit));
             Assert.Equal(2, index);
+            Assert.True(model.SetValue("X4 Incremental encoder"));
+            Assert.True(mainSensor.GetValue(ref index, ref unit));
+            Assert.Equal(1, index);
         }
     }
 }

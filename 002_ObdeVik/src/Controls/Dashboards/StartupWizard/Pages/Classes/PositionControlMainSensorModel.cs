@@ -13,7 +13,7 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages.Classes
 {
    #region PositionControlMainSensorModel
    /// <summary>
-   /// Presents the main sensor member of the control structure as text: entry 0 of its range by
+   /// Presents the main sensor member of the control structure as text: a range entry of value 0 by
    /// its own label, every other entry by the sensor id and functionality text of the sensor
    /// connector with that index. Only sensors with a function are offered, sensor 3 only for an EC
    /// motor. A chosen text is mapped back to its index before writing.
@@ -95,7 +95,7 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages.Classes
       public bool GetRange<T>(ref T minValue, ref T maxValue, ref string minMessage, ref string maxMessage) { return false; }
 
       /// <summary>
-      /// Offers entry 0 and the sensors with a function, as texts; T must be string.
+      /// Offers an entry of value 0 and the sensors with a function, as texts; T must be string.
       /// </summary>
       public bool GetEnumRange<T>(ref List<T> enumRange)
       {
@@ -107,7 +107,7 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages.Classes
          {
             for (int i = 0; i < enumIndices.Count; i++)
             {
-               if (i == 0 || IsSensorOffered(enumIndices[i]))
+               if (enumIndices[i] == 0 || IsSensorOffered(enumIndices[i]))
                {
                   enumRange.Add((T)(object)GetText(i, enumIndices, enumValues));
                }
@@ -224,12 +224,12 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages.Classes
       }
 
       /// <summary>
-      /// Entry 0 keeps its own label; a sensor without text from the connectors does too.
+      /// An entry of value 0 keeps its own label; a sensor without text from the connectors does too.
       /// </summary>
       private string GetText(int position, List<long> enumIndices, List<string> enumValues)
       {
          string text = enumValues[position];
-         if (position > 0 && _connectors != null)
+         if (enumIndices[position] != 0 && _connectors != null)
          {
             string sensorText = _connectors.GetSensorIdFunctionality((int)enumIndices[position], true);
             if (!string.IsNullOrEmpty(sensorText))
