@@ -135,6 +135,8 @@ namespace ObdeVik.Tests
             Assert.True(dictionary.SearchParameter(0x3013, 5).SetValue(1000L));
             Assert.True(encoder.CalculateRefreshRate());
             Assert.Equal(20000, Value(dictionary, 0x3013, 0xE));
+            Assert.True(dictionary.SearchParameter(0x3013, 4).SetValue(0L));
+            Assert.False(encoder.CalculateRefreshRate());
         }
 
         [Fact]

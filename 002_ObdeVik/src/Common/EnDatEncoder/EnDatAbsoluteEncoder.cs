@@ -377,14 +377,14 @@ namespace ObdeVik.Common.EnDatEncoder
         {
             // The rate is one position per data transmission: bits at the data rate in kbit/s,
             // e.g. 25 bits at 1000 kbit/s take 25 us, which gives 40000. While monitoring is
-            // running, no dataset is reported.
+            // running, or with no data bits, no dataset is reported.
             bool datasetFound = false;
             long numberOfDataBits = 0;
             long dataRate = 0;
             string unit = string.Empty;
             if (!_isMonitoringActive && _numberOfDataBitsParameter != null && _dataRateParameter != null &&
                 _numberOfDataBitsParameter.GetValue(ref numberOfDataBits, ref unit) &&
-                _dataRateParameter.GetValue(ref dataRate, ref unit))
+                _dataRateParameter.GetValue(ref dataRate, ref unit) && numberOfDataBits != 0)
             {
                 refreshRate = (ulong)(dataRate * 1000 / numberOfDataBits);
                 datasetFound = true;
