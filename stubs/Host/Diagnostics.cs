@@ -189,7 +189,7 @@ namespace Host
             return true;
         }
 
-        public bool IsDiagnosticsAvailable() { return true; }
+        public bool IsDiagnosticsAvailable() { return AllTests.Any(); }
         #endregion
 
         #region Results
