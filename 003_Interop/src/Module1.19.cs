@@ -105,6 +105,13 @@ internal unsafe partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool LoadViewModelParameterDictionary(CInteropManager* s)
+    {
+        ControllerViewModel pViewModel = GetViewModel(s);
+        return pViewModel != null && pViewModel.LoadParameterDictionary();
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool InitViewModelParameterConnections(CInteropManager* s)
     {
         ControllerViewModel pViewModel = GetViewModel(s);

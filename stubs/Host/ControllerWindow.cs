@@ -1,7 +1,7 @@
 // Stands for the frame application's window that hosts the controller view, and for the native
 // core's side of the view model's callback (host; WPF: built everywhere, run on Windows only): creates
-// ControllerViewModel as Module1 does, hands it the controller, creates ControllerView with it and
-// shows it in a window.
+// ControllerViewModel as Module1 does, hands it the controller, has it load the dictionary, creates
+// ControllerView with it and shows it in a window.
 using System;
 using System.Windows;
 using CommonNetLib.InteropFramework.Interfaces;
@@ -23,6 +23,7 @@ namespace Host
             viewModel.InitCallbackInterface(new ControllerViewCallback(window, viewModel, controller));
             viewModel.InitDtmController(controller);
             window.Content = new ControllerView { DataContext = viewModel };
+            viewModel.LoadParameterDictionary();
             viewModel.InitParameterConnections();
             viewModel.ShowView(ControllerViewFunctions.ControllerViewFunctionId);
             application.Run(window);

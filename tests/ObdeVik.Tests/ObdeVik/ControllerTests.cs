@@ -46,6 +46,14 @@ namespace ObdeVik.Tests
             Assert.Equal(new ushort[] { 1, 2 }, controller.DtmAxes.Select(a => a.AxisId));
             Assert.All(controller.DtmAxes, a => Assert.Same(controller, a.DtmController));
             Assert.Equal("Axis 2", controller.DtmAxes.Last().Label);
+
+            // The controller view subscribes after the start and has the dictionary loaded again,
+            // which publishes the state it fills its dashboards by.
+            var communication = new List<CommunicationStatus>();
+            controller.CommunicationStateChanged += (s, e) => communication.Add(e.NewStatus);
+            Assert.True(controller.LoadParameterDictionary());
+            Assert.Equal(new[] { CommunicationStatus.Online }, communication);
+            Assert.NotEmpty(controller.ParameterEntryItems);
         }
 
         [Fact]
