@@ -1,9 +1,10 @@
 // Stands for the frame application's window that hosts the controller view, and for the native
 // core's side of the view model's callback (host; WPF: built everywhere, run on Windows only): creates
 // ControllerViewModel as Module1 does, hands it the controller, has it load the dictionary, creates
-// ControllerView with it and shows it in a window.
+// ControllerView with it and shows it in a window that hands help on to the view.
 using System;
 using System.Windows;
+using CommonNetLib.HelpFramework.Interfaces;
 using CommonNetLib.InteropFramework.Interfaces;
 using CommonNetLib.ManagedProxy.StatusManager.Definitions;
 using ObdeVik.Controls.ControllerView;
@@ -18,7 +19,7 @@ namespace Host
         static partial void ShowControllerView(DtmControllerProxy controller)
         {
             var application = new Application();
-            var window = new Window { Width = 1280, Height = 800 };
+            var window = new ControllerWindow { Width = 1280, Height = 800 };
             var viewModel = new ControllerViewModel();
             viewModel.InitCallbackInterface(new ControllerViewCallback(window, viewModel, controller));
             viewModel.InitDtmController(controller);
@@ -28,6 +29,23 @@ namespace Host
             viewModel.ShowView(ControllerViewFunctions.ControllerViewFunctionId);
             application.Run(window);
             viewModel.ReleaseParameterConnections();
+        }
+    }
+
+    /// <summary>
+    /// The frame's window, the root of the visual tree where HelpRequestHandler looks for the help
+    /// sink: it hands help on to the controller view it holds, the root that Module1 hosts.
+    /// </summary>
+    public class ControllerWindow : Window, IHelpSinkProviderView
+    {
+        public void ShowHelp(uint helpId)
+        {
+            ((ControllerView)Content).ShowHelp(helpId);
+        }
+
+        public void RefreshDynamicHelp(uint helpId)
+        {
+            ((ControllerView)Content).RefreshDynamicHelp(helpId);
         }
     }
 

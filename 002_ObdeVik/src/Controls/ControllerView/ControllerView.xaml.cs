@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
+using CommonNetLib.HelpFramework.Interfaces;
 using ObdeVik.Controls.Classes.UiElement;
 using ObdeVik.Controls.Dashboards.DashboardContainer.Classes;
 
@@ -10,7 +11,7 @@ namespace ObdeVik.Controls.ControllerView
     /// The view the native core hosts: the controller header and, in the AxisViewGrid, the
     /// controller dashboard column, the splitter and the column of the axis dashboards.
     /// </summary>
-    public partial class ControllerView : UserControl
+    public partial class ControllerView : UserControl, IHelpSinkProviderView
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="ControllerView"/> class.
@@ -22,6 +23,28 @@ namespace ObdeVik.Controls.ControllerView
             // The AxisViewGrid is in the visual tree only once the view is loaded, and the
             // controller may have been handed to the view model after its data context was set.
             Loaded += (sender, e) => InitViewModel();
+        }
+
+        /// <summary>
+        /// HelpRequestHandler finds this view as the root of the visual tree: the help id goes to
+        /// the view model's help commands and so to the frame's help.
+        /// </summary>
+        public void ShowHelp(uint helpId)
+        {
+            var viewModel = DataContext as ControllerViewModel;
+            if (viewModel != null)
+            {
+                viewModel.ShowHelpCommand.Execute(helpId);
+            }
+        }
+
+        public void RefreshDynamicHelp(uint helpId)
+        {
+            var viewModel = DataContext as ControllerViewModel;
+            if (viewModel != null)
+            {
+                viewModel.RefreshDynamicHelpCommand.Execute(helpId);
+            }
         }
 
         private void UserControlDataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
