@@ -88,7 +88,7 @@ namespace ObdeVik.Tests
         }
 
         [Fact]
-        public void StructRangeChangeReachesTheConnectedVariableOfItsId()
+        public void ConnectedStructVariableReachesTheDriveAndItsRangeChangeByItsRowId()
         {
             var axis = Program.Start().Proxy.DtmAxes.First();
             ViewConnectedParameterProxy type;
@@ -97,9 +97,12 @@ namespace ObdeVik.Tests
 
             Assert.True(axis.ConnectParameter(0x3010, 2, out type));
             Assert.True(axis.ConnectStructVariable(type, "SIncEncoderType_Polarity", out polarity));
+            Assert.Equal("IncrementalEncoder1Type_SIncEncoderType_Polarity", polarity.UniqueId);
             polarity.RangeChanged += (s, e) => changes++;
             Assert.True(type.UpdateStructRange("SIncEncoderType_Polarity"));
             Assert.Equal(1, changes);
+            Assert.True(polarity.SetValue(1L));
+            Assert.Equal(2, ControllerTests.Read(axis, 0x3010, 2));
         }
 
         [Fact]

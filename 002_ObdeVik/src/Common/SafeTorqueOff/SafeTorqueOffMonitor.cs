@@ -230,7 +230,7 @@ namespace ObdeVik.Common.SafeTorqueOff
                         // A matching struct variable gets just its own field written; when no
                         // UniqueId matches, the whole parameter entry is overwritten instead.
                         ParameterStructVariableProxy variable = parameterEntry.StructVariables.FirstOrDefault(
-                            variableValue => variableValue.UniqueId == parameter.UniqueId);
+                            variableValue => parameterEntry.UniqueId + "_" + variableValue.UniqueId == parameter.UniqueId);
 
                         if (variable != null)
                         {

@@ -862,8 +862,9 @@ namespace ObdeVik.ManagedProxy.ParameterViewConnectionManager.Classes
         }
 
         /// <summary>
-        /// Struct members are matched by their own id, the one ConnectStructVariable was given.
-        /// Only the first match is notified.
+        /// Struct member ids are built as the parent UniqueId, then "_", then the member id. For
+        /// example, parent "P1" and member "speed" match "P1_speed". Only the first match is
+        /// notified.
         /// </summary>
         public bool UpdateStructRange(String variableUniqueId)
         {
@@ -873,7 +874,7 @@ namespace ObdeVik.ManagedProxy.ParameterViewConnectionManager.Classes
                 {
                     foreach (ViewConnectedStructVariableProxy structVariable in _connectedStructVariableList)
                     {
-                        if (structVariable.UniqueId == variableUniqueId)
+                        if (structVariable.UniqueId == _parameterEntry.UniqueId + "_" + variableUniqueId)
                         {
                             structVariable.OnRangeChanged();
                             break;

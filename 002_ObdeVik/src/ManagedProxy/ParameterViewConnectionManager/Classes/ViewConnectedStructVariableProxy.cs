@@ -15,8 +15,9 @@ namespace ObdeVik.ManagedProxy.ParameterViewConnectionManager.Classes
     /// <summary>
     /// One struct variable of a view connected parameter, handed out by
     /// ViewConnectedParameterProxy.ConnectStructVariable. Data and values go through the struct
-    /// variable of the dictionary entry; the connected parameter tells it when the value or the
-    /// variable's range changed, and Changed and RangeChanged then carry this proxy.
+    /// variable of the dictionary entry; a new value is written to the drive as the entry's whole
+    /// value through the connected parameter. The connected parameter tells it when the value or
+    /// the variable's range changed, and Changed and RangeChanged then carry this proxy.
     /// </summary>
     public class ViewConnectedStructVariableProxy : IParameterModel
     {
@@ -24,8 +25,8 @@ namespace ObdeVik.ManagedProxy.ParameterViewConnectionManager.Classes
         private readonly ParameterStructVariableProxy _structVariable;
         private readonly ViewConnectedParameterProxy _connectedParameter;
         /// <summary>
-        /// Kept for the views that choose how the variable is read; the values themselves are the
-        /// dictionary entry's.
+        /// Other than Cache, a value read first reads the parent entry through the connected
+        /// parameter in this mode; the variable's value is then taken from the entry.
         /// </summary>
         private ReadAccessMode _readAccessMode;
 
@@ -58,11 +59,12 @@ namespace ObdeVik.ManagedProxy.ParameterViewConnectionManager.Classes
         }
 
         /// <summary>
-        /// The variable's own id, the one ConnectStructVariable was given.
+        /// The entry's UniqueId, then "_", then the variable's own id (the one
+        /// ConnectStructVariable was given), as the parameter tree and UpdateStructRange build it.
         /// </summary>
         public string UniqueId
         {
-            get { return _structVariable != null ? _structVariable.UniqueId : String.Empty; }
+            get { return _structVariable != null && _parameterEntry != null ? _parameterEntry.UniqueId + "_" + _structVariable.UniqueId : String.Empty; }
         }
 
         public string Label
@@ -187,22 +189,22 @@ namespace ObdeVik.ManagedProxy.ParameterViewConnectionManager.Classes
 
         public bool GetValue(ref string value, ref string unit, ValueFormat format)
         {
-            return _structVariable != null && _structVariable.GetValue(ref value, ref unit, format);
+            return _structVariable != null && ReadParameterEntry() && _structVariable.GetValue(ref value, ref unit, format);
         }
 
         public bool GetValue<T>(ref T value, ref string unit)
         {
-            return _structVariable != null && _structVariable.GetValue(ref value, ref unit);
+            return _structVariable != null && ReadParameterEntry() && _structVariable.GetValue(ref value, ref unit);
         }
 
         public bool SetValue(string value)
         {
-            return _structVariable != null && _structVariable.SetValue(value);
+            return _structVariable != null && _structVariable.SetValue(value) && WriteParameterEntry();
         }
 
         public bool SetValue<T>(T value)
         {
-            return _structVariable != null && _structVariable.SetValue(value);
+            return _structVariable != null && _structVariable.SetValue(value) && WriteParameterEntry();
         }
 
         public bool GetValueDescription(string value, ref string description)
@@ -232,7 +234,35 @@ namespace ObdeVik.ManagedProxy.ParameterViewConnectionManager.Classes
 
         public bool GetRawValue<T>(ref T value)
         {
-            return _structVariable != null && _structVariable.GetRawValue(ref value);
+            return _structVariable != null && ReadParameterEntry() && _structVariable.GetRawValue(ref value);
+        }
+
+        /// <summary>
+        /// Other than with Cache, the parent entry is read through the connected parameter in
+        /// this variable's access mode; the connected parameter's own mode is kept.
+        /// </summary>
+        private bool ReadParameterEntry()
+        {
+            bool result = true;
+            if (_readAccessMode != ReadAccessMode.Cache && _connectedParameter != null)
+            {
+                byte[] value = null;
+                ReadAccessMode readAccessMode = _connectedParameter.ReadAccessMode;
+                _connectedParameter.ReadAccessMode = _readAccessMode;
+                result = _connectedParameter.GetValue(ref value);
+                _connectedParameter.ReadAccessMode = readAccessMode;
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Writes the entry's whole value, the variable just set included, to the drive through
+        /// the connected parameter.
+        /// </summary>
+        private bool WriteParameterEntry()
+        {
+            long value = 0;
+            return _parameterEntry != null && _connectedParameter != null && _parameterEntry.GetRawValue(ref value) && _connectedParameter.SetValue(value);
         }
 
         public event EventHandler<GenericEventArgs<IParameterModel>> Changed;
