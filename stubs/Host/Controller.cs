@@ -675,14 +675,15 @@ namespace Host
 
         public bool GetSelectedParameterFilter(ref string filterName) { filterName = _selected; return true; }
 
-        /// <summary>Defines a new filter, a copy of the selected one, under the given name (or "User n") and selects it.</summary>
+        /// <summary>Defines a new filter, a copy of the selected one, under a new name ("User n"), selects it and hands that name back.</summary>
         public bool DefineParameterFilter(ref string selectedFilterName)
         {
-            var name = string.IsNullOrEmpty(selectedFilterName) ? "User " + _filters.Count : selectedFilterName;
-            if (Find(name) != null)
+            var n = 1;
+            while (Find("User " + n) != null)
             {
-                return false;
+                n++;
             }
+            var name = "User " + n;
             _filters.Add(new KeyValuePair<string, List<string>>(name, new List<string>(Find(_selected))));
             _selected = selectedFilterName = name;
             if (Proxy != null)

@@ -154,7 +154,8 @@ namespace Host
         public string GetParameterName() { return Object.Name; }
         public bool IsVisible() { return Visible; }
         public byte GetSubIndex() { return Object.SubIndex; }
-        public bool GetDataType(ref DataType dataType) { dataType = Object.Type; return true; }
+        /// <summary>Struct for an object with struct variables, Enum for one with value labels (the editors choose by it).</summary>
+        public bool GetDataType(ref DataType dataType) { dataType = Object.Variables.Count > 0 ? DataType.Struct : Object.Labels.Count > 0 ? DataType.Enum : Object.Type; return true; }
         public bool GetDataTypeName(ref string dataType) { dataType = Object.Type.ToString(); return true; }
         public uint GetSizeInBytes() { return (Object.SizeInBits + 7) / 8; }
         public uint GetSizeInBits() { return Object.SizeInBits; }
@@ -210,7 +211,7 @@ namespace Host
         public uint GetNbOfStructVariables() { return (uint)Object.Variables.Count; }
         public string GetStructVariableUniqueId(uint variableIndex) { return variableIndex < Object.Variables.Count ? Object.Variables[(int)variableIndex].Id : null; }
         public string GetStructName(string variableUniqueId) { return Var(variableUniqueId) != null ? variableUniqueId.Substring(variableUniqueId.IndexOf('_') + 1) : null; }
-        public bool GetStructDataType(string variableUniqueId, ref DataType dataType) { var v = Var(variableUniqueId); if (v == null) return false; dataType = v.Size == 1 ? DataType.Boolean : DataType.UInt8; return true; }
+        public bool GetStructDataType(string variableUniqueId, ref DataType dataType) { var v = Var(variableUniqueId); if (v == null) return false; dataType = v.Labels.Count > 0 ? DataType.Enum : v.Size == 1 ? DataType.Boolean : DataType.UInt8; return true; }
         public bool GetStructDataTypeName(string variableUniqueId, ref string dataType) { var t = DataType.Unknown; if (!GetStructDataType(variableUniqueId, ref t)) return false; dataType = t.ToString(); return true; }
         public uint GetStructOffsetInBytes(string variableUniqueId) { var v = Var(variableUniqueId); return v == null ? 0 : (uint)v.Offset / 8; }
         public uint GetStructSizeInBytes(string variableUniqueId) { var v = Var(variableUniqueId); return v == null ? 0 : (uint)(v.Size + 7) / 8; }
@@ -445,7 +446,8 @@ namespace Host
 
     /// <summary>
     /// A connected parameter: online reads and writes go to the drive and fill the cache; while
-    /// auto update runs, each change of the drive object is pushed to the proxy.
+    /// auto update runs, and always for a struct object (whose auto update the proxy refuses),
+    /// each change of the drive object is pushed to the proxy.
     /// </summary>
     public class ConnectedHost : IViewConnectedParameterProxyCallback, IInteropCallback
     {
@@ -479,7 +481,7 @@ namespace Host
 
         private void OnObjectChanged(DriveObject o)
         {
-            if (_autoUpdate && o == _object)
+            if ((_autoUpdate || _object.Variables.Count > 0) && o == _object)
             {
                 Take(_drive.Get(o.Index, o.SubIndex));
                 _proxy.UpdateValue(BitConverter.GetBytes((long)_cache), 1, 0, _object.Unit);

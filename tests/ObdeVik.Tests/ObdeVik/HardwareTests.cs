@@ -9,6 +9,7 @@ using ObdeVik.Common.SsiEncoder;
 using ObdeVik.ManagedProxy.ConfigurationFile.EddFile;
 using ObdeVik.ManagedProxy.ConfigurationFile.EddFile.ParameterDictionary;
 using ObdeVik.ManagedProxy.DtmAxis;
+using ObdeVik.ManagedProxy.ParameterViewConnectionManager.Classes;
 using Xunit;
 
 namespace ObdeVik.Tests
@@ -69,12 +70,16 @@ namespace ObdeVik.Tests
             var axis = Program.Start().Proxy.DtmAxes.First();
             var input = axis.InputsOutputs.DigitalInputItems.First();
             var output = axis.InputsOutputs.DigitalOutputItems.First();
+            ViewConnectedParameterProxy outputs;
+            ViewConnectedStructVariableProxy state;
 
             input.Functionality = "Home switch";
-            output.Functionality = "Holding brake";
+            output.Functionality = "General purpose A";
             Assert.True(axis.WriteParameter((ParameterEntryProxy)input.FunctionalitySelectionParameter) && axis.WriteParameter((ParameterEntryProxy)output.FunctionalitySelectionParameter));
             Assert.Equal(1 << 2, ControllerTests.Read(axis, 0x60FD, 0));
-            Assert.True(ControllerTests.Write(axis, 0x60FE, 1, 1L << 24));
+            Assert.True(axis.ConnectParameter(0x60FE, 1, out outputs));
+            Assert.True(axis.ConnectStructVariable(outputs, "SDigOutFunctValue_GeneralPurposeA", out state));
+            Assert.True(state.SetValue(1L));
             Assert.Equal(1, ControllerTests.Read(axis, 0x3150, 1));
         }
 
@@ -156,6 +161,7 @@ namespace ObdeVik.Tests
             Assert.True(dictionary.SearchParameter(0x3010, 2).GetStructVariable("SIncEncoderType_Polarity").GetValue(ref polarity, ref unit));
             Assert.Equal(1, polarity);
             monitor.StopSafeTorqueOffMonitoring();
+            monitor.ReleaseSafeTorqueOffMonitoring();
             Assert.True(entry.SetValue(0L) && axis.WriteParameter(entry));
             Assert.Equal(1, changes);
         }
