@@ -470,6 +470,11 @@ namespace Host
             {
                 value |= (int)StatuswordBits.TargetReached;
             }
+            // Bit 12 in profile velocity mode: speed is 0.
+            if (Get(0x6061, 0) == 3 && Get(0x606C, 0) == 0)
+            {
+                value |= 0x1000;
+            }
             Set(0x6041, 0, value);
         }
 
@@ -535,6 +540,7 @@ namespace Host
                 if ((cw & 0x100) != 0)
                 {
                     Set(0x606C, 0, 0);
+                    UpdateStatusword();
                 }
             }
         }
@@ -603,6 +609,7 @@ namespace Host
                     break;
                 case 0x606000:
                     Set(0x6061, 0, value);
+                    UpdateStatusword();
                     break;
                 case 0x60FF00:
                     if (_state == State.OperationEnabled && Get(0x6061, 0) == 3)

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using CommonNetLib.InteropFramework.Interfaces;
 using ObdeVik.ManagedProxy.DtmAxis.Definitions;
 using ObdeVik.ManagedProxy.RegulationTuningManager;
@@ -34,7 +35,8 @@ namespace Host
 
     /// <summary>
     /// Target sequences: whoever locks the manager (by guid) adds targets and starts them; the
-    /// drive runs each target in turn, the sequence as often as set, and reports running and stopped.
+    /// drive runs each target in turn, the sequence as often as set, and reports running and, once
+    /// the motion's time has passed or the drive is stopped, stopped.
     /// </summary>
     public class TargetSequenceHost : LockedManagerHost, ITargetSequenceManagerProxyCallback, IInteropCallback
     {
@@ -53,11 +55,14 @@ namespace Host
         private long _sequences = 1;
         private int _recorderPeriod = 1;
         private uint _count;
+        private bool _running;
+        private Timer _end;
         public TargetSequenceManagerProxy Proxy;
 
         public TargetSequenceHost(Drive drive)
         {
             _drive = drive;
+            _drive.ObjectChanged += OnObjectChanged;
         }
 
         /// <summary>The sequence belongs to whoever locked it: unlocking drops its targets.</summary>
@@ -112,11 +117,13 @@ namespace Host
         /// <summary>
         /// Runs the sequence on the enabled axis in the set mode; a dummy sequence checks the
         /// targets without moving. With recordData, demand and actual position are sampled at the
-        /// recorder period (ms) over the run.
+        /// recorder period (ms) over the run. Stopped is reported after the call, when the run's time
+        /// on the drive clock has passed; a run left moving (a velocity target without plateau time)
+        /// ends when the drive stands still.
         /// </summary>
         public bool StartSequence(Guid guid, bool recordData, bool dummySequence = false)
         {
-            if (!Owns(guid) || _targets.Count == 0 || _targets.Any(t => t.Kind != _mode) ||
+            if (!Owns(guid) || _running || _targets.Count == 0 || _targets.Any(t => t.Kind != _mode) ||
                 _drive.DeviceState != Drive.State.OperationEnabled || !_drive.Write(0x6060, 0, (int)_mode))
             {
                 return false;
@@ -148,11 +155,22 @@ namespace Host
                 _recorded[2].Add(_recorded[0].Last() - _recorded[1].Last());
                 _recorded[3].Add((int)Math.Round((t - start) * 1000));
             }
-            Report(TargetSequenceManagerProxy.TargetSequenceManagerState.Stopped);
+            lock (_targets)
+            {
+                _running = true;
+                if (_drive.Get(0x606C, 0) == 0)
+                {
+                    _end = new Timer(o => End(), null, (long)Math.Round((_drive.Time - start) * 1000), Timeout.Infinite);
+                }
+            }
             return result;
         }
 
-        /// <summary>One target on the drive; plateau and pulse times advance the drive clock (ms).</summary>
+        /// <summary>
+        /// One target on the drive; plateau and pulse times advance the drive clock (ms). A velocity
+        /// without plateau time is kept until the drive is stopped; the current (mA) is written in
+        /// thousandths of the nominal current.
+        /// </summary>
         private bool Run(Target target)
         {
             var v = target.Values;
@@ -166,9 +184,9 @@ namespace Host
                 case Cia402OperationMode.ProfileVelocityMode:
                     ok = _drive.Write(0x6083, 0, v[1]) && _drive.Write(0x6084, 0, v[2]) && _drive.Write(0x60FF, 0, v[0]);
                     _drive.Time += v[3] / 1000.0;
-                    return ok && _drive.Write(0x60FF, 0, 0);
+                    return ok && (v[3] == 0 || _drive.Write(0x60FF, 0, 0));
                 default:
-                    ok = _drive.Write(0x30A9, 1, v[0]) && _drive.Write(0x30AA, 1, v[1]);
+                    ok = _drive.Write(0x30A9, 1, Math.Round(v[0] * 1000.0 / _drive.Get(0x3001, 1))) && _drive.Write(0x30AA, 1, v[1]);
                     _drive.Time += v[1] / 1000.0;
                     return ok && _drive.Write(0x30A9, 1, 0);
             }
@@ -181,8 +199,36 @@ namespace Host
                 return false;
             }
             _drive.Halt();
-            Report(TargetSequenceManagerProxy.TargetSequenceManagerState.Stopped);
+            End();
             return true;
+        }
+
+        /// <summary>The drive standing still ends a run that was left moving.</summary>
+        private void OnObjectChanged(DriveObject o)
+        {
+            if (_running && o.Index == 0x606C && _drive.Get(0x606C, 0) == 0)
+            {
+                End();
+            }
+        }
+
+        /// <summary>The run is over (its time has passed or the drive stopped): reports stopped once.</summary>
+        private void End()
+        {
+            lock (_targets)
+            {
+                if (!_running)
+                {
+                    return;
+                }
+                _running = false;
+                if (_end != null)
+                {
+                    _end.Dispose();
+                    _end = null;
+                }
+                Report(TargetSequenceManagerProxy.TargetSequenceManagerState.Stopped);
+            }
         }
 
         private void Report(TargetSequenceManagerProxy.TargetSequenceManagerState state)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using CommonNetLib.ManagedProxy.StatusManager.Definitions;
 using Host;
 using ObdeVik.ManagedProxy.DiagnosticsManager.Set;
@@ -34,7 +35,7 @@ namespace ObdeVik.Tests
             Assert.True(axis.GetOperationMode(ref mode) && axis.GetDeviceState(ref state));
             Assert.Equal(Cia402OperationMode.ProfileVelocityMode, mode);
             Assert.Equal(Cia402DeviceState.Enabled, state);
-            Assert.Equal(0x27, ControllerTests.Read(axis, 0x6041, 0));
+            Assert.Equal(0x1027, ControllerTests.Read(axis, 0x6041, 0));
             Assert.True(axis.SetDeviceState(Cia402DeviceState.Stopped));
             Assert.True(axis.GetDeviceState(ref state));
             Assert.Equal(Cia402DeviceState.Stopped, state);
@@ -53,7 +54,15 @@ namespace ObdeVik.Tests
             var axis = Program.Start().Proxy.DtmAxes.First();
             var manager = axis.TargetSequenceManager;
             var states = new List<TargetSequenceManagerProxy.TargetSequenceManagerState>();
-            manager.StateChange += (s, e) => states.Add(e.State);
+            var stopped = new AutoResetEvent(false);
+            manager.StateChange += (s, e) =>
+            {
+                states.Add(e.State);
+                if (e.State == TargetSequenceManagerProxy.TargetSequenceManagerState.Stopped)
+                {
+                    stopped.Set();
+                }
+            };
             var guid = Guid.NewGuid();
             var demand = new List<int>();
             var actual = new List<int>();
@@ -65,12 +74,21 @@ namespace ObdeVik.Tests
             Assert.True(manager.SetOperationMode(guid, Cia402OperationMode.ProfilePositionMode));
             Assert.Equal(0, manager.AddTarget(guid, 20000, true, 0, 1000, 10000, 10000, 0));
             Assert.True(manager.StartSequence(guid, true));
+            Assert.True(stopped.WaitOne(10000));
             Assert.True(manager.GetRecordedData(demand, actual, new List<int>(), new List<int>()));
             Assert.True(axis.GetPositionIs(ref position));
             Assert.Equal(20000, position);
             Assert.Equal(20000, actual.Last());
             Assert.True(actual.Count > 100);
             Assert.Equal(new[] { TargetSequenceManagerProxy.TargetSequenceManagerState.Running, TargetSequenceManagerProxy.TargetSequenceManagerState.Stopped }, states);
+            Assert.True(manager.ResetSequence(guid) && manager.SetOperationMode(guid, Cia402OperationMode.ProfileVelocityMode));
+            Assert.Equal(0, manager.AddTarget(guid, 1500, 10000, 10000, 0));
+            Assert.True(manager.StartSequence(guid, false, false));
+            Assert.Equal(1500, ControllerTests.Read(axis, 0x606C, 0));
+            Assert.Equal(TargetSequenceManagerProxy.TargetSequenceManagerState.Running, states.Last());
+            Assert.True(axis.HaltVelocityMovement() && stopped.WaitOne(10000));
+            Assert.Equal(0x1000, ControllerTests.Read(axis, 0x6041, 0) & 0x1000);
+            Assert.Equal(4, states.Count);
             Assert.True(manager.Unlock(guid));
         }
 
