@@ -129,7 +129,7 @@ namespace Host
             }
         }
 
-        /// <summary>Computes the samples of the active channels around the trigger time.</summary>
+        /// <summary>Computes the samples of the active channels around the trigger time, timed from the first sample.</summary>
         private void Record(double triggerTime, SamplingHost sampling, TriggerHost trigger)
         {
             var period = sampling.Period / 1000.0;
@@ -142,7 +142,7 @@ namespace Host
                 for (var i = 0; o != null && i < sampling.Recorded; i++)
                 {
                     var t = (i - preceding) * period;
-                    samples.Add(new DataRecorderSample(t * 1000.0, _drive.ValueAt(o, triggerTime + t)));
+                    samples.Add(new DataRecorderSample(i * period * 1000.0, _drive.ValueAt(o, triggerTime + t)));
                 }
                 _samples.Add(new KeyValuePair<string, List<DataRecorderSample>>(o == null ? null : o.Name + " [" + o.Unit + "]", samples));
             }
@@ -261,6 +261,7 @@ namespace Host
             return true;
         }
 
+        /// <summary>Keeps the settings to compare with and makes the configuration the one the recorder records with.</summary>
         public bool SaveRecorderConfiguration(DataRecorderConfigurationProxy configuration)
         {
             if (configuration == null || Find(configuration.UniqueId) == null)
@@ -268,6 +269,7 @@ namespace Host
                 return false;
             }
             _saved[configuration.UniqueId] = Describe(configuration);
+            _active = configuration;
             return true;
         }
 
@@ -739,7 +741,7 @@ namespace Host
         public bool ReleaseSamples() { return true; }
     }
 
-    /// <summary>One sample: timestamp (ms from the trigger) and value.</summary>
+    /// <summary>One sample: timestamp (ms from the first sample) and value.</summary>
     public class SampleHost : IDataRecorderSampleProxyCallback, IInteropCallback
     {
         private readonly double _timestamp;

@@ -18,7 +18,7 @@ namespace ObdeVik.Tests
         {
             var axis = Program.Start().Proxy.DtmAxes.First();
             var recorder = axis.DataRecorderManager;
-            DataRecorderConfigurationProxy configuration = null;
+            DataRecorderConfigurationProxy configuration = null, velocity = null;
             var newSamples = 0;
             recorder.NewSamples += (s, e) => newSamples++;
             DataRecorderManagerProxy.DataRecorderManagerState state;
@@ -27,13 +27,13 @@ namespace ObdeVik.Tests
             DataRecorderManagerProxy.DataRecorderImportError importError;
             var file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".csv");
 
-            Assert.True(recorder.LoadRecorderConfiguration("Position", ref configuration));
+            Assert.True(recorder.GetRecorderConfiguration("Position", ref configuration));
             configuration.AcquisitionMode = DataRecorderAcquisitionMode.SingleTrigger;
             Assert.True(configuration.Sampling.SetSamplingPeriod(2.0));
             configuration.Sampling.NbOfRecordedSamples = 200;
             configuration.Trigger.PrecedingSamplesRatio = 25;
             Assert.True(configuration.Trigger.Attributes.Single().SetValue(5000.0));
-            Assert.True(recorder.Start(DataRecorderAcquisitionMode.SingleTrigger));
+            Assert.True(recorder.SaveRecorderConfiguration(configuration) && recorder.Start(DataRecorderAcquisitionMode.SingleTrigger));
             Assert.True(recorder.GetState(out state));
             Assert.Equal(DataRecorderManagerProxy.DataRecorderManagerState.Running, state);
             Assert.True(axis.SetDeviceState(Cia402DeviceState.Enabled) && axis.MoveToPosition(100000, true, true));
@@ -43,13 +43,16 @@ namespace ObdeVik.Tests
             Assert.Equal(1, newSamples);
             var demand = samples[0].Samples;
             Assert.Equal(200, demand.Count);
-            Assert.Equal(-100.0, demand[0].Timestamp, 6);
+            Assert.Equal(0.0, demand[0].Timestamp, 6);
             Assert.True(demand[49].Value < 5000 && demand[50].Value >= 5000);
             Assert.True(recorder.ExportRecorderDataToCsvFile(file, configuration, out exportError));
             Assert.Equal(201, File.ReadAllLines(file).Length);
             Assert.True(recorder.ImportRecorderDataFromCsvFile(file, out importError));
             Assert.True(recorder.GetSamples(out samples));
             Assert.Equal(demand.Select(s => s.Value), samples[0].Samples.Select(s => s.Value));
+            Assert.True(recorder.GetRecorderConfiguration("Velocity", ref velocity) && recorder.SaveRecorderConfiguration(velocity));
+            Assert.True(recorder.Start(DataRecorderAcquisitionMode.ForceTrigger) && recorder.GetSamples(out samples));
+            Assert.Equal(0.0, samples[0].Samples.Last().Value);
             File.WriteAllText(file, "Time [ms];x\n1;a");
             Assert.False(recorder.ImportRecorderDataFromCsvFile(file, out importError));
             File.Delete(file);
