@@ -32,8 +32,9 @@ namespace ObdeVik.Controls.Panels.RecorderPanel.Settings
         }
 
         /// <summary>
-        /// A variable chosen by the user updates the channel's check box and line, then is written
-        /// to the channel; selections made by loading the list write nothing.
+        /// A variable chosen by the user is written to the channel (which shows its line and makes
+        /// the channel active), then updates the channel's check box; selections made by loading
+        /// the list write nothing.
         /// </summary>
         private void OnVariableSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
@@ -41,8 +42,8 @@ namespace ObdeVik.Controls.Panels.RecorderPanel.Settings
             var channel = comboBox.DataContext as RecorderChannelsViewModel;
             if (channel != null && (comboBox.IsDropDownOpen || comboBox.IsKeyboardFocusWithin))
             {
-                Execute(channel.VariableSelectionChangedCommand, e);
                 Execute(channel.VariableSelectedCommand, e);
+                Execute(channel.VariableSelectionChangedCommand, e);
             }
         }
 
