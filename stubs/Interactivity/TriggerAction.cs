@@ -10,25 +10,7 @@ namespace System.Windows.Interactivity
         /// <summary>
         /// The element the action is attached to; null while detached.
         /// </summary>
-        protected T AssociatedObject { get; private set; }
-
-        public void Attach(DependencyObject dependencyObject)
-        {
-            AssociatedObject = (T)dependencyObject;
-        }
-
-        public void Detach()
-        {
-            AssociatedObject = null;
-        }
-
-        /// <summary>
-        /// Called by the trigger when it fires: runs the action.
-        /// </summary>
-        public void CallInvoke(object parameter)
-        {
-            Invoke(parameter);
-        }
+        protected T AssociatedObject { get; }
 
         protected abstract void Invoke(object parameter);
     }

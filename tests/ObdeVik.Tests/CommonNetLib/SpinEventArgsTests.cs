@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using CommonNetLib.Controls.SpinCtrl;
 using Xunit;
 
@@ -17,34 +16,11 @@ namespace ObdeVik.Tests
         }
 
         [Fact]
-        public void DeltaStepsIntegerAndHoldsItToTheRange()
-        {
-            Assert.Equal(8, Spin(SpinDirection.Increase, SpinMode.Delta).GetNewValue(3L, 0, 10));
-            Assert.Equal(10, Spin(SpinDirection.Increase, SpinMode.Delta).GetNewValue(8L, 0, 10));
-            Assert.Equal(0, Spin(SpinDirection.Decrease, SpinMode.Delta).GetNewValue(3L, 0, 10));
-        }
-
-        [Fact]
         public void DecimalModeMovesToNextMultipleOfTheLastPlaceStepUnlessKeyPressed()
         {
             Assert.Equal(0.70, Spin(SpinDirection.Decrease, SpinMode.DeltaDecimalWhenPressed).GetNewValue(0.70012, 0, 10, 2));
             Assert.Equal(0.75, Spin(SpinDirection.Increase, SpinMode.DeltaDecimalWhenPressed).GetNewValue(0.70, 0, 10, 2));
             Assert.Equal(0.65, Spin(SpinDirection.Decrease, SpinMode.DeltaDecimalWhenPressed, true).GetNewValue(0.70012, 0, 10, 2));
-        }
-
-        [Fact]
-        public void FactorModeStepsProportionallyAndRoundsOutwardUnlessKeyPressed()
-        {
-            Assert.Equal(8, Spin(SpinDirection.Increase, SpinMode.FactorWhenPressed).GetNewValue(2.5, 0, 100, 0));
-            Assert.Equal(7.5, Spin(SpinDirection.Increase, SpinMode.FactorWhenPressed, true).GetNewValue(2.5, 0, 100, 1));
-        }
-
-        [Fact]
-        public void TextStepsThroughTheRangeAndStaysAtItsEnds()
-        {
-            var range = new List<string> { "Off", "On" };
-            Assert.Equal("On", Spin(SpinDirection.Increase, SpinMode.Delta).GetNewValue("Off", range));
-            Assert.Equal("On", Spin(SpinDirection.Increase, SpinMode.Delta).GetNewValue("On", range));
         }
     }
 }

@@ -59,19 +59,9 @@ namespace ObdeVik.Tests
             ((ICommand)Get(overview, "ButtonStopClickedCommand")).Execute(null);
             Assert.Equal(Cia402DeviceState.Stopped, State(axes[0]));
             Assert.Equal(Cia402DeviceState.Disabled, State(axes[1]));
-        }
-
-        [Fact]
-        public void OverviewAxisButtonDisablesAnEnabledAxis()
-        {
-            var controller = Program.Start().Proxy;
-            var axis = controller.DtmAxes.Last();
-            Assert.True(axis.SetDeviceState(Cia402DeviceState.Enabled));
-            var item = ((IEnumerable)Get(ShowOverview(controller), "AxisList")).Cast<object>().Last();
-
-            ((ICommand)Get(item, "ButtonClickedCommand")).Execute(null);
-
-            Assert.Equal(Cia402DeviceState.Disabled, State(axis));
+            Assert.True(axes[1].SetDeviceState(Cia402DeviceState.Enabled));
+            ((ICommand)Get(items[1], "ButtonClickedCommand")).Execute(null);
+            Assert.Equal(Cia402DeviceState.Disabled, State(axes[1]));
         }
 
         [Fact]

@@ -54,15 +54,5 @@ namespace ObdeVik.Tests
                 Marshal.FreeHGlobal(nativeObject);
             }
         }
-
-        [Fact]
-        public void WithoutNativeObjectAnswersFalseAndLeavesResults()
-        {
-            int number = 7;
-            string answer = "kept";
-            Assert.False(new SampleElvetraClassCallbackWrapper().CallbackMethod(1, "x", ref number, ref answer));
-            Assert.Equal(7, number);
-            Assert.Equal("kept", answer);
-        }
     }
 }

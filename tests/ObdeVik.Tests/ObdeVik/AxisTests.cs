@@ -57,7 +57,6 @@ namespace ObdeVik.Tests
             var guid = Guid.NewGuid();
             var demand = new List<int>();
             var actual = new List<int>();
-            var position = 0;
 
             Assert.True(axis.SetDeviceState(Cia402DeviceState.Enabled));
             Assert.True(manager.Lock(guid));
@@ -66,8 +65,7 @@ namespace ObdeVik.Tests
             Assert.Equal(0, manager.AddTarget(guid, 20000, true, 0, 1000, 10000, 10000, 0));
             Assert.True(manager.StartSequence(guid, true));
             Assert.True(manager.GetRecordedData(demand, actual, new List<int>(), new List<int>()));
-            Assert.True(axis.GetPositionIs(ref position));
-            Assert.Equal(20000, position);
+            Assert.Equal(20000, ControllerTests.Read(axis, 0x6064, 0));
             Assert.Equal(20000, actual.Last());
             Assert.True(actual.Count > 100);
             Assert.Equal(new[] { TargetSequenceManagerProxy.TargetSequenceManagerState.Running, TargetSequenceManagerProxy.TargetSequenceManagerState.Stopped }, states);

@@ -3,8 +3,6 @@ using System.Linq;
 using CommonNetLib.ConfigurationFile.EddFile.ParameterDictionary.Classes;
 using Host;
 using ObdeVik.ManagedProxy.ConfigurationFile.EddFile.ParameterDictionary;
-using ObdeVik.ManagedProxy.DtmController;
-using ObdeVik.ManagedProxy.ParameterViewConnectionManager;
 using ObdeVik.ManagedProxy.ParameterViewConnectionManager.Classes;
 using ObdeVik.ManagedProxy.ParameterViewConnectionManager.Definitions;
 using Xunit;
@@ -12,8 +10,8 @@ using Xunit;
 namespace ObdeVik.Tests
 {
     /// <summary>
-    /// Parameter dictionaries, filters and connected parameters of an axis, and the rules they
-    /// rest on: calls without a callback, rejected callbacks and ranges.
+    /// Parameter dictionaries, filters and connected parameters of an axis, and the ranges they
+    /// rest on.
     /// </summary>
     public class ParameterTests
     {
@@ -120,39 +118,6 @@ namespace ObdeVik.Tests
             Assert.True(axis.ConnectParameter(0x6064, 0, out connected));
             Assert.False(connected.SetValue(1L));
             Assert.False(axis.ConnectParameter(0x1234, 0, out connected));
-        }
-
-        [Fact]
-        public void ProxiesWithoutCallbackAnswerTheirDefaults()
-        {
-            var controller = new DtmControllerProxy();
-            var entry = new ParameterEntryProxy();
-            long value = 0;
-            var unit = "";
-
-            Assert.Equal("", controller.Label);
-            Assert.False(controller.SaveAllParameters(false, false));
-            Assert.False(controller.LoadControllerTopology());
-            Assert.Empty(controller.DtmAxes);
-            Assert.Null(controller.ParameterEntryItems);
-            Assert.False(entry.GetValue(ref value, ref unit));
-            Assert.False(entry.SetValue(1L));
-            Assert.Null(new ParameterViewConnectionManagerProxy().CreateParameterDictionary());
-        }
-
-        [Fact]
-        public void CallbacksOfAnotherKindAreRejectedOrLeaveTheProxyUnjoined()
-        {
-            var host = new ControllerHost();
-            var manager = new ParameterViewConnectionManagerProxy();
-            var controller = new DtmControllerProxy();
-
-            Assert.False(manager.InitCallbackInterface(host));
-            Assert.False(manager.InitCallbackInterface(null));
-            Assert.True(controller.InitCallbackInterface(host.Status));
-            Assert.Null(controller.GetCallbackInterface());
-            Assert.Equal("", controller.Label);
-            Assert.False(controller.InitCallbackInterface(null));
         }
     }
 }

@@ -84,26 +84,6 @@ namespace ObdeVik.ManagedProxy.DtmAxis
         }
 
         /// <summary>
-        /// Same fallback as Label: an empty string when the callback is missing or fails.
-        /// </summary>
-        public string AxisPath
-        {
-            get
-            {
-                var path = "";
-                if (_proxyCallback != null)
-                {
-                    string axisPath = "";
-                    if (_proxyCallback.GetAxisPath(ref axisPath))
-                    {
-                        path = axisPath;
-                    }
-                }
-                return path;
-            }
-        }
-
-        /// <summary>
         /// 0 without a callback.
         /// </summary>
         public ushort AxisId
@@ -849,27 +829,6 @@ namespace ObdeVik.ManagedProxy.DtmAxis
         #region Public Methods for Device Objects
 
         /// <summary>
-        /// Made by the native core; give it back with DeleteDataRecorder. Null without a callback.
-        /// </summary>
-        public DataRecorderProxy CreateDataRecorder()
-        {
-            DataRecorderProxy dataRecorder = null;
-            if (_proxyCallback != null)
-            {
-                dataRecorder = _proxyCallback.CreateDataRecorder();
-            }
-            return dataRecorder;
-        }
-        public bool DeleteDataRecorder(DataRecorderProxy dataRecorder)
-        {
-            var result = false;
-            if (_proxyCallback != null)
-            {
-                result = _proxyCallback.DeleteDataRecorder(dataRecorder);
-            }
-            return result;
-        }
-        /// <summary>
         /// Made by the native core; give it back with ReleaseInputsOutputs. Null without a callback.
         /// </summary>
         public InputsOutputsProxy CreateInputsOutputs()
@@ -999,33 +958,6 @@ namespace ObdeVik.ManagedProxy.DtmAxis
             }
             return result;
         }
-        public bool GetCurrentIs(ref short current)
-        {
-            var result = false;
-            if (_proxyCallback != null)
-            {
-                result = _proxyCallback.GetCurrentIs(ref current);
-            }
-            return result;
-        }
-        public bool GetPositionIs(ref int positon)
-        {
-            var result = false;
-            if (_proxyCallback != null)
-            {
-                result = _proxyCallback.GetPositionIs(ref positon);
-            }
-            return result;
-        }
-        public bool GetVelocityIs(ref int velocity)
-        {
-            var result = false;
-            if (_proxyCallback != null)
-            {
-                result = _proxyCallback.GetVelocityIs(ref velocity);
-            }
-            return result;
-        }
         public bool SetHomingParameter(uint homingAcceleration, uint speedSwitch, uint speedIndex, int homeOffset, ushort currentThreshold, int homePosition)
         {
             var result = false;
@@ -1062,93 +994,12 @@ namespace ObdeVik.ManagedProxy.DtmAxis
             }
             return result;
         }
-        public bool DefinePosition(int p_lHomePosition)
-        {
-            var result = false;
-            if (_proxyCallback != null)
-            {
-                result = _proxyCallback.DefinePosition(p_lHomePosition);
-            }
-            return result;
-        }
-        public bool SetPositionProfile(uint profileVelocity, uint profileAcceleration, uint profileDeceleration)
-        {
-            var result = false;
-            if (_proxyCallback != null)
-            {
-                result = _proxyCallback.SetPositionProfile(profileVelocity, profileAcceleration, profileDeceleration);
-            }
-            return result;
-        }
-        public bool GetPositionProfile(ref uint profileVelocity, ref uint profileAcceleration, ref uint profileDeceleration)
-        {
-            var result = false;
-            if (_proxyCallback != null)
-            {
-                result = _proxyCallback.GetPositionProfile(ref profileVelocity, ref profileAcceleration, ref profileDeceleration);
-            }
-            return result;
-        }
         public bool MoveToPosition(int targetPosition, bool absolute, bool immediately)
         {
             var result = false;
             if (_proxyCallback != null)
             {
                 result = _proxyCallback.MoveToPosition(targetPosition, absolute, immediately);
-            }
-            return result;
-        }
-        public bool GetTargetPosition(ref int targetPosition)
-        {
-            var result = false;
-            if (_proxyCallback != null)
-            {
-                result = _proxyCallback.GetTargetPosition(ref targetPosition);
-            }
-            return result;
-        }
-        public bool HaltPositionMovement()
-        {
-            var result = false;
-            if (_proxyCallback != null)
-            {
-                result = _proxyCallback.HaltPositionMovement();
-            }
-            return result;
-        }
-        public bool SetVelocityProfile(uint profileAcceleration, uint profileDeceleration)
-        {
-            var result = false;
-            if (_proxyCallback != null)
-            {
-                result = _proxyCallback.SetVelocityProfile(profileAcceleration, profileDeceleration);
-            }
-            return result;
-        }
-        public bool GetVelocityProfile(ref uint profileAcceleration, ref uint profileDeceleration)
-        {
-            var result = false;
-            if (_proxyCallback != null)
-            {
-                result = _proxyCallback.GetVelocityProfile(ref profileAcceleration, ref profileDeceleration);
-            }
-            return result;
-        }
-        public bool MoveWithVelocity(int targetVelocity)
-        {
-            var result = false;
-            if (_proxyCallback != null)
-            {
-                result = _proxyCallback.MoveWithVelocity(targetVelocity);
-            }
-            return result;
-        }
-        public bool GetTargetVelocity(ref int targetVelocity)
-        {
-            var result = false;
-            if (_proxyCallback != null)
-            {
-                result = _proxyCallback.GetTargetVelocity(ref targetVelocity);
             }
             return result;
         }

@@ -56,8 +56,6 @@ namespace ObdeVik.ManagedProxy.DtmPrivateParameterManager
 
         public event EventHandler<PrivateParameterChangedEventArgs> PrivateParameterChanged;
 
-        public event EventHandler<PrivateParameterRangeChangedEventArgs> PrivateParameterRangeChanged;
-
         #endregion
 
         #region Public Methods
@@ -172,15 +170,6 @@ namespace ObdeVik.ManagedProxy.DtmPrivateParameterManager
             if (handler != null)
             {
                 handler(this, new PrivateParameterChangedEventArgs(uniqueId, data));
-            }
-        }
-
-        public virtual void OnPrivateParameterRangeChanged(string uniqueId)
-        {
-            var handler = PrivateParameterRangeChanged;
-            if (handler != null)
-            {
-                handler(this, new PrivateParameterRangeChangedEventArgs(uniqueId));
             }
         }
 

@@ -86,24 +86,6 @@ namespace ObdeVik.ManagedProxy.TargetSequenceManager
         public event EventHandler<StateChangedEventArgs> StateChange;
 
         /// <summary>
-        /// Gets the number of sequences run so far (0 without a callback).
-        /// </summary>
-        public uint SequenceCount
-        {
-            get
-            {
-                uint count = 0;
-
-                if (this._proxyCallback != null)
-                {
-                    count = this._proxyCallback.GetSequenceCount();
-                }
-
-                return count;
-            }
-        }
-
-        /// <summary>
         /// Locks the access to the target sequence unit for this GUID
         /// </summary>
         /// <param name="guid">The unique guid which is used as locking id</param>

@@ -9,13 +9,13 @@ namespace ObdeVik.Controls.Classes.Models
 {
     /// <summary>
     /// Parameter model holding one value and an optional range, each stored boxed as double or
-    /// long. The type passed to the most recent setter decides DataType (Float64 or Int64). Most
+    /// long. The type passed to the most recent setter decides DataType (Float or int64). Most
     /// other members return fixed answers.
     /// </summary>
     public class DecimalParameterModel : IParameterModel
     {
         /// <summary>
-        /// Stays Float64 until a setter receives a long.
+        /// Stays Float until a setter receives a long.
         /// </summary>
         protected DataType _dataType = DataType.Float;
 

@@ -80,12 +80,6 @@ namespace ObdeVik.ManagedProxy.ConfigurationFile.EddFile
             return retVal;
         }
 
-        public bool RemoveAllConnectors()
-        {
-            _connectorList.Clear();
-            return true;
-        }
-
         /// <summary>
         /// Without a registered callback the dictionary is not connected and false is returned.
         /// </summary>

@@ -96,18 +96,6 @@ namespace ObdeVik.ManagedProxy.ConfigurationFile.EddFile
             return retVal;
         }
 
-        public bool RemoveAllDigitalInputs()
-        {
-            _digitalInputList.Clear();
-            return true;
-        }
-
-        public bool RemoveAllDigitalOutputs()
-        {
-            _digitalOutputList.Clear();
-            return true;
-        }
-
         /// <summary>
         /// Without a registered callback the dictionary is not connected and false is returned.
         /// </summary>

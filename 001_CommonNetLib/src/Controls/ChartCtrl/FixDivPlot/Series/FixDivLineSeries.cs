@@ -87,11 +87,6 @@ namespace CommonNetLib.Controls.ChartCtrl.FixDivPlot.Series
             get { return _x.IsZoomed; }
         }
 
-        public bool IsYAxisZoomed
-        {
-            get { return _y.IsZoomed; }
-        }
-
         private bool IsSampleAndHold
         {
             get

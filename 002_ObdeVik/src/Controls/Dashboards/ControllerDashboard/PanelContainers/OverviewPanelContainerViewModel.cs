@@ -58,8 +58,8 @@ namespace ObdeVik.Controls.Dashboards.ControllerDashboard.PanelContainers
 
       protected override void OnCommunicationStateChanged(object sender, CommunicationStatusChangedEventArgs communicationStatusChangedEventArgs)
       {
-         // AfterAuthentication shows the status panel. AfterConnection is an intermediate step and
-         // leaves it alone. Any other status, such as a disconnect, hides it again.
+         // Online shows the status panel. Offline leaves it alone. Any other status, such as a
+         // disconnect, hides it again.
          if (communicationStatusChangedEventArgs.NewStatus == CommunicationStatus.Online)
          {
             AutoShowStatusPanel();

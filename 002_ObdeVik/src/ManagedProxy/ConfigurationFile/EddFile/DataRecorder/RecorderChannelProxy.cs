@@ -13,22 +13,6 @@ namespace ObdeVik.ManagedProxy.ConfigurationFile.EddFile.DataRecorder
     {
         private IRecorderChannelProxyCallback _proxyCallback = null;
 
-        /// <summary>
-        /// The variable recorded by this channel; null while unbound.
-        /// </summary>
-        public ParameterEntryProxy RecorderVariable
-        {
-            get
-            {
-                ParameterEntryProxy retVal = null;
-                if (_proxyCallback != null)
-                {
-                    retVal = _proxyCallback.GetRecorderVariable();
-                }
-                return retVal;
-            }
-        }
-
         public string GetUniqueId()
         {
             string retVal = string.Empty;

@@ -179,11 +179,6 @@ namespace ObdeVik.ManagedProxy.ConfigurationFile.EddFile.ParameterDictionary
             }
         }
 
-        public uint OffsetInBytes
-        {
-            get { return _proxyCallback != null ? _proxyCallback.GetStructOffsetInBytes(_uniqueId) : 0; }
-        }
-
         public uint SizeInBytes
         {
             get { return _proxyCallback != null ? _proxyCallback.GetStructSizeInBytes(_uniqueId) : 0; }
