@@ -66,7 +66,6 @@ namespace ObdeVik.Tests
             var guid = Guid.NewGuid();
             var demand = new List<int>();
             var actual = new List<int>();
-            var position = 0;
 
             Assert.True(axis.SetDeviceState(Cia402DeviceState.Enabled));
             Assert.True(manager.Lock(guid));
@@ -76,8 +75,7 @@ namespace ObdeVik.Tests
             Assert.True(manager.StartSequence(guid, true));
             Assert.True(stopped.WaitOne(10000));
             Assert.True(manager.GetRecordedData(demand, actual, new List<int>(), new List<int>()));
-            Assert.True(axis.GetPositionIs(ref position));
-            Assert.Equal(20000, position);
+            Assert.Equal(20000, ControllerTests.Read(axis, 0x6064, 0));
             Assert.Equal(20000, actual.Last());
             Assert.True(actual.Count > 100);
             Assert.Equal(new[] { TargetSequenceManagerProxy.TargetSequenceManagerState.Running, TargetSequenceManagerProxy.TargetSequenceManagerState.Stopped }, states);
