@@ -1,7 +1,5 @@
 using System;
-using System.Collections.Generic;
 using CommonNetLib.InteropFramework.Interfaces;
-using ObdeVik.ManagedProxy.DtmPrivateParameterManager.Definitions;
 using ObdeVik.ManagedProxy.DtmPrivateParameterManager.Events;
 using ObdeVik.ManagedProxy.DtmPrivateParameterManager.Interfaces;
 
@@ -59,59 +57,6 @@ namespace ObdeVik.ManagedProxy.DtmPrivateParameterManager
         #endregion
 
         #region Public Methods
-
-        public int GetPrivateParameterCount()
-        {
-            var result = 0;
-            if (_proxyCallback != null)
-            {
-                result = _proxyCallback.GetPrivateParameterCount();
-            }
-            return result;
-        }
-
-        public bool GetPrivateParameterInfo(int index, ref string uniqueId, ref string label, ref EPrivateParameterType type,
-                                            ref EPrivateParameterRangeType rangeType, ref bool readOnly, ref bool visible,
-                                            ref bool persistent)
-        {
-            var result = false;
-            if (_proxyCallback != null)
-            {
-                result = _proxyCallback.GetPrivateParameterInfo(index, ref uniqueId, ref label, ref type, ref rangeType,
-                                                                ref readOnly, ref visible, ref persistent);
-            }
-            return result;
-        }
-
-        public bool GetPrivateParameterRange(int index, ref long minData, ref long maxData)
-        {
-            var result = false;
-            if (_proxyCallback != null)
-            {
-                result = _proxyCallback.GetPrivateParameterRange(index, ref minData, ref maxData);
-            }
-            return result;
-        }
-
-        public bool GetPrivateParameterRange(int index, List<string> enumData)
-        {
-            var result = false;
-            if (_proxyCallback != null)
-            {
-                result = _proxyCallback.GetPrivateParameterRange(index, enumData);
-            }
-            return result;
-        }
-
-        public bool GetPrivateParameterRange(int index, List<long> enumData)
-        {
-            var result = false;
-            if (_proxyCallback != null)
-            {
-                result = _proxyCallback.GetPrivateParameterRange(index, enumData);
-            }
-            return result;
-        }
 
         public bool SetPrivateParameter(string uniqueId, string data)
         {

@@ -179,24 +179,6 @@ namespace ObdeVik.ManagedProxy.TargetSequenceManager
         }
 
         /// <summary>
-        /// Sets the time period of the data recorded while the sequence runs.
-        /// </summary>
-        /// <param name="guid">The guid which was previously used for locking</param>
-        /// <param name="value">The recorder time period.</param>
-        /// <returns>True when successful</returns>
-        public bool SetRecorderTimePeriod(Guid guid, int value)
-        {
-            bool success = false;
-
-            if (this._proxyCallback != null && this._proxyCallback.SetRecorderTimePeriod(guid, value))
-            {
-                success = true;
-            }
-
-            return success;
-        }
-
-        /// <summary>
         /// Adds a current target.
         /// </summary>
         /// <returns>The index of the new target, -1 without a callback</returns>

@@ -83,32 +83,12 @@ namespace ObdeVik.ManagedProxy.ConfigurationFile.EddFile
             return retVal;
         }
 
-        public bool GetTriggerParameters(ref List<ParameterEntryProxy> parameterEntryProxies)
-        {
-            bool retVal = false;
-            if (_proxyCallback != null)
-            {
-                retVal = _proxyCallback.GetTriggerParameters(ref parameterEntryProxies);
-            }
-            return retVal;
-        }
-
         public bool GetPrecedingSamplesRatioParameters(ref List<ParameterEntryProxy> parameterEntryProxies)
         {
             bool retVal = false;
             if (_proxyCallback != null)
             {
                 retVal = _proxyCallback.GetPrecedingSamplesRatioParameters(ref parameterEntryProxies);
-            }
-            return retVal;
-        }
-
-        public int GetNbOfActiveChannels()
-        {
-            int retVal = 0;
-            if (_proxyCallback != null)
-            {
-                retVal = _proxyCallback.GetNbOfActiveChannels();
             }
             return retVal;
         }

@@ -42,16 +42,5 @@ namespace ObdeVik.ManagedProxy.DiagnosticsManager.SystemConfiguration {
       }
     }
 
-    public string Qualifier {
-      get {
-        string retval = string.Empty;
-
-        if (_proxyCallback != null) {
-          retval = _proxyCallback.GetQualifier();
-        }
-
-        return retval;
-      }
-    }
   }
 }

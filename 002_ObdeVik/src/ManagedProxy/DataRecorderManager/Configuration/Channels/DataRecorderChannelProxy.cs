@@ -109,15 +109,6 @@ namespace ObdeVik.ManagedProxy.DataRecorderManager.Configuration.Channels {
             }
         }
 
-        public bool AddVariable(DataRecorderChannelVariableProxy variable) {
-            bool status = false;
-            if (_proxyCallback != null && variable != null && _proxyCallback.AddVariable(variable)) {
-                OnPropertyChanged("Variables");
-                status = true;
-            }
-            return status;
-        }
-
         /// <summary>
         /// Copies the on/off state and the active variable, which is matched by label among this
         /// channel's variables; without a match the active variable is reset. A null source

@@ -80,27 +80,6 @@ namespace ObdeVik.ManagedProxy.DataRecorderManager.Configuration.Channels {
             }
         }
 
-        public bool SetVariable(ushort index, byte subIndex) {
-            bool status = false;
-            if (_proxyCallback != null && _proxyCallback.SetVariable(index, subIndex)) {
-                OnPropertyChanged("Parameter");
-                status = true;
-            }
-            return status;
-        }
-
-        public bool GetVariable(ref ushort index, ref byte subIndex) {
-            return _proxyCallback != null && _proxyCallback.GetVariable(ref index, ref subIndex);
-        }
-
-        public bool ResetVariableParameter() {
-            bool status = false;
-            if (_proxyCallback != null && _proxyCallback.ResetVariableParameter()) {
-                OnPropertyChanged("Parameter");
-                status = true;
-            }
-            return status;
-        }
         #endregion
 
         #region INotifyPropertyChanged

@@ -105,10 +105,6 @@ namespace ObdeVik.ManagedProxy.DataRecorderManager.Configuration.Sampling {
             return _proxyCallback != null && _proxyCallback.GetMaxNbOfSamplesRange(ref minMaxNbOfSamples, ref maxMaxNbOfSamples);
         }
 
-        public bool GetNbOfRecordedSamplesRange(ref int minNbOfSamples, ref int maxNbOfSamples) {
-            return _proxyCallback != null && _proxyCallback.GetNbOfRecordedSamplesRange(ref minNbOfSamples, ref maxNbOfSamples);
-        }
-
         public bool GetTotalTime(ref double totalTime, ref string unit, ref uint decimalPlaces) {
             return _proxyCallback != null && _proxyCallback.GetTotalTime(ref totalTime, ref unit, ref decimalPlaces);
         }

@@ -66,15 +66,6 @@ namespace ObdeVik.ManagedProxy.DataRecorderManager.Configuration.Triggers {
             return _proxyCallback != null && _proxyCallback.GetPrecedingTime(ref precedingTime, ref unit, ref decimalPlaces);
         }
 
-        public bool SetPrecedingTime(double precedingTime, string unit, uint decimalPlaces) {
-            bool status = false;
-            if (_proxyCallback != null && _proxyCallback.SetPrecedingTime(precedingTime, unit, decimalPlaces)) {
-                OnPropertyChanged("PrecedingTime");
-                status = true;
-            }
-            return status;
-        }
-
         public bool SetPrecedingTime(double precedingTime) {
             bool status = false;
             if (_proxyCallback != null && _proxyCallback.SetPrecedingTime(precedingTime)) {
