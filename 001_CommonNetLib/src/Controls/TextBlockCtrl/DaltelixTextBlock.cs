@@ -528,14 +528,18 @@ namespace CommonNetLib.Controls.TextBlockCtrl
         }
 
         /// <summary>
-        /// Removes every occurrence of the unit plus the surrounding space so only the number is
+        /// Removes the trailing unit plus the space before it so only the number is
         /// parsed.
         /// </summary>
         private string RemoveUnitText(string text)
         {
             if (!string.IsNullOrEmpty(UnitText))
             {
-                text = text.Replace(UnitText, string.Empty);
+                var suffix = WhiteSpaceString + UnitText;
+                if (text.EndsWith(suffix, StringComparison.Ordinal))
+                {
+                    text = text.Substring(0, text.Length - suffix.Length);
+                }
                 text = text.Trim();
             }
 
@@ -615,7 +619,7 @@ namespace CommonNetLib.Controls.TextBlockCtrl
 
             if (-1 != ps1 && -1 != ps2)
             {
-                var point = 0;
+                var point = ps2;
 
                 text = text.Replace(PeriodString, string.Empty);
                 if (point > ps2)
