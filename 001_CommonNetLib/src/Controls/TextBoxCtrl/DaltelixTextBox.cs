@@ -912,7 +912,7 @@ namespace CommonNetLib.Controls.TextBoxCtrl
             valueText = HandleDecimalPlaces(valueText);
 
             double value;
-            if (double.TryParse(valueText, out value))
+            if (double.TryParse(valueText, NumberStyles.Float, CultureInfo.InvariantCulture, out value))
             {
                 _update = false;
                 DoubleValue = value;
@@ -1005,10 +1005,10 @@ namespace CommonNetLib.Controls.TextBoxCtrl
         {
             if (!double.IsInfinity(DoubleValue) && !double.IsNaN(DoubleValue))
             {
-                // The tolerance is 1/DecimalPlaces². Example: with 2 places it is 0.25. If Min and
+                // The tolerance is half of one step at DecimalPlaces. Example: with 2 places it is 0.005. If Min and
                 // Max lie within that distance, no range check is made. Infinite or NaN values are
                 // never validated, and this includes the default value of NegativeInfinity.
-                var tollarance = 1 / Math.Pow(DecimalPlaces, 2);
+                var tollarance = Math.Pow(10, -DecimalPlaces) / 2;
                 if (Math.Abs(DoubleValueMin - DoubleValueMax) > tollarance)
                 {
                     if ((DoubleValueMin > DoubleValue) || (DoubleValueMax < DoubleValue))
@@ -1047,7 +1047,7 @@ namespace CommonNetLib.Controls.TextBoxCtrl
         private string ComposeDoubleValueText(double value, bool minus)
         {
             string format = string.Format("{{0:F{0}}}", DecimalPlaces);
-            var text = string.Format(format, value);
+            var text = string.Format(CultureInfo.InvariantCulture, format, value);
             if (0 == value.CompareTo(0))
             {
                 if (minus || _minusPressed)
@@ -1194,7 +1194,7 @@ namespace CommonNetLib.Controls.TextBoxCtrl
             }
             else if (_oldHexDigits > hexDigits)
             {
-                caretIndex -= _oldHexDigits - GetHexDigits();
+                caretIndex = Math.Max(0, caretIndex - (_oldHexDigits - GetHexDigits()));
             }
 
             if (2 > caretIndex)
