@@ -85,7 +85,7 @@ namespace CommonNetLib.Controls.TreeGridCtrl.Classes
                     e.Cancel = true;
 
                     // Make sure the same column wasn't already created
-                    if (!IsDataGridTemplateColumnExisting(e.PropertyName))
+                    if (!IsDataGridTemplateColumnExisting(GetColumnDisplayName(e)))
                         AddDataGridTemplateColumn(e);
                 }
                 else
@@ -107,7 +107,7 @@ namespace CommonNetLib.Controls.TreeGridCtrl.Classes
             var isFirstColumnProperty = IsFirstColumnProperty();
             var columnHorizontalAlignment = GetColumnHorizontalAlignment(e);
             var columnVerticalAlignment = GetColumnVerticalAlignment(e);
-            var binding = new Binding(columnDisplayName);
+            var binding = new Binding(e.PropertyName);
 
             // This column is the first column shown and should be of an "ascending sorted" manner
             ListSortDirection? sortDirection = null;
