@@ -63,7 +63,7 @@ namespace Host
                 Test("Motor speed", () => _drive.Get(0x6081, 0) <= _drive.Get(0x6080, 0) ? null : "Profile velocity above the maximal motor speed")));
             _set.Tests.Add(Unit("Sensors",
                 Test("Main sensor", () => Connected(2, "SControlStructureBits_MainSensor") ? null : "The main sensor is on no connector"),
-                Test("Commutation sensor", () => Connected(3, "SCommutationSensorBits_SensorAbs") ? null : "The commutation sensor is on no connector")));
+                Test("Commutation sensor", () => Connected(3, "SCommutationSensorsBits_SensorAbs") ? null : "The commutation sensor is on no connector")));
             _set.Tests.Add(Unit("Device",
                 Test("Device state", () => _drive.DeviceState != Drive.State.Fault ? null : "The drive is in fault")));
         }

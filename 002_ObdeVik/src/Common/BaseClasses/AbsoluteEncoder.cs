@@ -309,7 +309,7 @@ namespace ObdeVik.Common.BaseClasses
                         result = false;
                     }
 
-                    _commutationSensor_Absolute = _commutationSensors.GetStructVariable("SCommutationSensorBits_SensorAbs");
+                    _commutationSensor_Absolute = _commutationSensors.GetStructVariable("SCommutationSensorsBits_SensorAbs");
                     if (_commutationSensor_Absolute != null)
                     {
                         _commutationSensor_Absolute.Changed += OnSensorConfigurationChanged;
