@@ -3,6 +3,7 @@ using System.Linq;
 using Host;
 using ObdeVik.Common.BissEncoder;
 using EIdentificationError = ObdeVik.Common.BissEncoder.EIdentificationError;
+using EActivationError = ObdeVik.Common.BissEncoder.EActivationError;
 using ObdeVik.Common.EnDatEncoder;
 using ObdeVik.Common.SafeTorqueOff;
 using ObdeVik.Common.SsiEncoder;
@@ -128,6 +129,13 @@ namespace ObdeVik.Tests
             Assert.Equal(EIdentificationError.NoError, error);
             Assert.Equal(0x0C0D, Value(dictionary, 0x3014, 6));
             Assert.Equal(0x4956, ControllerTests.Read(axis, 0x3014, 0xE));
+
+            // Activation of bits that do not add up to the total: the drive's error is passed on.
+            var activationError = EActivationError.NoError;
+            Assert.True(dictionary.SearchParameter(0x3000, 1).SetValue(0x0500L));
+            Assert.True(dictionary.SearchParameter(0x3014, 6).SetValue(0x0808L));
+            Assert.False(encoder.ActivateSettings(ref activationError));
+            Assert.Equal(EActivationError.ActivationFailed, activationError);
         }
 
         [Fact]

@@ -419,7 +419,7 @@ namespace ObdeVik.Common.BissEncoder
         /// <summary>
         /// Writes the settings, commands Identify, waits for Idle and then reads back what the
         /// drive found. The wait lasts at least minTime, and the 2 s timeout still applies while
-        /// the drive is not Idle. errorCode is set only when the wait succeeds.
+        /// the drive is not Idle. errorCode is set when the wait succeeds or reports an error.
         /// </summary>
         public bool IdentifySettings(TimeSpan minTime, ref EIdentificationError errorCode)
         {
@@ -434,6 +434,10 @@ namespace ObdeVik.Common.BissEncoder
             {
                 errorCode = ConvertToIdentificationError(eBissEncoderError);
                 isSuccessful=ReadSettings();
+            }
+            else if (eBissEncoderError != EBissEncoderError.NoError)
+            {
+                errorCode = ConvertToIdentificationError(eBissEncoderError);
             }
             return isSuccessful;
         }
@@ -454,6 +458,10 @@ namespace ObdeVik.Common.BissEncoder
             {
                 errorCode = ConvertToActivationError(eBissEncoderError);
                 isSuccessful = true;
+            }
+            else if (eBissEncoderError != EBissEncoderError.NoError)
+            {
+                errorCode = ConvertToActivationError(eBissEncoderError);
             }
             return isSuccessful;
         }
