@@ -246,8 +246,9 @@ namespace ObdeVik.Common.SsiEncoder
 
         /// <summary>
         /// Transmit time in 100 ns ticks is bits times 1e7 divided by the data rate in kbit/s times
-        /// 1000. Example: 25 bits at 1000 kbit/s gives 250 ticks. A missing field keeps its value
-        /// at 0 and still counts as success; a data rate of 0 throws a divide-by-zero exception.
+        /// 1000. Example: 25 bits at 1000 kbit/s gives 250 ticks. A missing bit field keeps its value
+        /// at 0 and still counts as success; a missing data rate entry returns false; a data rate of 0
+        /// throws a divide-by-zero exception.
         /// </summary>
         private bool CalculateDataTransmitTime(out uint dataTransmitTime)
         {
@@ -268,8 +269,8 @@ namespace ObdeVik.Common.SsiEncoder
             if (result && _numberOfSpecialBits != null)
                 result = _numberOfSpecialBits.GetValue(ref numberOfSpecialBits, ref errorMessage);
 
-            if (result && _dataRateParameter != null)
-                result = _dataRateParameter.GetValue(ref dataRate, ref errorMessage);
+            if (result)
+                result = _dataRateParameter != null && _dataRateParameter.GetValue(ref dataRate, ref errorMessage);
 
             if (result)
             {
