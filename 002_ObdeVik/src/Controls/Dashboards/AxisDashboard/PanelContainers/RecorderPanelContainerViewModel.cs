@@ -291,7 +291,8 @@ namespace ObdeVik.Controls.Dashboards.AxisDashboard.PanelContainers
                     this.PanelContainer.PanelContainerUiElements.Remove(sourceView);
 
                     // remove obsolete custom configuration view and viewmodel
-                    string panelLabel = this._obsoleteCustomRecorderPanelViewModel.Label;
+                    string panelLabel = this._obsoleteCustomRecorderPanelViewModel != null ? this._obsoleteCustomRecorderPanelViewModel.Label : source.Label;
+                    this.RemoveObsoleteViewModel();
                     this.DeleteObsoleteCustomRecorderPanelView();
 
                     // The panel is rebuilt from the copy just read from the manager, not from the
@@ -308,7 +309,6 @@ namespace ObdeVik.Controls.Dashboards.AxisDashboard.PanelContainers
                     // The panel that switched to custom is appended at the end rather than kept at
                     // its old position.
                     this.PanelContainer.PanelContainerUiElements.Add(sourceView);
-                    this.RemoveObsoleteViewModel();
                 }
             }
         }
