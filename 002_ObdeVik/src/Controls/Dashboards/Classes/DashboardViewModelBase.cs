@@ -189,9 +189,9 @@ namespace ObdeVik.Controls.Dashboards.Classes
             if (IsMaximized == false)
             {
                 Maximize(Parent);
-                // There is no null check here, unlike MaximizeMainDashboard, so this needs a
-                // ControllerViewModel among the ancestors.
-                ControllerViewModel.MaximizeDashboard(DashboardType);
+                // The main dashboard is resized only when a ControllerViewModel is among the
+                // ancestors.
+                MaximizeMainDashboard();
                 // Sibling dashboards are resized against this dashboard's ParentControl, so
                 // InitView must have run first.
                 MaximizeSiblings(this);
@@ -205,12 +205,11 @@ namespace ObdeVik.Controls.Dashboards.Classes
         /// <param name="eventArgs">The <see cref="EventArgs"/> instance containing the event data.</param>
         protected virtual void OnMinimizeParentView(object sender, EventArgs eventArgs)     
         {
-            // This is the mirror of OnMaximizeParentView and has the same requirement for a
-            // controller ancestor.
+            // This is the mirror of OnMaximizeParentView.
             if (IsMaximized == true)
             {
                 Minimize(Parent);
-                ControllerViewModel.MinimizeDashboard(DashboardType);
+                MinimizeMainDashboard();
                 MinimizeSiblings(this);
             }
         }
