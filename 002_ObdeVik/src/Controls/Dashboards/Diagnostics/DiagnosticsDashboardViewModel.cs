@@ -557,7 +557,7 @@ namespace ObdeVik.Controls.Dashboards.Diagnostics
                 // a later step fails. Only Hide removes them.
                 InitEvents();
 
-                result = _viewModel.Init(ParameterDictionary);
+                result = (_viewModel != null) && _viewModel.Init(ParameterDictionary);
 
                 if (result)
                 {
@@ -599,7 +599,11 @@ namespace ObdeVik.Controls.Dashboards.Diagnostics
             }
 
             ReleaseEvents();
-            CleanUpPages(_viewModel.Pages);
+            if (_viewModel != null)
+            {
+                CleanUpPages(_viewModel.Pages);
+            }
+
             // Nothing is written back to the drive here. The working dictionary and the snapshot
             // are only released.
             ReleaseParameterDictionaries(false);
