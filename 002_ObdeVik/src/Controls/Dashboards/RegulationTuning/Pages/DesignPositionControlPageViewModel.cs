@@ -481,11 +481,12 @@ namespace ObdeVik.Controls.Dashboards.RegulationTuning.Pages
 
                     if (DtmAxis.SetDeviceState(ManagedProxy.DtmAxis.Definitions.Cia402DeviceState.Enabled))
                     {
-                        // Waits with no delay and no timeout until the drive reports Enabled or
+                        // Polls every 100 ms, with no timeout, until the drive reports Enabled or
                         // Fault. If it never reaches either state, this call blocks the calling
                         // thread.
                         do
                         {
+                            System.Threading.Thread.Sleep(100);
                             DtmAxis.GetDeviceState(ref deviceState);
                         } while (deviceState != ManagedProxy.DtmAxis.Definitions.Cia402DeviceState.Enabled && deviceState != ManagedProxy.DtmAxis.Definitions.Cia402DeviceState.Fault);
 
@@ -508,11 +509,11 @@ namespace ObdeVik.Controls.Dashboards.RegulationTuning.Pages
                             {
                                 System.Threading.Thread.Sleep(100);
                                 success = viewConnectedParameter.GetValue(ref value, ref readableValueString);
+                                DtmAxis.GetDeviceState(ref deviceState);
                             }
                             // Polls the status word every 100 ms until bit 10 (mask 1024) is set.
-                            // The loop also ends when a read fails. deviceState is not refreshed
-                            // inside this loop, so its Fault test only reflects the state read
-                            // before homing started.
+                            // The loop also ends when a read fails. deviceState is refreshed
+                            // inside this loop, so it also ends when the drive reports Fault.
                             while (success && ((value & 1024L) == 0)
                             && (deviceState != ManagedProxy.DtmAxis.Definitions.Cia402DeviceState.Fault));
                         }
