@@ -131,13 +131,17 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages.Classes
         public void Release()
         {
             ReleasePolarityViewModel();
-            // Only the references are dropped here. The Changed handlers stay attached to the
-            // struct variables.
+            // The Changed handlers are detached from the struct variables and the references
+            // dropped here.
             ReleaseTouchProbeFunction();
         }
 
         void ReleaseTouchProbeFunction()
         {
+            if (_touchProbeSource != null)
+                _touchProbeSource.Changed -= OnSourceChanged;
+            if (_touchProbeState != null)
+                _touchProbeState.Changed -= OnStateChanged;
             _touchProbeSource = null;
             _touchProbeState = null;
         }
