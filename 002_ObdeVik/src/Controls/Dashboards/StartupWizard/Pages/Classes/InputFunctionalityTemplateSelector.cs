@@ -76,14 +76,16 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages.Classes
 			// HINT: Sometimes we need to invoke another refresh of the ContentPresenter. This can not be handled in the binding translation because the 
 			// refresh will not be triggered on changing of parameter of the connected digital input.
 			System.ComponentModel.PropertyChangedEventHandler onSelectionChanged = null;
+			System.ComponentModel.PropertyChangedEventHandler onFunctionalityChanged = null;
 			onSelectionChanged = (o, args) =>
 			{
 				if (args.PropertyName == "SelectedInput")
 				{
-					// Each handler unsubscribes itself before reassigning the selector, because
+					// Each handler unsubscribes both handlers before reassigning the selector, because
 					// the reassignment calls SelectTemplate again, which subscribes fresh
 					// handlers; without this, handlers would pile up.
 					selectionItem.Parent.PropertyChanged -= onSelectionChanged;
+					selectionItem.PropertyChanged -= onFunctionalityChanged;
 					// Assumes the container is a ContentPresenter; any other container throws when
 					// the event fires.
 					var presenter = (ContentPresenter)container;
@@ -96,12 +98,12 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages.Classes
 			};
 			selectionItem.Parent.PropertyChanged += onSelectionChanged;
 
-			System.ComponentModel.PropertyChangedEventHandler onFunctionalityChanged = null;
 			onFunctionalityChanged = (o, args) =>
 			{
 				if (args.PropertyName == "Functionality")
 				{
 					selectionItem.PropertyChanged -= onFunctionalityChanged;
+					selectionItem.Parent.PropertyChanged -= onSelectionChanged;
 					var presenter = (ContentPresenter)container;
 					presenter.ContentTemplateSelector = null;
 					presenter.ContentTemplateSelector = this;
