@@ -388,42 +388,42 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages
 
             if (DecelerationViewModel != null)
             {
-                done = DecelerationViewModel.InitModelData();
+                done = DecelerationViewModel.InitModelData() || done;
             }
 
             if (QuickstopDecelerationViewModel != null)
             {
-                done = QuickstopDecelerationViewModel.InitModelData();
+                done = QuickstopDecelerationViewModel.InitModelData() || done;
             }
 
             if (QuickStopOptionViewModel != null)
             {
-                done = QuickStopOptionViewModel.InitModelData();
+                done = QuickStopOptionViewModel.InitModelData() || done;
             }
 
             if (ShutdownViewModel != null)
             {
-                done = ShutdownViewModel.InitModelData();
+                done = ShutdownViewModel.InitModelData() || done;
             }
 
             if (DisableViewModel != null)
             {
-                done = DisableViewModel.InitModelData();
+                done = DisableViewModel.InitModelData() || done;
             }
 
             if (FaultReactionViewModel != null)
             {
-                done = FaultReactionViewModel.InitModelData();
+                done = FaultReactionViewModel.InitModelData() || done;
             }
 
             if (AbortConnectionViewModel != null)
             {
-                done = AbortConnectionViewModel.InitModelData();
+                done = AbortConnectionViewModel.InitModelData() || done;
             }
 
             if (HaltOptionViewModel != null)
             {
-                done = HaltOptionViewModel.InitModelData();
+                done = HaltOptionViewModel.InitModelData() || done;
             }
 
             return done;
