@@ -184,14 +184,14 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages
                     // everything looks good :-) 
                     PageState = WizardPageState.Normal;
                     // enable finish
-                    _wizardViewModel.IsEnabledFinish = true;
+                    if (_wizardViewModel != null) _wizardViewModel.IsEnabledFinish = true;
                 }
                 else
                 {
                     // show error state
                     PageState = WizardPageState.Error;
                     // disable finish
-                    _wizardViewModel.IsEnabledFinish = false;
+                    if (_wizardViewModel != null) _wizardViewModel.IsEnabledFinish = false;
                 }
             }
         }
