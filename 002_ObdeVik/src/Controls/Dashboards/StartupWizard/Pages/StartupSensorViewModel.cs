@@ -360,11 +360,14 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages
 
 			// Only the connector with index 3 gets the motor-type flag; the others keep their own
 			// values.
-			foreach (SensorSelectionItem ssi in _connectors)
+			if (_connectors != null)
 			{
-				if (ssi.Connector.Index == 3)
+				foreach (SensorSelectionItem ssi in _connectors)
 				{
-					ssi.IsEcMotorType = _isEcMotorType;
+					if (ssi.Connector.Index == 3)
+					{
+						ssi.IsEcMotorType = _isEcMotorType;
+					}
 				}
 			}
 
