@@ -283,6 +283,7 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.Classes
             {
                 if (DtmAxisProxy != null)
                 {
+                    DtmAxisProxy.Cia402StateChanged -= OnCia402StateChanged;
                     DtmAxisProxy.Cia402StateChanged += OnCia402StateChanged;
                     // Reads the current status right after subscribing so the label is correct
                     // before the first state-change event.
@@ -315,6 +316,7 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.Classes
                 TargetSequenceManagerProxy targetSequenceManager = dtmAxisProxy.TargetSequenceManager;
                 if (targetSequenceManager != null)
                 {
+                    targetSequenceManager.StateChange -= OnSequenceManagerStateChange;
                     targetSequenceManager.StateChange += OnSequenceManagerStateChange;
                     // Resetting here clears any sequence left under this panel's GUID before the
                     // panel starts using it.
@@ -346,6 +348,15 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.Classes
 
             if (DtmAxisProxy != null)
             {
+                if (mode == UiElementInitializeMode.Minimized)
+                {
+                    DtmAxisProxy.Cia402StateChanged -= OnCia402StateChanged;
+                    TargetSequenceManagerProxy targetSequenceManager = DtmAxisProxy.TargetSequenceManager;
+                    if (targetSequenceManager != null)
+                    {
+                        targetSequenceManager.StateChange -= OnSequenceManagerStateChange;
+                    }
+                }
                 result = ResetSequence();
             }
 
