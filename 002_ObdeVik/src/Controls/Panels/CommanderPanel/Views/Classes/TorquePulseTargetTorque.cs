@@ -376,7 +376,13 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.Classes
 
         public bool SetDefaultValue()
         {
-            return (_nominalCurrent != null && _nominalCurrent.SetDefaultValue());
+            bool success = (_torquePulseTargetTorque1 != null && _torquePulseTargetTorque1.SetDefaultValue());
+            if (success)
+            {
+                _valueInitialized = false;
+                InitializeValue();
+            }
+            return success;
         }
 
         /// <summary>
