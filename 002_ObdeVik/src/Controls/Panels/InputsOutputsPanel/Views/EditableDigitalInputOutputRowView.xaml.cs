@@ -1081,7 +1081,12 @@ namespace ObdeVik.Controls.Panels.InputsOutputsPanel.Views
                 if (result)
                 {
                     // Make sure we don't access an invalid struct variable afterwards.
-                    _logicStateStructVariable = null;
+                    if (_ioState32BitStructVariable != null && _dtmAxisProxy != null)
+                    {
+                        _ioState32BitStructVariable.Changed -= OnIoState32BitStructVariableChanged;
+                        _dtmAxisProxy.DisconnectStructVariable(_ioState32BitStructVariable);
+                    }
+                    _ioState32BitStructVariable = null;
                     IsNone = true;
                 }
             }
