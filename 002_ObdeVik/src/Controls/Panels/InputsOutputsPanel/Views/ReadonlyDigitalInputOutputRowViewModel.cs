@@ -578,6 +578,13 @@ namespace ObdeVik.Controls.Panels.InputsOutputsPanel.Views
                     isSuccessful = GetCurrentFunctionalityValueVariableId(out variableUniqueId);
                     if (isSuccessful)
                     {
+                        if (_ioState32BitStructVariable != null)
+                        {
+                            _ioState32BitStructVariable.Changed -= OnIoState32BitStructVariableChanged;
+                            _dtmAxisProxy.DisconnectStructVariable(_ioState32BitStructVariable);
+                            _ioState32BitStructVariable = null;
+                        }
+
                         if (_dtmAxisProxy.ConnectStructVariable(_ioStateConnectedParameter, variableUniqueId, out _ioState32BitStructVariable))
                         {
                             if (_ioState32BitStructVariable != null)
