@@ -272,6 +272,7 @@ namespace ObdeVik.Controls.Panels.OverviewPanel
         public override bool Release(UiElementInitializeMode mode)
         {
             LoggingOpeningView("ControlPanel-Close Before");
+            UnsubscribeControllerEvents();
             // As with Hide, the base result is passed on unchanged and the log lines surround it.
             bool result = base.Release(mode);
             LoggingOpeningView("ControlPanel-Close End");
@@ -439,6 +440,7 @@ namespace ObdeVik.Controls.Panels.OverviewPanel
         {
             if (_dtmControllerProxy != null)
             {
+                UnsubscribeControllerEvents();
                 #region Controller Picture
 
                 // The picture is copied as it is, with no conversion.
@@ -530,6 +532,25 @@ namespace ObdeVik.Controls.Panels.OverviewPanel
                
 
                 #endregion
+            }
+        }
+
+        /// <summary>
+        /// Removes the handlers registered on the controller and its axes.
+        /// </summary>
+        private void UnsubscribeControllerEvents()
+        {
+            if (_dtmControllerProxy == null)
+            {
+                return;
+            }
+            _dtmControllerProxy.StationIdChanged -= (OnStationIdChanged);
+            _dtmControllerProxy.UserLevelChanged -= (OnUserLevelChanged);
+            _dtmControllerProxy.VersionChanged -= (OnVersionChanged);
+            _dtmControllerProxy.PositionAddrChanged -= (OnPositionAddrChanged);
+            foreach (DtmAxisProxy axisProxy in _dtmControllerProxy.DtmAxes)
+            {
+                axisProxy.Cia402StateChanged -= OnCia402StateChanged;
             }
         }
 
