@@ -85,10 +85,13 @@ namespace ObdeVik.Controls.Panels.PanelContainer
                     _selectedPanelViewModel = value;
                 }
 
-                MakeHistory(_selectedPanelViewModel);
+                if (_selectedPanelViewModel != null)
+                {
+                    MakeHistory(_selectedPanelViewModel);
 
-                // Setting null throws here, because Label is read without a check.
-                UpdateHeaderLabel(_selectedPanelViewModel.Label, _selectedPanelViewModel.Prefix);
+                    // History and header are only updated when a panel is selected.
+                    UpdateHeaderLabel(_selectedPanelViewModel.Label, _selectedPanelViewModel.Prefix);
+                }
                 if (changed)
                 {
                     OnRaiseSelectedPanelChanged(new SelectedPanelChangedEventArgs(_selectedPanelViewModel));
