@@ -226,7 +226,7 @@ namespace ObdeVik.Controls.Panels.ParameterPanel {
 
       if (mode == UiElementInitializeMode.Maximized)
       {
-        ParameterTreeViewModel parameterTreeViewModel = ParameterContentViewModel as ParameterTreeViewModel;
+        ParameterTreeViewModel parameterTreeViewModel = _parameterTreeGridViewModel;
         if (parameterTreeViewModel != null)
         {
           parameterTreeViewModel.Close();
@@ -236,7 +236,7 @@ namespace ObdeVik.Controls.Panels.ParameterPanel {
 
       if (mode == UiElementInitializeMode.Minimized)
       {
-        ParameterListViewModel parameterListViewModel = ParameterContentViewModel as ParameterListViewModel;
+        ParameterListViewModel parameterListViewModel = _parameterListViewModel;
         if (parameterListViewModel != null)
         {
          parameterListViewModel.Close();
