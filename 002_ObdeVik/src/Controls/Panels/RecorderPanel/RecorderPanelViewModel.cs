@@ -904,6 +904,7 @@ namespace ObdeVik.Controls.Panels.RecorderPanel
 
       // Register event handlers
       // - handle option changes
+      DtmAxisProxy.OptionChanged -= OnOptionChanged;
       DtmAxisProxy.OptionChanged += OnOptionChanged;
     }
 
@@ -1520,6 +1521,11 @@ namespace ObdeVik.Controls.Panels.RecorderPanel
     public override bool Release(UiElementInitializeMode mode)
     {
       ReleaseDataRecorder();
+
+      if (DtmAxisProxy != null)
+      {
+        DtmAxisProxy.OptionChanged -= OnOptionChanged;
+      }
 
       return base.Release(mode);
     }
