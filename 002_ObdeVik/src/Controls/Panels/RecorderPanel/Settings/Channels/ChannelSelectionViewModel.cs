@@ -581,13 +581,13 @@ namespace ObdeVik.Controls.Panels.RecorderPanel.Settings.Channels
                     _minParameterModel.DecimalPlaces = (uint)fixDivAxisMinMaxScaling.DecimalPlaces;
                     _minParameterModel.Unit = fixDivAxisMinMaxScaling.Unit;
                     _minParameterModel.DefaultValueFormat = fixDivAxisMinMaxScaling.Style == NumberStyles.HexNumber ? ValueFormat.Hex : ValueFormat.Float;
-                    MinParameter.InitModelData();
                     _minParameterModel.SetValue(fixDivAxisMinMaxScaling.MinValue);
+                    MinParameter.InitModelData();
                     _maxParameterModel.DecimalPlaces = (uint)fixDivAxisMinMaxScaling.DecimalPlaces;
                     _maxParameterModel.Unit = fixDivAxisMinMaxScaling.Unit;
                     _maxParameterModel.DefaultValueFormat = fixDivAxisMinMaxScaling.Style == NumberStyles.HexNumber ? ValueFormat.Hex : ValueFormat.Float;
-                    MaxParameter.InitModelData();
                     _maxParameterModel.SetValue(fixDivAxisMinMaxScaling.MaxValue);
+                    MaxParameter.InitModelData();
                     _internalUpdate = false;
                 }
                 else
