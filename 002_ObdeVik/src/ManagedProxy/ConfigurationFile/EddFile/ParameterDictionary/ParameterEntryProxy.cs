@@ -20,6 +20,10 @@ namespace ObdeVik.ManagedProxy.ConfigurationFile.EddFile.ParameterDictionary
 
         private IParameterEntryProxyCallback _proxyCallback;
 
+        private readonly Dictionary<string, ParameterStructVariableProxy> _structVariableProxies = new Dictionary<string, ParameterStructVariableProxy>();
+
+        private IParameterEntryProxyCallback _structVariablesCallback;
+
         #endregion
 
         #region constructors
@@ -1009,9 +1013,9 @@ namespace ObdeVik.ManagedProxy.ConfigurationFile.EddFile.ParameterDictionary
         #region StructVariable
 
         /// <summary>
-        /// Each read asks the callback for the count and the ids, then builds new proxies and
-        /// subscribes each to StructVariableChanged and StructRangeChanged. Nothing here removes
-        /// those handlers, so proxies from every earlier read keep receiving these events. Empty
+        /// Each read asks the callback for the count and the ids, then reuses the proxy already
+        /// built for an id or builds and subscribes a new one to StructVariableChanged and
+        /// StructRangeChanged. Proxies built for an earlier callback are unsubscribed. Empty
         /// when unbound.
         /// </summary>
         public IEnumerable<ParameterStructVariableProxy> StructVariables
@@ -1022,15 +1026,32 @@ namespace ObdeVik.ManagedProxy.ConfigurationFile.EddFile.ParameterDictionary
 
                 if (_proxyCallback != null)
                 {
+                    if (_structVariablesCallback != _proxyCallback)
+                    {
+                        foreach (var oldProxy in _structVariableProxies.Values)
+                        {
+                            StructVariableChanged -= oldProxy.OnChanged;
+                            StructRangeChanged -= oldProxy.OnRangeChanged;
+                        }
+
+                        _structVariableProxies.Clear();
+                        _structVariablesCallback = _proxyCallback;
+                    }
+
                     // Ids are fetched by position, from 0 to nbOf - 1.
                     uint nbOf = _proxyCallback.GetNbOfStructVariables();
 
                     for (uint i = 0; i < nbOf; i++)
                     {
                         string uniqueId = _proxyCallback.GetStructVariableUniqueId(i);
-                        var proxy = new ParameterStructVariableProxy(uniqueId, _proxyCallback);
-                        StructVariableChanged += proxy.OnChanged;
-                        StructRangeChanged += proxy.OnRangeChanged;
+                        ParameterStructVariableProxy proxy;
+                        if (!_structVariableProxies.TryGetValue(uniqueId, out proxy))
+                        {
+                            proxy = new ParameterStructVariableProxy(uniqueId, _proxyCallback);
+                            StructVariableChanged += proxy.OnChanged;
+                            StructRangeChanged += proxy.OnRangeChanged;
+                            _structVariableProxies[uniqueId] = proxy;
+                        }
                         list.Add(proxy);
                     }
                 }
