@@ -502,7 +502,7 @@ internal unsafe partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool EntryIteratorEquals(EntryConstIterator* iterator, EntryConstIterator* _Right)
     {
-        return *(void**)iterator != *(void**)_Right;
+        return *(void**)iterator == *(void**)_Right;
     }
 
     internal static EntryTree._Node** GetTreeNodeLink(EntryTree._Node* _Pnode)
