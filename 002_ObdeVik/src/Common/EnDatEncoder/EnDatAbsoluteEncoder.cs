@@ -235,8 +235,8 @@ namespace ObdeVik.Common.EnDatEncoder
 
         /// <summary>
         /// The drive ends up Idle after at least minTime. errorCode comes from the status word's
-        /// error field, and the result also requires the settings to be read back. When a write or
-        /// the wait fails, errorCode is left unchanged.
+        /// error field, and the result also requires the settings to be read back. When a write
+        /// fails, errorCode is left unchanged.
         /// </summary>
         public bool IdentifySettings(TimeSpan minTime, ref EIdentificationError errorCode)
         {
@@ -254,6 +254,10 @@ namespace ObdeVik.Common.EnDatEncoder
 
                 value = ReadSettings();
             }
+            else if (error != EEnDatEncoderError.NoError)
+            {
+                errorCode = ConvertToIdentificationError(error);
+            }
 
             return value;
         }
@@ -270,6 +274,10 @@ namespace ObdeVik.Common.EnDatEncoder
             {
                 errorCode = ConvertToActivationError(error);
                 value = true;
+            }
+            else if (error != EEnDatEncoderError.NoError)
+            {
+                errorCode = ConvertToActivationError(error);
             }
 
             return value;
