@@ -543,11 +543,10 @@ namespace ObdeVik.Common.BissEncoder
             dataTransmitTime = 0;
             var calculationSucessful = GetTotalDataBitCount(out totalDataBitCount);
 
-            // If the data-rate parameter is missing, dataRate stays 0 and the division below
-            // throws.
-            if (calculationSucessful && _dataRateParameter != null)
+            // A missing data-rate parameter fails the calculation.
+            if (calculationSucessful)
             {
-                calculationSucessful = _dataRateParameter.GetValue(ref dataRate, ref strUnit);
+                calculationSucessful = _dataRateParameter != null && _dataRateParameter.GetValue(ref dataRate, ref strUnit);
             }
 
             if (calculationSucessful)
