@@ -397,7 +397,7 @@ namespace ObdeVik.Controls.Dashboards.RegulationTuning
 
                 InitEvents();
 
-                resultValue = _viewModel.Init(ParameterDictionary);
+                resultValue = (_viewModel != null) && _viewModel.Init(ParameterDictionary);
 
                 if (resultValue)
                 {
@@ -436,7 +436,10 @@ namespace ObdeVik.Controls.Dashboards.RegulationTuning
 
             ReleaseEvents();
 
-            CleanUpPages(_viewModel.Pages);
+            if (_viewModel != null)
+            {
+                CleanUpPages(_viewModel.Pages);
+            }
 
             ReleaseParameterDictionaries(false);
 
