@@ -829,6 +829,13 @@ namespace ObdeVik.Controls.Panels.InputsOutputsPanel.Views
                         string functionalityValueVariableId;
                         result = GetCurrentFunctionalityValueVariableId(out functionalityValueVariableId);
 
+                        if (_ioState32BitStructVariable != null)
+                        {
+                            _ioState32BitStructVariable.Changed -= OnIoState32BitStructVariableChanged;
+                            _dtmAxisProxy.DisconnectStructVariable(_ioState32BitStructVariable);
+                            _ioState32BitStructVariable = null;
+                        }
+
                         // An empty id (the 255 reset case) or a failed struct connection falls
                         // into the else branch, which clears IoState but still reports success.
                         if (result && !string.IsNullOrEmpty(functionalityValueVariableId) &&
