@@ -228,7 +228,7 @@ namespace CommonNetLib.Controls.TreeGridCtrl.Classes
 		/// <param name="dataItem">DataGrid Cell data item</param>
 		/// <returns>property value, null if not found</returns>
 		/// <remarks>
-		/// Column header is used as property name in the RowModel object.
+		/// The column's sort member path is used as property name in the RowModel object.
 		/// Then, PropertyInfo is called to get properties value
 		/// </remarks>
 		private object GetPropertyObject(System.Windows.Controls.DataGridCell cell, object dataItem)
@@ -238,9 +238,9 @@ namespace CommonNetLib.Controls.TreeGridCtrl.Classes
 			// with a null item.
 			if (cell != null && cell.Column != null && dataItem != null)
 			{
-				// The header must be a string naming a public instance property of the row model.
-				// The match ignores case, so a header "Name" also finds a property "name".
-				string columnName = (string)cell.Column.Header;
+				// The sort member path, taken from the column's binding, names a public instance
+				// property of the row model. The match ignores case.
+				string columnName = cell.Column.SortMemberPath;
 				TreeGridRowModel row = dataItem as TreeGridRowModel;
 				if (row != null)
 				{
