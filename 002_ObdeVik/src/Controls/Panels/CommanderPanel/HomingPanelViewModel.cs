@@ -90,6 +90,7 @@ namespace ObdeVik.Controls.Panels.CommanderPanel
             // and only with a proxy; in every other mode this only forwards to the base class.
             if (mode == UiElementInitializeMode.Minimized && (DtmAxisProxy != null))
             {
+                DtmAxisProxy.Cia402StateChanged -= OnCia402StateChanged;
                 DtmAxisProxy.Cia402StateChanged += OnCia402StateChanged;
                 // Seeds the state once so CanLeave is correct before the first state change event
                 // arrives.
@@ -139,12 +140,16 @@ namespace ObdeVik.Controls.Panels.CommanderPanel
         }
 
         /// <summary>
-        /// Hide stops the auto update of the method parameter and the profile before the base
-        /// release runs.
+        /// Hide stops the auto update of the method parameter and the profile, and the minimized
+        /// release detaches the state handler, before the base release runs.
         /// </summary>
         public override bool Release(UiElementInitializeMode mode)
         {
             Hide();
+            if (mode == UiElementInitializeMode.Minimized && (DtmAxisProxy != null))
+            {
+                DtmAxisProxy.Cia402StateChanged -= OnCia402StateChanged;
+            }
             return base.Release(mode);
         }
         #endregion

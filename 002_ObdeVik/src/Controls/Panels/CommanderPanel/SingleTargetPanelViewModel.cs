@@ -136,8 +136,9 @@ namespace ObdeVik.Controls.Panels.CommanderPanel
             LoggingOpeningView("SingleTargetPanel-Open Before");
             if (mode == UiElementInitializeMode.Minimized && DtmAxisProxy != null)
             {
-                // The handler is attached on each minimized initialization; Release shown here
-                // does not detach it.
+                // The handler is attached on each minimized initialization and detached by the
+                // minimized Release.
+                DtmAxisProxy.Cia402StateChanged -= OnCia402StateChanged;
                 DtmAxisProxy.Cia402StateChanged += OnCia402StateChanged;
                 DeviceState = DtmAxisProxy.Cia402Status;
                 hasInitializedProfiles = InitializeProfiles();
@@ -295,6 +296,10 @@ namespace ObdeVik.Controls.Panels.CommanderPanel
         public override Boolean Release(UiElementInitializeMode mode)
         {
             LoggingOpeningView("SingleTargetPanel-Close Before");
+            if (mode == UiElementInitializeMode.Minimized && DtmAxisProxy != null)
+            {
+                DtmAxisProxy.Cia402StateChanged -= OnCia402StateChanged;
+            }
             var result = base.Release(mode);
             LoggingOpeningView("SingleTargetPanel-Close End");
             return result;
