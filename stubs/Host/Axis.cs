@@ -178,7 +178,7 @@ namespace Host
             return true;
         }
 
-        public bool MoveWithVelocity(int targetVelocity) { return Drive.DeviceState == Drive.State.OperationEnabled && Drive.Get(0x6061, 0) == 3 && Drive.Write(0x60FF, 0, targetVelocity); }
+        public bool MoveWithVelocity(int targetVelocity) { return Drive.DeviceState == Drive.State.OperationEnabled && Drive.Get(0x6061, 0) == (int)Cia402OperationMode.ProfileVelocityMode && Drive.Write(0x60FF, 0, targetVelocity); }
         public bool GetTargetVelocity(ref int targetVelocity) { targetVelocity = (int)Drive.Get(0x60FF, 0); return true; }
         public bool HaltVelocityMovement() { return Drive.Halt(); }
         #endregion

@@ -8,6 +8,7 @@ using System.IO;
 using System.Linq;
 using CommonNetLib.ConfigurationFile.EddFile.ParameterDictionary.Classes;
 using CommonNetLib.ManagedProxy.StatusManager.Definitions;
+using ObdeVik.ManagedProxy.DtmAxis.Definitions;
 using ObdeVik.ManagedProxy.StatusManager.Definitions;
 
 namespace Host
@@ -471,7 +472,7 @@ namespace Host
                 value |= (int)StatuswordBits.TargetReached;
             }
             // Bit 12 in profile velocity mode: speed is 0.
-            if (Get(0x6061, 0) == 3 && Get(0x606C, 0) == 0)
+            if (Get(0x6061, 0) == (int)Cia402OperationMode.ProfileVelocityMode && Get(0x606C, 0) == 0)
             {
                 value |= 0x1000;
             }
@@ -532,7 +533,7 @@ namespace Host
                 {
                     ChangeState(State.OperationEnabled);
                 }
-                if (_state == State.OperationEnabled && (rising & 0x10) != 0 && Get(0x6060, 0) == 1)
+                if (_state == State.OperationEnabled && (rising & 0x10) != 0 && Get(0x6060, 0) == (int)Cia402OperationMode.ProfilePositionMode)
                 {
                     var target = Get(0x607A, 0);
                     MoveTo((cw & 0x40) != 0 ? Get(0x6064, 0) + target : target);
@@ -612,7 +613,7 @@ namespace Host
                     UpdateStatusword();
                     break;
                 case 0x60FF00:
-                    if (_state == State.OperationEnabled && Get(0x6061, 0) == 3)
+                    if (_state == State.OperationEnabled && Get(0x6061, 0) == (int)Cia402OperationMode.ProfileVelocityMode)
                     {
                         Set(0x606C, 0, value);
                         TargetReached = true;
@@ -789,7 +790,7 @@ namespace Host
         /// <summary>Profile position move through the controlword's new set-point bit.</summary>
         public bool MoveToPosition(int target, bool absolute)
         {
-            if (_state != State.OperationEnabled || Get(0x6061, 0) != 1 || !Write(0x607A, 0, target))
+            if (_state != State.OperationEnabled || Get(0x6061, 0) != (int)Cia402OperationMode.ProfilePositionMode || !Write(0x607A, 0, target))
             {
                 return false;
             }
@@ -800,7 +801,7 @@ namespace Host
         /// <summary>Homing: the actual position becomes the home position plus the home offset.</summary>
         public bool FindHome(int method)
         {
-            if (_state != State.OperationEnabled || !Write(0x6060, 0, 6) || !Write(0x6098, 0, method))
+            if (_state != State.OperationEnabled || !Write(0x6060, 0, (int)Cia402OperationMode.HomingMode) || !Write(0x6098, 0, method))
             {
                 return false;
             }
