@@ -76,7 +76,7 @@ internal unsafe partial class Module1
         DataRecorderProxy hr = null;
         // A null pointer yields null without reading any slot. A non-null block whose slot is 0
         // makes ResolveDataRecorderProxy throw.
-        if ((void*)p_pManagedInstance != null)
+        if (p_pManagedInstance != null)
         {
             hr = ResolveDataRecorderProxy((DataRecorderHandle*)p_pManagedInstance);
         }
@@ -89,7 +89,7 @@ internal unsafe partial class Module1
     internal static  RecorderChannelProxy GetRecorderChannelProxy(CInteropManager* manager, void* p_pManagedInstance)
     {
         RecorderChannelProxy hr = null;
-        if ((void*)p_pManagedInstance != null)
+        if (p_pManagedInstance != null)
         {
             hr = ResolveRecorderChannelProxy((RecorderChannelHandle*)p_pManagedInstance);
         }
@@ -102,7 +102,7 @@ internal unsafe partial class Module1
     internal static  RecorderParametersProxy GetRecorderParametersProxy(CInteropManager* manager, void* p_pManagedInstance)
     {
         RecorderParametersProxy hr = null;
-        if ((void*)p_pManagedInstance != null)
+        if (p_pManagedInstance != null)
         {
             hr = ResolveRecorderParametersProxy((RecorderParametersHandle*)p_pManagedInstance);
         }

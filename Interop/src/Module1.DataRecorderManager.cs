@@ -47,7 +47,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe int GetTriggerProxyWrapperValue(CDataRecorderTriggerProxyWrapper* self)
     {
-        return (int)(*(int*)((byte*)(self) + 12));
+        return *(int*)((byte*)(self) + 12);
     }
     /// <summary>
     /// The element count is kept at offset 4 of the container, next to the sentinel pointer at 0.
@@ -84,7 +84,7 @@ internal partial class Module1
                     *(int*)(_Pprev + 0) = (int)_Pnode;
                     *(int*)((byte*)_Pnode + 4) = (int)_Pprev;
                     delete(_Removed);
-                    *(int*)((byte*)self + 4) = (int)(*(int*)((byte*)self + 4) - 1);
+                    *(int*)((byte*)self + 4) = *(int*)((byte*)self + 4) - 1;
                     // _Pnode already holds the successor, so the advance below is skipped. In a
                     // do-while, continue still tests the condition, so the loop ends when the
                     // successor is the sentinel.
@@ -110,7 +110,7 @@ internal partial class Module1
     }
     internal static unsafe std.NativeOperatorHelperSeven* AssignStdNodeAllocator(std.NativeOperatorHelperSeven* self)
     {
-        return (std.NativeOperatorHelperSeven*)(self);
+        return self;
     }
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool InitTriggerProxy(CInteropManager* self)
@@ -151,12 +151,12 @@ internal partial class Module1
         if (mic != null) {
             mic.ResetCallbackInterface();
         }
-        if (*(int*)(self + 0) != (int)(0))
+        if (*(int*)(self + 0) != 0)
         {
             // The slot is cleared before the handle is freed, so the manager never points at freed
             // memory, and a second call sees zero and returns false.
             var pc = (TriggerProxyHandle*)(*(int*)(self + 0));
-            *(int*)(self + 0) = (int)(0);
+            *(int*)(self + 0) = 0;
             if (pc != null)
             {
                 // Both the GCHandle and the native cell must be released, or the managed object or
@@ -182,7 +182,7 @@ internal partial class Module1
         if (*(uint*)((byte*)self + 0x10) != (uint)(0))
         {
             var pc = (TriggerCallbackHandle*)(*(int*)((byte*)self + 0x10));
-            *(int*)((byte*)self + 0x10) = (int)(0);
+            *(int*)((byte*)self + 0x10) = 0;
             if (pc != null)
             {
                 FreeTriggerCallbackHandle(pc);
@@ -204,7 +204,7 @@ internal partial class Module1
     {
         TriggerProxyHandle* result = default(TriggerProxyHandle*);
         bool success = false;
-        if (*(void**)p_rpManagedInstance == null)
+        if (*p_rpManagedInstance == null)
         {
             var dataRecorderTriggerProxy = new ObdeVik.ManagedProxy.DataRecorderManager.Configuration.Triggers.DataRecorderTriggerProxy();
             // The native handle is a single 4-byte cell holding the GCHandle value, so this layout
@@ -237,7 +237,7 @@ internal partial class Module1
                     delete(handle);
                 }
             }
-            *(void**)p_rpManagedInstance = result;
+            *p_rpManagedInstance = result;
             success = true;
         }
         return success;
@@ -250,7 +250,7 @@ internal partial class Module1
     {
         TriggerCallbackHandle* result = default(TriggerCallbackHandle*);
         bool success = false;
-        if (*(void**)p_rpManagedInstance == null)
+        if (*p_rpManagedInstance == null)
         {
             var @object = new DataRecorderTriggerProxyCallbackWrapper();
             var handle = (TriggerCallbackHandle*)@new(4u);
@@ -276,7 +276,7 @@ internal partial class Module1
                     delete(handle);
                 }
             }
-            *(void**)p_rpManagedInstance = result;
+            *p_rpManagedInstance = result;
             success = true;
         }
         return success;
@@ -287,7 +287,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void ResetTriggerCallbackInterface(CInteropManager* self, void** p_rpManagedInstance)
     {
-        var q = *(void**)(p_rpManagedInstance);
+        var q = *p_rpManagedInstance;
         CommonNetLib.InteropFramework.Interfaces.IInteropCallbackInit mic = null;
         if (q != null) {
             mic = ResolveCallbackInit((CallbackInitHandle*)(q));
@@ -307,7 +307,7 @@ internal partial class Module1
         if (*(uint*)(p_rpManagedInstance) != (uint)(0))
         {
             var pc = (TriggerProxyHandle*)(*(int*)(p_rpManagedInstance));
-            *(int*)(p_rpManagedInstance) = (int)(0);
+            *(int*)(p_rpManagedInstance) = 0;
             if (pc != null)
             {
                 FreeTriggerProxyHandle(pc);
@@ -324,7 +324,7 @@ internal partial class Module1
         if (*(uint*)(p_rpManagedInstance) != (uint)(0))
         {
             var pc = (TriggerCallbackHandle*)(*(int*)(p_rpManagedInstance));
-            *(int*)(p_rpManagedInstance) = (int)(0);
+            *(int*)(p_rpManagedInstance) = 0;
             if (pc != null)
             {
                 FreeTriggerCallbackHandle(pc);
@@ -422,7 +422,7 @@ internal partial class Module1
     }
     internal static unsafe CIDataRecorderManagerProxyCallback* AssignManagerProxyCallback(CIDataRecorderManagerProxyCallback* self, CIDataRecorderManagerProxyCallback* other)
     {
-        return (CIDataRecorderManagerProxyCallback*)(self);
+        return self;
     }
     /// <summary>
     /// Same flag rule: cleanup always, delete only when bit 0 is set.
@@ -439,12 +439,12 @@ internal partial class Module1
     internal static unsafe std.NativeIteratorIo* GetConfigurationListBegin(std.NativeIteratorList* self, std.NativeIteratorIo* target)
     {
         *(int*)(target + 0) = *(int*)(self + 0);
-        return (std.NativeIteratorIo*)(target);
+        return target;
     }
     internal static unsafe std.NativeIteratorIq* GetChannelSamplesListBegin(std.NativeIteratorPairIp* self, std.NativeIteratorIq* target)
     {
         *(int*)(target + 0) = *(int*)(self + 0);
-        return (std.NativeIteratorIq*)(target);
+        return target;
     }
     internal static unsafe CDataRecorderChannelSamplesProxyWrapper** GetChannelSamplesValue(std.NativeIteratorIq* self)
     {
@@ -470,7 +470,7 @@ internal partial class Module1
     internal static unsafe std.NativeIteratorIl* GetConfigurationListBegin(std.NativeIteratorList* self, std.NativeIteratorIl* target)
     {
         *(int*)(target + 0) = *(int*)(self + 0);
-        return (std.NativeIteratorIl*)(target);
+        return target;
     }
     internal static unsafe void DeleteNodeHandle(std.NativeNodeHandle* self)
     {
@@ -486,12 +486,12 @@ internal partial class Module1
     }
     internal static unsafe std.NativeOperatorHelperEight* AssignConfigurationAllocator(std.NativeOperatorHelperEight* self)
     {
-        return (std.NativeOperatorHelperEight*)(self);
+        return self;
     }
     [System.Runtime.CompilerServices.SpecialName]
     internal static unsafe std.NativeOperatorHelperEight* AssignConfigurationAllocator(std.NativeOperatorHelperEight* self, std.NativeOperatorHelperEight* other)
     {
-        return (std.NativeOperatorHelperEight*)(self);
+        return self;
     }
     internal static unsafe std.NativeListIz._Node** GetChannelSamplesNextNode(std.NativeListIz._Node* _Pnode)
     {
@@ -499,8 +499,8 @@ internal partial class Module1
     }
     internal static unsafe std.NativeIteratorIq* ConstructChannelSamplesIterator(std.NativeIteratorIq* self, std.NativeListIz._Node* _Pnode, std.NativeListPointerIy* _Plist)
     {
-        *(std.NativeListIz._Node**)(self + 0) = (std.NativeListIz._Node*)(_Pnode);
-        return (std.NativeIteratorIq*)(self);
+        *(std.NativeListIz._Node**)(self + 0) = _Pnode;
+        return self;
     }
     internal static unsafe CDataRecorderChannelSamplesProxyWrapper** GetChannelSamplesConstValue(std.NativeIteratorIr* self)
     {
@@ -513,8 +513,8 @@ internal partial class Module1
     }
     internal static unsafe std.NativeIteratorIo* ConstructConfigurationIterator(std.NativeIteratorIo* self, std.NativeListIx._Node* _Pnode, std.NativeNodeHandle* _Plist)
     {
-        *(std.NativeListIx._Node**)(self + 0) = (std.NativeListIx._Node*)(_Pnode);
-        return (std.NativeIteratorIo*)(self);
+        *(std.NativeListIx._Node**)(self + 0) = _Pnode;
+        return self;
     }
     internal static unsafe CDataRecorderConfigurationProxyWrapper** GetConfigurationConstValue(std.NativeIteratorIl* self)
     {
@@ -535,7 +535,7 @@ internal partial class Module1
     }
     internal static unsafe std.NativeListIx* ConstructConfigurationList(std.NativeListIx* self, std.NativeOperatorHelperEight* _Al)
     {
-        return (std.NativeListIx*)(self);
+        return self;
     }
     internal static unsafe void DeallocateConfigurationNode(std.NativeAllocatorJa* self, std.NativeListIx._Node* _Ptr, uint __unnamed001)
     {
@@ -551,23 +551,23 @@ internal partial class Module1
     }
     internal static unsafe std.NativeIteratorIr* ConstructChannelSamplesConstIterator(std.NativeIteratorIr* self, std.NativeListIz._Node* _Pnode, std.NativeListPointerIy* _Plist)
     {
-        *(std.NativeListIz._Node**)(self + 0) = (std.NativeListIz._Node*)(_Pnode);
-        return (std.NativeIteratorIr*)(self);
+        *(std.NativeListIz._Node**)(self + 0) = _Pnode;
+        return self;
     }
     internal static unsafe std.NativeIteratorIl* ConstructConfigurationConstIterator(std.NativeIteratorIl* self, std.NativeListIx._Node* _Pnode, std.NativeNodeHandle* _Plist)
     {
-        *(std.NativeListIx._Node**)(self + 0) = (std.NativeListIx._Node*)(_Pnode);
-        return (std.NativeIteratorIl*)(self);
+        *(std.NativeListIx._Node**)(self + 0) = _Pnode;
+        return self;
     }
     internal static unsafe std.NativeIteratorJb* ConstructChannelSamplesUncheckedIterator(std.NativeIteratorJb* self, std.NativeListIz._Node* _Pnode, std.NativeListPointerIy* _Plist)
     {
-        *(std.NativeListIz._Node**)(self) = (std.NativeListIz._Node*)(_Pnode);
-        return (std.NativeIteratorJb*)(self);
+        *(std.NativeListIz._Node**)(self) = _Pnode;
+        return self;
     }
     internal static unsafe std.NativeIteratorJc* ConstructConfigurationUncheckedIterator(std.NativeIteratorJc* self, std.NativeListIx._Node* _Pnode, std.NativeNodeHandle* _Plist)
     {
-        *(std.NativeListIx._Node**)(self) = (std.NativeListIx._Node*)(_Pnode);
-        return (std.NativeIteratorJc*)(self);
+        *(std.NativeListIx._Node**)(self) = _Pnode;
+        return self;
     }
     internal static unsafe ObdeVik.ManagedProxy.DataRecorderManager.Recorder.ChannelSamples.DataRecorderChannelSamplesProxy GetChannelSamplesProxy(CInteropManager* self)
     {
@@ -601,7 +601,7 @@ internal partial class Module1
     }
     internal static unsafe std.NativeAllocatorJa* ConstructConfigurationNodeAllocator(std.NativeAllocatorJa* self, std.NativeOperatorHelperEight* other)
     {
-        return (std.NativeAllocatorJa*)(self);
+        return self;
     }
     internal static unsafe void DestroyConfigurationNodePointer(std.NativeAllocatorJa* self, std.NativeListIx._Node* _Ptr)
     {
@@ -616,7 +616,7 @@ internal partial class Module1
     }
     internal static unsafe std.bidirectional_iterator_tag* ConstructIteratorCategory(std.bidirectional_iterator_tag* self, std.NativeIteratorIl* other)
     {
-        return (std.bidirectional_iterator_tag*)(self);
+        return self;
     }
     internal static unsafe void DestroyConfigurationNodeValue(std.NativeListIx._Node* _Ptr)
     {
@@ -646,7 +646,7 @@ internal partial class Module1
     }
     internal static unsafe CDataRecorderConfigurationProxyWrapper** ForwardConfigurationValue(CDataRecorderConfigurationProxyWrapper** _Val)
     {
-        return (CDataRecorderConfigurationProxyWrapper**)(_Val);
+        return _Val;
     }
     /// <summary>
     /// Copies the pointer into the given place, skipping a null destination. If the copy throws,
@@ -655,7 +655,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void ConstructConfigurationValue(std.NativeOperatorHelperEight* _Alval, CDataRecorderConfigurationProxyWrapper** _Pdest, CDataRecorderConfigurationProxyWrapper** _Src)
     {
-        var destination = (CDataRecorderConfigurationProxyWrapper**)(_Pdest);
+        var destination = _Pdest;
         void* place = (void*)_Pdest;
         bool ok = false;
         try 
@@ -676,7 +676,7 @@ internal partial class Module1
     }
     internal static unsafe void ConstructConfigurationElement(std.NativeOperatorHelperEight* self, CDataRecorderConfigurationProxyWrapper** _Ptr, CDataRecorderConfigurationProxyWrapper** _Val)
     {
-        var destination = (CDataRecorderConfigurationProxyWrapper**)(_Ptr);
+        var destination = _Ptr;
         void* place = (void*)_Ptr;
         bool ok = false;
         try 
@@ -697,11 +697,11 @@ internal partial class Module1
     }
     internal static unsafe CDataRecorderConfigurationProxyWrapper** MoveConfigurationValue(CDataRecorderConfigurationProxyWrapper** _Arg)
     {
-        return (CDataRecorderConfigurationProxyWrapper**)(_Arg);
+        return _Arg;
     }
     internal static unsafe void ConstructConfigurationPointer(CDataRecorderConfigurationProxyWrapper** _Ptr, CDataRecorderConfigurationProxyWrapper** _Val)
     {
-        var destination = (CDataRecorderConfigurationProxyWrapper**)(_Ptr);
+        var destination = _Ptr;
         void* place = (void*)_Ptr;
         bool ok = false;
         try 
@@ -725,7 +725,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe int GetManagerProxyWrapperValue(CDataRecorderManagerProxyWrapper* self)
     {
-        return (int)(*(int*)((byte*)(self) + 12));
+        return *(int*)((byte*)(self) + 12);
     }
     internal static unsafe uint GetConfigurationListSize(std.NativeIteratorList* self)
     {
@@ -755,7 +755,7 @@ internal partial class Module1
                     *(int*)(_Pprev + 0) = (int)_Pnode;
                     *(int*)((byte*)_Pnode + 4) = (int)_Pprev;
                     delete(_Removed);
-                    *(int*)((byte*)self + 4) = (int)(*(int*)((byte*)self + 4) - 1);
+                    *(int*)((byte*)self + 4) = *(int*)((byte*)self + 4) - 1;
                     // Skips the advance below because _Pnode is already the successor.
                     continue;
                 }
@@ -800,10 +800,10 @@ internal partial class Module1
         if (mic != null) {
             mic.ResetCallbackInterface();
         }
-        if (*(int*)(self + 0) != (int)(0))
+        if (*(int*)(self + 0) != 0)
         {
             var pc = (ManagerProxyHandle*)(*(int*)(self + 0));
-            *(int*)(self + 0) = (int)(0);
+            *(int*)(self + 0) = 0;
             if (pc != null)
             {
                 FreeManagerProxyHandle(pc);
@@ -826,7 +826,7 @@ internal partial class Module1
         if (*(uint*)((byte*)self + 0x10) != (uint)(0))
         {
             var pc = (ManagerCallbackHandle*)(*(int*)((byte*)self + 0x10));
-            *(int*)((byte*)self + 0x10) = (int)(0);
+            *(int*)((byte*)self + 0x10) = 0;
             if (pc != null)
             {
                 FreeManagerCallbackHandle(pc);
@@ -857,7 +857,7 @@ internal partial class Module1
     {
         ManagerProxyHandle* result = default(ManagerProxyHandle*);
         bool success = false;
-        if (*(void**)p_rpManagedInstance == null)
+        if (*p_rpManagedInstance == null)
         {
             var dataRecorderManagerProxy = new ObdeVik.ManagedProxy.DataRecorderManager.DataRecorderManagerProxy();
             var handle = (ManagerProxyHandle*)@new(4u);
@@ -883,7 +883,7 @@ internal partial class Module1
                     delete(handle);
                 }
             }
-            *(void**)p_rpManagedInstance = result;
+            *p_rpManagedInstance = result;
             success = true;
         }
         return success;
@@ -896,7 +896,7 @@ internal partial class Module1
     {
         ManagerCallbackHandle* result = default(ManagerCallbackHandle*);
         bool success = false;
-        if (*(void**)p_rpManagedInstance == null)
+        if (*p_rpManagedInstance == null)
         {
             var @object = new DataRecorderManagerProxyCallbackWrapper();
             var handle = (ManagerCallbackHandle*)@new(4u);
@@ -922,14 +922,14 @@ internal partial class Module1
                     delete(handle);
                 }
             }
-            *(void**)p_rpManagedInstance = result;
+            *p_rpManagedInstance = result;
             success = true;
         }
         return success;
     }
     internal static unsafe void ResetManagerCallbackInterface(CInteropManager* self, void** p_rpManagedInstance)
     {
-        var q = *(void**)(p_rpManagedInstance);
+        var q = *p_rpManagedInstance;
         CommonNetLib.InteropFramework.Interfaces.IInteropCallbackInit mic = null;
         if (q != null) {
             mic = ResolveCallbackInit((CallbackInitHandle*)(q));
@@ -948,7 +948,7 @@ internal partial class Module1
         if (*(uint*)(p_rpManagedInstance) != (uint)(0))
         {
             var pc = (ManagerProxyHandle*)(*(int*)(p_rpManagedInstance));
-            *(int*)(p_rpManagedInstance) = (int)(0);
+            *(int*)(p_rpManagedInstance) = 0;
             if (pc != null)
             {
                 FreeManagerProxyHandle(pc);
@@ -965,7 +965,7 @@ internal partial class Module1
         if (*(uint*)(p_rpManagedInstance) != (uint)(0))
         {
             var pc = (ManagerCallbackHandle*)(*(int*)(p_rpManagedInstance));
-            *(int*)(p_rpManagedInstance) = (int)(0);
+            *(int*)(p_rpManagedInstance) = 0;
             if (pc != null)
             {
                 FreeManagerCallbackHandle(pc);
@@ -1064,7 +1064,7 @@ internal partial class Module1
     }
     internal static unsafe CIDataRecorderChannelSamplesProxyCallback* AssignChannelSamplesCallback(CIDataRecorderChannelSamplesProxyCallback* self, CIDataRecorderChannelSamplesProxyCallback* other)
     {
-        return (CIDataRecorderChannelSamplesProxyCallback*)(self);
+        return self;
     }
     /// <summary>
     /// Copies the head node pointer out of the list into the iterator cell; no nodes are touched.
@@ -1072,7 +1072,7 @@ internal partial class Module1
     internal static unsafe std.NativeIteratorJi* GetSampleListBegin(std.NativeSampleListJh* self, std.NativeIteratorJi* target)
     {
         *(int*)(target + 0) = *(int*)(self + 0);
-        return (std.NativeIteratorJi*)(target);
+        return target;
     }
     internal static unsafe CDataRecorderSampleProxyWrapper** GetSampleValue(std.NativeIteratorJi* self)
     {
@@ -1089,8 +1089,8 @@ internal partial class Module1
     }
     internal static unsafe std.NativeIteratorJi* ConstructSampleIterator(std.NativeIteratorJi* self, std.NativeSampleListJl._Node* _Pnode, std.ListAllocator* _Plist)
     {
-        *(std.NativeSampleListJl._Node**)(self + 0) = (std.NativeSampleListJl._Node*)(_Pnode);
-        return (std.NativeIteratorJi*)(self);
+        *(std.NativeSampleListJl._Node**)(self + 0) = _Pnode;
+        return self;
     }
     internal static unsafe CDataRecorderSampleProxyWrapper** GetSampleConstValue(std.ListIteratorHandle* self)
     {

@@ -20,7 +20,7 @@ internal partial class Module1
         IntPtr iPtr = new IntPtr(*(Int32*)s);
         GCHandle gcHandle1 = (GCHandle)iPtr;
         gcHandle1.Free();
-        *(Int32*)s = (Int32)0;
+        *(Int32*)s = 0;
         return;
     }
 
@@ -45,7 +45,7 @@ internal partial class Module1
         IntPtr iPtr = new IntPtr(*(Int32*)s);
         GCHandle gcHandle1 = (GCHandle)iPtr;
         gcHandle1.Free();
-        *(Int32*)s = (Int32)0;
+        *(Int32*)s = 0;
         return;
     }
 
@@ -486,7 +486,7 @@ internal partial class Module1
         IntPtr iPtr = new IntPtr(*(Int32*)s);
         GCHandle gcHandle1 = (GCHandle)iPtr;
         gcHandle1.Free();
-        *(Int32*)s = (Int32)0;
+        *(Int32*)s = 0;
         return;
     }
 
@@ -504,7 +504,7 @@ internal partial class Module1
         IntPtr iPtr = new IntPtr(*(Int32*)s);
         GCHandle gcHandle1 = (GCHandle)iPtr;
         gcHandle1.Free();
-        *(Int32*)s = (Int32)0;
+        *(Int32*)s = 0;
         return;
     }
 
@@ -920,7 +920,7 @@ internal partial class Module1
         IntPtr iPtr = new IntPtr(*(Int32*)s);
         GCHandle gcHandle1 = (GCHandle)iPtr;
         gcHandle1.Free();
-        *(Int32*)s = (Int32)0;
+        *(Int32*)s = 0;
         return;
     }
 
@@ -938,7 +938,7 @@ internal partial class Module1
         IntPtr iPtr = new IntPtr(*(Int32*)s);
         GCHandle gcHandle1 = (GCHandle)iPtr;
         gcHandle1.Free();
-        *(Int32*)s = (Int32)0;
+        *(Int32*)s = 0;
         return;
     }
 
@@ -1220,7 +1220,7 @@ internal partial class Module1
         IntPtr iPtr = new IntPtr(*(Int32*)s);
         GCHandle gcHandle1 = (GCHandle)iPtr;
         gcHandle1.Free();
-        *(Int32*)s = (Int32)0;
+        *(Int32*)s = 0;
         return;
     }
 
@@ -1238,7 +1238,7 @@ internal partial class Module1
         IntPtr iPtr = new IntPtr(*(Int32*)s);
         GCHandle gcHandle1 = (GCHandle)iPtr;
         gcHandle1.Free();
-        *(Int32*)s = (Int32)0;
+        *(Int32*)s = 0;
         return;
     }
 

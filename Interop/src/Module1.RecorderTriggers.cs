@@ -279,7 +279,7 @@ internal partial class Module1
 				}
 			}
 
-			*(void**)p_rpManagedInstance = rpResult;
+			*p_rpManagedInstance = rpResult;
 			res = true;
 		}
 		return res;
@@ -316,7 +316,7 @@ internal partial class Module1
 				}
 			}
 
-			*(void**)p_rpManagedInstance = rpResult;
+			*p_rpManagedInstance = rpResult;
 			res = true;
 		}
 		return res;
@@ -616,7 +616,7 @@ internal partial class Module1
 				}
 			}
 
-			*(void**)p_rpManagedInstance = rpResult;
+			*p_rpManagedInstance = rpResult;
 			res = true;
 		}
 		return res;
@@ -653,7 +653,7 @@ internal partial class Module1
 				}
 			}
 
-			*(void**)p_rpManagedInstance = rpResult;
+			*p_rpManagedInstance = rpResult;
 			res = true;
 		}
 		return res;
@@ -960,7 +960,7 @@ internal partial class Module1
 				}
 			}
 
-			*(void**)p_rpManagedInstance = rpResult;
+			*p_rpManagedInstance = rpResult;
 			res = true;
 		}
 		return res;
@@ -997,7 +997,7 @@ internal partial class Module1
 				}
 			}
 
-			*(void**)p_rpManagedInstance = rpResult;
+			*p_rpManagedInstance = rpResult;
 			res = true;
 		}
 		return res;
@@ -1301,7 +1301,7 @@ internal partial class Module1
 				}
 			}
 
-			*(void**)p_rpManagedInstance = rpResult;
+			*p_rpManagedInstance = rpResult;
 			res = true;
 		}
 		return res;
@@ -1338,7 +1338,7 @@ internal partial class Module1
 				}
 			}
 
-			*(void**)p_rpManagedInstance = rpResult;
+			*p_rpManagedInstance = rpResult;
 			res = true;
 		}
 		return res;
