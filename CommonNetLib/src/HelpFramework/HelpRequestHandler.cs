@@ -269,15 +269,15 @@ namespace CommonNetLib.HelpFramework
 
         private static bool IsOriginalSourceHelpSinkProvider(RoutedEventArgs e)
         {
-            bool isOSWindow = false;
+            bool isHelpSinkProvider = false;
             IHelpSinkProviderView helpSinkView = e.OriginalSource as IHelpSinkProviderView;
 
             if (helpSinkView != null)
             {
-                isOSWindow = true;
+                isHelpSinkProvider = true;
             }
 
-            return isOSWindow;
+            return isHelpSinkProvider;
         }
 
         private static uint GetHelpId(DependencyObject obj)

@@ -708,10 +708,10 @@ namespace CommonNetLib.Controls.ChartCtrl.FixDivPlot.Wpf
 
         private ManipulatorBase GetManipulator(MouseButtonEventArgs e)
         {
-            // altPressed actually reads the Shift keys. Left-click precedence is: double click
+            // Left-click precedence is: double click
             // resets the view, Ctrl alone toggles the tracker, Shift alone toggles
             // sample-and-hold, and anything else starts a rectangle zoom.
-            var altPressed = Keyboard.IsKeyDown(Key.LeftShift) || Keyboard.IsKeyDown(Key.RightShift);
+            var shiftPressed = Keyboard.IsKeyDown(Key.LeftShift) || Keyboard.IsKeyDown(Key.RightShift);
             var ctrlPressed = Keyboard.IsKeyDown(Key.LeftCtrl) || Keyboard.IsKeyDown(Key.RightCtrl);
 
             var leftBtnPressed = e.LeftButton == MouseButtonState.Pressed;
@@ -723,12 +723,12 @@ namespace CommonNetLib.Controls.ChartCtrl.FixDivPlot.Wpf
                 {
                     manipulator = new ResetManipulator(this);
                 }
-                else if (ctrlPressed && !altPressed)
+                else if (ctrlPressed && !shiftPressed)
                 {
                     IsTrackerVisible = !IsTrackerVisible;
                     e.Handled = true;
                 }
-                else if(altPressed && !ctrlPressed)
+                else if(shiftPressed && !ctrlPressed)
                 {
                     ToggleSampleAndHold();                    
                 }
