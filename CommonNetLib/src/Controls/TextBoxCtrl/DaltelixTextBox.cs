@@ -1333,8 +1333,7 @@ namespace CommonNetLib.Controls.TextBoxCtrl
             // Top mode has a bug which causes the tooltip to be hidden when mouse hovers on the text
             var placement3 = new CustomPopupPlacement(new Point(targetSize.Width - popupSize.Width, -targetSize.Height - 1), PopupPrimaryAxis.Horizontal);
 
-            CustomPopupPlacement[] ttplaces = {placement1, placement2, placement3};
-            return ttplaces;
+            return new[] {placement1, placement2, placement3};
         }
 
         /// <summary>

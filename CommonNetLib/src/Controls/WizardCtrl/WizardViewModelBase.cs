@@ -963,16 +963,14 @@ namespace CommonNetLib.Controls.WizardCtrl {
         private bool IsFirstPage() {
             int index = GetPageIndex(_activePage);
             // Back is disabled on the first selectable page, even if that page is hidden.
-            bool result = (index == GetFirstSelectablePageIndex());
-            return result;
+            return (index == GetFirstSelectablePageIndex());
         }
 
         private bool IsLastPage() {
             int index = GetPageIndex(_activePage);
             // Next is disabled only on the last flat index; hidden pages after the current one do
             // not disable it.
-            bool result = (index == PagesCount - 1);
-            return result;
+            return (index == PagesCount - 1);
         }
 
         private void UpdateButtonStates() {

@@ -276,8 +276,7 @@ namespace CommonNetLib.Controls.TreeGridCtrl.Classes
 			// formatted text that the cell shows. The value is null when the item is not a
 			// TreeGridRowModel or the property is missing.
 			object propertyItem = GetPropertyObject(cell, dataItem);
-			DataTemplate dataTemplate = SelectTemplate(propertyItem, cell, editing);
-			return dataTemplate;
+			return SelectTemplate(propertyItem, cell, editing);
 		}
 		/// <summary>
 		/// Select template by calling Template Selectors (in the order of priority) 
