@@ -160,7 +160,7 @@ namespace CommonNetLib.Controls.TreeGridCtrl {
                 // here. Replacing RowSorter later changes the comparer only once ResortRows or a
                 // header click reassigns CustomSort.
                 _dataRowsView.CustomSort =
-                    (IComparer)this.RowSorter;
+                    this.RowSorter;
             }
         }
 
@@ -538,7 +538,7 @@ namespace CommonNetLib.Controls.TreeGridCtrl {
                     // view.
                     _dataRowsView.CustomSort = null;
                     _dataRowSorter.PropertyName = columnName;
-                    _dataRowsView.CustomSort = (IComparer)_dataRowSorter;
+                    _dataRowsView.CustomSort = _dataRowSorter;
                 } else {
                     // Queued rather than waited for, so the new order may not be applied yet when
                     // this method returns.
@@ -546,7 +546,7 @@ namespace CommonNetLib.Controls.TreeGridCtrl {
                                               (Action)(() => {
                                                            this._dataRowsView.CustomSort = null;
                                                            _dataRowSorter.PropertyName = columnName;
-                                                           _dataRowsView.CustomSort = (IComparer)_dataRowSorter;
+                                                           _dataRowsView.CustomSort = _dataRowSorter;
                                                        }));
                 }
             }
@@ -712,7 +712,7 @@ namespace CommonNetLib.Controls.TreeGridCtrl {
                         _dataRowsView.CustomSort = null;
                         _dataRowSorter.PropertyName = e.Column.SortMemberPath;
                         _dataRowSorter.ToggleSortDirection();
-                        _dataRowsView.CustomSort = (IComparer)_dataRowSorter;
+                        _dataRowsView.CustomSort = _dataRowSorter;
                         // Keeps the header arrow in step with the sorter's direction.
                         e.Column.SortDirection = _dataRowSorter.SortDirection;
                         // Marking the event handled stops the DataGrid from adding its own
@@ -726,7 +726,7 @@ namespace CommonNetLib.Controls.TreeGridCtrl {
                                                       _dataRowsView.CustomSort = null;
                                                       _dataRowSorter.PropertyName = e.Column.SortMemberPath;
                                                       _dataRowSorter.ToggleSortDirection();
-                                                      _dataRowsView.CustomSort = (IComparer)_dataRowSorter;
+                                                      _dataRowsView.CustomSort = _dataRowSorter;
                                                       e.Column.SortDirection = _dataRowSorter.SortDirection;
                                                       e.Handled = true;
                                                   }));
