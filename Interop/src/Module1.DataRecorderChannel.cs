@@ -196,7 +196,7 @@ internal partial class Module1
 
 	internal unsafe static void* DeleteChannelVariableProxyWrapper(CDataRecorderChannelVariableProxyWrapper* wrapper, uint flags)
 	{
-		global::Module1.cre(wrapper);
+		global::Module1.DestructDataRecorderChannelVariableProxyWrapper(wrapper);
 		if ((flags & 1u) != 0u)
 		{
 			global::Module1.delete(wrapper);
@@ -487,7 +487,7 @@ internal partial class Module1
 
 	internal unsafe static void* DeleteChannelProxyWrapper(CDataRecorderChannelProxyWrapper* wrapper, uint flags)
 	{
-		global::Module1.cub(wrapper);
+		global::Module1.DestructDataRecorderChannelProxyWrapper(wrapper);
 		if ((flags & 1u) != 0u)
 		{
 			global::Module1.delete(wrapper);
@@ -544,7 +544,7 @@ internal partial class Module1
 
 	internal unsafe static StdListNodes._Node* AllocateStdNodes(StdNodeAllocatorBase* allocator, uint _Count)
 	{
-		return global::Module1.cta(_Count, 0);
+		return global::Module1.AllocateChannelVariableListNodes(_Count, 0);
 	}
 
 	/// <summary>
@@ -586,13 +586,13 @@ internal partial class Module1
 	internal unsafe static void InsertStdListRange(StdList* list, StdListIterator _Where, StdListIterator _First, StdListIterator _Last)
 	{
 		global::std.forward_iterator_tag forwardIteratorTag = default(global::std.forward_iterator_tag);
-		global::Module1.cte(list, _Where, _First, _Last, forwardIteratorTag);
+		global::Module1.InsertChannelVariableListRange(list, _Where, _First, _Last, forwardIteratorTag);
 	}
 
 	internal unsafe static void AppendStdListRange(StdList* list, StdListIterator _First, StdListIterator _Last)
 	{
 		global::std.input_iterator_tag input_iterator_tag = default(global::std.input_iterator_tag);
-		global::Module1.ctf(list, _First, _Last, input_iterator_tag);
+		global::Module1.AppendChannelVariableListRange(list, _First, _Last, input_iterator_tag);
 	}
 
 	internal unsafe static void DestroyStdNode(StdNodeAllocatorBase* _Alval, StdListNodes._Node* _Pdest)
@@ -1135,7 +1135,7 @@ internal partial class Module1
 
 	internal unsafe static void* DeleteConfigurationProxyWrapper(CDataRecorderConfigurationProxyWrapper* wrapper, uint flags)
 	{
-		global::Module1.cvm(wrapper);
+		global::Module1.DestructDataRecorderConfigurationProxyWrapper(wrapper);
 		if ((flags & 1u) != 0u)
 		{
 			global::Module1.delete(wrapper);
@@ -1151,7 +1151,7 @@ internal partial class Module1
 
 	internal unsafe static void* DeleteSamplingProxyWrapper(CDataRecorderSamplingProxyWrapper* wrapper, uint flags)
 	{
-		global::Module1.cyz(wrapper);
+		global::Module1.DestructDataRecorderSamplingProxyWrapper(wrapper);
 		if ((flags & 1u) != 0u)
 		{
 			global::Module1.delete(wrapper);
@@ -1161,7 +1161,7 @@ internal partial class Module1
 
 	internal unsafe static void* DeleteTriggerProxyWrapper(CDataRecorderTriggerProxyWrapper* wrapper, uint flags)
 	{
-		global::Module1.daw(wrapper);
+		global::Module1.DestructDataRecorderTriggerProxyWrapper(wrapper);
 		if ((flags & 1u) != 0u)
 		{
 			global::Module1.delete(wrapper);
@@ -1216,7 +1216,7 @@ internal partial class Module1
 
 	internal unsafe static ListNodes._Node* AllocateStdListNodes(NodeAllocator* allocator, uint _Count)
 	{
-		return global::Module1.cwx(_Count, 0);
+		return global::Module1.AllocateTriggerAttributeListNodes(_Count, 0);
 	}
 
 	internal unsafe static NativeListValue* InitStdListNode(NativeListValue* listValue, ListNodes._Node* _Pnode, StdNodeHandleOwner* _Plist)

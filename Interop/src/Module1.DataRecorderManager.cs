@@ -413,7 +413,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void* DisposeChannelSamplesWrapper(CDataRecorderChannelSamplesProxyWrapper* self, uint flags)
     {
-        dgx(self);
+        DestructDataRecorderChannelSamplesProxyWrapper(self);
         if ((flags & 1) != 0)
         {
             delete(self);
@@ -429,7 +429,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void* DisposeManagerProxyWrapper(CDataRecorderManagerProxyWrapper* self, uint flags)
     {
-        dev(self);
+        DestructDataRecorderManagerProxyWrapper(self);
         if ((flags & 1) != 0)
         {
             delete(self);
@@ -543,7 +543,7 @@ internal partial class Module1
     }
     internal static unsafe std.NativeListIx._Node* AllocateConfigurationNodes(std.NativeAllocatorJa* self, uint _Count)
     {
-        return ddz(_Count, 0);
+        return AllocateConfigurationListNodes(_Count, 0);
     }
     internal static unsafe CDataRecorderChannelSamplesProxyWrapper** GetChannelSamplesNodeValue(std.NativeListIz._Node* _Pnode)
     {
@@ -585,12 +585,12 @@ internal partial class Module1
     internal static unsafe void InsertConfigurationRange(std.NativeIteratorList* self, std.NativeIteratorIl _Where, std.NativeIteratorIl _First, std.NativeIteratorIl _Last)
     {
         std.forward_iterator_tag _Cat = default(std.forward_iterator_tag);
-        ded(self, _Where, _First, _Last, _Cat);
+        InsertConfigurationListRange(self, _Where, _First, _Last, _Cat);
     }
     internal static unsafe void AssignConfigurationRange(std.NativeIteratorList* self, std.NativeIteratorIl _First, std.NativeIteratorIl _Last)
     {
         std.input_iterator_tag tag = default(std.input_iterator_tag);
-        dee(self, _First, _Last, tag);
+        AppendConfigurationListRange(self, _First, _Last, tag);
     }
     /// <summary>
     /// Elements are raw pointers, so destroying a node's value does nothing; the wrappers they
@@ -1055,7 +1055,7 @@ internal partial class Module1
     }
     internal static unsafe void* DisposeSampleWrapper(CDataRecorderSampleProxyWrapper* self, uint flags)
     {
-        dhs(self);
+        DestructDataRecorderSampleProxyWrapper(self);
         if ((flags & 1) != 0)
         {
             delete(self);

@@ -58,12 +58,12 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Bit 0 of t decides whether s is deleted after dvu runs. The pointer is returned either way
+    /// Bit 0 of t decides whether s is deleted after DestructDiagnosticsTestProxyWrapper runs. The pointer is returned either way
     /// and must not be dereferenced once deleted.
     /// </summary>
     internal unsafe static void* DestroyTestProxyWrapper(CDiagnosticsTestProxyWrapper* s, uint t)
     {
-        dvu(s);
+        DestructDiagnosticsTestProxyWrapper(s);
         if ((t & 1) != 0)
         {
             delete((void*)s);
@@ -523,11 +523,11 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Bit 0 of t decides whether s is deleted after duz runs.
+    /// Bit 0 of t decides whether s is deleted after DestructDiagnosticsSystemUnitProxyWrapper runs.
     /// </summary>
     internal unsafe static void* DestroySystemUnitProxyWrapper(CDiagnosticsSystemUnitProxyWrapper* s, uint t)
     {
-        duz(s);
+        DestructDiagnosticsSystemUnitProxyWrapper(s);
         if ((t & 1) != 0)
         {
             delete((void*)s);

@@ -526,7 +526,7 @@ internal partial class Module1
         {
             // Returns null for a null wrapper, for a null manager, or for an empty first slot in
             // the manager. It never throws for those cases.
-            CInteropManager* pManager = fiz(p_pWrapper);
+            CInteropManager* pManager = GetWrapperManager(p_pWrapper);
             if ((pManager != null))
             {
                 // The manager's first 32-bit word is read as the axis proxy handle block.

@@ -437,7 +437,7 @@ internal unsafe partial class Module1
     }
 
     /// <summary>
-    /// A null destination skips the copy. If fip throws, the finally block runs delete on the
+    /// A null destination skips the copy. If CopyConstructInteropString throws, the finally block runs delete on the
     /// destination before the exception propagates, so the caller must not touch _Pdest afterwards.
     /// </summary>
     internal static unsafe void ConstructStringInPlace(AllocatorCc* _Alval, CInteropString* _Pdest, CInteropString* _Src)
@@ -448,7 +448,7 @@ internal unsafe partial class Module1
         {
             if (null != _Pdest)
             {
-                fip(_Pdest, _Src);
+                CopyConstructInteropString(_Pdest, _Src);
             }
             lSucceeded = true;
         }
@@ -462,7 +462,7 @@ internal unsafe partial class Module1
     }
 
     /// <summary>
-    /// Same rule as ConstructStringInPlace. When fip throws, _Ptr is deleted, and it must not be
+    /// Same rule as ConstructStringInPlace. When CopyConstructInteropString throws, _Ptr is deleted, and it must not be
     /// used once the exception reaches the caller.
     /// </summary>
     internal static unsafe void AssignStringInPlace(AllocatorCc* _Alval, CInteropString* _Ptr, CInteropString* _Val)
@@ -473,7 +473,7 @@ internal unsafe partial class Module1
         {
             if (null != _Ptr)
             {
-                fip(_Ptr, _Val);
+                CopyConstructInteropString(_Ptr, _Val);
             }
             lSucceeded = true;
         }

@@ -707,7 +707,7 @@ internal partial class Module1
 
     internal unsafe static void* DisposeParameterFilterProxyWrapper(CParameterFilterProxyWrapper* s, uint t)
     {
-        clq(s);
+        DestructParameterFilterProxyWrapper(s);
         // Bit 0 of t controls deletion of the wrapper memory, as in the handle Dispose methods.
         if ((t & 1) != 0)
         {

@@ -113,7 +113,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool IsNotEqualCellE(CellIteratorE* s, CellIteratorE* _Right) => *(int*) (IntPtr) s != *(int*) (IntPtr) _Right;
 
-    internal static unsafe void ClearRawVector(RawVectorBase* s) => Module1.cef(s);
+    internal static unsafe void ClearRawVector(RawVectorBase* s) => Module1.TidyVector(s);
 
     /// <summary>
     /// Deletes the block whose address is in the first word of s; that word is not cleared
@@ -246,7 +246,7 @@ internal partial class Module1
       ListAllocatorP* s,
       uint _Count)
     {
-      return Module1.cjc(_Count, 0U);
+      return Module1.AllocateInteropStringListNodes(_Count, 0U);
     }
 
     internal static unsafe ListHeadP._Node* GetNodeRefXValue(NodeRefX* s) => (ListHeadP._Node*) *(int*) (IntPtr) s;
@@ -267,7 +267,7 @@ internal partial class Module1
 
     internal static unsafe void DeallocateListNodeR(AllocatorGf* s, ListHeadR._Node* _Ptr, uint __unnamed001) => Module1.delete((void*) _Ptr);
 
-    internal static unsafe ListHeadR._Node* AllocateListNodesR(AllocatorGf* s, uint _Count) => Module1.cjh(_Count, 0U);
+    internal static unsafe ListHeadR._Node* AllocateListNodesR(AllocatorGf* s, uint _Count) => Module1.AllocateDoubleListNodes(_Count, 0U);
 
     internal static unsafe CellIteratorA* InitCellAFromNode(
       CellIteratorA* s,
@@ -291,7 +291,7 @@ internal partial class Module1
 
     internal static unsafe void DeallocateListNodeS(AllocatorGg* s, ListHeadS._Node* _Ptr, uint __unnamed001) => Module1.delete((void*) _Ptr);
 
-    internal static unsafe ListHeadS._Node* AllocateListNodesS(AllocatorGg* s, uint _Count) => Module1.cjm(_Count, 0U);
+    internal static unsafe ListHeadS._Node* AllocateListNodesS(AllocatorGg* s, uint _Count) => Module1.AllocateLongListNodes(_Count, 0U);
 
     internal static unsafe CellIteratorC* InitCellCFromNode(
       CellIteratorC* s,
@@ -321,7 +321,7 @@ internal partial class Module1
 
     internal static unsafe void DeallocateListNodeU(AllocatorGh* s, ListHeadU._Node* _Ptr, uint __unnamed001) => Module1.delete((void*) _Ptr);
 
-    internal static unsafe ListHeadU._Node* AllocateListNodesU(AllocatorGh* s, uint _Count) => Module1.cjr(_Count, 0U);
+    internal static unsafe ListHeadU._Node* AllocateListNodesU(AllocatorGh* s, uint _Count) => Module1.AllocateULongListNodes(_Count, 0U);
 
     internal static unsafe CellIteratorE* InitCellEFromNode(
       CellIteratorE* s,
@@ -398,8 +398,8 @@ internal partial class Module1
       ListHeadP._Node* _Pdest)
     {
       // The CInteropString starts at offset 8 of a P node, after the two link words. Only the
-      // string is passed to fir; the node memory itself is not freed here.
-      Module1.fir((CInteropString*) ((IntPtr) _Pdest + 8));
+      // string is passed to DestroyInteropString; the node memory itself is not freed here.
+      Module1.DestroyInteropString((CInteropString*) ((IntPtr) _Pdest + 8));
     }
 
     internal static unsafe CInteropString* ReturnInteropString(CInteropString* _Val) => _Val;
@@ -409,7 +409,7 @@ internal partial class Module1
       CInteropString* _Pdest,
       CInteropString* _Src)
     {
-      // A null destination returns without calling fip. If fip throws, the finally block passes
+      // A null destination returns without calling CopyConstructInteropString. If CopyConstructInteropString throws, the finally block passes
       // the destination to the two-argument delete before the exception continues.
       void* p = (void*) _Pdest;
       CInteropString* cinteropStringPtr2 = _Pdest;
@@ -421,7 +421,7 @@ internal partial class Module1
           flag = true;
           return;
         }
-        Module1.fip(_Pdest, _Src);
+        Module1.CopyConstructInteropString(_Pdest, _Src);
         flag = true;
       }
       finally
@@ -524,7 +524,7 @@ internal partial class Module1
           flag = true;
           return;
         }
-        Module1.fip(_Ptr, _Val);
+        Module1.CopyConstructInteropString(_Ptr, _Val);
         flag = true;
       }
       finally
@@ -538,7 +538,7 @@ internal partial class Module1
       ListAllocatorP* s,
       ListHeadP._Node* _Ptr)
     {
-      Module1.fir((CInteropString*) ((IntPtr) _Ptr + 8));
+      Module1.DestroyInteropString((CInteropString*) ((IntPtr) _Ptr + 8));
     }
 
     internal static unsafe void DestroyListNodeRNoop(
@@ -623,7 +623,7 @@ internal partial class Module1
           flag = true;
           return;
         }
-        Module1.fip(_Ptr, _Val);
+        Module1.CopyConstructInteropString(_Ptr, _Val);
         flag = true;
       }
       finally
@@ -633,7 +633,7 @@ internal partial class Module1
       }
     }
 
-    internal static unsafe void DestroyListNodeStringPNoop(ListHeadP._Node* _Ptr) => Module1.fir((CInteropString*) ((IntPtr) _Ptr + 8));
+    internal static unsafe void DestroyListNodeStringPNoop(ListHeadP._Node* _Ptr) => Module1.DestroyInteropString((CInteropString*) ((IntPtr) _Ptr + 8));
 
     internal static unsafe void DestroyListNodeRNoopAlloc(ListHeadR._Node* _Ptr)
     {
@@ -653,13 +653,13 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void* DeleteListNodeString(ListHeadP._Node* s, uint t)
     {
-      Module1.fir((CInteropString*) ((IntPtr) s + 8));
+      Module1.DestroyInteropString((CInteropString*) ((IntPtr) s + 8));
       if (((int) t & 1) != 0)
         Module1.delete((void*) s);
       return (void*) s;
     }
 
-    internal static unsafe void ReleaseListNodeString(ListHeadP._Node* s) => Module1.fir((CInteropString*) ((IntPtr) s + 8));
+    internal static unsafe void ReleaseListNodeString(ListHeadP._Node* s) => Module1.DestroyInteropString((CInteropString*) ((IntPtr) s + 8));
 
     /// <summary>
     /// Writes the single value *_Val into each of _Count slots; this fills, it does not copy a

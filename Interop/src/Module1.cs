@@ -41,22 +41,22 @@ internal unsafe partial class Module1
     /// <summary>
     /// The argument is ignored; the limit is constant.
     /// </summary>
-    internal static unsafe uint MaxStringSize(std.cp* s) {
+    internal static unsafe uint MaxStringSize(std.WideCharAllocator* s) {
         return 2147483647u;
     }
 
-    internal static unsafe uint MaxWideSize(std.ay* s) {
+    internal static unsafe uint MaxWideSize(std.WideString* s) {
         return 2147483646u;
     }
 
-    internal static unsafe char* AllocateChars(std.cp* s, uint _Count) {
-        return bdz(_Count, 0);
+    internal static unsafe char* AllocateChars(std.WideCharAllocator* s, uint _Count) {
+        return AllocateWideChars(_Count, 0);
     }
 
     /// <summary>
     /// _Count is ignored; the whole block is deleted.
     /// </summary>
-    internal static unsafe void FreeChars(std.cp* s, char* _Ptr, uint _Count) {
+    internal static unsafe void FreeChars(std.WideCharAllocator* s, char* _Ptr, uint _Count) {
         delete((void*)_Ptr);
     }
 
@@ -69,7 +69,7 @@ internal unsafe partial class Module1
     /// _Newsize must not exceed the current capacity, because t[_Newsize] is written without a
     /// bound check. With the inline buffer that means at most 7.
     /// </summary>
-    internal static unsafe void SetStringLength(std.ay* s, uint _Newsize) {
+    internal static unsafe void SetStringLength(std.WideString* s, uint _Newsize) {
         *(int*)((byte*)s + WideStringSizeOffset) = (int)_Newsize;
         char* t;
         // A capacity of 8 or more means the characters live in a separate block whose pointer sits
@@ -85,13 +85,13 @@ internal unsafe partial class Module1
 
     /// <summary>
     /// Put the string into the empty inline state (capacity 7, length 0, terminator at offset 0)
-    /// before bdk receives it, so the capacity test in SetStringLength sees a defined value.
+    /// before AssignWideString receives it, so the capacity test in SetStringLength sees a defined value.
     /// </summary>
-    internal static unsafe std.ay* InitWithChars(std.ay* s, char* _Ptr, uint _Count) {
+    internal static unsafe std.WideString* InitWithChars(std.WideString* s, char* _Ptr, uint _Count) {
         *(int*)((byte*)s + WideStringReserveOffset) = 7;
         *(int*)((byte*)s + WideStringSizeOffset) = 0;
         *(char*)s = '\0';
-        bdk(s, _Ptr, _Count);
+        AssignWideString(s, _Ptr, _Count);
         return s;
     }
 
@@ -112,12 +112,12 @@ internal unsafe partial class Module1
     }
 
     /// <summary>
-    /// Bit 0 of t decides whether the wrapper's own memory is released after epi runs. With it
+    /// Bit 0 of t decides whether the wrapper's own memory is released after DestructDtmControllerProxyWrapper runs. With it
     /// clear only the cleanup happens, for storage owned elsewhere. When bit 0 is set, the returned
     /// pointer no longer refers to live memory.
     /// </summary>
     internal static unsafe void* DisposeProxyWrapper(CDtmControllerProxyWrapper* s, uint t) {
-        epi(s);
+        DestructDtmControllerProxyWrapper(s);
         if ((t & 0x01) != 0) {
             delete((void*)s);
         }
@@ -701,7 +701,7 @@ internal unsafe partial class Module1
     }
 
     internal static unsafe void ReleaseCallbackLabel(CIControllerViewModelCallback* s, CInteropString* p_label) {
-        fir(p_label);
+        DestroyInteropString(p_label);
     }
 
     internal static unsafe void OnFunctionIdChanged(CIControllerViewModelCallback* s, int p_lOldFunctionId, int p_lNewFunctionId) {
@@ -728,9 +728,9 @@ internal unsafe partial class Module1
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool HandleSampleCallback(CISampleElvetraCallback* s, int p_lValue, CInteropString* p_Text, int* p_rlReturnValue, CInteropString* p_rReturnText) {
-        // p_Text goes to fir, and the output parameters are left untouched, so callers must not
+        // p_Text goes to DestroyInteropString, and the output parameters are left untouched, so callers must not
         // read them after this returns false.
-        fir(p_Text);
+        DestroyInteropString(p_Text);
 
         return (false);
     }
@@ -749,8 +749,8 @@ internal unsafe partial class Module1
     }
 
     internal static unsafe string ReadInteropString(CInteropString* p_rValue) {
-        char* pCopyString = fjb(p_rValue);
-        // The chars returned by fjb are copied into a new managed string that does not depend on
+        char* pCopyString = GetInteropStringBuffer(p_rValue);
+        // The chars returned by GetInteropStringBuffer are copied into a new managed string that does not depend on
         // the native buffer afterwards.
         return pCopyString == null ? null : new string(pCopyString);
     }
@@ -761,7 +761,7 @@ internal unsafe partial class Module1
     }
 
     internal static unsafe void* DisposeSampleHandle(CSampleElvetraClassWrapper* s, uint t) {
-        bht(s);
+        DestructSampleElvetraClassWrapper(s);
         if ((t & 0x01) != 0) {
             delete((void*)s);
         }

@@ -43,13 +43,13 @@ internal unsafe partial class Module1
     #region std:: internals
 
     /// <summary>Allocates _Count wide chars for a std::wstring.</summary>
-    internal static char* bdz(uint _Count, int _Hint)
+    internal static char* AllocateWideChars(uint _Count, int _Hint)
     {
         return (char*)@new(_Count * 2u);
     }
 
     /// <summary>std::wstring::assign(_Ptr, _Count): grows past the inline buffer when needed.</summary>
-    internal static std.ay* bdk(std.ay* s, char* _Ptr, uint _Count)
+    internal static std.WideString* AssignWideString(std.WideString* s, char* _Ptr, uint _Count)
     {
         if (_Count > *(uint*)((byte*)s + WideStringReserveOffset))
         {
@@ -62,7 +62,7 @@ internal unsafe partial class Module1
     }
 
     /// <summary>std::vector tidy: frees the buffer and clears first, last and end.</summary>
-    internal static void cef(RawVectorBase* s)
+    internal static void TidyVector(RawVectorBase* s)
     {
         delete(*(void**)s);
         *(int*)s = *(int*)((byte*)s + 4) = *(int*)((byte*)s + 8) = 0;
@@ -73,13 +73,13 @@ internal unsafe partial class Module1
         return @new(_Count * (8u + _ValueSize));
     }
 
-    internal static ListHeadP._Node* cjc(uint _Count, uint _Hint) => (ListHeadP._Node*)AllocateListNodes(_Count, (uint)sizeof(CInteropString));
-    internal static ListHeadR._Node* cjh(uint _Count, uint _Hint) => (ListHeadR._Node*)AllocateListNodes(_Count, 8u);
-    internal static ListHeadS._Node* cjm(uint _Count, uint _Hint) => (ListHeadS._Node*)AllocateListNodes(_Count, 8u);
-    internal static ListHeadU._Node* cjr(uint _Count, uint _Hint) => (ListHeadU._Node*)AllocateListNodes(_Count, 8u);
-    internal static StdListNodes._Node* cta(uint _Count, int _Hint) => (StdListNodes._Node*)AllocateListNodes(_Count, 4u);
-    internal static ListNodes._Node* cwx(uint _Count, int _Hint) => (ListNodes._Node*)AllocateListNodes(_Count, 4u);
-    internal static std.NativeListIx._Node* ddz(uint _Count, int _Hint) => (std.NativeListIx._Node*)AllocateListNodes(_Count, 4u);
+    internal static ListHeadP._Node* AllocateInteropStringListNodes(uint _Count, uint _Hint) => (ListHeadP._Node*)AllocateListNodes(_Count, (uint)sizeof(CInteropString));
+    internal static ListHeadR._Node* AllocateDoubleListNodes(uint _Count, uint _Hint) => (ListHeadR._Node*)AllocateListNodes(_Count, 8u);
+    internal static ListHeadS._Node* AllocateLongListNodes(uint _Count, uint _Hint) => (ListHeadS._Node*)AllocateListNodes(_Count, 8u);
+    internal static ListHeadU._Node* AllocateULongListNodes(uint _Count, uint _Hint) => (ListHeadU._Node*)AllocateListNodes(_Count, 8u);
+    internal static StdListNodes._Node* AllocateChannelVariableListNodes(uint _Count, int _Hint) => (StdListNodes._Node*)AllocateListNodes(_Count, 4u);
+    internal static ListNodes._Node* AllocateTriggerAttributeListNodes(uint _Count, int _Hint) => (ListNodes._Node*)AllocateListNodes(_Count, 4u);
+    internal static std.NativeListIx._Node* AllocateConfigurationListNodes(uint _Count, int _Hint) => (std.NativeListIx._Node*)AllocateListNodes(_Count, 4u);
     internal static EntryTree._Node* AllocateNodeBlock(uint _Count, int _Hint) => (EntryTree._Node*)AllocateListNodes(_Count, 4u);
     internal static std.SystemUnitProxyNodes._Node* AllocateListNodeBuffer(uint _Count, int _Hint) => (std.SystemUnitProxyNodes._Node*)AllocateListNodes(_Count, 4u);
     internal static std.TestProxyNodes._Node* AllocateSecondListNodeBuffer(uint _Count, int _Hint) => (std.TestProxyNodes._Node*)AllocateListNodes(_Count, 4u);
@@ -111,10 +111,10 @@ internal unsafe partial class Module1
 
     internal static void InsertRangeForwardTagged<TIter, TTag>(void* s, TIter _Where, TIter _First, TIter _Last, TTag _Tag) where TIter : unmanaged => InsertListRange(s, &_Where, &_First, &_Last);
     internal static void InsertRangeInputTagged<TIter, TTag>(void* s, TIter _First, TIter _Last, TTag _Tag) where TIter : unmanaged => InsertListRange(s, null, &_First, &_Last);
-    internal static void ded<TIter, TTag>(void* s, TIter _Where, TIter _First, TIter _Last, TTag _Tag) where TIter : unmanaged => InsertListRange(s, &_Where, &_First, &_Last);
-    internal static void dee<TIter, TTag>(void* s, TIter _First, TIter _Last, TTag _Tag) where TIter : unmanaged => InsertListRange(s, null, &_First, &_Last);
-    internal static void cte<TIter, TTag>(void* s, TIter _Where, TIter _First, TIter _Last, TTag _Tag) where TIter : unmanaged => InsertListRange(s, &_Where, &_First, &_Last);
-    internal static void ctf<TIter, TTag>(void* s, TIter _First, TIter _Last, TTag _Tag) where TIter : unmanaged => InsertListRange(s, null, &_First, &_Last);
+    internal static void InsertConfigurationListRange<TIter, TTag>(void* s, TIter _Where, TIter _First, TIter _Last, TTag _Tag) where TIter : unmanaged => InsertListRange(s, &_Where, &_First, &_Last);
+    internal static void AppendConfigurationListRange<TIter, TTag>(void* s, TIter _First, TIter _Last, TTag _Tag) where TIter : unmanaged => InsertListRange(s, null, &_First, &_Last);
+    internal static void InsertChannelVariableListRange<TIter, TTag>(void* s, TIter _Where, TIter _First, TIter _Last, TTag _Tag) where TIter : unmanaged => InsertListRange(s, &_Where, &_First, &_Last);
+    internal static void AppendChannelVariableListRange<TIter, TTag>(void* s, TIter _First, TIter _Last, TTag _Tag) where TIter : unmanaged => InsertListRange(s, null, &_First, &_Last);
     internal static void InsertListRangeCore<TIter, TTag>(void* s, TIter _Where, TIter _First, TIter _Last, TTag _Tag) where TIter : unmanaged => InsertListRange(s, &_Where, &_First, &_Last);
     internal static void AppendListRangeCore<TIter, TTag>(void* s, TIter _First, TIter _Last, TTag _Tag) where TIter : unmanaged => InsertListRange(s, null, &_First, &_Last);
     internal static void InsertSecondListRangeCore<TIter, TTag>(void* s, TIter _Where, TIter _First, TIter _Last, TTag _Tag) where TIter : unmanaged => InsertListRange(s, &_Where, &_First, &_Last);
@@ -135,14 +135,14 @@ internal unsafe partial class Module1
     #region CInteropString and the native wrappers
 
     /// <summary>CInteropString destructor: frees its buffer.</summary>
-    internal static void fir(CInteropString* s)
+    internal static void DestroyInteropString(CInteropString* s)
     {
         delete(s->_pString);
         s->_pString = null;
     }
 
     /// <summary>CInteropString copy constructor.</summary>
-    internal static void fip(CInteropString* _Dest, CInteropString* _Src)
+    internal static void CopyConstructInteropString(CInteropString* _Dest, CInteropString* _Src)
     {
         char* src = _Src->_pString;
         uint size = 0;
@@ -154,13 +154,13 @@ internal unsafe partial class Module1
     }
 
     /// <summary>CInteropString::GetBuffer.</summary>
-    internal static char* fjb(CInteropString* s)
+    internal static char* GetInteropStringBuffer(CInteropString* s)
     {
         return s->_pString;
     }
 
     /// <summary>CInteropWrapper::GetImpl: the CInteropManager at offset 4.</summary>
-    internal static CInteropManager* fiz(CInteropWrapper* p_pWrapper)
+    internal static CInteropManager* GetWrapperManager(CInteropWrapper* p_pWrapper)
     {
         return *(CInteropManager**)((byte*)p_pWrapper + 4);
     }
@@ -174,19 +174,19 @@ internal unsafe partial class Module1
         *(void**)((byte*)s + 4) = null;
     }
 
-    internal static void bht(void* s) => DestructWrapper(s);
-    internal static void epi(void* s) => DestructWrapper(s);
-    internal static void clq(void* s) => DestructWrapper(s);
-    internal static void cre(void* s) => DestructWrapper(s);
-    internal static void cub(void* s) => DestructWrapper(s);
-    internal static void cvm(void* s) => DestructWrapper(s);
-    internal static void cyz(void* s) => DestructWrapper(s);
-    internal static void daw(void* s) => DestructWrapper(s);
-    internal static void dev(void* s) => DestructWrapper(s);
-    internal static void dgx(void* s) => DestructWrapper(s);
-    internal static void dhs(void* s) => DestructWrapper(s);
-    internal static void duz(void* s) => DestructWrapper(s);
-    internal static void dvu(void* s) => DestructWrapper(s);
+    internal static void DestructSampleElvetraClassWrapper(void* s) => DestructWrapper(s);
+    internal static void DestructDtmControllerProxyWrapper(void* s) => DestructWrapper(s);
+    internal static void DestructParameterFilterProxyWrapper(void* s) => DestructWrapper(s);
+    internal static void DestructDataRecorderChannelVariableProxyWrapper(void* s) => DestructWrapper(s);
+    internal static void DestructDataRecorderChannelProxyWrapper(void* s) => DestructWrapper(s);
+    internal static void DestructDataRecorderConfigurationProxyWrapper(void* s) => DestructWrapper(s);
+    internal static void DestructDataRecorderSamplingProxyWrapper(void* s) => DestructWrapper(s);
+    internal static void DestructDataRecorderTriggerProxyWrapper(void* s) => DestructWrapper(s);
+    internal static void DestructDataRecorderManagerProxyWrapper(void* s) => DestructWrapper(s);
+    internal static void DestructDataRecorderChannelSamplesProxyWrapper(void* s) => DestructWrapper(s);
+    internal static void DestructDataRecorderSampleProxyWrapper(void* s) => DestructWrapper(s);
+    internal static void DestructDiagnosticsSystemUnitProxyWrapper(void* s) => DestructWrapper(s);
+    internal static void DestructDiagnosticsTestProxyWrapper(void* s) => DestructWrapper(s);
     internal static void ReleaseRecorderConfigWrapper(void* s) => DestructWrapper(s);
     internal static void DestroyTriggerAttributeWrapper(void* s) => DestructWrapper(s);
     internal static void DestroyAttributeProxyWrapper(void* s) => DestructWrapper(s);

@@ -348,9 +348,9 @@ namespace std
     internal struct _Container_base0 { }
     internal struct _Iterator_base0 { internal int _Ptr; }
     internal struct _Scalar_ptr_iterator_tag { }
-    internal struct ay { }
+    internal struct WideString { }
     internal struct bidirectional_iterator_tag { }
-    internal struct cp { }
+    internal struct WideCharAllocator { }
     internal struct forward_iterator_tag { }
     internal struct input_iterator_tag { }
 }
