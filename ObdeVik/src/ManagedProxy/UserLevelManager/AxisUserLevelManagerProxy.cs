@@ -66,7 +66,7 @@ namespace ObdeVik.ManagedProxy.UserLevelManager
                 UserAccessLevel levelResult = 0;
                 if (_proxyCallback.GetUserAccessLevel(functionId, functionData, ref levelResult))
                 {
-                    level = (UserAccessLevel)levelResult;
+                    level = levelResult;
                 }
             }
 
