@@ -89,9 +89,7 @@ namespace ObdeVik.ManagedProxy.StatusManager
                     // A false result drops this entry from the list, so the returned list can hold
                     // fewer items than the count, and positions in it need not match history
                     // indices.
-                    bool result = GetHistoryMessage(i, ref type, ref source, ref message, ref description, solutions, ref errorCode);
-
-                    if (result == true)
+                    if (GetHistoryMessage(i, ref type, ref source, ref message, ref description, solutions, ref errorCode))
                     {
                         items.Add(new HistoryMessage()
                                         {

@@ -115,8 +115,7 @@ namespace ObdeVik.ManagedProxy.ParameterViewConnectionManager.Classes
                 // Struct parameters never auto-update as a whole. StartAutoUpdate refuses them,
                 // and their members receive changes through UpdateValue instead. With no parameter
                 // entry, DataType is Unknown, so this reports true.
-                bool result = !(DataType == DataType.Struct);
-                return result;
+                return !(DataType == DataType.Struct);
             }
         }
 

@@ -96,8 +96,7 @@ namespace ObdeVik.ManagedProxy.ConfigurationFile.EddFile.Hardware
         {
             get
             {
-                string retVal = Id + " - " + Label;
-                return retVal;
+                return Id + " - " + Label;
             }
         }
 
@@ -199,8 +198,7 @@ namespace ObdeVik.ManagedProxy.ConfigurationFile.EddFile.Hardware
             {
                 // This uses a single space, not " - " as in IdLabel. For example, Id "X1" with
                 // Functionality "Encoder" gives "X1 Encoder".
-                string retVal = Id + " " + Functionality;
-                return retVal;
+                return Id + " " + Functionality;
             }
         }
 

@@ -212,8 +212,7 @@ namespace ObdeVik.ManagedProxy.ConfigurationFile.EddFile.InputsOutputs
             {
                 // For example, Id "DI1" and Functionality "Home" give "DI1 - Home". Without a
                 // callback or a function this is just " - ".
-                string retVal = Id + " - " + Functionality;
-                return retVal;
+                return Id + " - " + Functionality;
             }
         }
 

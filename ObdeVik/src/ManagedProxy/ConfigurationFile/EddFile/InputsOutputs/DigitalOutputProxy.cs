@@ -242,8 +242,7 @@ namespace ObdeVik.ManagedProxy.ConfigurationFile.EddFile.InputsOutputs
             get
             {
                 // With no callback and no readable value this still yields " - ".
-                string id = Id + " - " + Functionality;
-                return id;
+                return Id + " - " + Functionality;
             }
         }
 
