@@ -89,9 +89,9 @@ namespace ObdeVik.Common.BaseClasses
                 if (_sensor2Type != null)
                 {
                     long value = 0;
-                    string errorMessage = "";
+                    string unit = "";
 
-                    if (_sensor2Type.GetValue(ref value, ref errorMessage))
+                    if (_sensor2Type.GetValue(ref value, ref unit))
                     {
                         result = (value == (int) _absoluteEncoderType);
                     }
@@ -493,11 +493,11 @@ namespace ObdeVik.Common.BaseClasses
                 double dPolePairNumber = 0;
                 double dMaxMotorSpeed = 0;
                 
-                string errorMessage = "";
+                string unit = "";
                 if (
-                    _refreshRateParameter.GetValue(ref dRefreshRate, ref errorMessage) &&
-                    _polePairNumber.GetValue(ref dPolePairNumber, ref errorMessage) &&
-                    _maxMotorSpeed.GetValue(ref dMaxMotorSpeed, ref errorMessage))
+                    _refreshRateParameter.GetValue(ref dRefreshRate, ref unit) &&
+                    _polePairNumber.GetValue(ref dPolePairNumber, ref unit) &&
+                    _maxMotorSpeed.GetValue(ref dMaxMotorSpeed, ref unit))
                 {
                     const double KMinConfigurationFactor = 0.75;
 
@@ -519,8 +519,8 @@ namespace ObdeVik.Common.BaseClasses
             if (_refreshRateParameter != null)
             {
                 ulong refreshRate = 0;
-                string errorMessage = "";
-                if (_refreshRateParameter.GetValue(ref refreshRate, ref errorMessage))
+                string unit = "";
+                if (_refreshRateParameter.GetValue(ref refreshRate, ref unit))
                 {
                     if (refreshRate < MinRefreshRateForMainSensor)
                     {
@@ -538,8 +538,8 @@ namespace ObdeVik.Common.BaseClasses
             if (_mainSensor != null)
             {
                 long value = 0;
-                string errorMessage = "";
-                if (_mainSensor.GetValue(ref value, ref errorMessage))
+                string unit = "";
+                if (_mainSensor.GetValue(ref value, ref unit))
                 {
                     if (value == (int)eMainSensor)
                     {
@@ -561,8 +561,8 @@ namespace ObdeVik.Common.BaseClasses
                 _commutationSensor_Absolute != null)
             {
                 long value = 0;
-                string errorMessage = "";
-                if (_commutationSensor_Relative.GetValue(ref value, ref errorMessage))
+                string unit = "";
+                if (_commutationSensor_Relative.GetValue(ref value, ref unit))
                 {
                     if (value == (int)eMainSensor)
                     {
@@ -570,7 +570,7 @@ namespace ObdeVik.Common.BaseClasses
                     }
                 }
 
-                if (_commutationSensor_Absolute.GetValue(ref value, ref errorMessage))
+                if (_commutationSensor_Absolute.GetValue(ref value, ref unit))
                 {
                     if (value == (int)eMainSensor)
                     {

@@ -521,11 +521,11 @@ namespace ObdeVik.Common.EnDatEncoder
                     wasSuccessful = true;
 
                     ulong value = 0;
-                    string hex = "";
+                    string unit = "";
 
                     // value is reused for both fields, so each cast only sees the value from the
                     // GetValue call just before it.
-                    if (_statusVariable.GetValue(ref value, ref hex))
+                    if (_statusVariable.GetValue(ref value, ref unit))
                     {
                         // Drive values outside the enum are cast without a check, so an unknown
                         // status never matches the target and ends in a timeout.
@@ -536,7 +536,7 @@ namespace ObdeVik.Common.EnDatEncoder
                         wasSuccessful = false;
                     }
 
-                    if (_errorVariable.GetValue(ref value, ref hex))
+                    if (_errorVariable.GetValue(ref value, ref unit))
                     {
                         error = (EEnDatEncoderError)(int)value;
                     }
@@ -644,16 +644,16 @@ namespace ObdeVik.Common.EnDatEncoder
 
         private void BackupSettings()
         {
-            string hex = "";
+            string unit = "";
 
             if(_dataRateParameter != null)
-                _dataRateParameter.GetValue(ref _backupDataRate, ref hex);
+                _dataRateParameter.GetValue(ref _backupDataRate, ref unit);
 
             if(_numberOfDataBitsParameter != null)
-                _numberOfDataBitsParameter.GetValue(ref _backupNumberOfDataBits, ref hex);
+                _numberOfDataBitsParameter.GetValue(ref _backupNumberOfDataBits, ref unit);
 
             if (_encoderConfigurationParameter != null)
-                _encoderConfigurationParameter.GetValue(ref _backupEncoderConfiguration, ref hex);
+                _encoderConfigurationParameter.GetValue(ref _backupEncoderConfiguration, ref unit);
         }
     }
 }

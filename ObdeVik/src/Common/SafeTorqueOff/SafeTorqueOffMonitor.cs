@@ -179,19 +179,19 @@ namespace ObdeVik.Common.SafeTorqueOff
         {
             while (_isSafeTorqueOffMonitoringActive)
             {
-                // Each read writes into the same error and value strings, and both results are
+                // Each read writes into the same value and unit strings, and both results are
                 // thrown away; these reads only keep the parameters polled.
-                string error = "";
                 string value = "";
+                string unit = "";
 
                 if (_safeTorqueOffJumper1Parameter != null)
                 {
-                    _safeTorqueOffJumper1Parameter.GetValue(ref error, ref value, ValueFormat.Hex);
+                    _safeTorqueOffJumper1Parameter.GetValue(ref value, ref unit, ValueFormat.Hex);
                 }
 
                 if (_safeTorqueOffJumper2Parameter != null)
                 {
-                    _safeTorqueOffJumper2Parameter.GetValue(ref error, ref value, ValueFormat.Hex);
+                    _safeTorqueOffJumper2Parameter.GetValue(ref value, ref unit, ValueFormat.Hex);
                 }
 
                 Thread.Sleep(100);
@@ -222,10 +222,10 @@ namespace ObdeVik.Common.SafeTorqueOff
                 if (parameterEntry != null)
                 {
                     ulong value = 0;
-                    string hex = "";
+                    string unit = "";
 
                     // If the value cannot be read, the offline dictionary is left as it was.
-                    if (parameter.GetValue(ref value, ref hex))
+                    if (parameter.GetValue(ref value, ref unit))
                     {
                         // A matching struct variable gets just its own field written; when no
                         // UniqueId matches, the whole parameter entry is overwritten instead.

@@ -257,20 +257,20 @@ namespace ObdeVik.Common.SsiEncoder
             long multiTurnDataBits = 0;
             long numberOfSpecialBits = 0;
             long dataRate = 0;
-            string errorMessage = string.Empty;
+            string unit = string.Empty;
             dataTransmitTime = 0;
 
             if (_singleTurnDataBits != null)
-                result = _singleTurnDataBits.GetValue(ref singleTurnDataBits, ref errorMessage);
+                result = _singleTurnDataBits.GetValue(ref singleTurnDataBits, ref unit);
 
             if (result && _multiTurnDataBits != null)
-                result = _multiTurnDataBits.GetValue(ref multiTurnDataBits, ref errorMessage);
+                result = _multiTurnDataBits.GetValue(ref multiTurnDataBits, ref unit);
 
             if (result && _numberOfSpecialBits != null)
-                result = _numberOfSpecialBits.GetValue(ref numberOfSpecialBits, ref errorMessage);
+                result = _numberOfSpecialBits.GetValue(ref numberOfSpecialBits, ref unit);
 
             if (result)
-                result = _dataRateParameter != null && _dataRateParameter.GetValue(ref dataRate, ref errorMessage);
+                result = _dataRateParameter != null && _dataRateParameter.GetValue(ref dataRate, ref unit);
 
             if (result)
             {

@@ -178,8 +178,8 @@ namespace ObdeVik.ManagedProxy.ConfigurationFile.EddFile.InputsOutputs
                 if (FunctionalitySelectionParameter != null)
                 {
                     long value = 0;
-                    string valueLabel = "";
-                    if (FunctionalitySelectionParameter.GetValue<long>(ref value, ref valueLabel))
+                    string unit = "";
+                    if (FunctionalitySelectionParameter.GetValue<long>(ref value, ref unit))
                     {
                         isNoneFunc = value == 0xFF;
                     }
@@ -197,19 +197,19 @@ namespace ObdeVik.ManagedProxy.ConfigurationFile.EddFile.InputsOutputs
             {
                 string functionality = "";
                 string stringVal = "";
-                string formatedStringVal = "";
+                string unit = "";
 
                 // Both sources are read with ValueFormat.Enum, so the label is returned.
                 if (_funcSelectionStructVariableProxy != null)
                 {
-                    if (_funcSelectionStructVariableProxy.GetValue(ref stringVal, ref formatedStringVal, ValueFormat.Enum))
+                    if (_funcSelectionStructVariableProxy.GetValue(ref stringVal, ref unit, ValueFormat.Enum))
                     {
                         functionality = stringVal;
                     }
                 }
                 else if (_funcSelectionParameterProxy != null)
                 {
-                    if (_funcSelectionParameterProxy.GetValue(ref stringVal, ref formatedStringVal, ValueFormat.Enum))
+                    if (_funcSelectionParameterProxy.GetValue(ref stringVal, ref unit, ValueFormat.Enum))
                     {
                         functionality = stringVal;
                     }
