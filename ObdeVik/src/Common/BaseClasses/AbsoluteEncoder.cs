@@ -429,13 +429,13 @@ namespace ObdeVik.Common.BaseClasses
             return result;
         }
 
-        const ulong KRefreshRate100Hz = 100000ul;
+        const ulong KRefreshRate100kHz = 100000ul;
 
-        const ulong KRefreshRate50Hz = 50000ul;
+        const ulong KRefreshRate50kHz = 50000ul;
 
-        const ulong KRefreshRate20Hz = 20000ul;
+        const ulong KRefreshRate20kHz = 20000ul;
 
-        const ulong KRefreshRate10Hz = 10000ul;
+        const ulong KRefreshRate10kHz = 10000ul;
 
         const ulong KPeriodFactorBase = 100ul;
 
@@ -447,14 +447,14 @@ namespace ObdeVik.Common.BaseClasses
         /// </summary>
         private bool RoundRefreshRate(ref ulong refreshRate)
         {
-            if (KRefreshRate100Hz <= refreshRate)
-                refreshRate = KRefreshRate100Hz;
-            else if (KRefreshRate50Hz <= refreshRate)
-                refreshRate = KRefreshRate50Hz; 
-            else if (KRefreshRate20Hz <= refreshRate)
-                refreshRate = KRefreshRate20Hz;
-            else if (KRefreshRate10Hz <= refreshRate)
-                refreshRate = KRefreshRate10Hz;
+            if (KRefreshRate100kHz <= refreshRate)
+                refreshRate = KRefreshRate100kHz;
+            else if (KRefreshRate50kHz <= refreshRate)
+                refreshRate = KRefreshRate50kHz; 
+            else if (KRefreshRate20kHz <= refreshRate)
+                refreshRate = KRefreshRate20kHz;
+            else if (KRefreshRate10kHz <= refreshRate)
+                refreshRate = KRefreshRate10kHz;
             else
             {
                 const ulong KUs2MsMultiplier = 1000;
