@@ -770,15 +770,15 @@ namespace ObdeVik.Common.BissEncoder
         {
             var isFinished = false;
             var timeout = new TimeSpan(0, 0, 2);
-            var busyToCheck = EBissEncoderStatus.Idle;
+            var actualStatus = EBissEncoderStatus.Idle;
 
             var time = DateTime.Now;
             while (!isFinished)
             {
-                if (ReadStatusword(ref busyToCheck, ref error))
+                if (ReadStatusword(ref actualStatus, ref error))
                 {
                     var runTime = DateTime.Now - time;
-                    if (eBissEncoderStatus == busyToCheck)
+                    if (eBissEncoderStatus == actualStatus)
                     {
                         if (runTime < minTime)
                         {
@@ -789,7 +789,7 @@ namespace ObdeVik.Common.BissEncoder
                     }
                     else
                     {
-                        if (EBissEncoderStatus.Error==busyToCheck)
+                        if (EBissEncoderStatus.Error==actualStatus)
                         {
                             break;
                         }

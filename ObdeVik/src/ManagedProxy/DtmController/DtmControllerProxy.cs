@@ -105,16 +105,16 @@ namespace ObdeVik.ManagedProxy.DtmController
         {
             get
             {
-                var label = "";
+                var path = "";
                 if (_proxyCallback != null)
                 {
                     string controllerPath = "";
                     if (_proxyCallback.GetControllerPath(ref controllerPath))
                     {
-                        label = controllerPath;
+                        path = controllerPath;
                     }
                 }
-                return label;
+                return path;
             }
         }
 
@@ -125,16 +125,16 @@ namespace ObdeVik.ManagedProxy.DtmController
         {
             get
             {
-                var label = "";
+                var picture = "";
                 if (_proxyCallback != null)
                 {
                     string controllerPicture = "";
                     if (_proxyCallback.GetControllerPicture(ref controllerPicture))
                     {
-                        label = controllerPicture;
+                        picture = controllerPicture;
                     }
                 }
-                return label;
+                return picture;
             }
         }
 

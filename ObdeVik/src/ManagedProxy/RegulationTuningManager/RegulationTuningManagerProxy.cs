@@ -355,7 +355,7 @@ namespace ObdeVik.ManagedProxy.RegulationTuningManager
                 this.StopTuning(this._activeGuid);
 
                 // wait for stopped event but not longer than 10 sec see TrS00111308
-                TimeSpan timeStampStart = new TimeSpan(0, 0, 10);
+                TimeSpan timeout = new TimeSpan(0, 0, 10);
                 DateTime stopTime = System.DateTime.Now;
                 do
                 {
@@ -363,7 +363,7 @@ namespace ObdeVik.ManagedProxy.RegulationTuningManager
                     // always sleeps at least once, even if the flag is already clear.
                     Thread.Sleep(200);
                 }
-                while (this._stopping && stopTime.Add(timeStampStart) > System.DateTime.Now);                
+                while (this._stopping && stopTime.Add(timeout) > System.DateTime.Now);                
 
                 // reset registered callbacks (causes destruction of the last delegate instance)
                 this.StateChange = (EventHandler<StateChangedEventArgs>)Delegate.RemoveAll(this.StateChange, this.StateChange);

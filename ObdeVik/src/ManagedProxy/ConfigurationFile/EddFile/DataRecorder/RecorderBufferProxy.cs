@@ -149,13 +149,13 @@ namespace ObdeVik.ManagedProxy.ConfigurationFile.EddFile.DataRecorder
         /// </summary>
         public int GetSamplingPeriod()
         {
-            int periodUint = 0;
+            int samplingPeriod = 0;
             if (_proxyCallback != null)
             {
-                periodUint = _proxyCallback.GetSamplingPeriod();
+                samplingPeriod = _proxyCallback.GetSamplingPeriod();
             }
 
-            return periodUint;
+            return samplingPeriod;
         }
 
         /// <summary>
