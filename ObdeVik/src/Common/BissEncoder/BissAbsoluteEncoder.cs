@@ -950,7 +950,7 @@ namespace ObdeVik.Common.BissEncoder
         {
             if (_commandVariable != null)
             {
-                _commandVariable.SetValue(0ul);
+                _commandVariable.SetValue((ulong)EBissEncoderCommand.None);
             }
         }
 
