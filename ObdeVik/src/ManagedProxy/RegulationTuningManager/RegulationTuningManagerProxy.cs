@@ -354,7 +354,7 @@ namespace ObdeVik.ManagedProxy.RegulationTuningManager
                 this._stopping = true;
                 this.StopTuning(this._activeGuid);
 
-                // wait for stopped event but not longer than 10 sec see TrS00111308
+                // wait for stopped event but not longer than 10 sec
                 TimeSpan timeout = new TimeSpan(0, 0, 10);
                 DateTime stopTime = System.DateTime.Now;
                 do
