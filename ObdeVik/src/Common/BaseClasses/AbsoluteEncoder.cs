@@ -89,9 +89,9 @@ namespace ObdeVik.Common.BaseClasses
                 if (_sensor2Type != null)
                 {
                     long value = 0;
-                    string errorMessage = "";
+                    string unit = "";
 
-                    if (_sensor2Type.GetValue(ref value, ref errorMessage))
+                    if (_sensor2Type.GetValue(ref value, ref unit))
                     {
                         result = (value == (int) _absoluteEncoderType);
                     }
@@ -429,13 +429,13 @@ namespace ObdeVik.Common.BaseClasses
             return result;
         }
 
-        const ulong KRefreshRate100Hz = 100000ul;
+        const ulong KRefreshRate100kHz = 100000ul;
 
-        const ulong KRefreshRate50Hz = 50000ul;
+        const ulong KRefreshRate50kHz = 50000ul;
 
-        const ulong KRefreshRate20Hz = 20000ul;
+        const ulong KRefreshRate20kHz = 20000ul;
 
-        const ulong KRefreshRate10Hz = 10000ul;
+        const ulong KRefreshRate10kHz = 10000ul;
 
         const ulong KPeriodFactorBase = 100ul;
 
@@ -447,14 +447,14 @@ namespace ObdeVik.Common.BaseClasses
         /// </summary>
         private bool RoundRefreshRate(ref ulong refreshRate)
         {
-            if (KRefreshRate100Hz <= refreshRate)
-                refreshRate = KRefreshRate100Hz;
-            else if (KRefreshRate50Hz <= refreshRate)
-                refreshRate = KRefreshRate50Hz; 
-            else if (KRefreshRate20Hz <= refreshRate)
-                refreshRate = KRefreshRate20Hz;
-            else if (KRefreshRate10Hz <= refreshRate)
-                refreshRate = KRefreshRate10Hz;
+            if (KRefreshRate100kHz <= refreshRate)
+                refreshRate = KRefreshRate100kHz;
+            else if (KRefreshRate50kHz <= refreshRate)
+                refreshRate = KRefreshRate50kHz; 
+            else if (KRefreshRate20kHz <= refreshRate)
+                refreshRate = KRefreshRate20kHz;
+            else if (KRefreshRate10kHz <= refreshRate)
+                refreshRate = KRefreshRate10kHz;
             else
             {
                 const ulong KUs2MsMultiplier = 1000;
@@ -493,11 +493,11 @@ namespace ObdeVik.Common.BaseClasses
                 double dPolePairNumber = 0;
                 double dMaxMotorSpeed = 0;
                 
-                string errorMessage = "";
+                string unit = "";
                 if (
-                    _refreshRateParameter.GetValue(ref dRefreshRate, ref errorMessage) &&
-                    _polePairNumber.GetValue(ref dPolePairNumber, ref errorMessage) &&
-                    _maxMotorSpeed.GetValue(ref dMaxMotorSpeed, ref errorMessage))
+                    _refreshRateParameter.GetValue(ref dRefreshRate, ref unit) &&
+                    _polePairNumber.GetValue(ref dPolePairNumber, ref unit) &&
+                    _maxMotorSpeed.GetValue(ref dMaxMotorSpeed, ref unit))
                 {
                     const double KMinConfigurationFactor = 0.75;
 
@@ -519,8 +519,8 @@ namespace ObdeVik.Common.BaseClasses
             if (_refreshRateParameter != null)
             {
                 ulong refreshRate = 0;
-                string errorMessage = "";
-                if (_refreshRateParameter.GetValue(ref refreshRate, ref errorMessage))
+                string unit = "";
+                if (_refreshRateParameter.GetValue(ref refreshRate, ref unit))
                 {
                     if (refreshRate < MinRefreshRateForMainSensor)
                     {
@@ -538,8 +538,8 @@ namespace ObdeVik.Common.BaseClasses
             if (_mainSensor != null)
             {
                 long value = 0;
-                string errorMessage = "";
-                if (_mainSensor.GetValue(ref value, ref errorMessage))
+                string unit = "";
+                if (_mainSensor.GetValue(ref value, ref unit))
                 {
                     if (value == (int)eMainSensor)
                     {
@@ -561,8 +561,8 @@ namespace ObdeVik.Common.BaseClasses
                 _commutationSensor_Absolute != null)
             {
                 long value = 0;
-                string errorMessage = "";
-                if (_commutationSensor_Relative.GetValue(ref value, ref errorMessage))
+                string unit = "";
+                if (_commutationSensor_Relative.GetValue(ref value, ref unit))
                 {
                     if (value == (int)eMainSensor)
                     {
@@ -570,7 +570,7 @@ namespace ObdeVik.Common.BaseClasses
                     }
                 }
 
-                if (_commutationSensor_Absolute.GetValue(ref value, ref errorMessage))
+                if (_commutationSensor_Absolute.GetValue(ref value, ref unit))
                 {
                     if (value == (int)eMainSensor)
                     {
