@@ -624,13 +624,13 @@ namespace ObdeVik.Controls.Panels.RecorderPanel.Settings.Channels
 
                 if (parameterEntryProxy != null)
                 {
-                    double minValue = 0.0;
-                    double maxValue = 0.0;
+                    double multiplier = 0.0;
+                    double offset = 0.0;
                     string unit = string.Empty;
 
                     // The result reports whether the parameter has an active unit. When it is
                     // false, the fields are left unchanged.
-                    result = parameterEntryProxy.GetActiveUnit(ref minValue, ref maxValue, ref unit);
+                    result = parameterEntryProxy.GetActiveUnit(ref multiplier, ref offset, ref unit);
 
                     if (result)
                     {
