@@ -226,20 +226,18 @@ namespace ObdeVik.Controls.Panels.ParameterPanel {
 
       if (mode == UiElementInitializeMode.Maximized)
       {
-        ParameterTreeViewModel parameterTreeViewModel = _parameterTreeGridViewModel;
-        if (parameterTreeViewModel != null)
+        if (_parameterTreeGridViewModel != null)
         {
-          parameterTreeViewModel.Close();
+          _parameterTreeGridViewModel.Close();
         }
         _parameterTreeGridViewModel = null;
       }
 
       if (mode == UiElementInitializeMode.Minimized)
       {
-        ParameterListViewModel parameterListViewModel = _parameterListViewModel;
-        if (parameterListViewModel != null)
+        if (_parameterListViewModel != null)
         {
-         parameterListViewModel.Close();
+         _parameterListViewModel.Close();
         }
         _parameterListViewModel = null;
       } 
