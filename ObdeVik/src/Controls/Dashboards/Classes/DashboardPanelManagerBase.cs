@@ -1108,9 +1108,7 @@ namespace ObdeVik.Controls.Dashboards.Classes
         /// <returns>The transition control</returns>
         public TransitionCtrl GetPageTransitionView(PanelContainerView panelContainerView)
         {
-            var pageTransitionView = panelContainerView.FindName(PanelContentName) as TransitionCtrl;
-
-            return pageTransitionView;
+            return panelContainerView.FindName(PanelContentName) as TransitionCtrl;
         }
 
         /// <summary>
@@ -1120,9 +1118,7 @@ namespace ObdeVik.Controls.Dashboards.Classes
         /// <returns>The panel container view</returns>
         protected PanelContainerView GetPanelContainerView(string panelName)
         {
-            var panelContainerView = DashboardContentView.FindName(panelName) as PanelContainerView;
-
-            return panelContainerView;
+            return DashboardContentView.FindName(panelName) as PanelContainerView;
         }
 
         /// <summary>

@@ -280,8 +280,7 @@ namespace ObdeVik.Controls.Dashboards.Diagnostics
             // happens before the base release runs.
             ReleaseParameterDictionaries(false);
 
-            var result = base.Release(mode);
-            return result;
+            return base.Release(mode);
         }
 
         /// <summary>

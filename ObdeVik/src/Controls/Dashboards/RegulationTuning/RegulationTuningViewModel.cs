@@ -168,9 +168,7 @@ namespace ObdeVik.Controls.Dashboards.RegulationTuning
             // Passes false, so the snapshot is released without being written back to the drive.
             ReleaseParameterDictionaries(false);
 
-            var resultValue = base.Release(mode);
-
-            return resultValue;
+            return base.Release(mode);
         }
 
         /// <summary>
@@ -339,9 +337,7 @@ namespace ObdeVik.Controls.Dashboards.RegulationTuning
                 DashboardPanelManager.MaximizeDashboard();
             }
 
-            var resultValue = base.Maximize(source);
-
-            return resultValue;
+            return base.Maximize(source);
         }
 
         public override bool Minimize(FrameworkElement source)
@@ -356,9 +352,7 @@ namespace ObdeVik.Controls.Dashboards.RegulationTuning
                 DashboardPanelManager.MinimizeDashboard();
             }
 
-            var resultValue = base.Minimize(source);
-
-            return resultValue;
+            return base.Minimize(source);
         }
 
         protected override void OnMinimizeParentView(object sender, EventArgs eventArgs)

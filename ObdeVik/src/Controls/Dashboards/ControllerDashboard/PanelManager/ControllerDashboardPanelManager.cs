@@ -416,8 +416,7 @@ namespace ObdeVik.Controls.Dashboards.ControllerDashboard.PanelManager
                 }
             }
             
-            var parametersPanelView = new ParametersPanelView {DataContext = panelContainerViewModel, LayoutRoot = {DataContext = parameterPanelViewModel}};
-            return parametersPanelView;
+            return new ParametersPanelView {DataContext = panelContainerViewModel, LayoutRoot = {DataContext = parameterPanelViewModel}};
         }
 
         /// <summary>

@@ -60,9 +60,7 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages
         /// </summary>
         public override bool Initialize()
         {
-            var resultValue = ConnectModelsWithParameters();
-
-            return resultValue;
+            return ConnectModelsWithParameters();
         }
 
         /// <summary>

@@ -260,9 +260,7 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages
         /// </summary>
         public override bool Initialize()
         {
-            bool success = ConnectModelsWithParameters();
-
-            return success;
+            return ConnectModelsWithParameters();
         }
 
         /// <summary>
@@ -288,9 +286,7 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages
         /// </summary>
         public override bool Show()
         {
-            bool success = InitModelData();
-
-            return success;
+            return InitModelData();
         }
 
         /// <summary>

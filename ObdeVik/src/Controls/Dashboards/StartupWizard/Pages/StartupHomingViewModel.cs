@@ -159,9 +159,7 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages
     /// </summary>
     public override Boolean Initialize()
     {
-      bool result = ConnectModelsWithParameters();
-
-      return result;
+      return ConnectModelsWithParameters();
     }
 
     /// <summary>

@@ -109,8 +109,7 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages
         /// </summary>
         public override bool Initialize()
         {
-            bool result = ConnectModelsWithParameters();
-            return result;
+            return ConnectModelsWithParameters();
         }
         
         /// <summary>

@@ -77,8 +77,7 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages
         /// </summary>
         public override bool Initialize()
         {
-            var retVal = ConnectModelsWithParameters();
-            return retVal;
+            return ConnectModelsWithParameters();
         }
 
         /// <summary>

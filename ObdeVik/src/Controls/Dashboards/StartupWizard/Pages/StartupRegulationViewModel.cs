@@ -680,32 +680,27 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages
 
 		private static bool IsDigitalIncEncoderType(ConnectorProxy connectorProxy)
 		{
-			bool isSsiEncoderType = IsEncoderType(connectorProxy, 1);
-			return isSsiEncoderType;
+			return IsEncoderType(connectorProxy, 1);
 		}
 
 		private static bool IsHallSensorType(ConnectorProxy connectorProxy)
 		{
-			bool isSsiEncoderType = IsEncoderType(connectorProxy, 16);
-			return isSsiEncoderType;
+			return IsEncoderType(connectorProxy, 16);
 		}
 
 		private static bool IsAnalogIncEncoderType(ConnectorProxy connectorProxy)
 		{
-			bool isSsiEncoderType = IsEncoderType(connectorProxy, 2);
-			return isSsiEncoderType;
+			return IsEncoderType(connectorProxy, 2);
 		}
 
 		private static bool IsSsiEncoderType(ConnectorProxy connectorProxy)
 		{
-			bool isSsiEncoderType = IsEncoderType(connectorProxy, 3);
-			return isSsiEncoderType;
+			return IsEncoderType(connectorProxy, 3);
 		}
 
 		private static bool IsBissEncoderType(ConnectorProxy connectorProxy)
 		{
-			bool isBissEncoderType = IsEncoderType(connectorProxy, 5);
-			return isBissEncoderType;
+			return IsEncoderType(connectorProxy, 5);
 		}
 
 		/// <summary>

@@ -124,8 +124,7 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages
         /// </summary>
         public override bool Initialize()
         {
-            bool returnValue = ConnectModelsWithParameters();
-            return returnValue;
+            return ConnectModelsWithParameters();
         }
 
         public override bool Show()

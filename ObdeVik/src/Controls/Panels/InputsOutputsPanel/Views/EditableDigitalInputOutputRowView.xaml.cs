@@ -1260,8 +1260,7 @@ namespace ObdeVik.Controls.Panels.InputsOutputsPanel.Views
                     {
                         for (int i = 0; i < functionalitySelectionValue.Count; i++)
                         {
-                            var helper1 = functionalitySelectionValue[i];
-                            if (helper1 == functionalityValue)
+                            if (functionalitySelectionValue[i] == functionalityValue)
                             {
                                 functionality = functionalitySelectionText[i];
                                 result = true;

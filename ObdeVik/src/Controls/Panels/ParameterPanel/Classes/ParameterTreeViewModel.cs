@@ -299,17 +299,13 @@ namespace ObdeVik.Controls.Panels.ParameterPanel.Classes
         public bool ShowView()
         {
             // start online mode
-            bool result = StartAutoUpdate();
-
-            return result;
+            return StartAutoUpdate();
         }
 
         public bool HideView()
         {
             // stop online mode
-            bool result = StopAutoUpdate();
-
-            return result;
+            return StopAutoUpdate();
         }
 
         #endregion

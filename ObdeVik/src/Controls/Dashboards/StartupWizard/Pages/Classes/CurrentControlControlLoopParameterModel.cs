@@ -194,23 +194,15 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages.Classes
     }
     public bool GetValue<T>(ref T value, ref string unit)
     {
-      var ret = false;
-
-
-      return ret;
+      return false;
     }
     public bool SetValue(string value)
     {
-      var ret = true;
-
-      return ret;
+      return true;
     }
     public bool SetValue<T>(T value)
     {
-      var ret = true;
-
-
-      return ret;
+      return true;
     }
     public bool GetValueDescription(string value, ref string description)
     {

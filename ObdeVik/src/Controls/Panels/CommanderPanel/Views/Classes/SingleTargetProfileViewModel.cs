@@ -330,14 +330,12 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.Classes
 
         public override bool Show()
         {
-            var result = base.Show();
-            return result;
+            return base.Show();
         }
 
         public override bool Hide()
         {
-            var result = base.Hide();
-            return result;
+            return base.Hide();
         }
 
         public override bool Release(UiElementInitializeMode mode)

@@ -301,8 +301,7 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.Classes
 
         public bool GetValue(ref byte[] value)
         {
-            bool success = false;
-            return success;
+            return false;
         }
 
         /// <summary>
