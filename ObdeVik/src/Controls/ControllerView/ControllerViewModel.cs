@@ -584,7 +584,7 @@ namespace ObdeVik.Controls.ControllerView
             {
                 // If the named grid is not found, the previous _axisViewGrid is kept. The maximize
                 // and minimize methods then do nothing to the columns.
-                var axisViewGrid = DashboardHelper.FindGridInVisualTreeByName(_controllerView, AxisViewGridName) as Grid;
+                var axisViewGrid = DashboardHelper.FindGridInVisualTreeByName(_controllerView, AxisViewGridName);
                 if (axisViewGrid != null)
                 {
                     _axisViewGrid = axisViewGrid;

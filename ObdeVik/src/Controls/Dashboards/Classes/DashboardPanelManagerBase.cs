@@ -1434,12 +1434,12 @@ namespace ObdeVik.Controls.Dashboards.Classes
         /// <param name="uiElementPanelContainer">The panel container view</param>
         private void MinimizePanel(UiElementPanelContainer uiElementPanelContainer)
         {
-            var rootGrid = DashboardHelper.FindGridInVisualTreeByName(uiElementPanelContainer.PanelContainerView, LayoutRootName) as Grid;
+            var rootGrid = DashboardHelper.FindGridInVisualTreeByName(uiElementPanelContainer.PanelContainerView, LayoutRootName);
 
             if (rootGrid != null)
             {
-                var leftPaneGrid = DashboardHelper.FindGridInVisualTreeByName(rootGrid, LeftPaneName) as Grid;
-                var rightPaneGrid = DashboardHelper.FindGridInVisualTreeByName(rootGrid, RightPaneName) as Grid;
+                var leftPaneGrid = DashboardHelper.FindGridInVisualTreeByName(rootGrid, LeftPaneName);
+                var rightPaneGrid = DashboardHelper.FindGridInVisualTreeByName(rootGrid, RightPaneName);
 
                 /* Restore column definitions. */
                 rootGrid.ColumnDefinitions.Clear();
@@ -1529,12 +1529,12 @@ namespace ObdeVik.Controls.Dashboards.Classes
             {
                 if (panelContainerView.Dispatcher.CheckAccess())
                 {
-                    var rootGrid = DashboardHelper.FindGridInVisualTreeByName(uiElementPanelContainer.PanelContainerView, LayoutRootName) as Grid;
+                    var rootGrid = DashboardHelper.FindGridInVisualTreeByName(uiElementPanelContainer.PanelContainerView, LayoutRootName);
 
                     if (rootGrid != null)
                     {
-                        var leftPaneGrid = DashboardHelper.FindGridInVisualTreeByName(rootGrid, LeftPaneName) as Grid;
-                        var rightPaneGrid = DashboardHelper.FindGridInVisualTreeByName(rootGrid, RightPaneName) as Grid;
+                        var leftPaneGrid = DashboardHelper.FindGridInVisualTreeByName(rootGrid, LeftPaneName);
+                        var rightPaneGrid = DashboardHelper.FindGridInVisualTreeByName(rootGrid, RightPaneName);
 
                         // The grid definitions are saved before anything is resized, because
                         // MinimizePanel rebuilds the grids from these copies. Saving after the

@@ -108,7 +108,7 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages
       set
         {
         _isCurrentThresholdVisible = value;
-        OnPropertyChanged((string)"IsCurrentThresholdVisible");
+        OnPropertyChanged("IsCurrentThresholdVisible");
         }
     }
 
@@ -118,7 +118,7 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages
       set
       {
         _isSpeedForIndexSearchVisible = value;
-        OnPropertyChanged((string)"IsSpeedForIndexSearchVisible");
+        OnPropertyChanged("IsSpeedForIndexSearchVisible");
       }
     }
 
@@ -128,7 +128,7 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages
       set
       {
         _isSpeedForSwitchSearchVisible = value;
-        OnPropertyChanged((string)"IsSpeedForSwitchSearchVisible");
+        OnPropertyChanged("IsSpeedForSwitchSearchVisible");
       }
     }
 
@@ -138,7 +138,7 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages
       set
         {
         _isHomingConfigurable = value;
-        OnPropertyChanged((string)"IsHomingConfigurable");
+        OnPropertyChanged("IsHomingConfigurable");
         }
     }
 

@@ -19,7 +19,7 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages
         {
             InitControls();
 
-            SetHelpId((byte) 48, (byte) 1, (byte) 6, (byte) 0);
+            SetHelpId(48, 1, 6, 0);
         }
 
         public StartupLimitsViewModel(WizardPageViewModel parent) : base(parent)
@@ -36,7 +36,7 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages
             
             InitControls();
 
-            SetHelpId((byte) 48, (byte) 1, (byte) 6, (byte) 0);
+            SetHelpId(48, 1, 6, 0);
         }
 
         private ParameterEditViewModel _maxAccelerationViewModel;

@@ -274,7 +274,7 @@ namespace ObdeVik.Controls.Panels.RecorderPanel.Settings.Channels
                         dataGridCell.Focus();
                     }
 
-                    DataGrid dataGrid = GenericUtils.FindVisualParent<DataGrid>(dataGridCell) as DataGrid;
+                    DataGrid dataGrid = GenericUtils.FindVisualParent<DataGrid>(dataGridCell);
 
                     if (dataGrid != null)
                     {
@@ -431,7 +431,7 @@ namespace ObdeVik.Controls.Panels.RecorderPanel.Settings.Channels
         {
             if (_channelProxy != null)
             {
-                InitRecorderVariableList((IEnumerable<DataRecorderChannelVariableProxy>)_channelProxy.Variables);
+                InitRecorderVariableList(_channelProxy.Variables);
             }
         }
 

@@ -290,7 +290,7 @@ namespace ObdeVik.Controls.Panels.RecorderPanel.Settings.Triggers.Classes
       EventHandler<GenericEventArgs<IParameterModel>> handler = Changed;
       if (handler != null)
       {
-        handler(this, new GenericEventArgs<IParameterModel>((IParameterModel)this));
+        handler(this, new GenericEventArgs<IParameterModel>(this));
       }
     }
 
