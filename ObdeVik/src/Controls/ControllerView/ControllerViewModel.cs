@@ -692,9 +692,9 @@ namespace ObdeVik.Controls.ControllerView
             // All-zero dashboard functions are replaced by the default: Panels on both dashboards,
             // axis 1 and no maximization.
             if (functionIds != null
-                && (int) functionIds.ControllerDashboard == 0
+                && functionIds.ControllerDashboard == ControllerViewFunctions.ControllerDashboardFunction.None
                 &&
-                (int) functionIds.AxisDashboard == 0)
+                functionIds.AxisDashboard == ControllerViewFunctions.AxisDashboardFunction.None)
             {
                 functionIds.ControllerDashboard = ControllerViewFunctions.ControllerDashboardFunction.Panels;
                 functionIds.AxisDashboard = ControllerViewFunctions.AxisDashboardFunction.Panels;
