@@ -135,9 +135,9 @@ namespace ObdeVik.Controls.ControllerView.Classes
             {
                 _controllerDashboard = (ControllerDashboardFunction)((functionId & ControllerDashboardFunctionMask) >> 16);
                 _axisDashboard = (AxisDashboardFunction)((functionId & AxisDashboardFunctionMask) >> 8);
-                byte fis = (byte)((functionId & AxisNumberMask));
-                _maximizeFlag = (byte)(fis & 0x0F);
-                _axisNumber = (byte)((fis >> 4) & 0x0F);
+                byte axisNumberAndMaximizeFlag = (byte)((functionId & AxisNumberMask));
+                _maximizeFlag = (byte)(axisNumberAndMaximizeFlag & 0x0F);
+                _axisNumber = (byte)((axisNumberAndMaximizeFlag >> 4) & 0x0F);
                 functionFound = true;
             }
 

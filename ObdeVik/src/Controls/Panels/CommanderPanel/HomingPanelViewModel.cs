@@ -384,7 +384,7 @@ namespace ObdeVik.Controls.Panels.CommanderPanel
 		private void OnMinimizePanel(Grid layoutRootGrid)
 		{
 			var c = new GridLengthConverter();
-			var valAuto = c.ConvertFrom("0");
+			var valZero = c.ConvertFrom("0");
 			var valStar = c.ConvertFrom("*");
 
 			if (layoutRootGrid.ColumnDefinitions.Count > 1
@@ -396,10 +396,10 @@ namespace ObdeVik.Controls.Panels.CommanderPanel
 					layoutRootGrid.RowDefinitions[0].Height = (GridLength)valStar;
 				}
 
-				if (valAuto != null)
+				if (valZero != null)
 				{
-					layoutRootGrid.RowDefinitions[2].Height = (GridLength)valAuto;
-					layoutRootGrid.ColumnDefinitions[2].Width = (GridLength)valAuto;
+					layoutRootGrid.RowDefinitions[2].Height = (GridLength)valZero;
+					layoutRootGrid.ColumnDefinitions[2].Width = (GridLength)valZero;
 				}
 			}
 		}
