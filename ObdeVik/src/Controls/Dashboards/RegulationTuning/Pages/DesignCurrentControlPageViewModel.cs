@@ -176,7 +176,7 @@ namespace ObdeVik.Controls.Dashboards.RegulationTuning.Pages
             // Offset is taken from the CANopen drive set. Every other parameter comes from the
             // Elvetra set.
             var dcs = DtmAxis.DcsElvetraDrive;
-            var dcs1 = DtmAxis.DcsCanOpenDrive;
+            var dcsCanOpen = DtmAxis.DcsCanOpenDrive;
 
             // The chain stops at the first failed AddParameter. Later parameters, the base connect
             // and the spinner setup are then skipped, and false is returned.
@@ -189,7 +189,7 @@ namespace ObdeVik.Controls.Dashboards.RegulationTuning.Pages
 
             if (success)
             {
-                success = AddParameter(Offset, dcs1.TorqueOffset, 0.0, true);
+                success = AddParameter(Offset, dcsCanOpen.TorqueOffset, 0.0, true);
             }
 
             if (success)
