@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using CommonNetLib.Common;
+using CommonNetLib.Communication.Definitions;
 using CommonNetLib.ConfigurationFile.EddFile.ParameterDictionary.Classes;
 using CommonNetLib.ConfigurationFile.EddFile.ParameterDictionary.Interfaces;
 using ObdeVik.ManagedProxy.ConfigurationFile.EddFile;
@@ -657,7 +658,7 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages.Classes
          bool isCommutatedMotor = false;
          if (_motorTypeParameterEntry != null && _motorTypeParameterEntry.GetRawValue(ref motorType))
          {
-            if (motorType != 1 && motorType == 10)
+            if (motorType != (long)EMotorTypeId.DcMotor && motorType == (long)EMotorTypeId.EcMotor)
             {
                isCommutatedMotor = true;
             }
