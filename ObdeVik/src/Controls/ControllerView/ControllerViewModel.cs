@@ -637,7 +637,7 @@ namespace ObdeVik.Controls.ControllerView
             // The number is a packed view identifier: ShowView unpacks it through
             // ControllerViewFunctions.Init, and if it is not recognised, the request is handed to
             // the parent through the callback.
-            ShowView(33554432);
+            ShowView(ControllerViewFunctions.ParameterDictionaryFunctionId);
         }
 
         protected virtual void OnUpload()
