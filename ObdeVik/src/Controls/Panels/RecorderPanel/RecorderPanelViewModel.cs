@@ -997,12 +997,12 @@ namespace ObdeVik.Controls.Panels.RecorderPanel
     {
       if (DataRecorderConfiguration.AcquisitionMode == DataRecorderAcquisitionMode.SingleTrigger)
       {
-        var absTriggerPosition = 0.0d;
+        var xAxisMinValue = 0.0d;
         var totalTime = 0.0d;
         var unit = string.Empty;
         var decimalPlaces = 0u;
 
-        var result = GetXAxisInfos(ref absTriggerPosition, ref totalTime, ref unit, ref decimalPlaces);
+        var result = GetXAxisInfos(ref xAxisMinValue, ref totalTime, ref unit, ref decimalPlaces);
         if (result)
         {
           // The tracker is reset to black first, so it stays black when no trigger channel is
@@ -1010,7 +1010,7 @@ namespace ObdeVik.Controls.Panels.RecorderPanel
           PlotModel.SetTrackerColorOfActiveTrigger(OxyColors.Black);
           UpdateTriggerCursorColor();
 
-          PlotModel.SetNewXPositionOfTriggerTracker(PrecedingTime, absTriggerPosition, totalTime);
+          PlotModel.SetNewXPositionOfTriggerTracker(PrecedingTime, xAxisMinValue, totalTime);
 
           UpdateLegendTriggerInfo();
         }
