@@ -455,12 +455,12 @@ namespace ObdeVik.Controls.Dashboards.RegulationTuning.Pages
             {
                 ManagedProxy.DtmAxis.Definitions.Cia402OperationMode cia402OperationMode = ManagedProxy.DtmAxis.Definitions.Cia402OperationMode.Unknown;
                 ParameterEntryProxy parameterEntryProxy = ParameterDictionary.SearchParameter(DtmAxis.DcsCanOpenDrive.HomingMethod.Index, DtmAxis.DcsCanOpenDrive.HomingMethod.SubIndex);
-                uint index = 0;
-                uint subIndex = 0;
-                uint switchSearchVelocity = 0;
-                int speedDuringSearch = 0;
-                ushort zeroSpeed = 0;
-                int homingAcceleration = 0;
+                uint homingAcceleration = 0;
+                uint speedSwitch = 0;
+                uint speedIndex = 0;
+                int homeOffset = 0;
+                ushort currentThreshold = 0;
+                int homePosition = 0;
 
                 // Saves the operation mode in use before homing so that it can be restored at the
                 // end.
@@ -468,11 +468,11 @@ namespace ObdeVik.Controls.Dashboards.RegulationTuning.Pages
                 // Reads the current homing method from the drive so that the same entry can be
                 // written back online after FindHome has run.
                 DtmAxis.ReadParameter(parameterEntryProxy, ManagedProxy.ParameterViewConnectionManager.Definitions.ReadAccessMode.Online);
-                DtmAxis.GetHomingParameter(ref index, ref subIndex, ref switchSearchVelocity, ref speedDuringSearch, ref zeroSpeed, ref homingAcceleration);
-                // The homing speed during search and the homing acceleration are passed as zero
+                DtmAxis.GetHomingParameter(ref homingAcceleration, ref speedSwitch, ref speedIndex, ref homeOffset, ref currentThreshold, ref homePosition);
+                // The home offset and the home position are passed as zero
                 // for this homing run. The values read just above are kept in locals so that they
                 // can be written back after homing.
-                DtmAxis.SetHomingParameter(index, subIndex, switchSearchVelocity, 0, zeroSpeed, 0);
+                DtmAxis.SetHomingParameter(homingAcceleration, speedSwitch, speedIndex, 0, currentThreshold, 0);
 
                 if (DtmAxis.SetOperationMode(ManagedProxy.DtmAxis.Definitions.Cia402OperationMode.HomingMode))
                 {
@@ -532,7 +532,7 @@ namespace ObdeVik.Controls.Dashboards.RegulationTuning.Pages
                 // Writes back the homing parameters that were read before the run. This happens
                 // even when the switch to homing mode or the enable step failed, so the values
                 // changed above never stay on the drive.
-                DtmAxis.SetHomingParameter(index, subIndex, switchSearchVelocity, speedDuringSearch, zeroSpeed, homingAcceleration);
+                DtmAxis.SetHomingParameter(homingAcceleration, speedSwitch, speedIndex, homeOffset, currentThreshold, homePosition);
             }
         }
         /// <summary>
