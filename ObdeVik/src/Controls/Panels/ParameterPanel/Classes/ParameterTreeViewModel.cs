@@ -604,12 +604,12 @@ namespace ObdeVik.Controls.Panels.ParameterPanel.Classes
                 
                 if (!structuredParameter)
                 {
-                    double min = 0;
+                    double defaultValue = 0;
                     string unit = "";
 
                     // The default value is read only for its unit; a percent unit selects a slider
                     // editor before the data type is considered.
-                    model.GetDefaultValue<double>(ref min, ref unit);
+                    model.GetDefaultValue<double>(ref defaultValue, ref unit);
 
                     if (unit == "%")
                     {
