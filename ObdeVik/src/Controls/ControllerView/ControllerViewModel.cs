@@ -584,7 +584,7 @@ namespace ObdeVik.Controls.ControllerView
             {
                 // If the named grid is not found, the previous _axisViewGrid is kept. The maximize
                 // and minimize methods then do nothing to the columns.
-                var axisViewGrid = DashboardHelper.FindGridInVisualTreeByName(_controllerView, AxisViewGridName) as Grid;
+                var axisViewGrid = DashboardHelper.FindGridInVisualTreeByName(_controllerView, AxisViewGridName);
                 if (axisViewGrid != null)
                 {
                     _axisViewGrid = axisViewGrid;
@@ -637,7 +637,7 @@ namespace ObdeVik.Controls.ControllerView
             // The number is a packed view identifier: ShowView unpacks it through
             // ControllerViewFunctions.Init, and if it is not recognised, the request is handed to
             // the parent through the callback.
-            ShowView(33554432);
+            ShowView(ControllerViewFunctions.ParameterDictionaryFunctionId);
         }
 
         protected virtual void OnUpload()
@@ -692,9 +692,9 @@ namespace ObdeVik.Controls.ControllerView
             // All-zero dashboard functions are replaced by the default: Panels on both dashboards,
             // axis 1 and no maximization.
             if (functionIds != null
-                && (int) functionIds.ControllerDashboard == 0
+                && functionIds.ControllerDashboard == ControllerViewFunctions.ControllerDashboardFunction.None
                 &&
-                (int) functionIds.AxisDashboard == 0)
+                functionIds.AxisDashboard == ControllerViewFunctions.AxisDashboardFunction.None)
             {
                 functionIds.ControllerDashboard = ControllerViewFunctions.ControllerDashboardFunction.Panels;
                 functionIds.AxisDashboard = ControllerViewFunctions.AxisDashboardFunction.Panels;
