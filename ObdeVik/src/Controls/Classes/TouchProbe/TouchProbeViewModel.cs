@@ -744,9 +744,9 @@ namespace ObdeVik.Controls.Classes.TouchProbe
       if( _positiveEdgeState != null )
       {
         long                                   currentPositiveEdgeState = 0;
-        string                                 error = string.Empty;
+        string                                 unit = string.Empty;
 
-        if( _positiveEdgeState.GetValue( ref currentPositiveEdgeState, ref error ) )
+        if( _positiveEdgeState.GetValue( ref currentPositiveEdgeState, ref unit ) )
         {
           // A failed read leaves the state false, so an unreadable parameter shows as disabled
           // rather than raising an error.
@@ -764,9 +764,9 @@ namespace ObdeVik.Controls.Classes.TouchProbe
       if( _negativeEdgeState != null )
       {
         long                                   currentNegativeEdgeState = 0;
-        string                                 error = string.Empty;
+        string                                 unit = string.Empty;
 
-        if( _negativeEdgeState.GetValue( ref currentNegativeEdgeState, ref error ) )
+        if( _negativeEdgeState.GetValue( ref currentNegativeEdgeState, ref unit ) )
         {
           currentState = currentNegativeEdgeState == 1;
         }
@@ -784,16 +784,16 @@ namespace ObdeVik.Controls.Classes.TouchProbe
       {
         long                                   stateValue = 0;
         long                                   sourceValue = 0;
-        string                                 error = "";
+        string                                 unit = "";
 
-        if( StateViewModel.Model.GetValue( ref stateValue, ref error ))
+        if( StateViewModel.Model.GetValue( ref stateValue, ref unit ))
         {
           // Any nonzero state value is treated as active, so the message is shown with warning
           // styling; a state of 0 leaves it as plain information, until a branch below calls
           // ResetMessage, which clears IsWarning again.
           IsWarning = ( stateValue == 0 ? false : true );
 
-          if( SourceViewModel.Model.GetValue( ref sourceValue, ref error ))
+          if( SourceViewModel.Model.GetValue( ref sourceValue, ref unit ))
           {
             // Values are cast to ESource without a range check, so a value outside 0..2 (for
             // example 3) falls to the default branch and hides the message.
@@ -939,11 +939,11 @@ namespace ObdeVik.Controls.Classes.TouchProbe
       if( _mainSensor != null )
       {
         long                                   mainSensorConfiguration = 0;
-        string                                 error = "";
+        string                                 unit = "";
 
         // A failed read and a value that differs from the enum are handled the same way, so a
         // missing parameter never counts as configured.
-        if( _mainSensor.GetValue( ref mainSensorConfiguration, ref error) && mainSensorConfiguration == (int)eMainSensor )
+        if( _mainSensor.GetValue( ref mainSensorConfiguration, ref unit) && mainSensorConfiguration == (int)eMainSensor )
         {
           configured = true;
         }
@@ -959,9 +959,9 @@ namespace ObdeVik.Controls.Classes.TouchProbe
       if( _sensor1 != null )
       {
         long                                   sensor1Configuration = 0;
-        string                                 error = "";
+        string                                 unit = "";
 
-        if( _sensor1.GetValue( ref sensor1Configuration, ref error) && sensor1Configuration == (int)eSensor1Functionality )
+        if( _sensor1.GetValue( ref sensor1Configuration, ref unit) && sensor1Configuration == (int)eSensor1Functionality )
         {
           configured = true;
         }
@@ -977,9 +977,9 @@ namespace ObdeVik.Controls.Classes.TouchProbe
       if( _sensor2 != null )
       {
         long                                   sensor2Configuration = 0;
-        string                                 error = "";
+        string                                 unit = "";
 
-        if( _sensor2.GetValue( ref sensor2Configuration, ref error) && sensor2Configuration == (int)eSensor2Functionality )
+        if( _sensor2.GetValue( ref sensor2Configuration, ref unit) && sensor2Configuration == (int)eSensor2Functionality )
         {
           configured = true;
         }
@@ -995,10 +995,10 @@ namespace ObdeVik.Controls.Classes.TouchProbe
       if( _digitalIncrementalEncoder1Index != null )
       {
         long                                   index = 0;
-        string                                 error = "";
+        string                                 unit = "";
 
         // Any nonzero index setting counts as index support; only 0 or a failed read mean none.
-        if( _digitalIncrementalEncoder1Index.GetValue( ref index, ref error ) && index != 0 )
+        if( _digitalIncrementalEncoder1Index.GetValue( ref index, ref unit ) && index != 0 )
         {
           configured = true;
         }
@@ -1014,9 +1014,9 @@ namespace ObdeVik.Controls.Classes.TouchProbe
       if( _digitalIncrementalEncoder2Index != null )
       {
         long                                   index = 0;
-        string                                 error = "";
+        string                                 unit = "";
 
-        if( _digitalIncrementalEncoder2Index.GetValue( ref index, ref error ) && index != 0 )
+        if( _digitalIncrementalEncoder2Index.GetValue( ref index, ref unit ) && index != 0 )
         {
           configured = true;
         }
@@ -1032,9 +1032,9 @@ namespace ObdeVik.Controls.Classes.TouchProbe
       if( _analogIncrementalEncoderIndex != null )
       {
         long                                   index = 0;
-        string                                 error = "";
+        string                                 unit = "";
 
-        if( _analogIncrementalEncoderIndex.GetValue( ref index, ref error ) && index != 0 )
+        if( _analogIncrementalEncoderIndex.GetValue( ref index, ref unit ) && index != 0 )
         {
           configured = true;
         }
@@ -1051,7 +1051,7 @@ namespace ObdeVik.Controls.Classes.TouchProbe
       {
         IParameterModel                        functionalitySelectionParameter;
         long                                   functionalitySelectionValue;
-        string                                 error;
+        string                                 unit;
 
         // The loop stops at the first input assigned the touch-probe function; inputs without a
         // functionality parameter, or whose value cannot be read, are skipped.
@@ -1062,9 +1062,9 @@ namespace ObdeVik.Controls.Classes.TouchProbe
           if( functionalitySelectionParameter != null )
           {
             functionalitySelectionValue = 0;
-            error                       = "";
+            unit                        = "";
 
-            if( functionalitySelectionParameter.GetValue( ref functionalitySelectionValue, ref error ) )
+            if( functionalitySelectionParameter.GetValue( ref functionalitySelectionValue, ref unit ) )
             {
               // The touch-probe functionality is compared by its numeric code,
               // EDigitalInputFunctionality.TouchProbe (26).
