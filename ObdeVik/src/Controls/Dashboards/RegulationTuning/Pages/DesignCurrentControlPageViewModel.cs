@@ -361,14 +361,14 @@ namespace ObdeVik.Controls.Dashboards.RegulationTuning.Pages
         /// </summary>
         protected override void StoreParameterValues()
         {
-            var error = "";
+            var unit = "";
             if(AmplitudePeak.Model != null)
             {
-                AmplitudePeak.Model.GetValue(ref _amplitudePeakValue, ref error);
+                AmplitudePeak.Model.GetValue(ref _amplitudePeakValue, ref unit);
             }
             if(Period.Model != null)
             {
-                Period.Model.GetValue(ref _periodValue, ref error);
+                Period.Model.GetValue(ref _periodValue, ref unit);
             }
         }
 

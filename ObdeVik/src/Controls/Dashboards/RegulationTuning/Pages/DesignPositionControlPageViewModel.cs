@@ -133,8 +133,8 @@ namespace ObdeVik.Controls.Dashboards.RegulationTuning.Pages
                 {
                     DtmAxis.ReadParameter(parameterEntryProxy, ManagedProxy.ParameterViewConnectionManager.Definitions.ReadAccessMode.Online);
                     double mainSensorResolution = 0;
-                    string readableValueString = string.Empty;
-                    parameterEntryProxy.GetValue(ref mainSensorResolution, ref readableValueString);
+                    string unit = string.Empty;
+                    parameterEntryProxy.GetValue(ref mainSensorResolution, ref unit);
                     // Sets the default second test position to ten times the main sensor
                     // resolution. For example, a resolution of 4096 gives 40960 increments. If the
                     // parameter is not found, the value stays at 1000.
@@ -503,12 +503,12 @@ namespace ObdeVik.Controls.Dashboards.RegulationTuning.Pages
                         if (success && DtmAxis.ConnectParameter(dcsCanOpenDrive.StatusWord.Index, dcsCanOpenDrive.StatusWord.SubIndex, out viewConnectedParameter))
                         {
                             long value = 0;
-                            string readableValueString = string.Empty;
+                            string unit = string.Empty;
 
                             do
                             {
                                 System.Threading.Thread.Sleep(100);
-                                success = viewConnectedParameter.GetValue(ref value, ref readableValueString);
+                                success = viewConnectedParameter.GetValue(ref value, ref unit);
                                 DtmAxis.GetDeviceState(ref deviceState);
                             }
                             // Polls the status word every 100 ms until bit 10 (mask 1024) is set.
@@ -554,15 +554,15 @@ namespace ObdeVik.Controls.Dashboards.RegulationTuning.Pages
         protected override void StoreParameterValues()
         {
             // GetValue needs a text argument, but the text is not used here.
-            string strng = string.Empty;
+            string unit = string.Empty;
             if (PositionOne.Model != null)
             {
-                PositionOne.Model.GetValue(ref _positionOneValue, ref strng);
+                PositionOne.Model.GetValue(ref _positionOneValue, ref unit);
             }
 
             if (PositionTwo.Model != null)
             {
-                PositionTwo.Model.GetValue(ref _positionTwoValue, ref strng);
+                PositionTwo.Model.GetValue(ref _positionTwoValue, ref unit);
             }
         }
 
