@@ -381,10 +381,10 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages.Classes
             if(_encoderPolarityVariable != null)
             {
                 long _value = 0;
-                string _errorMessage = string.Empty;
+                string unit = string.Empty;
 
                 // If the read fails, both flags keep their previous values.
-                if (_encoderPolarityVariable.GetValue<long>(ref _value, ref _errorMessage))
+                if (_encoderPolarityVariable.GetValue<long>(ref _value, ref unit))
                 {
                     // A polarity of 1 means inverted. Any other value, including 0, means
                     // Dravovan. The two flags are always set opposite to each other.

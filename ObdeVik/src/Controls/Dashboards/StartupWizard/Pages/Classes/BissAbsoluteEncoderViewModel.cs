@@ -1076,8 +1076,8 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages.Classes
             if (_bissEncoderDirection != null)
             {
                 var directionValue = 0L;
-                var errorText = string.Empty;
-                if (_bissEncoderDirection.GetValue(ref directionValue, ref errorText))
+                var unit = string.Empty;
+                if (_bissEncoderDirection.GetValue(ref directionValue, ref unit))
                 {
                     IsDravovanDirection = (directionValue != 1);
                     IsInvertedDirection = !IsDravovanDirection;
@@ -1266,10 +1266,10 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages.Classes
             if( DataFormatViewModel != null && DataFormatViewModel.Model != null )
             {
                 var dataFormatValueString = "";
-                var dataFormatErrorText = "";
+                var unit = "";
                 // The data format is read as label text. If the read fails, the usage flags and
                 // bit counts keep their previous state.
-                if (DataFormatViewModel.Model.GetValue(ref dataFormatValueString, ref dataFormatErrorText,
+                if (DataFormatViewModel.Model.GetValue(ref dataFormatValueString, ref unit,
                                                    ValueFormat.Enum))
                 {
                     // The match ignores case, so "Multiturn" and "MULTI" both count. Data bits and
@@ -1299,8 +1299,8 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages.Classes
                 var multiTurnDataBitsValueString = 0L;
                 if( bitsUsed )
                 {
-                    var multiTurnDataBitsErrorText = "";
-                    if( bitsViewModel.Model.GetValue( ref multiTurnDataBitsValueString, ref multiTurnDataBitsErrorText ) )
+                    var unit = "";
+                    if( bitsViewModel.Model.GetValue( ref multiTurnDataBitsValueString, ref unit ) )
                     {
                         // A used single-turn or multi-turn part can't be zero bits wide, so the
                         // smallest valid width, one bit, is written instead.

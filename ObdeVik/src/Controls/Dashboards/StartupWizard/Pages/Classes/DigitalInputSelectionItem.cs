@@ -74,10 +74,10 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages.Classes
             get
             {
                 long result = 0L;
-                var value = string.Empty;
+                var unit = string.Empty;
                 if (_digitalInput != null && _digitalInput.FunctionalitySelectionParameter != null)
                 {
-                    _digitalInput.FunctionalitySelectionParameter.GetValue(ref result, ref value);
+                    _digitalInput.FunctionalitySelectionParameter.GetValue(ref result, ref unit);
                 }
 
                 return result;

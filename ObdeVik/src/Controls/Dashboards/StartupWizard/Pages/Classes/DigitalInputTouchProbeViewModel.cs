@@ -231,14 +231,14 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages.Classes
                 long state = 0;
                 long source = 0;
                 // GetValue fills this on failure, and it is not shown to the user.
-                string readError = "";
+                string unit = "";
 
-                if (_touchProbeState.GetValue(ref state, ref readError))
+                if (_touchProbeState.GetValue(ref state, ref unit))
                 {
                     // Any nonzero state counts as a warning. The value is not inspected further.
                     IsWarning = state != 0;
 
-                    if (_touchProbeSource.GetValue(ref source, ref readError))
+                    if (_touchProbeSource.GetValue(ref source, ref unit))
                     {
                         switch ((ESource)source)
                         {

@@ -103,10 +103,10 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages.Classes
                 long result = 0L;
                 if (_digitalOutput != null)
                 {
-                    var value = string.Empty;
+                    var unit = string.Empty;
                     var valueLong = 0L;
                     if (_digitalOutput.FunctionalitySelectionParameter != null
-                        && _digitalOutput.FunctionalitySelectionParameter.GetValue(ref valueLong, ref value))
+                        && _digitalOutput.FunctionalitySelectionParameter.GetValue(ref valueLong, ref unit))
                     {
                         result = valueLong;
                     }
@@ -366,8 +366,8 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages.Classes
                 {
                     //check value if it is between as interval
                     string value = string.Empty;
-                    string strvalue = "";
-                    if (functionalitiesParam.GetValue(ref value, ref strvalue, ValueFormat.Enum))
+                    string unit = "";
+                    if (functionalitiesParam.GetValue(ref value, ref unit, ValueFormat.Enum))
                     {
                         var strV = functionalitiesRangeStrings.Find(x => x == value);
                         if (string.IsNullOrEmpty(strV))
@@ -394,8 +394,8 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages.Classes
                 {
                     //check value if it is between as interval
                     string value = string.Empty;
-                    string strvalue = "";
-                    if (polarityParam.GetValue(ref value, ref strvalue, ValueFormat.Enum))
+                    string unit = "";
+                    if (polarityParam.GetValue(ref value, ref unit, ValueFormat.Enum))
                     {
                         var strV = polarityRangeStrings.Find(x => x == value);
                         if (string.IsNullOrEmpty(strV))

@@ -106,10 +106,10 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages.Classes
 
 				if (_connectorProxy != null)
 				{
-					string reason = string.Empty;
+					string unit = string.Empty;
 					long functionality = 0;
 					if (
-						_connectorProxy.FunctionalitySelectionParameter.GetValue(ref functionality, ref reason) ==
+						_connectorProxy.FunctionalitySelectionParameter.GetValue(ref functionality, ref unit) ==
 						true)
 					{
 						result = functionality;

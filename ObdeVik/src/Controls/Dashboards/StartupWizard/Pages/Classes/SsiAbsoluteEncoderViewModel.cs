@@ -423,8 +423,8 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages.Classes
             if (_encoderPolarityVariable != null)
             {
                 long polarity = 0;
-                string message = string.Empty;
-                if (_encoderPolarityVariable.GetValue(ref polarity, ref message))
+                string unit = string.Empty;
+                if (_encoderPolarityVariable.GetValue(ref polarity, ref unit))
                 {
                     IsDravovanDirection = polarity != 1L;
                     IsInvertedDirection = !IsDravovanDirection;
