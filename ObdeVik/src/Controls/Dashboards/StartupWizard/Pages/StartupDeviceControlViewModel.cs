@@ -545,11 +545,11 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages
                 if (parameter != null)
                 {
                     long value = 0;
-                    string displayValue = "";
+                    string unit = "";
                     long min = 0;
                     long max = 0;
 
-                    if (parameter.GetValue(ref value, ref displayValue))
+                    if (parameter.GetValue(ref value, ref unit))
                     {
                         if (parameter.GetRange(ref min, ref max))
                         {
@@ -580,11 +580,11 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages
                     ulong min = 0;
                     ulong max = 0;
                     ulong value = 0;
-                    string displayValue = "";
+                    string unit = "";
 
                     if (parameter.GetRange(ref min, ref max))
                     {
-                        if (parameter.GetValue(ref value, ref displayValue))
+                        if (parameter.GetValue(ref value, ref unit))
                         {
                             // A value equal to the range maximum is the "off" marker. For example,
                             // with range 0..1000, a value of 1000 means inactive and 999 means
@@ -635,11 +635,11 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages
                 if (parameter != null)
                 {
                     ulong value = 0;
-                    string displayValue = "";
+                    string unit = "";
 
                     // If no default value is available, nothing is written, and the window stays
                     // in its current state.
-                    if (parameter.GetDefaultValue(ref value, ref displayValue))
+                    if (parameter.GetDefaultValue(ref value, ref unit))
                     {
                         parameter.SetValue(value);
                         DecrementMaxValue(_standstillWindowViewModel);
@@ -660,11 +660,11 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages
                     ulong min = 0;
                     ulong max = 0;
                     ulong value = 0;
-                    string displayValue = "";
+                    string unit = "";
 
                     if (parameter.GetRange(ref min, ref max))
                     {
-                        if (parameter.GetValue(ref value, ref displayValue))
+                        if (parameter.GetValue(ref value, ref unit))
                         {
                             active = !(value == max);
                         }
@@ -710,9 +710,9 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages
                 if (parameter != null)
                 {
                     ulong value = 0;
-                    string displayValue = "";
+                    string unit = "";
 
-                    if (parameter.GetDefaultValue(ref value, ref displayValue))
+                    if (parameter.GetDefaultValue(ref value, ref unit))
                     {
                         parameter.SetValue(value);
                         DecrementMaxValue(_standstillWindowTimeoutViewModel);

@@ -215,10 +215,10 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages
     private void SetHomingMethodPropertiesVisibility()
     {
       long hmVal = 0;
-      String msg = String.Empty;
+      String unit = String.Empty;
 
       //Show or hide the speed and threshold entries based on the selected option
-      if (_homingMethodModel != null && _homingMethodModel.GetValue(ref hmVal, ref msg))
+      if (_homingMethodModel != null && _homingMethodModel.GetValue(ref hmVal, ref unit))
       {
         // The raw dictionary value is cast without a range check; a value outside the enum reaches
         // the default branch and disables configuration.

@@ -181,13 +181,13 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages
                 long minRange = 0; 
                 long maxRange = 0; 
                 long value = 0;
-                string desc = string.Empty; 
+                string unit = string.Empty; 
 
                 // If the range or value cannot be read, the flag keeps its earlier value, which is
                 // false on first use.
                 if (   _minPositionLimitModel != null && 
                     _minPositionLimitModel.GetRange(ref minRange, ref maxRange) && 
-                    _minPositionLimitModel.GetValue(ref value, ref desc))
+                    _minPositionLimitModel.GetValue(ref value, ref unit))
                 {
                     // The minimum limit counts as active whenever its value differs from the
                     // bottom of its range. Switching it off parks it at that bottom, so with a
@@ -207,11 +207,11 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages
                 long minRange = 0; 
                 long maxRange = 0; 
                 long value = 0;
-                string desc = string.Empty;
+                string unit = string.Empty;
 
                 if (_maxPositionLimitModel != null && 
                     _maxPositionLimitModel.GetRange(ref minRange, ref maxRange) && 
-                    _maxPositionLimitModel.GetValue(ref value, ref desc))
+                    _maxPositionLimitModel.GetValue(ref value, ref unit))
                 {
                     // Mirror of the minimum limit: the maximum limit reads as off only when its
                     // value equals the top of its range.

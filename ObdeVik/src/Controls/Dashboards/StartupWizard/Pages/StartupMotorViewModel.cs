@@ -324,10 +324,10 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages
                     this.PageViewModel.ParameterDictionary.SearchParameter(dcsElvetraDrive.CommutationSensors.Index,
                     dcsElvetraDrive.CommutationSensors.SubIndex);
                 long index = 0;
-                string errorMessage = string.Empty;
+                string unit = string.Empty;
                 // The sensor value is read before the enum range is fetched. If either read fails
                 // or the range is empty, nothing is changed and the result is false.
-                if (sensors != null && sensors.GetValue<long>(ref index, ref errorMessage))
+                if (sensors != null && sensors.GetValue<long>(ref index, ref unit))
                 {
                     // get enum range
                     var enumRange = new List<long>();
@@ -484,15 +484,15 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages
         {
             bool isSuccessful = false;
             long value = 0;
-            string errorMessage = string.Empty;
+            string unit = string.Empty;
 
             if (_torqueConstantParameterEntry != null &&
-                _torqueConstantParameterEntry.GetValue(ref value, ref errorMessage))
+                _torqueConstantParameterEntry.GetValue(ref value, ref unit))
             {
                 // nominal current
                 long nominalCurrent = 0;
                 if (_nominalCurrentParameterEntry != null &&
-                    _nominalCurrentParameterEntry.GetValue(ref nominalCurrent, ref errorMessage))
+                    _nominalCurrentParameterEntry.GetValue(ref nominalCurrent, ref unit))
                 {
                     // rated torque
                     long ratedTorque = 0;
@@ -500,7 +500,7 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages
                     // that read value is then overwritten. If any of the three reads fails,
                     // nothing is written and the method returns false.
                     if (_ratedTorqueParameterEntry != null &&
-                        _ratedTorqueParameterEntry.GetValue(ref ratedTorque, ref errorMessage))
+                        _ratedTorqueParameterEntry.GetValue(ref ratedTorque, ref unit))
                     {
                         // calculate rated torque
                         ratedTorque = (nominalCurrent * value) / 1000;
