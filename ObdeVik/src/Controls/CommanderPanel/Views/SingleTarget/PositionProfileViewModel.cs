@@ -79,9 +79,9 @@ namespace ObdeVik.Controls.CommanderPanel.Views.SingleTarget {
         public long CurrentCustomTargetPosition {
             get {
                 Int64 value = 0;
-                String str = string.Empty;
+                String unit = string.Empty;
                 if ( _customTargetPositionModel != null ) {
-                    _customTargetPositionModel.GetValue(ref value, ref str);
+                    _customTargetPositionModel.GetValue(ref value, ref unit);
                 }
                 return value;
             }
@@ -141,10 +141,10 @@ namespace ObdeVik.Controls.CommanderPanel.Views.SingleTarget {
             // place; otherwise an edited value just sits in the model until the next move.
             if ( TargetId != -1 && args.Parameter != null ) {
                 Int64 targetPosition = 0;
-                String str = string.Empty;
+                String unit = string.Empty;
 
                 if ( args.Parameter != null && IsSequenceRunning ) {
-                    if ( args.Parameter.GetValue(ref targetPosition, ref str) ) {
+                    if ( args.Parameter.GetValue(ref targetPosition, ref unit) ) {
                         Int64 acceleration = DetailsViewModel.ProfileAcceleration;
                         Int64 deceleration = DetailsViewModel.ProfileDeceleration;
                         Int64 velocity = DetailsViewModel.ProfileVelocity;
@@ -171,7 +171,7 @@ namespace ObdeVik.Controls.CommanderPanel.Views.SingleTarget {
         private Boolean GetCurrentHomingMethod(out Cia402HomingMethod homingMethod) {
             Boolean result = false;
 
-            String str = null;
+            String unit = null;
             Int64 value = 0;
 
             // DcsCanOpenDrive is read before the null test below, so a null DtmAxisProxy throws
@@ -184,7 +184,7 @@ namespace ObdeVik.Controls.CommanderPanel.Views.SingleTarget {
             // The parameter is connected only for this read and always disconnected afterwards,
             // whether or not the read succeeded.
             if ( (DtmAxisProxy != null) && DtmAxisProxy.ConnectParameter(dcs.HomingMethod.Index, dcs.HomingMethod.SubIndex, out connectedParameter) ) {
-                if ( connectedParameter.GetValue(ref value, ref str) ) {
+                if ( connectedParameter.GetValue(ref value, ref unit) ) {
                     // The raw value is cast without range check; an unlisted value yields an enum
                     // outside the named members.
                     homingMethod = (Cia402HomingMethod)( (int)value );
