@@ -70,11 +70,11 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.SingleTarget
             get
             {
                 long value = 0;
-                string label = string.Empty;
+                string unit = string.Empty;
 
                 if (_profileAccelerationModel != null)
                 {
-                    _profileAccelerationModel.GetValue(ref value, ref label);
+                    _profileAccelerationModel.GetValue(ref value, ref unit);
                 }
 
                 return value;
@@ -86,11 +86,11 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.SingleTarget
             get
             {
                 long value = 0;
-                string label = string.Empty;
+                string unit = string.Empty;
 
                 if (_profileDecelerationModel != null)
                 {
-                    _profileDecelerationModel.GetValue(ref value, ref label);
+                    _profileDecelerationModel.GetValue(ref value, ref unit);
                 }
 
                 return value;
@@ -102,11 +102,11 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.SingleTarget
             get
             {
                 long value = 0;
-                string label = string.Empty;
+                string unit = string.Empty;
 
                 if (_profileVelocityModel != null)
                 {
-                    _profileVelocityModel.GetValue(ref value, ref label);
+                    _profileVelocityModel.GetValue(ref value, ref unit);
                 }
 
                 return value;
@@ -121,10 +121,10 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.SingleTarget
             get
             {
                 long value = 0;
-                string label = string.Empty;
+                string unit = string.Empty;
                 if (_profileTypeModel != null)
                 {
-                    _profileTypeModel.GetValue(ref value, ref label);
+                    _profileTypeModel.GetValue(ref value, ref unit);
                 }
                 return value;
             }
@@ -210,10 +210,10 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.SingleTarget
                 if (targetId != -1 && args.Parameter != null)
                 {
                     long targetPosition = 0;
-                    string label = string.Empty;
+                    string unit = string.Empty;
                     // If the changed parameter can't be read, nothing is sent and the sequence is
                     // left as it is.
-                    if (args.Parameter != null && args.Parameter.GetValue(ref targetPosition, ref label))
+                    if (args.Parameter != null && args.Parameter.GetValue(ref targetPosition, ref unit))
                     {
                         long profileAcceleration = ProfileAcceleration;
                         long currentCustomTargetPosition = ((PositionProfileViewModel)Parent).CurrentCustomTargetPosition;
@@ -246,8 +246,8 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.SingleTarget
                 if (targetId != -1 && args.Parameter != null)
                 {
                     long targetPosition = 0;
-                    string label = string.Empty;
-                    if (args.Parameter != null && args.Parameter.GetValue(ref targetPosition, ref label))
+                    string unit = string.Empty;
+                    if (args.Parameter != null && args.Parameter.GetValue(ref targetPosition, ref unit))
                     {
                         long profileDeceleration = ProfileDeceleration;
                         long currentCustomTargetPosition = ((PositionProfileViewModel)Parent).CurrentCustomTargetPosition;
@@ -282,8 +282,8 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.SingleTarget
                 if (targetId != -1 && args.Parameter != null)
                 {
                     long targetPosition = 0;
-                    string label = string.Empty;
-                    if (args.Parameter != null && args.Parameter.GetValue(ref targetPosition, ref label))
+                    string unit = string.Empty;
+                    if (args.Parameter != null && args.Parameter.GetValue(ref targetPosition, ref unit))
                     {
                         long profileAcceleration = ProfileAcceleration;
                         long profileDeceleration = ProfileDeceleration;
@@ -313,8 +313,8 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.SingleTarget
                 if (targetId != -1 && args.Parameter != null)
                 {
                     long targetPosition = 0;
-                    string label = string.Empty;
-                    if (args.Parameter != null && args.Parameter.GetValue(ref targetPosition, ref label))
+                    string unit = string.Empty;
+                    if (args.Parameter != null && args.Parameter.GetValue(ref targetPosition, ref unit))
                     {
                         long profileDeceleration = ProfileDeceleration;
                         long profileAcceleration = ProfileAcceleration;

@@ -50,10 +50,10 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.SingleTarget
                 // Returns 0 while the model is not connected or when GetValue fails, and the value
                 // it reports is then passed on to ChangeTarget.
                 long val = 0;
-                string errorDetail = string.Empty;
+                string unit = string.Empty;
 
                 if (_profileAccelerationModel != null)
-                    _profileAccelerationModel.GetValue(ref val, ref errorDetail);
+                    _profileAccelerationModel.GetValue(ref val, ref unit);
 
                 return val;
             }
@@ -70,10 +70,10 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.SingleTarget
                 // Returns 0 while the model is not connected or when GetValue fails, and the value
                 // it reports is then passed on to ChangeTarget.
                 long val = 0;
-                string errorDetail = string.Empty;
+                string unit = string.Empty;
 
                 if (_profileDecelerationModel != null)
-                    _profileDecelerationModel.GetValue(ref val, ref errorDetail);
+                    _profileDecelerationModel.GetValue(ref val, ref unit);
 
                 return val;
 
@@ -110,9 +110,9 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.SingleTarget
             if (targetId != -1 && args.Parameter != null)
             {
                 long val = 0;
-                string errorDetail = string.Empty;
+                string unit = string.Empty;
 
-                if (args.Parameter != null && args.Parameter.GetValue(ref val, ref errorDetail))
+                if (args.Parameter != null && args.Parameter.GetValue(ref val, ref unit))
                 {
                     // The unchanged acceleration is read back so the target keeps its current
                     // value while only the deceleration is replaced.
@@ -142,9 +142,9 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.SingleTarget
             if (targetId != -1 && args.Parameter != null)
             {
                 long val = 0;
-                string errorDetail = string.Empty;
+                string unit = string.Empty;
 
-                if (args.Parameter != null && args.Parameter.GetValue(ref val, ref errorDetail))
+                if (args.Parameter != null && args.Parameter.GetValue(ref val, ref unit))
                 {
                     // The unchanged deceleration is read back so that only the acceleration is
                     // replaced in the target.

@@ -60,10 +60,10 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.SingleTarget
 			get
 			{
 				Int64 dummy = 0;
-				string emsg = String.Empty;
+				string unit = String.Empty;
 				if (_targetVelocityModel != null)
 				{
-					_targetVelocityModel.GetValue(ref dummy, ref emsg);
+					_targetVelocityModel.GetValue(ref dummy, ref unit);
 				}
 				return dummy;
 			}
@@ -126,8 +126,8 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.SingleTarget
 			if (TargetId != -1 && args.Parameter != null)
 			{
 				Int64 tgtVelocity = 0;
-				string emsg = String.Empty;
-				if (args.Parameter != null && args.Parameter.GetValue(ref tgtVelocity, ref emsg))
+				string unit = String.Empty;
+				if (args.Parameter != null && args.Parameter.GetValue(ref tgtVelocity, ref unit))
 				{
 					Int64 profileAcc = DetailsViewModel.ProfileAcceleration;
 					Int64 profileDec = DetailsViewModel.ProfileDeceleration;
@@ -438,8 +438,8 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.SingleTarget
 			if (statusWordParameter != null)
 			{
 				Int64 dummy = 0;
-				string emsg = String.Empty;
-				ok = statusWordParameter.GetValue(ref dummy, ref emsg);
+				string unit = String.Empty;
+				ok = statusWordParameter.GetValue(ref dummy, ref unit);
 				// StatusWord keeps its previous value when the read fails; a successful read is
 				// truncated to 16 bits.
 				if (ok)
