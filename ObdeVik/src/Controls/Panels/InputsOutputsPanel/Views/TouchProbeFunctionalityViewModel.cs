@@ -273,14 +273,14 @@ namespace ObdeVik.Controls.Panels.InputsOutputsPanel.Views
             {
                 long state = 0;
                 long source = 0;
-                string errorMessage = "";
+                string unit = "";
 
-                if (_touchProbeState.GetValue(ref state, ref errorMessage))
+                if (_touchProbeState.GetValue(ref state, ref unit))
                 {
                     // Any nonzero state counts as a warning, whatever the source is.
                     IsWarning = (state != 0);
 
-                    if (_touchProbeSource.GetValue(ref source, ref errorMessage))
+                    if (_touchProbeSource.GetValue(ref source, ref unit))
                     {
                         // Only the main sensor index source shows the message; any other value,
                         // including unknown ones, hides it. A failed read hides it as well, and
