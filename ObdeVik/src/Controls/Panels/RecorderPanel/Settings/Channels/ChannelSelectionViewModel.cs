@@ -353,7 +353,7 @@ namespace ObdeVik.Controls.Panels.RecorderPanel.Settings.Channels
         private void OnMaxParameterChanged(object sender, GenericEventArgs<IParameterModel> e)
         {
             double value = 0;
-            string errorMessage = string.Empty;
+            string unit = string.Empty;
 
             // Values written by this class itself must not be sent back to the axis.
             if (_internalUpdate)
@@ -361,7 +361,7 @@ namespace ObdeVik.Controls.Panels.RecorderPanel.Settings.Channels
                 return;
             }
 
-            if (e.Parameter.GetValue(ref value, ref errorMessage))
+            if (e.Parameter.GetValue(ref value, ref unit))
             {
                 var fixDivAxisMinMaxScaling = RecorderPanelViewModel.GetYAxisMinMaxScaling(_selectedChannelIndex);
                 if (fixDivAxisMinMaxScaling != null)
@@ -371,8 +371,8 @@ namespace ObdeVik.Controls.Panels.RecorderPanel.Settings.Channels
                     // is used, so setting only the maximum still yields a complete range.
                     if (Double.IsNaN(minValue) && _minParameterModel != null)
                     {
-                        string errorMessage2 = string.Empty;
-                        _minParameterModel.GetValue(ref minValue, ref errorMessage2);
+                        string minUnit = string.Empty;
+                        _minParameterModel.GetValue(ref minValue, ref minUnit);
                     }
                     RecorderPanelViewModel.SetYAxisMinMaxScaling(_selectedChannelIndex, minValue, value);
                 }
@@ -383,14 +383,14 @@ namespace ObdeVik.Controls.Panels.RecorderPanel.Settings.Channels
         private void OnMinParameterChanged(object sender, GenericEventArgs<IParameterModel> e)
         {
             double value = 0;
-            string errorMessage = string.Empty;
+            string unit = string.Empty;
 
             if (_internalUpdate)
             {
                 return;
             }
 
-            if (e.Parameter.GetValue(ref value, ref errorMessage))
+            if (e.Parameter.GetValue(ref value, ref unit))
             {
                 var fixDivAxisMinMaxScaling = RecorderPanelViewModel.GetYAxisMinMaxScaling(_selectedChannelIndex);
                 if (fixDivAxisMinMaxScaling != null)
@@ -400,8 +400,8 @@ namespace ObdeVik.Controls.Panels.RecorderPanel.Settings.Channels
                     // is used, so setting only the minimum still yields a complete range.
                     if (Double.IsNaN(maxValue) && _maxParameterModel != null)
                     {
-                        string errorMessage2 = string.Empty;
-                        _maxParameterModel.GetValue(ref maxValue, ref errorMessage2);
+                        string maxUnit = string.Empty;
+                        _maxParameterModel.GetValue(ref maxValue, ref maxUnit);
                     }
                     RecorderPanelViewModel.SetYAxisMinMaxScaling(_selectedChannelIndex, value, maxValue);
                 }
@@ -412,12 +412,12 @@ namespace ObdeVik.Controls.Panels.RecorderPanel.Settings.Channels
         private void OnOffsetParameterChanged(object sender, GenericEventArgs<IParameterModel> arg)
         {
             double value = 0;
-            string error = string.Empty;
+            string unit = string.Empty;
             if (_internalUpdate)
             {
                 return;
             }
-            if (arg.Parameter.GetValue(ref value, ref error))
+            if (arg.Parameter.GetValue(ref value, ref unit))
             {
                 // The field is refreshed only when the curve accepted the offset, so it shows the
                 // value actually applied. The min/max range is refreshed too because the offset
@@ -434,12 +434,12 @@ namespace ObdeVik.Controls.Panels.RecorderPanel.Settings.Channels
         private void OnGainParameterChanged(object sender, GenericEventArgs<IParameterModel> arg)
         {
             double value = 0.0;
-            string error = string.Empty;
+            string unit = string.Empty;
             if (_internalUpdate)
             {
                 return;
             }
-            if (arg.Parameter.GetValue(ref value, ref error))
+            if (arg.Parameter.GetValue(ref value, ref unit))
             {
                 // The field is refreshed only when the curve accepted the gain. The axis range
                 // depends on the gain, so min and max are reread as well.
