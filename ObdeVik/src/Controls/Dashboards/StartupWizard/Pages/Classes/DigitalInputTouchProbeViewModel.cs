@@ -230,7 +230,7 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages.Classes
             {
                 long state = 0;
                 long source = 0;
-                // GetValue fills this on failure, and it is not shown to the user.
+                // GetValue fills in the unit, which is not shown to the user.
                 string unit = "";
 
                 if (_touchProbeState.GetValue(ref state, ref unit))

@@ -62,7 +62,7 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.SingleTarget
 
         /// <summary>
         /// Reads the model's current value. Gives 0 while the model is missing, which is before a
-        /// successful minimized Initialize or after that parameter failed to connect. The label
+        /// successful minimized Initialize or after that parameter failed to connect. The unit
         /// and the read's success flag are ignored.
         /// </summary>
         public long ProfileAcceleration
