@@ -1296,25 +1296,25 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages.Classes
         {
             if( bitsViewModel != null && bitsViewModel.Model != null )
             {
-                var multiTurnDataBitsValueString = 0L;
+                var bitCount = 0L;
                 if( bitsUsed )
                 {
                     var unit = "";
-                    if( bitsViewModel.Model.GetValue( ref multiTurnDataBitsValueString, ref unit ) )
+                    if( bitsViewModel.Model.GetValue( ref bitCount, ref unit ) )
                     {
                         // A used single-turn or multi-turn part can't be zero bits wide, so the
                         // smallest valid width, one bit, is written instead.
-                        if (multiTurnDataBitsValueString == 0)
+                        if (bitCount == 0)
                         {
-                            multiTurnDataBitsValueString++;
-                            bitsViewModel.Model.SetValue(multiTurnDataBitsValueString);
+                            bitCount++;
+                            bitsViewModel.Model.SetValue(bitCount);
                         }
                     }
                 }
                 else
                 {
-                    multiTurnDataBitsValueString = 0;
-                    bitsViewModel.Model.SetValue(multiTurnDataBitsValueString);
+                    bitCount = 0;
+                    bitsViewModel.Model.SetValue(bitCount);
                 }
             }
         }

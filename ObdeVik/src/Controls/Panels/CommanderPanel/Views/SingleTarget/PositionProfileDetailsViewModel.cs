@@ -198,9 +198,9 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.SingleTarget
             }
         }
         /// <summary>
-        /// Runs when the deceleration value changes. The new value is held in the local named
-        /// targetPosition and is sent in the deceleration slot. The target position sent comes from
-        /// the parent, and the other three settings are read fresh.
+        /// Runs when the deceleration value changes. The new value is sent in the deceleration
+        /// slot. The target position sent comes from the parent, and the other three settings are
+        /// read fresh.
         /// </summary>
         private void OnCustomProfileDecelerationModelChanged(object sender, CommonNetLib.Common.GenericEventArgs<CommonNetLib.ConfigurationFile.EddFile.ParameterDictionary.Interfaces.IParameterModel> args)
         {
@@ -209,11 +209,11 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.SingleTarget
                 Int32 targetId = ((PositionProfileViewModel)Parent).TargetId;
                 if (targetId != -1 && args.Parameter != null)
                 {
-                    long targetPosition = 0;
+                    long profileDeceleration = 0;
                     string unit = string.Empty;
                     // If the changed parameter can't be read, nothing is sent and the sequence is
                     // left as it is.
-                    if (args.Parameter != null && args.Parameter.GetValue(ref targetPosition, ref unit))
+                    if (args.Parameter != null && args.Parameter.GetValue(ref profileDeceleration, ref unit))
                     {
                         long profileAcceleration = ProfileAcceleration;
                         long currentCustomTargetPosition = ((PositionProfileViewModel)Parent).CurrentCustomTargetPosition;
@@ -224,42 +224,6 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.SingleTarget
                                                                                       isRelative, profileType,
                                                                                       profileVelocity,
                                                                                       profileAcceleration,
-                                                                                      targetPosition,
-                                                                                      0);
-                        if (!changeTargetSuccessful)
-                        {
-                            _sequenceManager.StopSequence(TargetSequenceManagerGuid);
-                        }
-                    }
-                }
-            }
-        }
-        /// <summary>
-        /// Runs when the acceleration value changes. The new value, held in targetPosition, goes
-        /// into the acceleration slot, and the other settings are read fresh.
-        /// </summary>
-        private void OnCustomProfileAccelerationModelChanged(object sender, CommonNetLib.Common.GenericEventArgs<CommonNetLib.ConfigurationFile.EddFile.ParameterDictionary.Interfaces.IParameterModel> args)
-        {
-            if (args != null)
-            {
-                Int32 targetId = ((PositionProfileViewModel)Parent).TargetId;
-                if (targetId != -1 && args.Parameter != null)
-                {
-                    long targetPosition = 0;
-                    string unit = string.Empty;
-                    if (args.Parameter != null && args.Parameter.GetValue(ref targetPosition, ref unit))
-                    {
-                        long profileDeceleration = ProfileDeceleration;
-                        long currentCustomTargetPosition = ((PositionProfileViewModel)Parent).CurrentCustomTargetPosition;
-                        long profileVelocity = ProfileVelocity;
-                        Boolean isRelative = ((PositionProfileViewModel)Parent).IsRelativeTarget;
-                        long profileType = ProfileType;
-                        Boolean changeTargetSuccessful = _sequenceManager.ChangeTarget(TargetSequenceManagerGuid,
-                                                                                      targetId,
-                                                                                      currentCustomTargetPosition,
-                                                                                      isRelative,
-                                                                                      profileType,
-                                                                                      profileVelocity, targetPosition,
                                                                                       profileDeceleration,
                                                                                       0);
                         if (!changeTargetSuccessful)
@@ -271,28 +235,33 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.SingleTarget
             }
         }
         /// <summary>
-        /// Runs when the profile type changes. The new value, held in targetPosition, goes into the
-        /// profile type slot. The position comes from the parent, as in the other handlers.
+        /// Runs when the acceleration value changes. The new value goes
+        /// into the acceleration slot, and the other settings are read fresh.
         /// </summary>
-        private void OnCustomProfileTypeModelChanged(object sender, CommonNetLib.Common.GenericEventArgs<CommonNetLib.ConfigurationFile.EddFile.ParameterDictionary.Interfaces.IParameterModel> args)
+        private void OnCustomProfileAccelerationModelChanged(object sender, CommonNetLib.Common.GenericEventArgs<CommonNetLib.ConfigurationFile.EddFile.ParameterDictionary.Interfaces.IParameterModel> args)
         {
             if (args != null)
             {
                 Int32 targetId = ((PositionProfileViewModel)Parent).TargetId;
                 if (targetId != -1 && args.Parameter != null)
                 {
-                    long targetPosition = 0;
+                    long profileAcceleration = 0;
                     string unit = string.Empty;
-                    if (args.Parameter != null && args.Parameter.GetValue(ref targetPosition, ref unit))
+                    if (args.Parameter != null && args.Parameter.GetValue(ref profileAcceleration, ref unit))
                     {
-                        long profileAcceleration = ProfileAcceleration;
                         long profileDeceleration = ProfileDeceleration;
                         long currentCustomTargetPosition = ((PositionProfileViewModel)Parent).CurrentCustomTargetPosition;
                         long profileVelocity = ProfileVelocity;
                         Boolean isRelative = ((PositionProfileViewModel)Parent).IsRelativeTarget;
-                        Boolean changeTargetSuccessful = _sequenceManager.ChangeTarget(TargetSequenceManagerGuid, targetId, currentCustomTargetPosition,
-                            isRelative,
-                            targetPosition, profileVelocity, profileAcceleration, profileDeceleration, 0);
+                        long profileType = ProfileType;
+                        Boolean changeTargetSuccessful = _sequenceManager.ChangeTarget(TargetSequenceManagerGuid,
+                                                                                      targetId,
+                                                                                      currentCustomTargetPosition,
+                                                                                      isRelative,
+                                                                                      profileType,
+                                                                                      profileVelocity, profileAcceleration,
+                                                                                      profileDeceleration,
+                                                                                      0);
                         if (!changeTargetSuccessful)
                         {
                             _sequenceManager.StopSequence(TargetSequenceManagerGuid);
@@ -302,7 +271,38 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.SingleTarget
             }
         }
         /// <summary>
-        /// Runs when the velocity value changes. The new value, held in targetPosition, goes into
+        /// Runs when the profile type changes. The new value goes into the
+        /// profile type slot. The position comes from the parent, as in the other handlers.
+        /// </summary>
+        private void OnCustomProfileTypeModelChanged(object sender, CommonNetLib.Common.GenericEventArgs<CommonNetLib.ConfigurationFile.EddFile.ParameterDictionary.Interfaces.IParameterModel> args)
+        {
+            if (args != null)
+            {
+                Int32 targetId = ((PositionProfileViewModel)Parent).TargetId;
+                if (targetId != -1 && args.Parameter != null)
+                {
+                    long profileType = 0;
+                    string unit = string.Empty;
+                    if (args.Parameter != null && args.Parameter.GetValue(ref profileType, ref unit))
+                    {
+                        long profileAcceleration = ProfileAcceleration;
+                        long profileDeceleration = ProfileDeceleration;
+                        long currentCustomTargetPosition = ((PositionProfileViewModel)Parent).CurrentCustomTargetPosition;
+                        long profileVelocity = ProfileVelocity;
+                        Boolean isRelative = ((PositionProfileViewModel)Parent).IsRelativeTarget;
+                        Boolean changeTargetSuccessful = _sequenceManager.ChangeTarget(TargetSequenceManagerGuid, targetId, currentCustomTargetPosition,
+                            isRelative,
+                            profileType, profileVelocity, profileAcceleration, profileDeceleration, 0);
+                        if (!changeTargetSuccessful)
+                        {
+                            _sequenceManager.StopSequence(TargetSequenceManagerGuid);
+                        }
+                    }
+                }
+            }
+        }
+        /// <summary>
+        /// Runs when the velocity value changes. The new value goes into
         /// the velocity slot, and the other settings are read fresh.
         /// </summary>
         private void OnCustomProfileVelocityModelChanged(object sender, CommonNetLib.Common.GenericEventArgs<CommonNetLib.ConfigurationFile.EddFile.ParameterDictionary.Interfaces.IParameterModel> args)
@@ -312,9 +312,9 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.SingleTarget
                 Int32 targetId = ((PositionProfileViewModel)Parent).TargetId;
                 if (targetId != -1 && args.Parameter != null)
                 {
-                    long targetPosition = 0;
+                    long profileVelocity = 0;
                     string unit = string.Empty;
-                    if (args.Parameter != null && args.Parameter.GetValue(ref targetPosition, ref unit))
+                    if (args.Parameter != null && args.Parameter.GetValue(ref profileVelocity, ref unit))
                     {
                         long profileDeceleration = ProfileDeceleration;
                         long profileAcceleration = ProfileAcceleration;
@@ -322,7 +322,7 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.SingleTarget
                         long currentCustomTargetPosition = ((PositionProfileViewModel)Parent).CurrentCustomTargetPosition;
                         Boolean isRelative = ((PositionProfileViewModel)Parent).IsRelativeTarget;
                         Boolean changeTargetSuccessful = _sequenceManager.ChangeTarget(TargetSequenceManagerGuid, targetId, currentCustomTargetPosition, isRelative,
-                                                                                      profileType, targetPosition,
+                                                                                      profileType, profileVelocity,
                                                                                       profileAcceleration,
                                                                                       profileDeceleration, 0);
                         if (!changeTargetSuccessful)

@@ -59,13 +59,13 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.SingleTarget
 		{
 			get
 			{
-				Int64 dummy = 0;
+				Int64 targetVelocity = 0;
 				string unit = String.Empty;
 				if (_targetVelocityModel != null)
 				{
-					_targetVelocityModel.GetValue(ref dummy, ref unit);
+					_targetVelocityModel.GetValue(ref targetVelocity, ref unit);
 				}
-				return dummy;
+				return targetVelocity;
 			}
 		}
 
@@ -437,13 +437,13 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.SingleTarget
 			var ok = false;
 			if (statusWordParameter != null)
 			{
-				Int64 dummy = 0;
+				Int64 statusWord = 0;
 				string unit = String.Empty;
-				ok = statusWordParameter.GetValue(ref dummy, ref unit);
+				ok = statusWordParameter.GetValue(ref statusWord, ref unit);
 				// StatusWord keeps its previous value when the read fails; a successful read is
 				// truncated to 16 bits.
 				if (ok)
-					StatusWord = (UInt16)dummy;
+					StatusWord = (UInt16)statusWord;
 			}
 
 			return ok;
