@@ -103,12 +103,12 @@ namespace ObdeVik.ManagedProxy.RegulationTuningManager
             bool success = false;
 
             // cast to the callback interface that was implemented by the manual proxy class
-            IRegulationTuningManagerProxyCallback castedActuatorCallback =
+            IRegulationTuningManagerProxyCallback castedTuningCallback =
                 callback as IRegulationTuningManagerProxyCallback;
 
             if (callback != null)
             {
-                this._proxyCallback = castedActuatorCallback;
+                this._proxyCallback = castedTuningCallback;
                 success = true;
             }
 
