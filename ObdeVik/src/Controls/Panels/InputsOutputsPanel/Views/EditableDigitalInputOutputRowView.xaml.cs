@@ -829,12 +829,7 @@ namespace ObdeVik.Controls.Panels.InputsOutputsPanel.Views
                         string functionalityValueVariableId;
                         result = GetCurrentFunctionalityValueVariableId(out functionalityValueVariableId);
 
-                        if (_ioState32BitStructVariable != null)
-                        {
-                            _ioState32BitStructVariable.Changed -= OnIoState32BitStructVariableChanged;
-                            _dtmAxisProxy.DisconnectStructVariable(_ioState32BitStructVariable);
-                            _ioState32BitStructVariable = null;
-                        }
+                        DisconnectIoState32Bit();
 
                         // An empty id (the 255 reset case) or a failed struct connection falls
                         // into the else branch, which clears IoState but still reports success.
@@ -858,6 +853,20 @@ namespace ObdeVik.Controls.Panels.InputsOutputsPanel.Views
                 }
             }
             return result;
+        }
+
+        /// <summary>
+        /// Detaches and disconnects the IO-state struct variable, so the next update connects the
+        /// one of the current functionality.
+        /// </summary>
+        private void DisconnectIoState32Bit()
+        {
+            if (_ioState32BitStructVariable != null && _dtmAxisProxy != null)
+            {
+                _ioState32BitStructVariable.Changed -= OnIoState32BitStructVariableChanged;
+                _dtmAxisProxy.DisconnectStructVariable(_ioState32BitStructVariable);
+            }
+            _ioState32BitStructVariable = null;
         }
 
         private void UpdateIoState32Bit()
@@ -1088,12 +1097,7 @@ namespace ObdeVik.Controls.Panels.InputsOutputsPanel.Views
                 if (result)
                 {
                     // Make sure we don't access an invalid struct variable afterwards.
-                    if (_ioState32BitStructVariable != null && _dtmAxisProxy != null)
-                    {
-                        _ioState32BitStructVariable.Changed -= OnIoState32BitStructVariableChanged;
-                        _dtmAxisProxy.DisconnectStructVariable(_ioState32BitStructVariable);
-                    }
-                    _ioState32BitStructVariable = null;
+                    DisconnectIoState32Bit();
                     IsNone = true;
                 }
             }
