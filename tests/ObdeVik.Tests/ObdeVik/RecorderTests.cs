@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using CommonNetLib.Controls.Parameters;
 using Host;
+using ObdeVik.Controls.Classes.Models;
 using ObdeVik.ManagedProxy.DataRecorderManager;
 using ObdeVik.ManagedProxy.DataRecorderManager.Configuration;
 using ObdeVik.ManagedProxy.DataRecorderManager.Recorder.ChannelSamples;
@@ -77,6 +79,18 @@ namespace ObdeVik.Tests
             Assert.True(changed);
             Assert.False(recorder.DeleteRecorderConfiguration(predefined));
             Assert.True(recorder.DeleteRecorderConfiguration(custom));
+        }
+
+        /// <summary>
+        /// The channel settings give their gain, offset, min and max editors fresh decimal models,
+        /// which the editors read before any value is set.
+        /// </summary>
+        [Fact]
+        public void ChannelSettingEditorReadsAModelWithoutValue()
+        {
+            var editor = new ParameterSliderViewModel();
+
+            Assert.True(editor.InitModel(new DecimalParameterModel()) && editor.InitModelData());
         }
     }
 }

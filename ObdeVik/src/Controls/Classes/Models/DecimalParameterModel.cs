@@ -309,13 +309,13 @@ namespace ObdeVik.Controls.Classes.Models
         /// <summary>
         /// A value stored as either type can be read as either double or long, converted with
         /// Convert, so a stored 2.5 read as long gives 2. Other types return false and leave value
-        /// and unit unchanged.
+        /// and unit unchanged, as does a model whose value was never set.
         /// </summary>
         public bool GetValue<T>(ref T value, ref string unit)
         {
             bool found = false;
 
-            if (_dataType == DataType.Float)
+            if (_Value != null && _dataType == DataType.Float)
             {
                 if(typeof(double) == value.GetType())
                 {
@@ -330,7 +330,7 @@ namespace ObdeVik.Controls.Classes.Models
                     found = true;
                 }
             }
-            else if (_dataType == DataType.int64)
+            else if (_Value != null && _dataType == DataType.int64)
             {
                 if (typeof(double) == value.GetType())
                 {
