@@ -462,9 +462,8 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages.Classes
 		{
             List<string> result = functionalities;
             // For connector index 3 the first entry is removed for EC motors and the second
-            // otherwise; this changes the connector's own list, so each read removes another
-            // entry, and a list with one entry throws for non-EC motors.
-            if (_connectorProxy != null && _connectorProxy.Index == 3 && result.Count > 0)
+            // otherwise, when the list has one; the connector gives a new list on each read.
+            if (_connectorProxy != null && _connectorProxy.Index == 3 && result != null && result.Count > (this.IsEcMotorType ? 0 : 1))
             {
                 result.RemoveAt(this.IsEcMotorType ? 0 : 1);
             }
