@@ -275,6 +275,11 @@ namespace ObdeVik.Controls.CommanderPanel.Views.SingleTarget {
                 }
             }
             catch ( Exception ex ) {
+                // A step that throws after Lock leaves the lock and the state handler to release here.
+                if ( _sequenceManager != null ) {
+                    _sequenceManager.StateChange -= OnSequenceManagerStateChange;
+                    _sequenceManager.Unlock(TargetSequenceManagerGuid);
+                }
                 DaltelixMessageBox.Show(MessageType.Info, LabelFailedMoveToPosition, ex.Message);
             }
         }

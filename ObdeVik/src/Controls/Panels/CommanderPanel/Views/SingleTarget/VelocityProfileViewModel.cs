@@ -205,8 +205,7 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.SingleTarget
 						}
 
 						// Any failed step after locking releases the lock here; on success the
-						// lock is held until the sequence reports Stopped. An exception thrown
-						// after Lock skips this unlock.
+						// lock is held until the sequence reports Stopped.
 						if (!state)
 						{
 							_sequenceManager.Unlock(TargetSequenceManagerGuid);
@@ -216,6 +215,12 @@ namespace ObdeVik.Controls.Panels.CommanderPanel.Views.SingleTarget
 			}
 			catch (Exception e)
 			{
+				// A step that throws after Lock leaves the lock and the state handler to release here.
+				if (_sequenceManager != null)
+				{
+					_sequenceManager.StateChange -= OnSequenceManagerStateChange;
+					_sequenceManager.Unlock(TargetSequenceManagerGuid);
+				}
 				DaltelixMessageBox.Show(MessageType.Info, LabelFailedMoveWithVelocity, e.Message);
 			}
 		}
