@@ -794,8 +794,8 @@ namespace ObdeVik.Controls.Dashboards.Classes
                 var panelViewModel = GetPanelViewModel(userControl);
 
                 // GetPanelViewModel returns null when a view has no LayoutRoot or no
-                // PanelViewModelBase context, and calling Equals on null throws here.
-                if (panelViewModel.Equals(viewModel))
+                // PanelViewModelBase context; such a view is passed over.
+                if (panelViewModel != null && panelViewModel.Equals(viewModel))
                 {
                     result = userControl;
                     break;
@@ -1138,15 +1138,14 @@ namespace ObdeVik.Controls.Dashboards.Classes
             // ComboItems while enumerating it would make the enumeration throw.
             foreach (var label in panelHeaderViewModel.ComboItems)
             {
-                var labelFound = false;
+                // The all-parameters entry is always kept, even when no filter proxy carries its
+                // name or the filter list is empty.
+                var labelFound = label == LabelAllParameters;
 
                 /* Search, if label exists anymore or if item is AllParametersHeader. */
                 foreach (var filterProxy in filterProxies)
                 {
-                    // The all-parameters entry is always kept, even when no filter proxy carries
-                    // its name. With an empty filter list no label is matched, so every combo item
-                    // is removed.
-                    if (filterProxy.Name == label || label == LabelAllParameters)
+                    if (filterProxy.Name == label)
                     {
                         labelFound = true;
                         break;
@@ -1185,12 +1184,11 @@ namespace ObdeVik.Controls.Dashboards.Classes
                         uiElementPanelContainer.PanelContainerUiElements.Remove(uiElement);
 
                         /* Also remove selected index. */
-                        if (uiElementPanelContainer.PanelContainerUiElements.Count > removeIndex - 2)
+                        if (removeIndex > 1 && uiElementPanelContainer.PanelContainerUiElements.Count > removeIndex - 2)
                         {
                             // The panel two positions before the removed one, counted in the list
                             // after removal, becomes the new selection. A removal at index 0 or 1
-                            // gives a negative index here, and the bound check above does not
-                            // catch it.
+                            // leaves the selection as it was.
                             parametersPanelView = uiElementPanelContainer.PanelContainerUiElements[removeIndex - 2] as ParametersPanelView;
 
                             if (parametersPanelView != null)
@@ -1276,11 +1274,10 @@ namespace ObdeVik.Controls.Dashboards.Classes
 
             foreach (var uiElement in PanelContainerUiElements)
             {
-                // A container matches either by its own view model or by its header view model. A
-                // non-header argument becomes null in the header comparison, so a container with a
-                // null header would match any view model that is not a header.
+                // A container matches either by its own view model or by its header view model; a
+                // container without a header matches by its own view model only.
                 if ((uiElement.PanelContainerViewModel != null && uiElement.PanelContainerViewModel == viewModel) ||
-                    (uiElement.PanelContainerViewModel != null && uiElement.PanelContainerViewModel.HeaderViewModel == viewModel as PanelContainerHeaderViewModelBase))
+                    (uiElement.PanelContainerViewModel != null && uiElement.PanelContainerViewModel.HeaderViewModel != null && uiElement.PanelContainerViewModel.HeaderViewModel == viewModel as PanelContainerHeaderViewModelBase))
                 {
                     result = uiElement;
                     break;
