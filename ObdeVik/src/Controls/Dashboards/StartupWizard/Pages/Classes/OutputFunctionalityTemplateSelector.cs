@@ -62,13 +62,15 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages.Classes
         private void ForceContainterRefresh(DependencyObject container, DigitalOutputSelectionItem selectionItem)
         {
             PropertyChangedEventHandler onSelectionChanged = null;
+            PropertyChangedEventHandler onFunctionalityChanged = null;
             onSelectionChanged = (o, args) =>
             {
                 if (args.PropertyName == "SelectedOutput")
                 {
-                    // Each handler removes itself on its first matching event, so it fires at most
-                    // once.
+                    // Each handler removes both handlers on its first matching event, because the
+                    // reselection below subscribes a fresh pair.
                     selectionItem.Parent.PropertyChanged -= onSelectionChanged;
+                    selectionItem.PropertyChanged -= onFunctionalityChanged;
                     ContentPresenter presenter = (ContentPresenter)container;
                     // Assigning the same selector again is no change and would not trigger
                     // reselection; clearing it first makes WPF call SelectTemplate anew.
@@ -78,12 +80,12 @@ namespace ObdeVik.Controls.Dashboards.StartupWizard.Pages.Classes
             };
             selectionItem.Parent.PropertyChanged += onSelectionChanged;
 
-            PropertyChangedEventHandler onFunctionalityChanged = null;
             onFunctionalityChanged = (o, args) =>
             {
                 if (args.PropertyName == "Functionality")
                 {
                     selectionItem.PropertyChanged -= onFunctionalityChanged;
+                    selectionItem.Parent.PropertyChanged -= onSelectionChanged;
                     ContentPresenter presenter = (ContentPresenter)container;
                     presenter.ContentTemplateSelector = null;
                     presenter.ContentTemplateSelector = this; // force template reselection
